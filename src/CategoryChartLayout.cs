@@ -1,0 +1,93 @@
+using System;
+using System.Drawing;
+using Cylarel.Chart.CF.Layout;
+
+/// <summary>
+/// Lays out charts that draw one figure per category (pie, doughnut, funnel and pyramid) in a grid.
+/// </summary>
+class CategoryChartLayout : ChartLayout
+{
+	public CategoryChartLayout()
+	{
+	}
+
+	public override void Prepare()
+	{
+		base.Prepare();
+		int categoryCount = m_oChart.CategoryList.Count;
+		// The cells form a near-square grid; 5 categories give 3 columns and 2 rows.
+		int columns = Convert.ToInt32( Math.Ceiling( Math.Sqrt( categoryCount ) ) );
+		Size cellSize = new Size( (int)( (double)m_Size.Width / columns ), (int)( m_Size.Height / Math.Ceiling( (double)categoryCount / columns ) ) );
+
+		// stacked pies are drawn as nested rings
+		double diameter = Math.Min( m_Size.Width, m_Size.Height );
+		// For stacked pies the diameter is shared between the rings plus one extra share; with 300
+		// pixels and 2 categories each ring is 100 pixels wide.
+		double ringWidth = diameter / ( m_oChart.CategoryList.Count + 1 );
+		int ringStep = (int)ringWidth;
+		int ringOffset = (int)( ringWidth / 2 );
+		// These values carry over between layers, so a second PieStacked layer keeps shrinking
+		// from where the first one stopped.
+		Size stackedSize = new Size( m_Size.Width, m_Size.Height );
+		Point stackedLocation = new Point( 0, 0 );
+
+		foreach ( ChartDataModel layer in m_oLayerList )
+		{
+			int row = 0;
+			int index = 0;
+			while ( index < m_oChart.CategoryList.Count )
+			{
+				for ( int column = 0; column < columns && index < m_oChart.CategoryList.Count; index++, column++ )
+				{
+					Point location;
+					if ( layer.ChartType == ChartType.PieStacked )
+					{
+						// A stacked pie uses the shrinking square instead of a grid cell, and it
+						// also replaces cellSize for any later layers.
+						cellSize = stackedSize;
+						location = stackedLocation;
+					}
+					else
+						location = new Point( column * cellSize.Width, row * cellSize.Height );
+
+					Category category = m_oChart.CategoryList[index];
+					CategoryLabelArea builder = null;
+					switch ( layer.ChartType )
+					{
+						case ChartType.Doughnut:
+							builder = new DoughnutRenderer( m_oChart, cellSize, layer, category );
+							break;
+						case ChartType.Funnel:
+							builder = new FunnelSeriesLayout( m_oChart, cellSize, layer, category );
+							break;
+						case ChartType.Pie:
+						case ChartType.PieStacked:
+							PieRenderer pie = new PieRenderer( m_oChart, cellSize, layer, category );
+							if ( layer.ChartType == ChartType.PieStacked )
+								pie.InnerRadius = ( diameter - ringWidth ) / 2;
+							builder = pie;
+							break;
+						case ChartType.Pyramid:
+							builder = new PyramidRenderer( m_oChart, cellSize, layer, category );
+							break;
+					}
+					if ( builder != null )
+					{
+						AppendChild( builder );
+						builder.Draw( location );
+					}
+					if ( layer.ChartType == ChartType.PieStacked )
+					{
+						// Each ring makes the box one ring width smaller and moves it half a ring
+						// width inwards, so the rings stay centred.
+						stackedSize = new Size( stackedSize.Width - ringStep, stackedSize.Height - ringStep );
+						stackedLocation = new Point( stackedLocation.X + ringOffset, stackedLocation.Y + ringOffset );
+						diameter -= ringWidth;
+					}
+				}
+				row++;
+			}
+			Decorator.Postprocess( layer );
+		}
+	}
+}

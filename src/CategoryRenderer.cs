@@ -1,0 +1,93 @@
+using System;
+using System.Drawing;
+using Cylarel.Chart.CF.Layout;
+
+/// <summary>
+/// Builds and draws charts. 
+/// </summary>
+abstract class CategoryRenderer : ChartRegion
+{
+	protected ChartSettings m_oChart; // Chart
+	protected Size m_Size; // Chart size
+	protected ChartDataModel m_oLayer; // Layer that containes data series to draw
+	protected ChartLayoutContext m_oCategoryAxis; // category axis of the next level
+
+	public CategoryRenderer( ChartSettings chart, Size size, ChartDataModel layer, ChartLayoutContext axis )
+	{
+		m_oChart = chart;
+		m_Size = size;
+		m_oLayer = layer;
+		m_oCategoryAxis = axis;
+	}
+
+	/// <summary>
+	/// Draws zero line if it was set in chart settings.
+	/// </summary>
+	protected void DrawZeroLine()
+	{
+		// The zero line is drawn only when the axis minimum is negative and the maximum is
+		// positive, so that zero falls inside the plot; a transparent colour or zero thickness
+		// turns it off.
+		if( m_oLayer.ValueAxis.IsNegativeMinSet 
+			&& m_oLayer.ValueAxis.CalcMax > 0
+			&& m_oLayer.ValueAxis.ZeroLine.Color != Color.Transparent
+			&& m_oLayer.ValueAxis.ZeroLine.Thickness > 0 )
+		{
+			Pen zeroLinePen = new Pen( m_oLayer.ValueAxis.ZeroLine.Color, (float)m_oLayer.ValueAxis.ZeroLine.Thickness );
+			zeroLinePen.DashStyle = m_oLayer.ValueAxis.ZeroLine.DashStyle;
+			if( m_oLayer.ChartTypeProperties.IsVerticalValue )
+			{
+				// NegativeMin is negative, so this moves up from the bottom edge by its share of
+				// the scale; with a height of 200, NegativeMin -25 and Scale 100 the line sits at
+				// y = 150.
+				int zl = Convert.ToInt32( m_Size.Height + m_oLayer.ValueAxis.NegativeMin * m_Size.Height / m_oLayer.Scale );
+				Point pt1 = ShiftPoint( new Point( 0, zl ) );
+				Point pt2 = ShiftPoint( new Point( m_Size.Width - 1, zl ) );
+				Graphics.DrawLine( zeroLinePen, pt1.X, pt1.Y, pt2.X, pt2.Y );
+			}
+			else
+			{
+				// On horizontal-value charts zero lies |LowScale| units from the left edge; with a
+				// width of 300, LowScale -20 and Scale 100 it sits at x = 60.
+				int zl = Convert.ToInt32( Math.Abs( m_oLayer.LowScale ) * m_Size.Width / m_oLayer.Scale );
+				Point pt1 = ShiftPoint( new Point( zl, 0 ) );
+				Point pt2 = ShiftPoint( new Point( zl, m_Size.Height - 1 ) );
+				Graphics.DrawLine( zeroLinePen, pt1.X, pt1.Y, pt2.X, pt2.Y );
+			}
+			// The pen is disposed by hand because it is created on every call.
+			zeroLinePen.Dispose();
+		}
+	}
+
+	/// <summary>
+	/// Creates an instance of ShapeParameters operating descendent according to the parameters given.
+	/// </summary>
+	/// <param name="settings">Series object whose appearance properties are shape descendants</param>
+	/// <param name="size">Shape size</param>
+	/// <returns></returns>
+	internal ShapeParameters CreateShape( Series settings, Size size )
+	{
+		// Shape types with no case here give null, so callers must handle a missing shape.
+		ShapeParameters result = null;
+		switch( settings.Shape )
+		{
+			case Cylarel.Chart.CF.Shapes.ShapeType.Rectangle:
+				result = new RectangleShapeParameters( new Rectangle( 0, 0, size.Width, size.Height ), settings.RadiusX, settings.RadiusY );
+				break;
+			case Cylarel.Chart.CF.Shapes.ShapeType.Triangle:
+				result = new TriangleShapeParameters( new Rectangle( 0, 0, size.Width, size.Height ), settings.Orientation );
+				break;
+			case Cylarel.Chart.CF.Shapes.ShapeType.Rhomb:
+				result = new RhombShapeParameters( new Rectangle( 0, 0, size.Width, size.Height ) );
+				break;
+			case Cylarel.Chart.CF.Shapes.ShapeType.Pie:
+				// A pie uses the height for both its centre and its radius, so it stays round
+				// inside a wider box.
+				result = new PieShapeParameters( new Point( size.Height / 2, size.Height / 2 ), size.Height / 2, 0, 360 );
+				break;
+			default:
+				break;
+		}
+		return result;
+	}
+}

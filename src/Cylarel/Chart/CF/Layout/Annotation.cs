@@ -1,0 +1,19 @@
+namespace Cylarel.Chart.CF.Layout
+{
+    /// <summary>
+    /// Formatted text positioned by a child element named "location".
+    /// </summary>
+    public class Annotation : FormattedData
+    {
+        public Annotation(BaseLayoutComponent p)
+            : base(p, "annotation")
+        {
+            this.RegisterChild("Location", new Location(this, "location"));
+        }
+
+        public Location Location
+        {
+            get { return (Location)this.GetChild("Location"); }
+        }
+    }
+}

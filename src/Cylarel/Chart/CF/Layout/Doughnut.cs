@@ -1,0 +1,39 @@
+using System;
+
+namespace Cylarel.Chart.CF.Layout
+{
+    /// <summary>
+    /// Layout settings for a doughnut chart. The stored property is named "Radius" with a default
+    /// of 50, and MinAngle defaults to 0.
+    /// </summary>
+    public class Doughnut : BaseLayoutComponent
+    {
+        public Doughnut(BaseLayoutComponent p)
+            : base(p)
+        {
+            this.RegisterProperty("Radius", typeof(int), 50);
+            this.RegisterProperty("MinAngle", typeof(double), 0d);
+        }
+
+        internal override String XmlElementName
+        {
+            get { return "doughnut"; }
+        }
+
+        /// <summary>
+        /// The value is stored under "Radius" as an int; the getter casts it to int, so setting a
+        /// double and then reading it back fails the unboxing cast.
+        /// </summary>
+        public double InnerRadius
+        {
+            get { return (int)this.GetValue("Radius"); }
+            set { this.SetValue("Radius", value); }
+        }
+
+        public double MinAngle
+        {
+            get { return (double)this.GetValue("MinAngle"); }
+            set { this.SetValue("MinAngle", value); }
+        }
+    }
+}

@@ -1,0 +1,157 @@
+namespace Cylarel.Chart.CF.Regions
+{
+    using Cylarel.Chart.CF.ChartTypes;
+    using Cylarel.Chart.CF.Layout;
+    using System;
+    using System.Drawing;
+
+    /// <summary>
+    /// Summary description for MultiCategoryGrapRegion.
+    /// </summary>
+    internal class MultiCategoryGraphRegion :
+        GraphRegion
+
+    {
+      
+        /// <summary>
+        /// Multy category graph region
+        /// </summary>
+        public MultiCategoryGraphRegion()
+            : base()
+        {
+        }
+
+        #region Implementation of IChartRegion
+        /// <summary>
+        /// Function to preprocess the region
+        /// </summary>
+        public override void Prepare()
+        {
+			
+            base.Prepare();
+			ChartTypeProperties chartProp = new ChartTypeProperties(m_oChart.ChartType);
+			
+
+            // предполагаем,что если диаграмм делать по категориям , то их будет много, поэтому распределим
+            // на плоскости по ровной решетке        
+            int count = m_oChart.CategoryList.Count;
+            // Columns is the ceiling of the square root of the category count, so the grid is
+            // close to square. For example, 5 categories give 3 columns and 2 rows. With zero
+            // categories, columns is 0 and the block size divides by zero.
+            int columns = Convert.ToInt32(Math.Ceiling(Math.Sqrt(count)));
+            Size blockSize = new Size(
+                (int)((double)this.m_Size.Width / columns),
+                (int)(this.m_Size.Height / Math.Ceiling((double)count / columns)));
+
+            // если будут накладываться диаграммы - будем делать их в квадратике со стороной равной
+            // минимальному измерению рабочей области
+            double maxSize = (Math.Min(this.m_Size.Width, this.m_Size.Height));
+            // Stacked rings share one square whose side is the smaller area dimension. It is cut
+            // into count + 1 steps, so 4 categories in a 300-pixel square step by 60 pixels.
+            double blockinc = maxSize / ((m_oChart.CategoryList.Count) + 1);
+            
+            // процентное отношение внутреннего радиуса центральной круговой диаграммы к внешнему "вытаскиющее
+            //(если все диаграммы наложить) их из центра на поверхность\
+            int perc = (int)(blockinc);
+            // The outer square shrinks by a full step and its corner moves by half a step, so
+            // every ring keeps the same centre.
+            int halfPerc = (int)(blockinc / 2);
+            
+            // текущий размер наружного квадратика, в котором рисуется диаграмма - Для накладывающихся диаграмм
+            Size curSize = new Size(this.m_Size.Width, this.m_Size.Height);
+            // левый верхний угол диаграммы
+            Point location = new Point(0,0);
+            foreach (Layer oLayer in this.m_oLayerList)
+            {
+                // The row index restarts for each layer, so every layer lays its grid out from the
+                // top-left cell.
+                int j = 0;
+                for (int i = 0; i < m_oChart.CategoryList.Count;)
+                {
+                    // The inner loop advances both the category index and the column, and wraps to
+                    // the next row after the last column or the last category.
+                    for (int k = 0; k < columns && i < m_oChart.CategoryList.Count; i++, k++)
+                    {
+                        Point pt;
+                        if(oLayer.ChartType == ChartType.PieStacked)
+                        {
+                            // накладывающиеся диаграммы
+                            // размер диаграммы - размер внешнего квадратика
+                            blockSize = curSize;
+                            // Stacked rings ignore the grid. Each ring is drawn at the current
+                            // inset corner, at the size of the current shrinking square.
+                            pt = location;
+                        }
+                        else
+                        {
+                            // будем делать серии по сетке   
+                            pt = new Point(k * blockSize.Width, j * blockSize.Height);	
+                        }
+                        Category oCategory = m_oChart.CategoryList[i];
+                        
+                        SingleCategoryChart oChart = null;
+                        
+                        switch(oLayer.ChartType)
+                        {
+                            case ChartType.Doughnut:
+                                oChart = new DoughnutChart(m_oChart, blockSize, oLayer, oCategory);
+
+                                break;
+                            
+                            case ChartType.Funnel:
+                                oChart = new FunnelChart(this.m_oChart, blockSize, oLayer, oCategory);
+
+                                break;
+
+                            case ChartType.Pie:
+                            case ChartType.PieStacked:
+                                oChart = new PieChart(this.m_oChart, blockSize, oLayer, oCategory);
+
+                                // The inner radius is taken from maxSize before it is reduced
+                                // below. Each ring therefore keeps a hole one step narrower than
+                                // the square it is drawn in.
+                                if(oLayer.ChartType == ChartType.PieStacked)
+                                {
+                                    // все диаграмки - кольца с центром 1 - поэтому внутренний радиус для каждого
+                                    // следующего кольца сужается
+                                    ((PieChart)oChart).InnerRadius = (maxSize - blockinc) / 2;
+                                }
+
+                                break;
+
+                            case ChartType.Pyramid:
+                                oChart = new PyramidChart(this.m_oChart, blockSize, oLayer, oCategory);
+
+                                break;
+                        }
+                        
+                        // Chart types that are not listed create no chart, so the category is
+                        // skipped. For stacked pies the shrinking below still runs.
+                        if(oChart != null)
+                        {
+                            this.AppendChild(oChart);
+                            oChart.Draw(pt);
+                        }
+                        // The shrinking happens after drawing, so the first category gets the full
+                        // square and later ones are nested inside it.
+                        if(oLayer.ChartType == ChartType.PieStacked)
+                        {
+                            // вытаскивающиеся из "гнезда" круги -> то, что за внутренним кругом (мы его нарисовали сразу
+                            // же) должно быть меньше, чем внутренний круг, так что вычитаем наше отношение
+                            curSize = new Size(curSize.Width - perc, curSize.Height - perc);
+                            location = new Point(location.X + halfPerc, location.Y + halfPerc);
+                            
+                            maxSize -= blockinc;
+                        }
+                    }
+                    j++;
+                }
+
+                // Postprocessing runs once per layer, after all of that layer's categories are
+                // drawn.
+                Decorator.Postprocess(oLayer);
+            }
+        }
+        #endregion
+    }
+}

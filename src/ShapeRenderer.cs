@@ -1,0 +1,212 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using Cylarel.Chart.CF.Layout;
+using Cylarel.Chart.CF.Shapes;
+
+internal abstract class ShapeRenderer
+{
+    protected ShapeParameters m_oShapeParameters;
+
+    public abstract void Draw(ChartRegion oVisual, Cylarel.Chart.CF.Layout.Fill oFill);
+    public abstract Rectangle GetBounds();
+
+    protected ShapeRenderer(ShapeParameters oShapeParameters)
+    {
+        m_oShapeParameters = oShapeParameters;
+    }
+
+    /// <summary>
+    /// Returns null for null parameters, an unknown type, or parameters whose class does not match
+    /// their declared shape type.
+    /// </summary>
+    public static ShapeRenderer GetShape(ShapeParameters oShapeParameters)
+    {
+        ShapeRenderer oShape = null;
+
+        if (oShapeParameters != null)
+        {
+            switch (oShapeParameters.Type)
+            {
+                case ShapeType.Rectangle:
+                    if (oShapeParameters is RectangleShapeParameters)
+                        oShape = new RectangleShapeRenderer((RectangleShapeParameters)oShapeParameters);
+                    break;
+                case ShapeType.Pie:
+                    if (oShapeParameters is PieShapeParameters)
+                        oShape = new PieShapeRenderer((PieShapeParameters)oShapeParameters);
+                    break;
+                case ShapeType.Triangle:
+                    if (oShapeParameters is TriangleShapeParameters)
+                        oShape = new TriangleShapeRenderer((TriangleShapeParameters)oShapeParameters);
+                    break;
+                case ShapeType.Rhomb:
+                    if (oShapeParameters is RhombShapeParameters)
+                        oShape = new RhombShapeRenderer((RhombShapeParameters)oShapeParameters);
+                    break;
+                case ShapeType.Trapezium:
+                    if (oShapeParameters is TrapeziumShapeParameters)
+                        oShape = new TrapeziumShapeRenderer((TrapeziumShapeParameters)oShapeParameters);
+                    break;
+                default:
+                    break;
+            }
+        }
+
+        return oShape;
+    }
+
+    /// <summary>
+    /// Get an list of points that lie on the specified ellipse arc.
+    /// </summary>
+    /// <param name="oCenter">Central point of the ellipse.</param>
+    /// <param name="oAxisDistance">Distance from center to x- and y-axis.</param>
+    /// <param name="dStart">Start angle.</param>
+    /// <param name="dSweep">Arc sweep in degrees (280 means from dStart clockwise to dStart+280).</param>
+    /// <param name="iSegmentCount">Integer count of movements along the ellipse arc.</param>
+    /// <returns>List of points that lie on the specified ellipse arc.</returns>
+    protected List<Point> GetEllipseArc(Point oCenter, Point oAxisDistance, double dStart, double dSweep, int iSegmentCount)
+    {
+        List<Point> pointsList = new List<Point>();
+
+        // Normalises the angle into [0, 360); for example -30 becomes 330 and 450 becomes 90.
+        double dStartAngle = dStart - Math.Floor(dStart / 360) * 360;
+        // The names are swapped: dSin1 holds the cosine and dCos1 the sine of the start angle.
+        double dSin1 = Math.Cos(dStartAngle * Math.PI / 180);
+        double dCos1 = Math.Sin(dStartAngle * Math.PI / 180);
+
+        // A full 360 degree sweep would normalise the end angle back to the start, so it is pulled
+        // just short of 360.
+        if (dSweep == 360)
+            dSweep = 359.99999;
+
+        double dEndAngle = (dStart + dSweep) - Math.Floor((dStart + dSweep) / 360) * 360;
+        double dSin2 = Math.Cos(dEndAngle * Math.PI / 180);
+        double dCos2 = Math.Sin(dEndAngle * Math.PI / 180);
+
+        List<Point> quarter;
+
+        // An end angle of exactly 0 means the arc ends at 360, so it still counts as crossing the
+        // boundary.
+        if (0 <= dStartAngle && dStartAngle < 90) // 0 - 90
+            if (dEndAngle > 90 || dEndAngle == 0)
+            {
+                // 0 - 90
+                quarter = GetEllipseArc(oCenter, oAxisDistance, dStartAngle, 90 - dStartAngle, iSegmentCount);
+                pointsList.AddRange(quarter);
+
+                quarter = GetEllipseArc(oCenter, oAxisDistance, 90, dEndAngle - 90, iSegmentCount);
+                pointsList.AddRange(quarter);
+
+                return pointsList;
+            }
+
+        if (90 <= dStartAngle && dStartAngle < 180) // 90 - 180
+            if (dEndAngle > 180 || dEndAngle == 0)
+            {
+                // 90 - 180
+                quarter = GetEllipseArc(oCenter, oAxisDistance, dStartAngle, 180 - dStartAngle, iSegmentCount);
+                pointsList.AddRange(quarter);
+
+                quarter = GetEllipseArc(oCenter, oAxisDistance, 180, dEndAngle - 180, iSegmentCount);
+                pointsList.AddRange(quarter);
+
+                return pointsList;
+            }
+
+        if (180 <= dStartAngle && dStartAngle < 270) // 180 - 270
+            if (dEndAngle > 270 || dEndAngle == 0)
+            {
+                // 180 - 270
+                quarter = GetEllipseArc(oCenter, oAxisDistance, dStartAngle, 270 - dStartAngle, iSegmentCount);
+                pointsList.AddRange(quarter);
+
+                quarter = GetEllipseArc(oCenter, oAxisDistance, 270, dSweep - 270 + dStartAngle, iSegmentCount);
+                pointsList.AddRange(quarter);
+
+                return pointsList;
+            }
+
+        double xDistance = oAxisDistance.X; // X axis
+        double yDistance = oAxisDistance.Y; // Y axis
+
+        // X coordinate where a ray at the given angle meets the ellipse, relative to the centre.
+        double xIntersection = xDistance * yDistance * dSin1 / Math.Sqrt(yDistance*yDistance*dSin1*dSin1 + xDistance*xDistance*dCos1*dCos1);
+        double yIntersection = xDistance * yDistance * dSin2 / Math.Sqrt(yDistance*yDistance*dSin2*dSin2 + xDistance*xDistance*dCos2*dCos2);
+
+        double deltaX = yIntersection - xIntersection;
+        // The x range is split into iSegmentCount equal steps, giving iSegmentCount + 1 points
+        // including both ends; a count of 0 divides by zero.
+        double delta = Math.Abs(deltaX) / iSegmentCount;
+
+        if (deltaX > 0)
+        {
+            // Y is positive in the first two quarters, which in screen coordinates are the lower
+            // half.
+            double nSign = (0 <= dStartAngle && dStartAngle < 180) ? 1 : -1;
+
+            for (int i = 0; i <= iSegmentCount; i++)
+            {
+                double deltaXStep = xIntersection + i * delta;
+                // Clamped at zero so rounding cannot give Sqrt a negative value at the arc's end.
+                double templeOfX = Math.Max(xDistance * xDistance - deltaXStep*deltaXStep, 0);
+                double deltaYStep = nSign * yDistance * Math.Sqrt(templeOfX) / xDistance;
+                pointsList.Add(new Point((int)Math.Round(deltaXStep + oCenter.X), (int)Math.Round(deltaYStep + oCenter.Y)));
+            }
+        }
+        else if (deltaX < 0)
+        {
+            double nSign = (0 <= dStartAngle && dStartAngle < 180) ? 1 : -1;
+
+            for (int i = 0; i <= iSegmentCount; i++)
+            {
+                double deltaXStep = xIntersection - i * delta;
+                double templeOfX = Math.Max(xDistance * xDistance - deltaXStep*deltaXStep, 0);
+                double deltaYStep = nSign * yDistance * Math.Sqrt(templeOfX) / xDistance;
+                pointsList.Add(new Point((int)Math.Round(deltaXStep + oCenter.X), (int)Math.Round(deltaYStep + oCenter.Y)));
+            }
+        }
+        else
+        {
+            xIntersection = xDistance * yDistance * dCos1 / Math.Sqrt(yDistance * yDistance * dSin1 * dSin1 + xDistance * xDistance * dCos1 * dCos1);
+            yIntersection = xDistance * yDistance * dCos2 / Math.Sqrt(yDistance * yDistance * dSin2 * dSin2 + xDistance * xDistance * dCos2 * dCos2);
+
+            deltaX = yIntersection - xIntersection;
+            delta = Math.Abs(deltaX) / iSegmentCount;
+
+            if (deltaX > 0)
+            {
+                double nSign = (0 <= dStartAngle && dStartAngle < 180) ? 1 : -1;
+
+                for (int i = 0; i <= iSegmentCount; i++)
+                {
+                    double deltaXStep = xIntersection + i * delta;
+                    double templeOfX = Math.Max(yDistance * yDistance - deltaXStep * deltaXStep, 0);
+                    double deltaYStep = nSign * xDistance * Math.Sqrt(templeOfX) / yDistance;
+                    pointsList.Add(new Point((int)Math.Round(deltaYStep + oCenter.X), (int)Math.Round(deltaXStep + oCenter.Y)));
+                }
+            }
+            else if (deltaX < 0)
+            {
+                double nSign = (0 <= dStartAngle && dStartAngle < 180) ? 1 : -1;
+
+                for (int i = 0; i <= iSegmentCount; i++)
+                {
+                    double deltaXStep = xIntersection - i * delta;
+                    double templeOfX = Math.Max(yDistance * yDistance - deltaXStep * deltaXStep, 0);
+                    double deltaYStep = nSign * xDistance * Math.Sqrt(templeOfX) / yDistance;
+                    pointsList.Add(new Point((int)Math.Round(deltaYStep + oCenter.X), (int)Math.Round(deltaXStep + oCenter.Y)));
+                }
+            }
+        }
+        return pointsList;
+    }
+
+    /// <summary>
+    /// The region covers the bounding rectangle, not the exact outline of the shape.
+    /// </summary>
+    public Region Region
+    {
+        get { return new Region(GetBounds()); }
+    }
+}

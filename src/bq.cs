@@ -1,0 +1,335 @@
+using System.Collections.Generic;
+using System.Drawing;
+using System.Xml.XPath;
+using Cylarel.Chart.CF.Layout;
+using Cylarel.Chart.CF.Data;
+
+internal partial class StepLineRenderer : CategoryRenderer
+{
+    /// <summary>
+    /// One map per series, keyed by category index, plus one more at index SeriesList.Count used as
+    /// the zero line.
+    /// </summary>
+    protected Dictionary<int, StepLineSegment>[] m_oSegments;
+    protected StepLine m_oLineSettings;
+    public StepLineRenderer(ChartSettings oChart, Size oSizeOfLayer, ChartDataModel oDataSource, ChartLayoutContext oReservedSpace, StepLine oLineSettings) : base(oChart, oSizeOfLayer, oDataSource, oReservedSpace)
+    {
+        m_oLineSettings = oLineSettings;       
+        m_oSegments = PrepareLineSegments(oSizeOfLayer);        
+    }
+
+    /// <summary>
+    /// The zero line is only drawn when the chart has series.
+    /// </summary>
+    public override void Prepare()
+    {
+        if (m_oChart.SeriesList.Count > 0)
+            DrawZeroLine();
+    }
+
+    /// <summary>
+    /// A point at or below the bottom edge moves up by half the padding. In a stacked chart, for
+    /// every series but the last or when dResult is 1, it moves up by dResult times half the gap
+    /// plus half the padding; otherwise a point at the top edge moves down by half the padding.
+    /// </summary>
+    protected Point DecreaseY(Point oPoint, double dResult, int iSeries, int iPadding)
+    {
+        if (oPoint.Y >= m_Size.Height) 
+            oPoint.Y -= iPadding / 2;
+       	else
+        {
+            if (m_oLayer.ChartTypeProperties.IsStackedChart && (iSeries < m_oLayer.SeriesList.Count - 1 || dResult == 1))
+            {
+                oPoint.Y -= (int)(dResult * (m_oChart.Element.Gap / 2d + iPadding / 2d));
+            }
+            else
+            {
+                if (oPoint.Y <= 1)
+                    oPoint.Y += iPadding / 2;
+            }
+        }
+
+        return oPoint;
+    }
+
+    /// <summary>
+    /// For stacked charts after the first series the base is the high point of the nearest earlier
+    /// series with a segment in this category. Without one, and with bAutoStartZero, the zero line
+    /// is used; null means no base.
+    /// </summary>
+    protected SegmentPoint GetBasePoint(Dictionary<int, StepLineSegment>[] oSegments, int iSeries, int iCategory, bool bAutoStartZero)
+    {
+        SegmentPoint oBasePoint = null;
+        if (m_oLayer.ChartTypeProperties.IsStackedChart && iSeries > 0)
+        {
+            // use value of point one series higher
+            for (int i = iSeries - 1; i >= 0; i--)
+            {
+                if (oSegments[i].ContainsKey(iCategory))
+                {
+                    StepLineSegment oPrevSegment = oSegments[i][iCategory];
+                    oBasePoint = oPrevSegment.HighPoint;
+                    break;
+                }
+            }
+    
+            if (oBasePoint == null)
+            {
+                // try to use the zero line
+                if (bAutoStartZero)
+                    oBasePoint = oSegments[m_oLayer.SeriesList.Count][iCategory].HighPoint;
+
+            }
+        }
+        else if (bAutoStartZero && oSegments[m_oLayer.SeriesList.Count].ContainsKey(iCategory))
+        {
+            // use the zero line
+            oBasePoint = oSegments[m_oLayer.SeriesList.Count][iCategory].HighPoint;
+        }
+
+        return oBasePoint;
+    }
+}
+
+/// <summary>
+/// Collects the points that fall on one x position and keeps the first, highest-Y, lowest-Y and
+/// last of them.
+/// </summary>
+internal class StepLineSegment
+{
+    private int m_X;
+    private SegmentPoint m_First;
+    private SegmentPoint m_High;
+    private SegmentPoint m_Low;
+    private SegmentPoint m_Last;
+
+    /// <summary>
+    /// Stays true while only one point is inserted; then the segment draws as a single point.
+    /// </summary>
+    private bool m_bIsDirect = true;
+
+    private ChartSettings m_oChart;
+    private ChartDataModel m_oDataSource;
+	private CategoryRenderer m_oLayer;
+    private StepLine m_oLineSettings;
+	private Series m_oSeries;
+
+    public StepLineSegment(int x, ChartSettings oChart, ChartDataModel oDataSource, CategoryRenderer oLayer, StepLine oLineSettings)
+    {
+        m_X = x;
+        m_oChart = oChart;
+        m_oDataSource = oDataSource;
+        m_oLayer = oLayer;
+        m_oLineSettings = oLineSettings;
+    }
+
+    /// <summary>
+    /// The first point fills all four slots. Later points without a position only become Last, so
+    /// High and Low track only positioned points.
+    /// </summary>
+    public void Insert(SegmentPoint oPoint)
+    {
+        if (m_First == null)
+        {
+            m_First = m_High = m_Low = m_Last = oPoint;
+            return;
+        }
+        
+        m_bIsDirect = false;
+
+        if (!oPoint.Point.HasValue)
+        {
+            m_Last = oPoint;
+            return;
+        }
+        
+        if (m_High.Point.HasValue)
+        {
+            // Larger Y is lower on screen, so High holds the largest Y and Low the smallest.
+            if (m_High.Point.Value.Y < oPoint.Point.Value.Y)
+                m_High = oPoint;
+        }
+        else
+            m_High = oPoint;
+
+        if (m_Low.Point.HasValue)
+        {
+            if (m_Low.Point.Value.Y > oPoint.Point.Value.Y)
+                m_Low = oPoint;
+        }
+        else
+        {
+            m_Low = oPoint;
+        }
+        
+        m_Last = oPoint;
+    }
+
+    /// <summary>
+    /// Only valid after a first insert; m_First is null before that.
+    /// </summary>
+    public BrakeStatus Status
+    {
+        get
+        {
+            if (!m_First.Point.HasValue)
+                return BrakeStatus.BrakeAtStart;
+
+            if (!m_Last.Point.HasValue)
+                return BrakeStatus.BrakeAtEnd;
+
+            return BrakeStatus.NoBrakes;
+        }
+    }
+    
+    /// <summary>
+    /// Appends first, high, low and last in that order, skipping points without a position. Some
+    /// may repeat the same point.
+    /// </summary>
+    public void AddSegment(List<Point> psPoints)
+	{
+        if (this.m_bIsDirect)
+        {
+            if (m_First.Point.HasValue)
+            {
+                psPoints.Add(m_First.Point.Value);
+                return;
+            }
+            else
+            {
+                return;
+            }
+        } else
+        {
+            if (m_First.Point.HasValue)
+                psPoints.Add(m_First.Point.Value);
+            if (m_High.Point.HasValue)
+                psPoints.Add(m_High.Point.Value);
+            if (m_Low.Point.HasValue)
+                psPoints.Add(m_Low.Point.Value);
+            if (m_Last.Point.HasValue)
+                psPoints.Add(m_Last.Point.Value);
+        }
+	}
+
+    public int X
+    {
+        get
+        {
+            return m_X;
+        }
+    }
+
+    /// <summary>
+    /// Values come from the chart's data when the category has an original, otherwise from this
+    /// renderer's model. The series set by the four-argument overload overrides the point's own for
+    /// drawing.
+    /// </summary>
+    private void ShowDataPointAndLabel(SegmentPoint point, bool showDataPoint, int dataPointSize, Size sizeOfLayer)
+	{
+		if (point.Point.HasValue && point.ShowDataPoint)
+        {
+		    Series  oSeries = (this.m_oSeries == null ? point.Series : this.m_oSeries);
+            DataPoint data = null;
+            if (point.Category.Original != null)
+                data = this.m_oChart.Data[point.Category.Original, point.Series.Original];
+            else
+                data = this.m_oDataSource.Data[point.Category, point.Series];
+
+            Point oPoint = point.Point.Value;
+            if (showDataPoint && data.ShowDataPoint)
+            {
+                ShapeParameters oPrimitive = m_oLayer.CreateShape(oSeries, new Size(dataPointSize, dataPointSize));
+                ShapeArea oFilledPrimitive = new ShapeArea(oSeries.Fill, oPrimitive);
+                m_oLayer.AppendChild(oFilledPrimitive);
+                oFilledPrimitive.Draw(new Point(oPoint.X - dataPointSize / 2, oPoint.Y - dataPointSize / 2));
+                oFilledPrimitive.BindCategorySeries(point.Category, oSeries);
+            }
+            
+            if (m_oChart.Element.ShowValues && data.ShowLabel)
+            {
+			    RotatedText element = m_oDataSource.CreateLabel(point.Category, point.Series);
+                m_oLayer.AppendChild(element);
+                element.Size = element.TextSize;
+                if (element != null)
+                {
+                    ElementLabelLocation elementLabelLocation = data.LabelLocation;
+                    switch (elementLabelLocation)
+                    {
+                        case ElementLabelLocation.Left:
+                            oPoint.X = (oPoint.X - dataPointSize) - element.TextSize.Width;
+                            oPoint.Y = oPoint.Y - element.TextSize.Height / 2;
+                            break;
+                        case ElementLabelLocation.Right:
+                            // A label that would overflow the right edge is moved to the left side
+                            // of the point.
+                            oPoint.X = (oPoint.X + dataPointSize) + element.TextSize.Width > sizeOfLayer.Width ? (oPoint.X - dataPointSize) - element.TextSize.Width : oPoint.X + dataPointSize;
+                            oPoint.Y = oPoint.Y - element.TextSize.Height / 2;
+                            break;
+                        case ElementLabelLocation.Top:
+                            oPoint.X = oPoint.X - element.TextSize.Width / 2;
+                            oPoint.Y = (oPoint.Y - dataPointSize) - element.TextSize.Height;
+                            break;
+                        case ElementLabelLocation.Bottom:
+                            oPoint.X = oPoint.X - element.TextSize.Width / 2;
+                            oPoint.Y = oPoint.Y + dataPointSize;
+                            break;
+                    }
+    
+                    // keep the label inside the layer
+                    if (elementLabelLocation == ElementLabelLocation.Left || elementLabelLocation == ElementLabelLocation.Right)
+                    {
+                        if (oPoint.Y < 0)
+                            oPoint.Y = 0;
+    
+                        if (oPoint.Y > sizeOfLayer.Height - element.TextSize.Height)
+                            oPoint.Y = sizeOfLayer.Height - element.TextSize.Height;
+                    }
+                    else if (elementLabelLocation == ElementLabelLocation.Top || elementLabelLocation == ElementLabelLocation.Bottom)
+                    {
+                        if (oPoint.X < 0)
+                            oPoint.X = 0;
+    
+                        if (oPoint.X > sizeOfLayer.Width - element.TextSize.Width)
+                            oPoint.X = sizeOfLayer.Width - element.TextSize.Width;
+                    }
+			        element.Draw(oPoint);
+			        element.BindCategorySeries(point.Category, oSeries);
+                }
+            }
+        }
+	}
+
+	/// <summary>
+	/// The override series applies only for this call and is cleared afterwards.
+	/// </summary>
+	public void ShowDataPointsAndLabels(bool zero, int dataPointGap, Size sizeOfLayer, Series seriesSettings)
+	{
+		this.m_oSeries = seriesSettings;
+        this.ShowDataPointsAndLabels(zero, dataPointGap, sizeOfLayer);
+		this.m_oSeries = null;
+	}
+
+    public void ShowDataPointsAndLabels(bool zero, int dataPointGap, Size sizeOfLayer)
+    {
+        if (this.m_bIsDirect)
+        {
+            this.ShowDataPointAndLabel(this.m_First, zero, dataPointGap, sizeOfLayer);
+        }
+        else
+        {
+            this.ShowDataPointAndLabel(this.m_First, zero, dataPointGap, sizeOfLayer);
+            this.ShowDataPointAndLabel(this.m_High, zero, dataPointGap, sizeOfLayer);
+            this.ShowDataPointAndLabel(this.m_Low, zero, dataPointGap, sizeOfLayer);
+            this.ShowDataPointAndLabel(this.m_Last, zero, dataPointGap, sizeOfLayer);
+        }
+    }
+
+    public SegmentPoint HighPoint
+    {
+		get
+		{
+			return this.m_High;
+		}
+    }
+}
