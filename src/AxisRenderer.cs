@@ -138,7 +138,7 @@ class AxisRenderer : ChartRegion, ChartLayoutContext
 		// Titles sit at the bottom by default; only a left-aligned value axis places its title at
 		// the top.
 		Point locationTitle = new Point(0, m_Size.Height - m_TitleSize.Height);
-		bool bIsOnTheLeft1 = m_oValueAxis == null || m_oValueAxis.Alignment == ValueAxis.ValueAxisPosition.Left;
+		bool bIsOnTheLeft1 = m_oValueAxis == null || m_oValueAxis.Alignment == AxisAlignment.Left;
 		if (m_oValueAxis != null)
 			if (bIsOnTheLeft1)
 				locationTitle = new Point(0, 0);
@@ -162,7 +162,7 @@ class AxisRenderer : ChartRegion, ChartLayoutContext
 		if (isScatterXY)
 			multiplier = m_Size.Width / (double)m_oChartSettings.ChartSpecific.ScatterXY.XScale;
 
-		bool bIsOnTheLeft = m_oValueAxis != null && m_oValueAxis.Alignment == ValueAxis.ValueAxisPosition.Left;
+		bool bIsOnTheLeft = m_oValueAxis != null && m_oValueAxis.Alignment == AxisAlignment.Left;
 		if (bIsOnTheLeft)
 		{
 			y = m_TitleSize.Height + AxisRenderer.BlankSpace;
@@ -251,7 +251,7 @@ class AxisRenderer : ChartRegion, ChartLayoutContext
 		// The axis line is drawn at the top of the region unless the value axis is on the left,
 		// where it lies below labels and ticks.
 		int _0Range = 0;
-		bool bIsOnTheLeft = m_oValueAxis != null && m_oValueAxis.Alignment == ValueAxis.ValueAxisPosition.Left;
+		bool bIsOnTheLeft = m_oValueAxis != null && m_oValueAxis.Alignment == AxisAlignment.Left;
 		if (bIsOnTheLeft)
 		{
 			y = m_TitleSize.Height + AxisRenderer.BlankSpace;

@@ -7,15 +7,202 @@ using Cylarel.Chart.CF.Data;
 using Cylarel.Chart.CF.Regions;
 
 /// <summary>
-/// Category label area that carries an inner radius, which stays 0 unless it is set.
+/// Draws one category of the layer as a pie, one slice per series, with gaps between slices and
+/// a minimum slice angle. The inner radius places the value labels; left at 0 it becomes half
+/// the outer radius when the pie is prepared.
 /// </summary>
-internal class DoughnutLayout : CategoryLabelArea
+internal class PieRenderer : CategoryLabelArea
 {
 	private double innerRadius = 0.0;
 	
-	public DoughnutLayout ( ChartSettings aoChartSettings , Size aoSize , ChartDataModel aoFigure , Category aoCategory ) : base(aoChartSettings, aoSize, aoFigure, aoCategory)
+	public PieRenderer ( ChartSettings aoChartSettings , Size aoSize , ChartDataModel aoFigure , Category aoCategory ) : base(aoChartSettings, aoSize, aoFigure, aoCategory)
 	{
 	}
+
+	override public void Prepare()
+	{
+		base.Prepare();
+        if ( m_oLayer.SeriesList.Count > 0 &&
+		m_oGraphArea.Height > 0 && m_oGraphArea.Width > 0 && 
+			m_oCategory.Total != 0 )
+		{
+			double ldOuterRadius = Math.Min(m_oGraphArea.Width, m_oGraphArea.Height)/2d;
+			Point oCenter = 
+				new Point(m_oGraphArea.X + m_oGraphArea.Width/2,
+				m_oGraphArea.Y + m_oGraphArea.Height/2);
+
+			// Zero means unset, so the label ring defaults to half the outer radius; a value
+			// set through InnerRadius is kept.
+			if ( innerRadius == 0 )
+			{
+				innerRadius = ldOuterRadius * 0.5;
+			}
+
+			// calculate angles
+			FunnelSlice[] aoValues = new FunnelSlice[m_oLayer.SeriesList.Count];
+			int aiValueCount = 0;
+			for( int i=0; i < m_oLayer.SeriesList.Count; i ++ )
+			{
+				Series loSeries = (Series)m_oLayer.SeriesList[i];
+				double ldY = (double)m_oLayer.Data[ m_oCategory.Index, loSeries.Index];
+				if( !double.IsNaN( ldY ) && ldY != 0 )
+				{
+					aoValues[aiValueCount] = new FunnelSlice( i, ldY );
+					aiValueCount ++;
+				}
+			}
+			// available angle
+			double ldAngle = 360 - ( m_oChart.Element.Gap > 0 && aiValueCount > 1 ? aiValueCount * m_oChart.Element.Gap : 0 );
+
+			FunnelSlice[] aoSortedValues = new FunnelSlice[aiValueCount];
+			Array.Copy( aoValues, 0, aoSortedValues, 0, aiValueCount );
+			
+			// Ascending order lets the smallest slices be raised to the minimum angle first,
+			// with the later, larger slices sharing whatever angle is left.
+			Array.Sort( aoSortedValues, valueComparison );
+
+			// The minimum angle is capped at an equal share per series so the raised slices
+			// cannot need more than the available angle, e.g. 340 over 4 series caps it at 85.
+			double ldAngleLimit = m_oChart.ChartSpecific.Pie.MinAngle > ldAngle/m_oLayer.SeriesList.Count ? ldAngle/m_oLayer.SeriesList.Count : m_oChart.ChartSpecific.Pie.MinAngle;
+			double[] aoAngleValues = new double[m_oLayer.SeriesList.Count];
+			double ldTotal = m_oCategory.Total;
+		
+			double ldTotalAngle = ldAngle;
+			for(int i=0;i< aiValueCount; i ++ )
+			{
+				double ldValue = aoSortedValues[i].Value;
+				if( !double.IsNaN( ldValue ) && ldValue != 0 )
+				{
+					// Each slice gets its share of the angle and value still left, so angle
+					// taken by raised small slices is removed from the larger ones.
+					aoAngleValues[aoSortedValues[i].Index] = ldTotalAngle * Math.Abs(ldValue)/ldTotal;
+					if ( aoAngleValues[aoSortedValues[i].Index] < ldAngleLimit ) 
+					{
+						aoAngleValues[aoSortedValues[i].Index] = ldAngleLimit;
+					}
+					// FunnelSlice holds the absolute value, so this subtracts a positive
+					// amount even when the input was negative.
+					ldTotal -= ldValue;
+					ldTotalAngle -= aoAngleValues[aoSortedValues[i].Index];
+				}
+			}
+			// calculate angles for series
+			double ldPrevAngle = 0;
+			// draw whole slices
+			for( int i=0; i < m_oLayer.SeriesList.Count; i ++ )
+            {
+                Series loSeries = (Series)m_oLayer.SeriesList[i];
+				double ldY = (double)m_oLayer[ m_oCategory, loSeries ];
+				if( !double.IsNaN( ldY ) && ldY != 0 )
+				{
+					if ( aiValueCount > 1 )
+					{
+						// The gap goes before each slice, so the first slice starts at Gap
+						// rather than 0.
+						ldPrevAngle += m_oChart.Element.Gap;
+					}
+					double ldAngleY = aoAngleValues[i];
+					double ldAngleCurr = ldPrevAngle + ldAngleY;
+					if ( ldAngleCurr > 360 ) { ldAngleCurr = 360; }
+				
+				
+					PieShapeParameters loPie = new PieShapeParameters( oCenter, ldOuterRadius, ldPrevAngle, ldAngleCurr );
+					if( loPie != null )
+					{
+						ShapeArea loPieRegion = new ShapeArea( loSeries.Fill, loPie );
+						this.AppendChild( (ChartRegion)loPieRegion );
+						loPieRegion.Draw( new Point() );
+						loPieRegion.BindCategorySeries( m_oCategory, loSeries );
+					}
+					ldPrevAngle = ldAngleCurr;
+				}
+			}
+
+			// show values
+			if ( m_oChart.Element.ShowValues ) 
+			{
+				// Walks the slices again with the same gap and angle rules so each label lands
+				// in the middle of its slice.
+				ldPrevAngle = 0;
+				for( int i=0; i < m_oLayer.SeriesList.Count; i ++ )
+				{
+					Series loSeries = (Series)m_oLayer.SeriesList[i];
+					double ldY = (double)m_oLayer[ m_oCategory, loSeries ];
+					if( !double.IsNaN( ldY ) && ldY != 0 )
+					{
+						if ( aiValueCount > 1 )
+						{
+							ldPrevAngle += m_oChart.Element.Gap;
+						}
+
+						double ldAngleY = aoAngleValues[i];
+						double ldAngleCurr = ldPrevAngle + ldAngleY;
+						if ( ldAngleCurr > 360 ) { ldAngleCurr = 360; }
+
+						DataPoint loData = (DataPoint)m_oLayer.Data[m_oCategory, loSeries];
+						if ( loData.ShowLabel )
+						{
+							double ldMiddleAngle = ldPrevAngle + ldAngleY/2;
+
+							// special case for full pies
+							if( Math.Abs( ldY ) == m_oCategory.Total )
+							{
+								ldMiddleAngle = 270; // special case, I need it top most
+							}
+
+							double ldRotate = 0;
+							// Each label is turned to lie along its radius, using 90 or 270
+							// minus the angle so the text is never upside down.
+							if ( (0 <= ldMiddleAngle) && (ldMiddleAngle <= 90) ) 
+							{
+								ldRotate = 90 - ldMiddleAngle;
+							} 
+							else if ( (90 < ldMiddleAngle) && (ldMiddleAngle <= 180)) 
+							{
+								ldRotate = 90 - ldMiddleAngle;
+							} else if ( (180 < ldMiddleAngle) && (ldMiddleAngle <= 270))
+							{
+								ldRotate = 270 - ldMiddleAngle;
+							} 
+							else if ( (270 < ldMiddleAngle) && (ldMiddleAngle <= 360))
+							{
+								ldRotate = 270 - ldMiddleAngle;
+							}
+											
+				
+							// Label centre sits midway between the inner and outer radius,
+							// e.g. outer 100 and inner 50 give a radius of 75.
+							double ldLabelOffsetX = oCenter.X + (ldOuterRadius + innerRadius) * Math.Cos(Math.PI*ldMiddleAngle/180) / 2;
+							double ldLabelOffsetY = oCenter.Y + (ldOuterRadius + innerRadius) * Math.Sin(Math.PI*ldMiddleAngle/180) / 2;
+						
+							// change rotation
+							int aiOldRotation = m_oChart.Element.Label.Rotation;
+							m_oChart.Element.Label.SetValueInternal(Label.Rotation_Str, (int)ldRotate, false);
+						
+							RotatedText loNumberFont = m_oLayer.CreateLabel( m_oCategory, loSeries );
+							this.AppendChild( (ChartRegion)loNumberFont );
+
+							double ldTextSize;
+							Size loTextSize = loNumberFont.TextSize;
+							ldTextSize = Math.Max( loTextSize.Width, loNumberFont.TextSize.Height );
+							ldLabelOffsetX -= ldTextSize/2;
+							ldLabelOffsetY -= ldTextSize/2;
+							
+							// A square as wide as the longer text side keeps the rotated text
+							// inside its box.
+							loNumberFont.Size = new Size( (int)ldTextSize, (int)ldTextSize );
+							loNumberFont.Draw( new Point((int)ldLabelOffsetX,(int)ldLabelOffsetY) );
+							m_oChart.Element.Label.SetValueInternal(Label.Rotation_Str, aiOldRotation, false);
+
+						}
+
+						ldPrevAngle = ldAngleCurr;
+
+					}
+				}
+			}
+		}
+    }
 
 	internal double InnerRadius
 	{
@@ -41,16 +228,192 @@ internal class DoughnutLayout : CategoryLabelArea
 }
 
 
-internal class SortedSeriesLayout : CategoryLabelArea
+/// <summary>
+/// Draws one category as a pyramid: every non-zero series value becomes a horizontal slice,
+/// stacked upward from the bottom of the graph area.
+/// </summary>
+internal class PyramidRenderer : CategoryLabelArea
 {
 	private static Comparison<FunnelSlice> valueComparison = new Comparison<FunnelSlice>(CompareByValue);
 	
-	public SortedSeriesLayout ( ChartSettings aoChartSettings , Size aoSize , ChartDataModel aoFigure , Category aoCategory ) : base(aoChartSettings, aoSize, aoFigure, aoCategory)
+	public PyramidRenderer ( ChartSettings aoChartSettings , Size aoSize , ChartDataModel aoFigure , Category aoCategory ) : base(aoChartSettings, aoSize, aoFigure, aoCategory)
 	{
 	}
 
 	/// <summary>
-	/// Same ascending-by-Value comparison as in DoughnutLayout.
+	/// Builds the slice regions, and their labels if values are shown. Nothing is drawn when
+	/// there are no series, the graph area is empty, or the category total is zero, because the
+	/// total is used as a divisor.
+	/// </summary>
+	public override void Prepare()
+	{
+	    base.Prepare();
+
+		if (m_oLayer.SeriesList.Count > 0 && m_oGraphArea.Height > 0 && m_oGraphArea.Width > 0 && m_oCategory.Total != 0)
+		{
+		    // Holds only the NaN-free, non-zero values, packed at the front and tagged with
+		    // their series index. iCount is how many entries are filled.
+		    FunnelSlice[] aoValues = new FunnelSlice[m_oLayer.SeriesList.Count];
+		    int iCount = 0;
+
+		    for (int i = 0; i < m_oLayer.SeriesList.Count; i++)
+		    {
+		        Series oSeries = m_oLayer.SeriesList[i];
+		        double lfVal = m_oLayer[m_oCategory, oSeries];
+
+		        if (!double.IsNaN(lfVal) && lfVal != 0)
+		        {
+                    aoValues[iCount] = new FunnelSlice(i, lfVal);
+		            iCount++;
+		        }
+		    }
+
+		    // Gaps sit only between slices, so n slices lose (n - 1) gaps. For example, 3
+		    // slices with a gap of 10 leave Height - 20 for the slices themselves.
+		    double lfTotalHeight = m_oGraphArea.Height - ((m_oChart.Element.Gap > 0 && iCount > 1) ? (iCount - 1) * m_oChart.Element.Gap : 0);
+		    FunnelSlice[] aoSortedValues = new FunnelSlice[iCount];
+		    Array.Copy(aoValues, 0, aoSortedValues, 0, iCount);
+		    // Heights are handed out from the smallest value upward. The minimum-height clamp
+		    // then takes its space first, and the larger values share what remains.
+		    Array.Sort(aoSortedValues, valueComparison);
+
+		    // The minimum height is capped at an even share of the height per series, so
+		    // clamping alone cannot use up more than the total height.
+		    double lfMinHeight = (m_oChart.ChartSpecific.Pyramid.MinHeight > lfTotalHeight/m_oLayer.SeriesList.Count) ? lfTotalHeight/m_oLayer.SeriesList.Count : m_oChart.ChartSpecific.Pyramid.MinHeight;
+
+		    // Indexed by series position, not by sorted position, so the drawing loop below
+		    // can look heights up in original series order.
+		    double[] heights = new double[m_oLayer.SeriesList.Count];
+		    double lfTotal = m_oCategory.Total;
+		    double lfRemainedHeight = lfTotalHeight;
+		    // Each value gets its share of the height still unassigned, relative to the total
+		    // still unassigned. With values 10, 30, 60 and 100 px: 10 gets 10 px, then 30 of
+		    // the remaining 90 gets 30 px, then 60 gets the last 60 px. When a small value is
+		    // raised to the minimum, the larger values are scaled into the smaller remainder.
+		    for (int i = 0; i < iCount; i++)
+		    {
+		        double lfVal = aoSortedValues[i].Value;
+		        if (!double.IsNaN(lfVal) && lfVal != 0)
+		        {
+		            heights[aoSortedValues[i].Index] = lfRemainedHeight*Math.Abs(lfVal)/lfTotal;
+		            if (heights[aoSortedValues[i].Index] < lfMinHeight)
+		            {
+		                heights[aoSortedValues[i].Index] = lfMinHeight;
+		            }
+		            lfTotal -= lfVal;
+		            lfRemainedHeight -= heights[aoSortedValues[i].Index];
+		        }
+		    }
+
+		    // The slope is fixed by the graph area: a slice of height h is h * Width / Height
+		    // wide. With a 200 x 100 area, a 40 px slice is 80 px wide, and each side moves in
+		    // by 40 px for the next slice.
+		    double lfFactor = ((double)m_oGraphArea.Width/(2*m_oGraphArea.Height));
+
+		    // Holds left, bottom, right and top in graph-area coordinates, starting at the
+		    // full-width base. Each slice shrinks this toward the apex.
+		    double[] aoParameters = new double[4] { 0, m_oGraphArea.Height, m_oGraphArea.Width, m_oGraphArea.Height };
+            // Slices are placed bottom-up in series order, not in sorted order.
+            for (int i = 0; i < iCount; i++)
+			{
+                Series oSeries = m_oLayer.SeriesList[aoValues[i].Index];
+			    double lfTempValue = aoValues[i].Value;
+				double lfCurrentHeight;
+
+                if (!double.IsNaN(lfTempValue) && lfTempValue != 0)
+                {
+			        lfCurrentHeight = heights[aoValues[i].Index];
+                    if (lfCurrentHeight != 0)
+                    {
+                        double lfCurrentWidth = 2 * lfCurrentHeight * lfFactor;
+                        // The top width is the current base narrowed by the slice width. The
+                        // trapezium therefore spans the current base and tapers inward by half
+                        // that width on each side.
+                        double lfCurrentTopWidth = aoParameters[2] - aoParameters[0] - lfCurrentWidth;
+
+                        TrapeziumShapeParameters oParameters = new TrapeziumShapeParameters(new Rectangle((int)aoParameters[0], (int)(aoParameters[1] - lfCurrentHeight), (int)(aoParameters[2] - aoParameters[0]), (int)lfCurrentHeight), lfCurrentTopWidth, false, false, new Rectangle(0, 0, 0, 0));
+
+                        if (oParameters != null)
+                        {
+                            ShapeArea oRegion = new ShapeArea(oSeries.Fill, oParameters);
+                            AppendChild(oRegion);
+                            oRegion.Draw(new Point(m_oGraphArea.X, m_oGraphArea.Y));
+
+                            oRegion.BindCategorySeries(m_oCategory, oSeries);
+                        }
+
+                        aoParameters[0] += lfCurrentWidth / 2;
+                        aoParameters[1] -= lfCurrentHeight;
+                        aoParameters[2] -= lfCurrentWidth / 2;
+                        aoParameters[3] -= lfCurrentHeight;
+
+                        // A gap also narrows the next slice, using the same slope as the
+                        // slices, so the outline stays one straight line.
+                        if (m_oChart.Element.Gap > 0)
+                        {
+                            double lfGap = 2*m_oChart.Element.Gap*lfFactor;
+                            aoParameters[0] += lfGap / 2;
+                            aoParameters[1] -= m_oChart.Element.Gap;
+                            aoParameters[2] -= lfGap / 2;
+                            aoParameters[3] -= m_oChart.Element.Gap;
+                        }
+                    }
+			    }
+			}
+
+            if (m_oChart.Element.ShowValues)
+			{
+                // Replays the same geometry from a fresh base so every label rectangle covers
+                // exactly its own slice. Any change to the slice layout above must be mirrored
+                // here.
+                aoParameters = new double[4] { 0, m_oGraphArea.Height, m_oGraphArea.Width, m_oGraphArea.Height };
+                for (int i = 0; i < iCount; i++)
+                {
+                    Series oSeries = m_oLayer.SeriesList[aoValues[i].Index];
+                    double lfTempValue = aoValues[i].Value;
+
+                    if (!double.IsNaN(lfTempValue) && lfTempValue != 0)
+                    {
+                        double lfCurrentHeight = heights[aoValues[i].Index];
+                        if (lfCurrentHeight != 0)
+                        {
+                            double lfCurrentWidth = 2 * lfCurrentHeight * lfFactor;
+
+                            Rectangle oRect = new Rectangle((int)aoParameters[0], (int)(aoParameters[1] - lfCurrentHeight + m_oGraphArea.Y), (int)(aoParameters[2] - aoParameters[0]), (int)lfCurrentHeight);
+
+                            DataPoint oPoint = m_oLayer.Data[m_oCategory, oSeries];
+
+                            if (oPoint.ShowLabel)
+                            {
+                                RotatedText oRegion = m_oLayer.CreateLabel(m_oCategory, oSeries);
+
+                                AppendChild(oRegion);
+                                oRegion.Size = oRect.Size;
+                                oRegion.Draw(oRect.Location);
+                            }
+
+                            aoParameters[0] += lfCurrentWidth / 2;
+                            aoParameters[1] -= lfCurrentHeight;
+                            aoParameters[2] -= lfCurrentWidth / 2;
+                            aoParameters[3] -= lfCurrentHeight;
+
+                            if (m_oChart.Element.Gap > 0)
+                            {
+                                double lfGap = 2 * m_oChart.Element.Gap * lfFactor;
+                                aoParameters[0] += lfGap / 2;
+                                aoParameters[1] -= m_oChart.Element.Gap;
+                                aoParameters[2] -= lfGap / 2;
+                                aoParameters[3] -= m_oChart.Element.Gap;
+                            }
+                        }
+                    }
+                }
+			}
+		}
+	}
+
+	/// <summary>
+	/// Same ascending-by-Value comparison as in PieRenderer.
 	/// </summary>
 	private static int CompareByValue ( FunnelSlice aoDataPoint , FunnelSlice aoDataPoint2 )
 	{

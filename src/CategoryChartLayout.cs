@@ -5,7 +5,7 @@ using Cylarel.Chart.CF.Layout;
 /// <summary>
 /// Lays out charts that draw one figure per category (pie, doughnut, funnel and pyramid) in a grid.
 /// </summary>
-class CategoryChartLayout : ChartLayout
+class CategoryChartLayout : PlotAreaLayout
 {
 	public CategoryChartLayout()
 	{

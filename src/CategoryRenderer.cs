@@ -90,4 +90,103 @@ abstract class CategoryRenderer : ChartRegion
 		}
 		return result;
 	}
+
+	/// <summary>
+	/// Returns a [category, series] grid of pixel points, with null where a value is NaN. The
+	/// extra last column holds the zero-line point of each category, used as the base for
+	/// shadows.
+	/// </summary>
+	protected virtual Point?[,] PrepareLinePoints( Size aoSize )
+	{
+		Point?[,] laoPointPlacement = null;
+
+		if( m_oLayer.ChartType != ChartType.ScatterXY )
+		{
+			// Points sit in the middle of each category tick. Example: TickLength 40 puts
+			// categories at x = 20, 60, 100.
+			double curXStart = m_oCategoryAxis.TickLength * 0.5;
+
+			//Create an array of points that will be drawn
+			laoPointPlacement = new Point?[ m_oLayer.CategoryList.Count, m_oLayer.SeriesList.Count + 1 ];
+			float lfYPos = (float)( aoSize.Height + m_oLayer.LowScale * aoSize.Height / m_oLayer.Scale );
+
+			//(0,SeriesCount, just for Zero Point) Extra Indicies for Shadow calculation
+			for( int curCategory = 0; curCategory < m_oLayer.CategoryList.Count; curCategory++ )
+			{
+				laoPointPlacement[ curCategory, m_oLayer.SeriesList.Count ] = new Point( (int)curXStart, (int)lfYPos );
+				curXStart += m_oCategoryAxis.TickLength;
+			}
+
+			// The value axis keeps a negative minimum in NegativeMin and leaves CalcMin at 0 then,
+			// so the lowest axis value is taken from NegativeMin when it is set.
+			double ldMin = m_oLayer.ValueAxis.IsNegativeMinSet ? m_oLayer.ValueAxis.NegativeMin : m_oLayer.ValueAxis.CalcMin;
+
+			//OK, lets find the point for each line......
+			curXStart = (float)( m_oCategoryAxis.TickLength * 0.5 );
+			for( int curCategory = 0; curCategory < m_oLayer.CategoryList.Count; curCategory++ )
+			{
+				Category loCategory = m_oLayer.CategoryList[ curCategory ];
+				for( int curLine = 0; curLine < m_oLayer.SeriesList.Count; curLine++ )
+				{
+					Series loSeries = m_oLayer.SeriesList[ curLine ];
+					double curValue = m_oLayer[ loCategory, loSeries ];
+					if( !Double.IsNaN( curValue ) )
+					{
+						// Maps a value to a y pixel with the axis minimum on the bottom edge.
+						// Example: Height 100, minimum 0, Scale 50, value 10 gives y = 80.
+						float lfYPos1 = (float)( aoSize.Height - ( curValue - ldMin ) * aoSize.Height / m_oLayer.Scale );
+						float lfXPos = (float)curXStart;
+						laoPointPlacement[ curCategory, curLine ] = new Point( (int)lfXPos, (int)lfYPos1 );
+					}
+					else
+					{
+						laoPointPlacement[ curCategory, curLine ] = null;
+					}
+				}
+				curXStart += m_oCategoryAxis.TickLength;
+			}
+		}
+		else
+		{
+			double curXStart = m_oCategoryAxis.TickLength * 0.5;
+
+			//Create an array of points that will be drawn
+			laoPointPlacement = new Point?[ m_oLayer.CategoryList.Count, m_oLayer.SeriesList.Count / 2 + 1 ];
+			float lfYPos = (float)( aoSize.Height + m_oLayer.LowScale * aoSize.Height / m_oLayer.Scale );
+
+			//(0,SeriesCount, just for Zero Point) Extra Indicies for Shadow calculation
+			for( int curCategory = 0; curCategory < m_oLayer.CategoryList.Count; curCategory++ )
+			{
+				laoPointPlacement[ curCategory, m_oLayer.SeriesList.Count / 2 ] = new Point( (int)curXStart, (int)lfYPos );
+				curXStart += m_oCategoryAxis.TickLength;
+			}
+
+			//OK, lets find the point for each line......
+			for( int curCategory = 0; curCategory < m_oLayer.CategoryList.Count; curCategory++ )
+			{
+				Category loCategory = m_oLayer.CategoryList[ curCategory ];
+				for( int curLine = 0; curLine < m_oLayer.SeriesList.Count; curLine += 2 )
+				{
+					Series loSeries = m_oLayer.SeriesList[ curLine ];
+					double XValue = m_oLayer.Data[ loCategory.Index, loSeries.Index ];
+					loSeries = m_oLayer.SeriesList[ curLine + 1 ];
+					double curValue = m_oLayer[ loCategory, loSeries ];
+					if( !Double.IsNaN( XValue ) && !Double.IsNaN( curValue ) )
+					{
+						// Both values of a pair must be present, otherwise the point stays
+						// null and the line breaks there.
+						float lfYPos1 = (float)( aoSize.Height - ( curValue - m_oLayer.LowScale - m_oLayer.ValueAxis.CalcMin ) * aoSize.Height / m_oLayer.Scale );
+						float lfXPos = (float)( ( XValue - m_oLayer.LowXScale ) * aoSize.Width / m_oLayer.XScale );
+						laoPointPlacement[ curCategory, curLine / 2 ] = new Point( (int)lfXPos, (int)lfYPos1 );
+					}
+					else
+					{
+						laoPointPlacement[ curCategory, curLine / 2 ] = null;
+					}
+				}
+			}
+		}
+
+		return laoPointPlacement;
+	}
 }

@@ -15,7 +15,7 @@ using Cylarel.Chart.CF.Layout;
 		#region Fields
 
 		private ChartSettings		chartSettins	= null;
-		private ChartType			m_eChartType		= ChartType.Generic;
+		private ChartType			m_eChartType		= ChartType.Default;
 		private ChartTypeProperties	chartTypeProperties	= null;
 		private ValueAxis			valueAxis		= null;
 
@@ -347,7 +347,7 @@ using Cylarel.Chart.CF.Layout;
 
 			stringValue = value.ToString();
 			tickValue = Math.Floor( value ).ToString();
-			stringValue = "0." + stringValue.Substring( tickValue.Length);
+			stringValue = "0" + stringValue.Substring( tickValue.Length);
 			tempString = value.ToString();
 
 			if( stringValue.Length > tempFormat.Length )
@@ -744,8 +744,8 @@ using Cylarel.Chart.CF.Layout;
 		{
 			get 
 			{
-				// A Generic type defers to the chart-wide setting.
-				return ( this.m_eChartType == ChartType.Generic ) ? this.chartSettins.ChartType : this.m_eChartType;
+				// A Default type defers to the chart-wide setting.
+				return ( this.m_eChartType == ChartType.Default ) ? this.chartSettins.ChartType : this.m_eChartType;
 			}
 		}	
 			

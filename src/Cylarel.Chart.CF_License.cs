@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using Cylarel.Chart.CF.Layout;
+using Cylarel.Chart.CF.Licensing;
 /// <summary>
 /// Checks the licence once, when the chart is set up, limits chart types to the licensed edition,
 /// and draws the evaluation watermark. An empty type list means every chart type is allowed.

@@ -1,4 +1,5 @@
 using System;
+using Cylarel.Chart.CF.Licensing;
 using Cylarel.Chart.CF.Licensing.ComponentModel;
 
 internal sealed class LicenseValidator2

@@ -74,8 +74,8 @@ class PlotAreaLayout : SizedArea
 
     private static Type GetGraphDecoratorType(ChartSettings aoChart, ChartType aeType)
     {
-        // A series with type None takes the chart's own type.
-        aeType = aeType == ChartType.None ? aoChart.ChartType : aeType;
+        // A series with type Default takes the chart's own type.
+        aeType = aeType == ChartType.Default ? aoChart.ChartType : aeType;
         Type dsType = null;
 
         switch (aeType)
@@ -101,7 +101,7 @@ class PlotAreaLayout : SizedArea
             case ChartType.StepLine:
             case ChartType.ZeroAxisBar:
             case ChartType.ZeroAxisColumn:
-                dsType = typeof(CartesianGraph);
+                dsType = typeof(ValueChartLayout);
                 break;
 
             case ChartType.Doughnut:
@@ -109,7 +109,7 @@ class PlotAreaLayout : SizedArea
             case ChartType.Pie:
             case ChartType.PieStacked:
             case ChartType.Pyramid:
-                dsType = typeof(CircularGraph);
+                dsType = typeof(CategoryChartLayout);
                 break;
         }
 

@@ -95,7 +95,12 @@ class RotatedText : SizedArea
 			logFont.Quality = LogFontQuality.ClearType;
 			logFont.PitchAndFamily = LogFontPitchAndFamily.Default;
 
-			return Font.FromLogFont(logFont);
+			// A GDI+ Font keeps no escapement, and Mono's Font.FromLogFont takes only its own
+			// LOGFONT, so the font is made from the same face, height and style, and Prepare turns
+			// the drawing instead.
+			FontStyle style = (d.Font.Bold ? FontStyle.Bold : FontStyle.Regular) | (d.Font.Italic ? FontStyle.Italic : FontStyle.Regular)
+				| (d.Font.Underline ? FontStyle.Underline : FontStyle.Regular) | (d.Font.Strikeout ? FontStyle.Strikeout : FontStyle.Regular);
+			return new Font(logFont.FaceName, -logFont.Height, style, GraphicsUnit.Pixel);
 		}
 		return null;
 	}
@@ -187,7 +192,13 @@ class RotatedText : SizedArea
 			if (m_iRotation == 0)
 				Graphics.DrawString(m_sText, font, oTextBrush, rcDraw, oStringFormat);
 			else
-				Graphics.DrawString(m_sText, font, oTextBrush, point.X, point.Y, oStringFormat);
+			{
+				// The text turns about its start point, as a LOGFONT escapement turns it.
+				Graphics.TranslateTransform(point.X, point.Y);
+				Graphics.RotateTransform(-m_iRotation);
+				Graphics.DrawString(m_sText, font, oTextBrush, 0, 0, oStringFormat);
+				Graphics.ResetTransform();
+			}
 
 			font.Dispose();
 			oTextBrush.Dispose();

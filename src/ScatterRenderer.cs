@@ -1,16 +1,132 @@
+using System;
 using Cylarel.Chart.CF.Layout;
 using System.Drawing;
 
 /// <summary>
-/// The scatter renderer.
+/// Draws the JapaneseCandlestick chart type. Each group of four consecutive layer series forms
+/// one candlestick set; SeriesLow, SeriesHigh, SeriesOpen and SeriesClose are offsets inside the
+/// group.
 /// </summary>
 class ScatterRenderer : CategoryRenderer
 {
 	/// <summary>
-	/// All drawing comes from CategoryRenderer.
+	/// Prepare a new instance of <see cref="ScatterRenderer"/>.
 	/// </summary>
 	public ScatterRenderer(ChartSettings oChart, Size NewSize, ChartDataModel CategoryAxis, ChartLayoutContext ValueAxis)
 		: base(oChart, NewSize, CategoryAxis, ValueAxis)
 	{
+	}
+
+	/// <summary>
+	/// Prepare method overriden to draw candlestick charts
+	/// </summary>
+	public override void Prepare()
+	{
+
+		// Four series are the minimum for one set; this counts the chart's series, and a layer
+		// count not a multiple of four makes the offsets index past the end.
+		if (m_oChart.SeriesList.Count > 3)
+		{
+			m_bIsReady = true;
+
+			_ = this.m_oLayer.ChartTypeProperties;
+
+			JapaneseCandlestick oCandlestick = m_oChart.ChartSpecific.JapaneseCandlestick;
+
+			Pen oShadowPen = new Pen(oCandlestick.ShadowColor, (float)oCandlestick.ShadowThickness);
+
+			double fBarMaxWidth = m_oCategoryAxis.TickLength;
+			double fBarWidth = fBarMaxWidth * m_oChart.ChartSpecific.Column.MaxWidth;
+
+			// The value at the bottom edge. ValueAxis keeps a negative minimum in NegativeMin and
+			// leaves CalcMin at 0 then, so NegativeMin is the bottom when it is set.
+			double fMinValue = this.m_oLayer.ValueAxis.IsNegativeMinSet ? this.m_oLayer.ValueAxis.NegativeMin : this.m_oLayer.ValueAxis.CalcMin;
+
+			for (int j = 0; j < this.m_oLayer.SeriesList.Count; j += 4)
+			{
+				Series oSeries = this.m_oLayer.SeriesList[j];
+
+				// Reset for every set, so all sets are drawn in the same category slots, on
+				// top of each other.
+				double fCenter = (double)fBarMaxWidth * 0.5;
+
+				for (int i = 0; i < this.m_oLayer.CategoryList.Count; i++)
+				{
+					Category oCategory = this.m_oLayer.CategoryList[i];
+
+					double fLowValue = this.m_oLayer[oCategory.Index, j + oCandlestick.SeriesLow];
+					double fHighValue = this.m_oLayer[oCategory.Index, j + oCandlestick.SeriesHigh];
+					double fOpenValue = this.m_oLayer[oCategory.Index, j + oCandlestick.SeriesOpen];
+					double fCloseValue = this.m_oLayer[oCategory.Index, j + oCandlestick.SeriesClose];
+
+					if (!double.IsNaN(fLowValue) && !double.IsNaN(fHighValue) && !double.IsNaN(fOpenValue) && !double.IsNaN(fCloseValue))
+					{
+
+						// Maps a value to Y with fMinValue at the bottom, e.g. height 200,
+						// fMinValue 10, Scale 40, value 30 gives 200 - 20*200/40 = 100.
+						double fLowY = m_Size.Height - (fLowValue - fMinValue) * m_Size.Height / this.m_oLayer.Scale;
+						double fHighY = m_Size.Height - (fHighValue - fMinValue) * m_Size.Height / this.m_oLayer.Scale;
+
+						double fOpenY = m_Size.Height - (fOpenValue - fMinValue) * m_Size.Height / this.m_oLayer.Scale;
+						double fCloseY = m_Size.Height - (fCloseValue - fMinValue) * m_Size.Height / this.m_oLayer.Scale;
+
+						// Smaller Y is higher on screen, so the body top is the minimum of the
+						// two.
+						double fBodyHighY = Math.Min(fOpenY, fCloseY);
+						double fBodyLowY = Math.Max(fOpenY, fCloseY);
+
+						int iCenter = (int)fCenter;
+
+						// Upper shadow runs from the high to the body top; the next pair draws
+						// the lower shadow from the body bottom to the low.
+						Point oLow = ShiftPoint(new Point(iCenter, (int)fHighY));
+						Point oHigh = ShiftPoint(new Point(iCenter, (int)fBodyHighY));
+						Graphics.DrawLine(oShadowPen, oLow.X, oLow.Y, oHigh.X, oHigh.Y);
+
+						oHigh = ShiftPoint(new Point(iCenter, (int)fBodyLowY));
+						oLow = ShiftPoint(new Point(iCenter, (int)fLowY));
+						Graphics.DrawLine(oShadowPen, oLow.X, oLow.Y, oHigh.X, oHigh.Y);
+
+						// When open and close are about equal there is no visible body, so a
+						// horizontal line across the bar width marks it.
+						if (Math.Abs(fBodyHighY - fBodyLowY) < 0.01)
+						{
+							int iHeight = (int)fBodyLowY;
+							oHigh = ShiftPoint(new Point((int)(fCenter - fBarWidth / 2), iHeight));
+							oLow = ShiftPoint(new Point((int)(fCenter + fBarWidth / 2), iHeight));
+							Graphics.DrawLine(oShadowPen, oLow.X, oLow.Y, oHigh.X, oHigh.Y);
+
+						}
+
+						Point oBarLocation = new Point((int)(fCenter - fBarWidth / 2), (int)fBodyHighY);
+						Size oBarSize = new Size((int)fBarWidth, (int)(fBodyLowY - fBodyHighY));
+
+						// The filled body is skipped when it has zero height; white when close
+						// is above open, black otherwise.
+						if (fBodyHighY != fBodyLowY)
+						{
+							RectangleShapeParameters oParameters = new RectangleShapeParameters(new Rectangle(0, 0, oBarSize.Width, oBarSize.Height));
+							Fill oFill = fOpenValue < fCloseValue ? oCandlestick.WhiteFill : oCandlestick.BlackFill;
+							ShapeArea oChartBar = new ShapeArea(oFill, oParameters);
+							AppendChild(oChartBar);
+							oChartBar.Draw(oBarLocation);
+							oChartBar.BindCategorySeries(oCategory, oSeries);
+						}
+						//Create a text region to render value
+						Cylarel.Chart.CF.Data.DataPoint oValueDataPoint = this.m_oLayer.Data[oCategory, oSeries];
+						if (m_oChart.Element.ShowValues && oValueDataPoint.ShowLabel && oBarSize.Height > 0)
+						{
+							RotatedText oBarValue = this.m_oLayer.CreateLabel(oCategory, oSeries);
+							AppendChild(oBarValue);
+							oBarValue.Size = oBarSize;
+							oBarValue.Draw(oBarLocation);
+						}
+					}
+
+					fCenter += fBarMaxWidth;
+				}
+			}
+			oShadowPen.Dispose();
+		}
 	}
 }

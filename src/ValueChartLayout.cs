@@ -6,7 +6,7 @@ using Cylarel.Chart.CF.Layout;
 /// <summary>
 /// Lays out value and category axes, the grid and the series of charts that have a value axis.
 /// </summary>
-class ValueChartLayout : ChartLayout
+class ValueChartLayout : PlotAreaLayout
 {
 	private List<AxisLayout> m_lstLeftAxes = new List<AxisLayout>(); // vertical axes on the left side
 	private List<AxisLayout> m_lstRightAxes = new List<AxisLayout>(); // vertical axes on the right side

@@ -1,5 +1,5 @@
 // Stand-in for the .NET Compact Framework assembly Microsoft.WindowsCE.Forms, with only what this
-// project uses (RotatedText builds a rotated font from a LogFont through Font.FromLogFont).
+// project uses (RotatedText describes its font in a LogFont).
 using System.Runtime.InteropServices;
 
 namespace Microsoft.WindowsCE.Forms

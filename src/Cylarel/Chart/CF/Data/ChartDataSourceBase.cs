@@ -23,8 +23,8 @@ namespace Cylarel.Chart.CF.Data
 		private event DataChangedEventHandler m_oDataChangedEvent;
 
         /// <summary>
-        /// The numeric indexer's double is boxed as the data object. DataPoint.Value recognises
-        /// only integer and DateTime types, so these points report NaN, and percentages of 0.
+        /// The numeric indexer's double is boxed as the data object, so DataPoint.Value reports it
+        /// and a missing value is NaN.
         /// </summary>
         protected void CreateDataPoint(Category category, Series series)
         {

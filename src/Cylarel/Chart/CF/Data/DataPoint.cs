@@ -29,8 +29,8 @@ namespace Cylarel.Chart.CF.Data
         }
 
         /// <summary>
-        /// Only Byte, Int16, Int32 and DateTime (as ticks) are numeric here. Every other type,
-        /// including double and decimal, gives NaN.
+        /// Only Byte, Int16, Int32, Double and DateTime (as ticks) are numeric here. Every other
+        /// type, including decimal, gives NaN.
         /// </summary>
         private double GetValue()
         {
@@ -42,6 +42,7 @@ namespace Cylarel.Chart.CF.Data
                     case "System.Byte":
                     case "System.Int16":
                     case "System.Int32":
+                    case "System.Double":
                         d = Convert.ToDouble(m_oObject);
                         break;
                     case "System.DateTime":

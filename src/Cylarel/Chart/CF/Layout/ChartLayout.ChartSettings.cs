@@ -34,8 +34,8 @@ namespace Cylarel.Chart.CF.Layout
 			}
 			set
 			{
-				// Setting Undefined is ignored without error, so the previous type stays.
-				if (value != ChartType.Undefined)
+				// Setting Default is ignored without error, so the previous type stays.
+				if (value != ChartType.Default)
 					SetValue(ResourceStrings.ChartTypePropertyChangedName, value);
 			}
 		}

@@ -51,8 +51,7 @@ namespace Cylarel.Chart.CF.Layout
             {
                 XmlElement oChildElement = (XmlElement)oList[i];
 
-                // The attribute tested and the one parsed use different keys; Enum.Parse throws if
-                // the parsed value is missing or not an XmlLoadMode name.
+                // Enum.Parse throws if the value is not an XmlLoadMode name.
                 XmlLoadMode eMode = oChildElement.HasAttribute(ResourceStrings.io) ?
                     (XmlLoadMode)Enum.Parse(typeof(XmlLoadMode), oChildElement.GetAttribute(ResourceStrings.ip), false) :
                     eDefaultMode;

@@ -6,8 +6,8 @@ namespace Cylarel.Chart.CF.Layout
     public class ControlLayout : RectangularArea
     {
         /// <summary>
-        /// The children are registered under one set of keys and looked up by Titles and Footers
-        /// under another set.
+        /// The children are registered under one set of constants and looked up by Titles and
+        /// Footers under another set of equal value.
         /// </summary>
         public ControlLayout(BaseLayoutComponent oParent)
             : base(oParent, ResourceStrings.yw)

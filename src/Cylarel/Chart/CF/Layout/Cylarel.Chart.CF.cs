@@ -345,7 +345,7 @@ namespace Cylarel.Chart.CF.Layout {
 namespace Cylarel.Chart.CF {
     [Cylarel.Chart.CF.Licensing.ComponentModel.LicenseProvider(typeof(Cylarel.Chart.CF.Licensing.MobileLicenseProvider))]
     public sealed class ChartControl : System.Windows.Forms.UserControl, Cylarel.Chart.CF.Licensing.ILicenseKeyProvider {
-        private LicenseManager m_oLicense;
+        private Cylarel.Chart.CF.Licensing.LicenseManager m_oLicense;
         private Cylarel.Chart.CF.Layout.Charts m_oCharts;
         private ChartLayoutArea m_oLayoutArea;
         private ChartRegion m_oClickedRegion;
@@ -574,7 +574,7 @@ namespace Cylarel.Chart.CF {
         public bool UseMachineProtectedStorage {
             get => false;
         }
-        internal LicenseManager License {
+        internal Cylarel.Chart.CF.Licensing.LicenseManager License {
             get => m_oLicense;
         }
         public System.Drawing.Image Image {

@@ -21,13 +21,12 @@ namespace Cylarel.Chart.CF.Layout
         }
 
         /// <summary>
-        /// The value is stored under "Radius" as an int; the getter casts it to int, so setting a
-        /// double and then reading it back fails the unboxing cast.
+        /// The value is stored under "Radius" as an int, so a set value loses its fraction.
         /// </summary>
         public double InnerRadius
         {
             get { return (int)this.GetValue("Radius"); }
-            set { this.SetValue("Radius", value); }
+            set { this.SetValue("Radius", (int)value); }
         }
 
         public double MinAngle

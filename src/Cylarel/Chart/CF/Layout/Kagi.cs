@@ -1,7 +1,5 @@
 using System.Drawing;
 
-using GpCore;
-using Cylarel.Chart.CF.Interfaces;
 
 namespace Cylarel.Chart.CF.Layout {
 	/// <summary>

@@ -3,6 +3,10 @@ using System.Xml.Serialization;
 
 namespace Cylarel.Chart.CF.Layout {
     public class Label : FormattedData {
+        /// <summary>The XML element name of a Label built without one.</summary>
+        internal const string DEFAULT_LABEL_FORMAT = "Label";
+        internal const string Rotation_Str = "Rotation";
+
         public Label(BaseLayoutComponent owner)
             : this(owner, DEFAULT_LABEL_FORMAT) {
         }

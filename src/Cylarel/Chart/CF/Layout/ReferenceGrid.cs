@@ -258,6 +258,9 @@ namespace Cylarel.Chart.CF.Layout
     /// </summary>
     public class LineStyle : BaseLayoutComponent
     {
+        /// <summary>The XML element name of a value axis's zero line.</summary>
+        internal const string ZERO_LINE_STYLE = "ZeroLine";
+
         // Fields
         protected string m_sXmlElementName = ResourceStrings.wj;
 

@@ -1,4 +1,3 @@
-using Cylarel.Settings;
 
 namespace Cylarel.Chart.CF.Layout
 {

@@ -7,6 +7,16 @@ namespace Cylarel.Chart.CF.Layout
     {
         public const string DEFAULT_AXIS = "DEFAULT";
 
+        // Setting keys, and the child key of the zero line.
+        internal const string Name_Str = "Name";
+        internal const string Min_Str = "Min";
+        internal const string Max_Str = "Max";
+        internal const string MajorTicks_Str = "MajorTicks";
+        internal const string MinorTicks_Str = "MinorTicks";
+        internal const string Orientation_Str = "Orientation";
+        internal const string Alignment_Str = "Alignment";
+        internal const string ZeroLine_Str = "ZeroLine";
+
         /// <summary>
         /// _minNeg holds a negative minimum; _minPos holds the non-negative lower bound and is 0
         /// whenever _minNeg is in use.

@@ -383,11 +383,168 @@ internal class AreaChart:StepLineRenderer{
 		brush.Dispose();
 	}
 }
+/// <summary>
+/// Draws the RangeColumn chart type: one column per pair of series, spanning from the lower to
+/// the higher of the two values.
+/// </summary>
 internal class PlainChart:CategoryRenderer{
 	public PlainChart(ChartSettings settings,Size size,ChartDataModel dataModel,ChartLayoutContext context):base(settings,size,dataModel,context){}
+	override public void Prepare(){
+		if( m_oChart.SeriesList.Count > 0 ){
+			//Initialize the area.
+			m_bIsReady = true;
+
+			// Series are read in pairs; an odd last series is skipped by the check inside the
+			// loop.
+			int aiCountPerCategory = m_oLayer.SeriesList.Count/2;
+
+			// Column width is the tick length minus the gaps between columns, split across the
+			// pairs and scaled by MaxWidth.
+			Size oSize = new Size( Convert.ToInt32( Math.Ceiling( (m_oCategoryAxis.TickLength - m_oChart.Element.Gap*(aiCountPerCategory-1))/aiCountPerCategory * m_oChart.ChartSpecific.Column.MaxWidth)), 0);
+
+			this.DrawZeroLine();
+
+			// Initializing the starting point
+			Point oPoint = new Point(0, 0);
+
+			// Centres the group of columns inside each category: half of the unused width goes
+			// before the first column.
+			double ldCategoryOffset = m_oCategoryAxis.TickLength * ( 1 - m_oChart.ChartSpecific.Column.MaxWidth ) / 2;
+
+			for ( int i = 0; i < m_oLayer.CategoryList.Count; i++){
+				for ( int j = 0; j < m_oLayer.SeriesList.Count; j += 2 ){
+					if ( j + 1 < m_oLayer.SeriesList.Count ){
+						Category loCategory  = (Category)m_oLayer.CategoryList[i];
+
+						Series loSeries = (Series)m_oLayer.SeriesList[j];
+						Series loSeriesNext = (Series)m_oLayer.SeriesList[j+1];
+
+						double ldValueY = m_oLayer[loCategory, loSeries];
+						double ldValueYNext = m_oLayer[loCategory, loSeriesNext];
+
+						// area calculations done
+						if ( !double.IsNaN( ldValueY ) && !double.IsNaN( ldValueYNext ) && (ldValueY != 0 || ldValueYNext != 0 ) ){
+							double ldValueMin = Math.Min(ldValueY, ldValueYNext);
+							double ldValueMax = Math.Max(ldValueY, ldValueYNext);
+
+							// Getting the position on the Y-Axis
+							oPoint.Y = (int)(m_Size.Height - (ldValueMax - m_oLayer.LowScale) *m_Size.Height / m_oLayer.Scale);
+							oSize.Height	= (int)(Math.Abs(ldValueMax - ldValueMin)*m_Size.Height / m_oLayer.Scale); // the normal height
+
+							// Getting the position on the X-Axis.
+							oPoint.X = (int)( j == 0 ? ldCategoryOffset + j*oSize.Width/2 : ldCategoryOffset + j*oSize.Width/2 + m_oChart.Element.Gap*j );
+
+							// Drawing the rectangle
+							ShapeParameters loParams = this.CreateShape(loSeries, oSize);
+							ShapeArea loRange = new ShapeArea(loSeries.Fill, loParams );
+
+							this.AppendChild(loRange);
+							loRange.Draw(oPoint);
+							loRange.BindCategorySeries(loCategory, loSeries);
+
+							// Labels
+							Cylarel.Chart.CF.Data.DataPoint loData = (Cylarel.Chart.CF.Data.DataPoint)m_oLayer.Data[loCategory, loSeries];
+
+							// Creating the text labels.
+							if ( m_oChart.Element.ShowValues && loData.ShowLabel ){
+								// The label is built from both series of the pair.
+								RotatedText loNumberFont = m_oLayer.CreateSeriesPairLabel(loCategory, loSeries, loSeriesNext);
+								this.AppendChild(loNumberFont);
+								loNumberFont.Size = oSize;
+								loNumberFont.Draw( oPoint );
+							}
+
+						}
+					}
+				}
+				// move to the next category
+				ldCategoryOffset += m_oCategoryAxis.TickLength;
+			}
+		}
+	}
 }
+/// <summary>
+/// Draws the Renko chart type: one brick per category, from the three series per brick that
+/// ChartDataModel builds for Renko.
+/// </summary>
 internal class SimpleChart:CategoryRenderer{
 	public SimpleChart(ChartSettings settings,Size size,ChartDataModel dataModel,ChartLayoutContext context):base(settings,size,dataModel,context){}
+	/// <summary>
+	/// Function to preprocess the region
+	/// </summary>
+	public override void Prepare(){
+		// Nothing is drawn unless the layer has at least two categories.
+		if (m_oLayer.CategoryList.Count > 1){
+			DrawZeroLine();
+
+			// размер "секции" внутри одной категории
+
+			Double tickLength = m_oCategoryAxis.TickLength;
+
+			// Series are read in groups of three per brick, so a section is one third of the
+			// tick width scaled by the column width. The height is one box size converted from
+			// value units to pixels.
+			Size sectionSize = new Size(
+				(int)(3 * tickLength / m_oLayer.SeriesList.Count * this.m_oChart.ChartSpecific.Column.MaxWidth),
+				(int)Math.Ceiling(this.m_oChart.ChartSpecific.Renko.BoxSize * this.m_Size.Height / this.m_oLayer.Scale));
+
+			// сдвиг от левой границы области рисования
+			Double left = tickLength * (1 - this.m_oChart.ChartSpecific.Column.MaxWidth) / 2;
+
+			// The value at the bottom edge. ValueAxis keeps a negative minimum in NegativeMin and
+			// leaves CalcMin at 0 then, so NegativeMin is the bottom when it is set.
+			Double minValue = this.m_oLayer.ValueAxis.IsNegativeMinSet ? this.m_oLayer.ValueAxis.NegativeMin : this.m_oLayer.ValueAxis.CalcMin;
+
+			for (int i = 0; i < this.m_oLayer.CategoryList.Count; i ++){
+				Category oCategory = this.m_oLayer.CategoryList[i];
+
+				// Each brick uses three consecutive series: the value at j, the base value at
+				// j + 1, and the direction at j + 2.
+				for (int j = 0; j < this.m_oLayer.SeriesList.Count; j += 3){
+					Series oSeries = this.m_oLayer.SeriesList[j];
+
+					Double value = this.m_oLayer[oCategory.Index, j];
+
+					// самый нижний пиксел
+					Double bottom = this.m_Size.Height - (this.m_oLayer[oCategory.Index, j + 1] - minValue)
+						* this.m_Size.Height / this.m_oLayer.Scale;
+
+					// The x position counts bricks (j / 3) inside the category, offset from
+					// the left margin of that category.
+					Point location = new Point((int)(sectionSize.Width * j / 3 + left), (int)(bottom));
+
+					// A box size that rounds to zero pixels draws no brick and no label.
+					if(sectionSize.Height > 0){
+						RectangleShapeParameters rectParam = new RectangleShapeParameters(new Rectangle(0, 0, sectionSize.Width, sectionSize.Height));
+
+						// A positive direction value gives the white fill. Zero or negative
+						// gives the black fill.
+						Fill fill = this.m_oLayer.Data[oCategory.Index, j + 2] > 0 ? 
+							this.m_oChart.ChartSpecific.Renko.WhiteFill : this.m_oChart.ChartSpecific.Renko.BlackFill;
+
+
+						ShapeArea region = new ShapeArea(fill, rectParam);
+						this.AppendChild(region);
+						region.Draw(location);
+
+						// Drill-down is set after drawing and is tied to the first series of
+						// the group of three.
+						region.BindCategorySeries(oCategory, oSeries);
+					}
+
+					if (this.m_oChart.Element.ShowValues && sectionSize.Height > 0){
+						RotatedText oText = this.m_oLayer.CreateLabel(oCategory, oSeries);
+						this.AppendChild(oText);
+
+						oText.Size = sectionSize;
+						oText.Draw(location);
+					}
+				}
+				// переходим к новой категории, прибавляем "правый" отступ
+				left += tickLength;
+			}
+		}
+	}
 }
 internal class ScatterLineChart:StepLineRenderer{
 	public ScatterLineChart(ChartSettings settings,Size size,ChartDataModel dataModel,ChartLayoutContext context,Cylarel.Chart.CF.Layout.Line lineSettings):base(settings,size,dataModel,context,lineSettings){}
@@ -592,7 +749,7 @@ internal partial class BarChart:CategoryRenderer{
 	}
 }
 internal abstract class LicenseProviderBase{
-	public abstract LicenseManager GetLicense(Type type,object instance,bool allowExceptions);
+	public abstract Cylarel.Chart.CF.Licensing.LicenseManager GetLicense(Type type,object instance,bool allowExceptions);
 	public LicenseProviderBase(){
 	}
 }

@@ -1,0 +1,155 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using Cylarel.Chart.CF.Layout;
+
+internal partial class StepLineRenderer : CategoryRenderer
+{
+    /// <summary>
+    /// Builds one dictionary of x-segments per series, keyed by pixel x, plus a last dictionary
+    /// holding the zero-line points. ScatterXY fills only the even series indices.
+    /// </summary>
+    protected virtual Dictionary<int, StepLineSegment>[] PrepareLineSegments(Size aoSize)
+    {
+        Dictionary<int, StepLineSegment>[] ldctSegments = new Dictionary<int, StepLineSegment>[m_oLayer.SeriesList.Count + 1];
+        if (m_oLayer.ChartType != ChartType.ScatterXY)
+        {
+            for (int curLine = 0; curLine < m_oLayer.SeriesList.Count; curLine++)
+            {
+                Series loSeries = m_oLayer.SeriesList[curLine];
+                ldctSegments[curLine] = new Dictionary<int, StepLineSegment>();
+                double curXStart = m_oCategoryAxis.TickLength * 0.5;
+
+                for (int curCategory = 0; curCategory < m_oLayer.CategoryList.Count; curCategory++)
+                {
+                    Category loCategory = m_oLayer.CategoryList[curCategory];
+                    // X is rounded to whole pixels and used as the key. Categories that round
+                    // to the same pixel share one segment, and Insert adds each point to it.
+                    int liXCoord = (int)Math.Round(curXStart);
+                    // The default base is the bottom edge; for stacked series it is replaced
+                    // by the y of the series below.
+                    double loStackedYCoord = m_Size.Height;
+                    if (m_oLayer.ChartTypeProperties.IsStackedChart && curLine > 0)
+                    {
+                        SegmentPoint loBasePoint = GetBasePoint(ldctSegments, curLine, liXCoord, false);
+                        // A NaN value below leaves its point without a position; the base then
+                        // stays at the bottom edge.
+                        if (loBasePoint != null && loBasePoint.Point.HasValue)
+                        {
+                            loStackedYCoord = loBasePoint.Point.Value.Y;
+                        }
+                    }
+
+                    SegmentPoint loPoint = new SegmentPoint(
+                                liXCoord,
+                                (float)loStackedYCoord,
+                                loCategory,
+                                loSeries,
+                                m_oLayer,
+                                aoSize
+                                );
+                    StepLineSegment loXSeg = null;
+                    if (!ldctSegments[curLine].ContainsKey(liXCoord))
+                    {
+                        loXSeg = new StepLineSegment(liXCoord,
+                            m_oChart, m_oLayer, this, m_oLineSettings);
+                        ldctSegments[curLine][liXCoord] = loXSeg;
+                    }
+                    else
+                    {
+                        loXSeg = ldctSegments[curLine][liXCoord];
+                    }
+
+                    if (loXSeg != null)
+                    {
+                        loXSeg.Insert(loPoint);
+                    }
+                    curXStart += m_oCategoryAxis.TickLength;
+                }
+            }
+
+            // The zero row is filled after all series, at the same rounded x positions, so
+            // lookups by x always find the key for every category.
+            double lfXPos = m_oCategoryAxis.TickLength * 0.5;
+            ldctSegments[m_oLayer.SeriesList.Count] = new Dictionary<int, StepLineSegment>();
+            // Expand the dictionary with zero positions
+            for (int liLine = 0; liLine < m_oLayer.CategoryList.Count; liLine++)
+            {
+                int liXCoord = (int)Math.Round(lfXPos);
+                SegmentPoint loPoint = new SegmentPoint(
+                        (int)Math.Round(lfXPos),
+                        m_Size.Height,
+                        null,
+                        null,
+                        m_oLayer,
+                        aoSize
+                        );
+                StepLineSegment loXSeg = null;
+                if (!ldctSegments[m_oLayer.SeriesList.Count].ContainsKey(liXCoord))
+                {
+                    loXSeg = new StepLineSegment(liXCoord,
+                        m_oChart, m_oLayer, this, m_oLineSettings);
+                    ldctSegments[m_oLayer.SeriesList.Count][liXCoord] = loXSeg;
+                }
+                else
+                {
+                    loXSeg = ldctSegments[m_oLayer.SeriesList.Count][liXCoord];
+                }
+                if (loXSeg != null)
+                {
+                    loXSeg.Insert(loPoint);
+                }
+                lfXPos += m_oCategoryAxis.TickLength;
+            }
+
+        }
+        else
+        {
+            // ScatterXY: pixels per X unit. Series come in pairs, and only even indices get a
+            // dictionary, so the odd entries stay null.
+            double lfXPos = m_oCategoryAxis.Size.Width / m_oChart.ChartSpecific.ScatterXY.XScale;
+            for (int curLine = 0; curLine < m_oLayer.SeriesList.Count; curLine += 2)
+            {
+                int liIndex = curLine;
+                ldctSegments[liIndex] = new Dictionary<int, StepLineSegment>();
+                Series loSeries1 = m_oLayer.SeriesList[curLine];
+                Series loSeries = m_oLayer.SeriesList[curLine + 1];
+
+                for (int curCategory = 0; curCategory < m_oLayer.CategoryList.Count; curCategory++)
+                {
+                    Category loCategory = m_oLayer.CategoryList[curCategory];
+                    // The rounding is applied to the X value before the scaling, so x
+                    // positions snap to whole X units.
+                    int liXValue = (int)(Math.Round(m_oLayer.Data[loCategory.Index, loSeries1.Index] - m_oChart.ChartSpecific.ScatterXY.CalcMin) * lfXPos);
+                    double loYCoord = m_Size.Height;
+
+                    SegmentPoint loPoint = new SegmentPoint(
+                                liXValue,
+                                (float)loYCoord,
+                                loCategory,
+                                loSeries,
+                                m_oLayer,
+                                aoSize
+                                );
+                    StepLineSegment loXSeg = null;
+                    if (!ldctSegments[liIndex].ContainsKey(liXValue))
+                    {
+                        loXSeg = new StepLineSegment(liXValue,
+                            m_oChart, m_oLayer, this, m_oLineSettings);
+                        ldctSegments[liIndex][liXValue] = loXSeg;
+                    }
+                    else
+                    {
+                        loXSeg = ldctSegments[liIndex][liXValue];
+                    }
+
+                    if (loXSeg != null)
+                    {
+                        loXSeg.Insert(loPoint);
+                    }
+                }
+            }
+        }
+        return ldctSegments;
+    }
+}
