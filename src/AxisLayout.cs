@@ -245,7 +245,7 @@ using Cylarel.Chart.CF.Layout;
 
 		double dRange = dMax - dMin;
 		
-		return new Rectangle(oBounds.X + 1, oBounds.Y + oBounds.Height - (int)(dTo * oBounds.Height / dRange), 
+		return new Rectangle(oBounds.X + 1, oBounds.Y + oBounds.Height - (int)((dTo - dMin) * oBounds.Height / dRange), 
 			oBounds.Width, (int)((dTo - dFrom) * oBounds.Height / dRange));
 	}
 }

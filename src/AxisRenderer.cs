@@ -350,11 +350,10 @@ class AxisRenderer : ChartRegion, ChartLayoutContext
 
 		double range = nRangeMax - nRangeMin;
 
-		// Band bounds are proportional to the range. Example: min 2, max 4 on a range of 10 over
-		// 500 pixels gives x 100 and width 200. The offset ignores the range minimum and the
-		// chart's X.
+		// Band bounds are proportional to the range. Example: min 2, max 4 on a range of 0..10
+		// over 500 pixels gives x 100 and width 200. The offset ignores the chart's X.
 		return new Rectangle(
-			(int)(min * rectChart.Width / range),
+			(int)((min - nRangeMin) * rectChart.Width / range),
 			rectChart.Y,
 			(int)((max - min) * rectChart.Width / range),
 			rectChart.Height);

@@ -92,7 +92,7 @@ internal class PieRenderer : CategoryLabelArea
 			for( int i=0; i < m_oLayer.SeriesList.Count; i ++ )
             {
                 Series loSeries = (Series)m_oLayer.SeriesList[i];
-				double ldY = (double)m_oLayer[ m_oCategory, loSeries ];
+				double ldY = (double)m_oLayer.Data[ m_oCategory.Index, loSeries.Index];
 				if( !double.IsNaN( ldY ) && ldY != 0 )
 				{
 					if ( aiValueCount > 1 )
@@ -127,7 +127,7 @@ internal class PieRenderer : CategoryLabelArea
 				for( int i=0; i < m_oLayer.SeriesList.Count; i ++ )
 				{
 					Series loSeries = (Series)m_oLayer.SeriesList[i];
-					double ldY = (double)m_oLayer[ m_oCategory, loSeries ];
+					double ldY = (double)m_oLayer.Data[ m_oCategory.Index, loSeries.Index];
 					if( !double.IsNaN( ldY ) && ldY != 0 )
 					{
 						if ( aiValueCount > 1 )
@@ -259,7 +259,7 @@ internal class PyramidRenderer : CategoryLabelArea
 		    for (int i = 0; i < m_oLayer.SeriesList.Count; i++)
 		    {
 		        Series oSeries = m_oLayer.SeriesList[i];
-		        double lfVal = m_oLayer[m_oCategory, oSeries];
+		        double lfVal = m_oLayer.Data[m_oCategory.Index, oSeries.Index];
 
 		        if (!double.IsNaN(lfVal) && lfVal != 0)
 		        {

@@ -65,7 +65,7 @@ partial class BubbleRenderer : CategoryRenderer
 		// radii 5 and 25, offset value 30, scale 60 give radius 15 and diameter 30.
 		double Diameter = 2 * (
 			b.MinRadius
-			+ (((double)b.MaxRadius - (double)b.MinRadius) * (nData - this.m_oLayer.LowScale - this.m_oLayer.ValueAxis.CalcMin) / this.m_oLayer.Scale)
+			+ (((double)b.MaxRadius - (double)b.MinRadius) * (nData - this.m_oLayer.LowScale) / this.m_oLayer.Scale)
 			);														
 
 		this.m_oBarSize = new Size((int) Math.Round(Diameter),(int) Math.Round(Diameter));

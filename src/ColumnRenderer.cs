@@ -22,9 +22,9 @@ class ColumnRenderer : CategoryRenderer
 	public override void Prepare()
 	{
 
-		// Counts chart series, not layer series; the layer count must be a multiple of four or
-		// the offsets index past the end.
-		if (m_oChart.SeriesList.Count > 3)
+		// Four layer series are the minimum for one set; the layer count must be a multiple of
+		// four or the offsets index past the end.
+		if (this.m_oLayer.SeriesList.Count > 3)
 		{
 			m_bIsReady = true;
 
@@ -51,10 +51,10 @@ class ColumnRenderer : CategoryRenderer
 				{
 					Category oCategory = this.m_oLayer.CategoryList[i];
 
-					double fLowValue = this.m_oLayer[oCategory.Index, j + oBar.SeriesLow];
-					double fHighValue = this.m_oLayer[oCategory.Index, j + oBar.SeriesHigh];
-					double fOpenValue = this.m_oLayer[oCategory.Index, j + oBar.SeriesOpen];
-					double fCloseValue = this.m_oLayer[oCategory.Index, j + oBar.SeriesClose];
+					double fLowValue = this.m_oLayer[oCategory.Index, oSeries.Index + oBar.SeriesLow];
+					double fHighValue = this.m_oLayer[oCategory.Index, oSeries.Index + oBar.SeriesHigh];
+					double fOpenValue = this.m_oLayer[oCategory.Index, oSeries.Index + oBar.SeriesOpen];
+					double fCloseValue = this.m_oLayer[oCategory.Index, oSeries.Index + oBar.SeriesClose];
 
 					if (!double.IsNaN(fLowValue) && !double.IsNaN(fHighValue) && !double.IsNaN(fOpenValue) && !double.IsNaN(fCloseValue))
 					{

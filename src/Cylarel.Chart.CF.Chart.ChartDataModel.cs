@@ -241,6 +241,13 @@ using Cylarel.Chart.CF.Layout;
 							this.lowXScale  *= majorTickScaleX;
 							this.xValueRange = this.highXScale - this.lowXScale;
 						}
+
+						// An end set on the axis is kept, as PlotAreaLayout keeps it for the axis,
+						// so that the plot and the axis share one range.
+						if ( this.valueAxis.IsMinSet )
+							this.lowScale = this.valueAxis.Min;
+						if ( this.valueAxis.IsMaxSet )
+							this.highScale = this.valueAxis.Max;
 				}
 				else
 				{
@@ -885,7 +892,8 @@ using Cylarel.Chart.CF.Layout;
 				{
 					num = this.chartData[ category, series ];
 					num = ( num >= this.valueAxis.CalcMax ) ? this.valueAxis.CalcMax : num;
-					num = ( num <= this.valueAxis.CalcMin ) ? this.valueAxis.CalcMin :num;
+					num = ( this.valueAxis.IsNegativeMinSet ) ? ( ( this.valueAxis.NegativeMin > num )? this.valueAxis.NegativeMin : num)
+						: ( ( num <= this.valueAxis.CalcMin ) ? this.valueAxis.CalcMin : num );
 				}
 				return num;
 			}

@@ -95,7 +95,7 @@ internal class DoughnutRenderer : CategoryLabelArea
             for (int j2 = 0; j2 < m_oLayer.SeriesList.Count; j2++)
             {
                 Series oSeries = m_oLayer.SeriesList[j2];
-                double oValue = m_oLayer[m_oCategory, oSeries];
+                double oValue = m_oLayer.Data[m_oCategory.Index, oSeries.Index];
                 if (!double.IsNaN(oValue) && oValue != 0)
                 {
                     // A gap is added before every slice when more than one slice shows, so the
@@ -130,7 +130,7 @@ internal class DoughnutRenderer : CategoryLabelArea
                 for (int j2 = 0; j2 < m_oLayer.SeriesList.Count; j2++)
                 {
                     Series oSeries = m_oLayer.SeriesList[j2];
-                    double oValue = m_oLayer[m_oCategory, oSeries];
+                    double oValue = m_oLayer.Data[m_oCategory.Index, oSeries.Index];
                     if (!Double.IsNaN(oValue) && oValue != 0)
                     {
                         if (j > 1)

@@ -23,9 +23,9 @@ class ScatterRenderer : CategoryRenderer
 	public override void Prepare()
 	{
 
-		// Four series are the minimum for one set; this counts the chart's series, and a layer
-		// count not a multiple of four makes the offsets index past the end.
-		if (m_oChart.SeriesList.Count > 3)
+		// Four layer series are the minimum for one set; a layer count not a multiple of four
+		// makes the offsets index past the end.
+		if (this.m_oLayer.SeriesList.Count > 3)
 		{
 			m_bIsReady = true;
 
@@ -54,10 +54,10 @@ class ScatterRenderer : CategoryRenderer
 				{
 					Category oCategory = this.m_oLayer.CategoryList[i];
 
-					double fLowValue = this.m_oLayer[oCategory.Index, j + oCandlestick.SeriesLow];
-					double fHighValue = this.m_oLayer[oCategory.Index, j + oCandlestick.SeriesHigh];
-					double fOpenValue = this.m_oLayer[oCategory.Index, j + oCandlestick.SeriesOpen];
-					double fCloseValue = this.m_oLayer[oCategory.Index, j + oCandlestick.SeriesClose];
+					double fLowValue = this.m_oLayer[oCategory.Index, oSeries.Index + oCandlestick.SeriesLow];
+					double fHighValue = this.m_oLayer[oCategory.Index, oSeries.Index + oCandlestick.SeriesHigh];
+					double fOpenValue = this.m_oLayer[oCategory.Index, oSeries.Index + oCandlestick.SeriesOpen];
+					double fCloseValue = this.m_oLayer[oCategory.Index, oSeries.Index + oCandlestick.SeriesClose];
 
 					if (!double.IsNaN(fLowValue) && !double.IsNaN(fHighValue) && !double.IsNaN(fOpenValue) && !double.IsNaN(fCloseValue))
 					{

@@ -47,7 +47,8 @@ class StackedColumnRenderer : CategoryRenderer
 		DrawZeroLine();
 
 		Point loPos = new Point(0, 0);
-		double ldAmountPos = 0;
+		// Clustered bars start where the group is centred in its slot, as columns do.
+		double ldAmountPos = m_oCategoryAxis.TickLength * (1 - m_oChart.ChartSpecific.Column.MaxWidth) / 2;
 		// The pixel offset of the zero point from the left edge. It is the start for the
 		// negative stack, which grows leftwards, and for the positive stack, which grows
 		// rightwards.

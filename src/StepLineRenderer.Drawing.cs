@@ -36,7 +36,12 @@ internal partial class StepLineRenderer : CategoryRenderer
                         // stays at the bottom edge.
                         if (loBasePoint != null && loBasePoint.Point.HasValue)
                         {
+                            // The base point already holds the lift of a negative minimum, and
+                            // SegmentPoint adds (value - min) on top of it, so the lift is taken
+                            // off here once.
                             loStackedYCoord = loBasePoint.Point.Value.Y;
+                            if (m_oLayer.ValueAxis.IsNegativeMinSet)
+                                loStackedYCoord -= m_oLayer.ValueAxis.NegativeMin * aoSize.Height / m_oLayer.Scale;
                         }
                     }
 

@@ -432,7 +432,7 @@ internal class PlainChart:CategoryRenderer{
 							oSize.Height	= (int)(Math.Abs(ldValueMax - ldValueMin)*m_Size.Height / m_oLayer.Scale); // the normal height
 
 							// Getting the position on the X-Axis.
-							oPoint.X = (int)( j == 0 ? ldCategoryOffset + j*oSize.Width/2 : ldCategoryOffset + j*oSize.Width/2 + m_oChart.Element.Gap*j );
+							oPoint.X = (int)( j == 0 ? ldCategoryOffset + j*oSize.Width/2 : ldCategoryOffset + j*oSize.Width/2 + m_oChart.Element.Gap*j/2 );
 
 							// Drawing the rectangle
 							ShapeParameters loParams = this.CreateShape(loSeries, oSize);
@@ -473,8 +473,8 @@ internal class SimpleChart:CategoryRenderer{
 	/// Function to preprocess the region
 	/// </summary>
 	public override void Prepare(){
-		// Nothing is drawn unless the layer has at least two categories.
-		if (m_oLayer.CategoryList.Count > 1){
+		// Nothing is drawn unless at least one brick has formed.
+		if (m_oLayer.CategoryList.Count > 0){
 			DrawZeroLine();
 
 			// размер "секции" внутри одной категории
@@ -498,14 +498,14 @@ internal class SimpleChart:CategoryRenderer{
 			for (int i = 0; i < this.m_oLayer.CategoryList.Count; i ++){
 				Category oCategory = this.m_oLayer.CategoryList[i];
 
-				// Each brick uses three consecutive series: the value at j, the base value at
+				// Each brick uses three consecutive series: the value at j, the top edge at
 				// j + 1, and the direction at j + 2.
 				for (int j = 0; j < this.m_oLayer.SeriesList.Count; j += 3){
 					Series oSeries = this.m_oLayer.SeriesList[j];
 
 					Double value = this.m_oLayer[oCategory.Index, j];
 
-					// самый нижний пиксел
+					// самый верхний пиксел: series j + 1 holds the brick's top edge
 					Double bottom = this.m_Size.Height - (this.m_oLayer[oCategory.Index, j + 1] - minValue)
 						* this.m_Size.Height / this.m_oLayer.Scale;
 
