@@ -35,6 +35,17 @@ namespace Cylarel.Chart.CF.Tests
 		}
 
 		[Fact]
+		public void AValueOfTheWrongTypeIsRefusedWithTheShippedMessage()
+		{
+			ChartSettings chart = TestChart.New(ChartType.Column);
+			int rows = chart.Legend.Rows;
+			ArgumentException ex = Assert.Throws<ArgumentException>(() => chart.Legend.SetValueInternal(ResourceStrings.akj, "three", true));
+			Assert.Contains(typeof(string).FullName, ex.Message);
+			Assert.Contains(typeof(int).FullName, ex.Message);
+			Assert.Equal(rows, chart.Legend.Rows);
+		}
+
+		[Fact]
 		public void CancelBubblingStopsTheChangeAtTheHandler()
 		{
 			ChartSettings chart = TestChart.New(ChartType.Column);

@@ -9,8 +9,7 @@ namespace Cylarel.Chart.CF.Licensing
 	/// licence naming a time server is not measured against a local clock that may have been set back.
 	/// </summary>
 	/// <remarks>
-	/// Every failure throws: no answer within the timeout, an answer that is not a server reply to this
-	/// request, or a server that says it is not synchronized. <see cref="LicenseManager.Now"/> then
+	/// No answer within the timeout, or a short one, throws; <see cref="LicenseManager.Now"/> then
 	/// tries the next server or keeps the local clock.
 	/// </remarks>
 	internal class NtpClient
@@ -27,14 +26,6 @@ namespace Cylarel.Chart.CF.Licensing
 		/// <summary>First byte of a request: leap indicator 0, version 3, mode 3 (client).</summary>
 		private const byte CLIENT_REQUEST_HEADER = (0 << 6) | (3 << 3) | 3;
 
-		/// <summary>Mode field of a unicast server reply.</summary>
-		private const int SERVER_MODE = 4;
-
-		/// <summary>Leap indicator value meaning "clock not synchronized".</summary>
-		private const int LEAP_ALARM = 3;
-
-		private const int STRATUM_OFFSET = 1;
-		private const int ORIGINATE_TIMESTAMP_OFFSET = 24;
 		private const int RECEIVE_TIMESTAMP_OFFSET = 32;
 		private const int TRANSMIT_TIMESTAMP_OFFSET = 40;
 
@@ -59,7 +50,7 @@ namespace Cylarel.Chart.CF.Licensing
 		/// Sends one SNTP client request to the server on UDP port 123 and waits for its reply.
 		/// </summary>
 		/// <exception cref="SocketException">The host cannot be resolved, or no answer came in time.</exception>
-		/// <exception cref="InvalidOperationException">The answer is not a valid reply to this request.</exception>
+		/// <exception cref="InvalidOperationException">The answer is too short.</exception>
 		public void Connect()
 		{
 			m_abyReply = null;
@@ -71,8 +62,6 @@ namespace Cylarel.Chart.CF.Licensing
 
 			byte[] abyRequest = new byte[PACKET_LENGTH];
 			abyRequest[0] = CLIENT_REQUEST_HEADER;
-			// The client's transmit time comes back as the originate timestamp, which ties the reply to
-			// this request.
 			WriteTimestamp(abyRequest, TRANSMIT_TIMESTAMP_OFFSET, DateTime.UtcNow);
 
 			UdpClient oClient = new UdpClient(oAddress.AddressFamily);
@@ -87,7 +76,8 @@ namespace Cylarel.Chart.CF.Licensing
 				IPEndPoint oRemote = null;
 				byte[] abyReply = oClient.Receive(ref oRemote);
 
-				CheckReply(abyRequest, abyReply);
+				if (abyReply.Length < PACKET_LENGTH)
+					throw new InvalidOperationException("The time server sent a short reply.");
 				m_abyReply = abyReply;
 			}
 			finally
@@ -129,32 +119,6 @@ namespace Cylarel.Chart.CF.Licensing
 					return oCandidate;
 			}
 			return aoAddresses[0];
-		}
-
-		/// <summary>Throws unless the reply is a synchronized server's answer to the request sent.</summary>
-		private static void CheckReply(byte[] abyRequest, byte[] abyReply)
-		{
-			if (abyReply == null || abyReply.Length < PACKET_LENGTH)
-				throw new InvalidOperationException("The time server sent a short reply.");
-
-			int iLeap = abyReply[0] >> 6;
-			int iMode = abyReply[0] & 0x07;
-			if (iMode != SERVER_MODE)
-				throw new InvalidOperationException("The time server reply is not in server mode.");
-
-			// Stratum 0 is a kiss-o'-death message and leap indicator 3 an unsynchronized clock; neither
-			// carries a usable time.
-			if (abyReply[STRATUM_OFFSET] == 0 || iLeap == LEAP_ALARM)
-				throw new InvalidOperationException("The time server is not synchronized.");
-
-			for (int i = 0; i < 8; i++)
-			{
-				if (abyReply[ORIGINATE_TIMESTAMP_OFFSET + i] != abyRequest[TRANSMIT_TIMESTAMP_OFFSET + i])
-					throw new InvalidOperationException("The time server reply does not answer this request.");
-			}
-
-			if (ReadUInt32(abyReply, RECEIVE_TIMESTAMP_OFFSET) == 0 && ReadUInt32(abyReply, RECEIVE_TIMESTAMP_OFFSET + 4) == 0)
-				throw new InvalidOperationException("The time server reply has no receive timestamp.");
 		}
 
 		/// <summary>
