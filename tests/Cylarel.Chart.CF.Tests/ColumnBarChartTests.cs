@@ -39,15 +39,7 @@ namespace Cylarel.Chart.CF.Tests
 		/// <summary>The bounds of the pixels of a colour inside an area; empty if there are none.</summary>
 		static Rectangle Box(Bitmap bitmap, Rectangle area, Color colour)
 		{
-			int left = int.MaxValue, top = int.MaxValue, right = -1, bottom = -1;
-			for (int x = area.Left; x < area.Right; x++)
-				for (int y = area.Top; y < area.Bottom; y++)
-					if (bitmap.GetPixel(x, y).ToArgb() == colour.ToArgb())
-					{
-						left = Math.Min(left, x); top = Math.Min(top, y);
-						right = Math.Max(right, x + 1); bottom = Math.Max(bottom, y + 1);
-					}
-			return right < 0 ? Rectangle.Empty : Rectangle.FromLTRB(left, top, right, bottom);
+			return TestChart.Bounds(bitmap, area, p => p.ToArgb() == colour.ToArgb());
 		}
 
 		/// <summary>

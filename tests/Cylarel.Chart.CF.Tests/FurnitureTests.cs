@@ -8,40 +8,15 @@ namespace Cylarel.Chart.CF.Tests
 	/// <summary>Titles, footers, legend, annotations, value axes and the grid, drawn behind the licence check.</summary>
 	public class FurnitureTests
 	{
-		static Bitmap White(int width, int height)
-		{
-			Bitmap bitmap = new Bitmap(width, height);
-			using (Graphics g = Graphics.FromImage(bitmap))
-				g.Clear(Color.White);
-			return bitmap;
-		}
-
 		/// <summary>Whether a pixel is the colour, or an antialiased edge of text in it over white.</summary>
 		static bool Near(Color pixel, Color colour)
 		{
 			return Math.Abs(pixel.R - colour.R) + Math.Abs(pixel.G - colour.G) + Math.Abs(pixel.B - colour.B) < 200;
 		}
 
-		/// <summary>The bounds of the pixels in the area that match; empty when none does.</summary>
-		static Rectangle Bounds(Bitmap bitmap, Rectangle area, Func<Color, bool> match)
-		{
-			int left = int.MaxValue, top = int.MaxValue, right = -1, bottom = -1;
-			area.Intersect(new Rectangle(Point.Empty, bitmap.Size));
-			for (int x = area.Left; x < area.Right; x++)
-				for (int y = area.Top; y < area.Bottom; y++)
-					if (match(bitmap.GetPixel(x, y)))
-					{
-						left = Math.Min(left, x);
-						top = Math.Min(top, y);
-						right = Math.Max(right, x);
-						bottom = Math.Max(bottom, y);
-					}
-			return right < 0 ? Rectangle.Empty : Rectangle.FromLTRB(left, top, right + 1, bottom + 1);
-		}
-
 		static Rectangle Bounds(Bitmap bitmap, Color colour)
 		{
-			return Bounds(bitmap, new Rectangle(Point.Empty, bitmap.Size), p => Near(p, colour));
+			return TestChart.Bounds(bitmap, new Rectangle(Point.Empty, bitmap.Size), p => Near(p, colour));
 		}
 
 		static bool Ink(Color pixel)
@@ -64,7 +39,7 @@ namespace Cylarel.Chart.CF.Tests
 			FormattedData footer = charts.ControlLayout.Footers.CreateTitle();
 			footer.Data = "Footer";
 			footer.Foreground = Color.Blue;
-			Bitmap bitmap = White(200, 150);
+			Bitmap bitmap = TestChart.White(200, 150);
 
 			new ChartLayoutArea(charts, bitmap.Size).Draw(bitmap, Point.Empty);
 
@@ -76,7 +51,7 @@ namespace Cylarel.Chart.CF.Tests
 			// Centred text, and nothing between the titles and the footer.
 			Assert.InRange(red.Left + red.Right, 190, 210);
 			Assert.InRange(blue.Left + blue.Right, 190, 210);
-			Assert.Equal(Rectangle.Empty, Bounds(bitmap, Rectangle.FromLTRB(0, green.Bottom, 200, blue.Top), Ink));
+			Assert.Equal(Rectangle.Empty, TestChart.Bounds(bitmap, Rectangle.FromLTRB(0, green.Bottom, 200, blue.Top), Ink));
 		}
 
 		[Theory]
@@ -94,7 +69,7 @@ namespace Cylarel.Chart.CF.Tests
 			}
 			chart.Legend.Placement = placement;
 			LegendLayout legend = new LegendLayout(chart);
-			Bitmap bitmap = White(legend.Size.Width + 20, legend.Size.Height + 20);
+			Bitmap bitmap = TestChart.White(legend.Size.Width + 20, legend.Size.Height + 20);
 			new Canvas(bitmap).AppendChild(legend);
 
 			legend.Draw(new Point(10, 10));
@@ -110,7 +85,7 @@ namespace Cylarel.Chart.CF.Tests
 					Assert.True(placement == LegendPlacement.RightTop ? symbol.Top >= previous.Bottom && symbol.Left == previous.Left
 						: symbol.Left > previous.Right && symbol.Top == previous.Top, colour + " " + symbol);
 				// The series' title in black just right of its symbol.
-				Rectangle text = Bounds(bitmap, new Rectangle(symbol.Right, symbol.Top, 30, symbol.Height), p => Near(p, Color.Black));
+				Rectangle text = TestChart.Bounds(bitmap, new Rectangle(symbol.Right, symbol.Top, 30, symbol.Height), p => Near(p, Color.Black));
 				Assert.True(text.Width > 10 && text.Left < symbol.Right + 10, colour + " " + text);
 				previous = symbol;
 			}
@@ -135,7 +110,7 @@ namespace Cylarel.Chart.CF.Tests
 			annotation.Location.X = 30;
 			annotation.Location.Y = 20;
 			Size size = new Size(200, 150);
-			Bitmap bitmap = White(size.Width, size.Height);
+			Bitmap bitmap = TestChart.White(size.Width, size.Height);
 
 			RotatedText text = new RotatedText(annotation, size, rotation);
 			new Canvas(bitmap).AppendChild(text);
@@ -145,7 +120,7 @@ namespace Cylarel.Chart.CF.Tests
 			Rectangle box = new Rectangle(new Point(60, 30), text.TextSize);
 			// The yellow box filled at the location, the red text inside it, and white all around (but for the
 			// faint edge of a glyph).
-			Rectangle red = Bounds(bitmap, Color.Red), drawn = Bounds(bitmap, new Rectangle(Point.Empty, size), Ink);
+			Rectangle red = Bounds(bitmap, Color.Red), drawn = TestChart.Bounds(bitmap, new Rectangle(Point.Empty, size), Ink);
 			Assert.True(Rectangle.Inflate(box, 1, 1).Contains(drawn) && drawn.Width >= box.Width - 2 && drawn.Height >= box.Height - 2, box + " " + drawn);
 			Assert.Equal(Color.Yellow.ToArgb(), bitmap.GetPixel(box.X + 1, box.Y + 1).ToArgb());
 			Assert.True(box.Contains(red), box + " " + red);
@@ -176,7 +151,7 @@ namespace Cylarel.Chart.CF.Tests
 			band.Max = 75;
 			band.Color = Color.Lime;
 			ChartDataModel layer = TestChart.Layer(chart, TestChart.Data(new double[,] { { 10 }, { 30 }, { 60 } }));
-			Bitmap bitmap = White(300, 250);
+			Bitmap bitmap = TestChart.White(300, 250);
 			Canvas canvas = new Canvas(bitmap);
 
 			ChartLayoutContext valueAxis, categoryAxis;
@@ -244,13 +219,13 @@ namespace Cylarel.Chart.CF.Tests
 				: Rectangle.FromLTRB(at(v) - half, 0, at(v) + half, label.Height + 3);
 			for (double v = -50; v <= 100; v += 25)
 			{
-				Assert.NotEqual(Rectangle.Empty, Bounds(bitmap, labelAt(v, 2), Ink));
+				Assert.NotEqual(Rectangle.Empty, TestChart.Bounds(bitmap, labelAt(v, 2), Ink));
 				if (v < 100)
-					Assert.Equal(Rectangle.Empty, Bounds(bitmap, labelAt(v + 12.5, 3), Ink));
+					Assert.Equal(Rectangle.Empty, TestChart.Bounds(bitmap, labelAt(v + 12.5, 3), Ink));
 				// The tick, across from the label at the axis line's side.
 				Assert.True(lineAt(v, vertical ? left.Size.Width - 3 : bottomOrTop.Size.Height - 3, Ink), "tick at " + v);
 			}
-			Rectangle zero = Bounds(bitmap, labelAt(0, label.Width / 2), Ink), hundred = Bounds(bitmap, labelAt(100, label.Width / 2), Ink);
+			Rectangle zero = TestChart.Bounds(bitmap, labelAt(0, label.Width / 2), Ink), hundred = TestChart.Bounds(bitmap, labelAt(100, label.Width / 2), Ink);
 			Assert.True(zero.Width < hundred.Width, zero + " " + hundred);
 		}
 	}

@@ -64,12 +64,35 @@ namespace Cylarel.Chart.CF.Tests
 		/// <summary>Draws a renderer at the origin of a white bitmap of its size.</summary>
 		public static Bitmap Draw(ChartRegion renderer, Size size)
 		{
-			Bitmap bitmap = new Bitmap(size.Width, size.Height);
-			using (Graphics g = Graphics.FromImage(bitmap))
-				g.Clear(Color.White);
+			Bitmap bitmap = White(size.Width, size.Height);
 			new Canvas(bitmap).AppendChild(renderer);
 			renderer.Draw(Point.Empty);
 			return bitmap;
+		}
+
+		public static Bitmap White(int width, int height)
+		{
+			Bitmap bitmap = new Bitmap(width, height);
+			using (Graphics g = Graphics.FromImage(bitmap))
+				g.Clear(Color.White);
+			return bitmap;
+		}
+
+		/// <summary>The bounds of the pixels in the area that match; empty when none does.</summary>
+		public static Rectangle Bounds(Bitmap bitmap, Rectangle area, System.Func<Color, bool> match)
+		{
+			int left = int.MaxValue, top = int.MaxValue, right = -1, bottom = -1;
+			area.Intersect(new Rectangle(Point.Empty, bitmap.Size));
+			for (int x = area.Left; x < area.Right; x++)
+				for (int y = area.Top; y < area.Bottom; y++)
+					if (match(bitmap.GetPixel(x, y)))
+					{
+						left = System.Math.Min(left, x);
+						top = System.Math.Min(top, y);
+						right = System.Math.Max(right, x);
+						bottom = System.Math.Max(bottom, y);
+					}
+			return right < 0 ? Rectangle.Empty : Rectangle.FromLTRB(left, top, right + 1, bottom + 1);
 		}
 
 		/// <summary>The height of the run of the given colour in a column of pixels.</summary>
