@@ -28,6 +28,8 @@ static class Program
 		settings.ChartType = ChartType.Column;
 		settings.ValueAxisList.CreateValueAxis();
 		settings.Data = new ArrayDataSource(new double[,] { { 12, 8 }, { 15, 11 }, { 9, 14 } }, DataOrientation.CategoryInRow);
+		settings.SeriesList[0].Fill.Color = System.Drawing.Color.SteelBlue;
+		settings.SeriesList[1].Fill.Color = System.Drawing.Color.Orange;
 
 		Form form = new Form();
 		form.Text = "Chart example";

@@ -533,11 +533,13 @@ using Cylarel.Chart.CF.Layout;
                                     {
                                         direction = 1;
                                         newData[index, 0] = value;
+                                        lastHighValue = value;
                                     }
                                     else if (lastValue > value)
                                     {
                                         direction = -1;
                                         newData[index, 0] = value;
+                                        lastLowValue = value;
 
                                     }
                                     break;
@@ -573,6 +575,10 @@ using Cylarel.Chart.CF.Layout;
                         }
                         else
                         {
+                            // A last price has no category after it to end its line: it draws
+                            // nothing.
+                            if (i + 1 == this.chartSettins.CategoryList.Count)
+                                break;
                             //first value starts the first line
                             newData[index++, 0] = value;
                             newData[index, 0] = value;
@@ -583,8 +589,6 @@ using Cylarel.Chart.CF.Layout;
                             newCat.Original = orgCat;
                             newCategoryLst.Add(newCat);
 
-                            // This reads the next category, so the data must have a further
-                            // category after the first non-NaN value.
                             orgCat = this.chartSettins.CategoryList[i + 1];
                             //add one more lines to fill up this category
                             newCat = new Category(newCategoryLst);

@@ -207,5 +207,23 @@ namespace Cylarel.Chart.CF.Tests
 			Assert.Equal(Color.White.ToArgb(), bitmap.GetPixel(170, 100).ToArgb());
 			Assert.Null(root.HitTest(new Point(170, 100), HitTestKind.LeftClick));
 		}
+
+		/// <summary>
+		/// A 100% layer draws from copies of the chart's categories and series; the region a
+		/// column's point finds is still bound to the chart's own, which drill-down reports.
+		/// </summary>
+		[Fact]
+		public void AColumn100RegionIsBoundToTheChartsOwnCategoryAndSeries()
+		{
+			ChartSettings chart = TestChart.New(ChartType.Column100);
+			ChartRegion renderer;
+			ChartDataModel layer;
+			DrawChart(chart, new double[,] { { 10, 20 }, { 30, 5 }, { 15, 25 } }, out renderer, out layer);
+
+			// The second category's red part (30 of 35) fills its column from the bottom.
+			ChartRegion hit = renderer.ParentRegion.HitTest(new Point(150, 150), HitTestKind.LeftClick);
+			Assert.True(hit is ShapeArea);
+			Assert.Same(renderer.FindRegion(chart.CategoryList[1], chart.SeriesList[0]), hit);
+		}
 	}
 }

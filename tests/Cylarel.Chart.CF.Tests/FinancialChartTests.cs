@@ -144,6 +144,19 @@ namespace Cylarel.Chart.CF.Tests
 			// Rising from 90 to 140 passes the shoulder at 130: thin up to it, thick above.
 			AssertSpan(y(130), y(90), Span(bitmap, 275, Color.Blue));
 			AssertSpan(y(140), y(130), Span(bitmap, 275, Color.Red));
+
+			// A reversal right after the first move counts from that move's extreme: 110 to 103
+			// falls 6.4%, past 5% of 110.
+			layer = TestChart.Layer(chart, TestChart.Data(new double[,] { { 100 }, { 110 }, { 103 }, { 112 } }));
+			double[] turns = { 100, 110, 103, 112 };
+			Assert.Equal(4, layer.CategoryList.Count);
+			for (int c = 0; c < 4; c++)
+				Assert.Equal(turns[c], layer.Data[c, 0]);
+
+			// One price makes no line, and nothing is drawn.
+			layer = TestChart.Layer(chart, TestChart.Data(new double[,] { { 100 } }));
+			bitmap = Draw(chart, layer);
+			Assert.True(TestChart.Bounds(bitmap, new Rectangle(Point.Empty, Plot), p => p.ToArgb() != Color.White.ToArgb()).IsEmpty);
 		}
 
 		[Fact]

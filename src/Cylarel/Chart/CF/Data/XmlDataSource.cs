@@ -31,6 +31,8 @@ namespace Cylarel.Chart.CF.Data
             this.m_SeriesCount = seriesCount;
             if (preload)
                 this.UpdateCache();
+            else
+                this.m_daData = new DataPoint[categoryCount, seriesCount];
         }
 
         public override int GetLength(DimensionDirection direction)

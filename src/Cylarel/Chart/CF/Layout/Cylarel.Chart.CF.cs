@@ -164,8 +164,8 @@ internal abstract class ChartRegion {
     /// Each call adds one more handler, so binding the same region twice raises drill-down twice.
     /// </summary>
     internal void BindCategorySeries(Cylarel.Chart.CF.Layout.Category category, Cylarel.Chart.CF.Layout.Series series) {
-        m_oCategory = category;
-        m_oSeries = series;
+        m_oCategory = category != null && category.Original != null ? category.Original : category;
+        m_oSeries = series != null && series.Original != null ? series.Original : series;
         LeftDoubleClickEventHandler += new Cylarel.Chart.CF.Regions.LeftDoubleClickEventHandler(HandleDoubleClick);
     }
     internal void RaiseLeftDoubleClick(object sender, System.EventArgs args) {
@@ -581,11 +581,7 @@ namespace Cylarel.Chart.CF {
             get => m_oPictureBox.Image;
         }
         private void HandlePictureClick(object sender, System.EventArgs args) {
-            // The event is re-raised only when reflection exposes a raise method for it; otherwise
-            // the click is dropped.
-            System.Reflection.EventInfo eventInfo = base.GetType().GetEvent(ResourceStrings.fu);
-            System.Reflection.MethodInfo raiseMethod = eventInfo.GetRaiseMethod();
-            if (raiseMethod != null) raiseMethod.Invoke(this, new object[]{this, args});
+            OnClick(args);
         }
         protected override void Dispose(bool disposing) {
             if (disposing && components != null) components.Dispose();
