@@ -292,7 +292,6 @@ internal static class ResourceStrings
 	internal const string fr = "Theme files (*.xml)|*.xml|All files (*.*)|*.*";
 	internal const string fs = "Cylarel.Chart.CF.lic";
 	internal const string ft = "Cylarel.Chart.CF.lic";
-	internal const string fu = "Click";
 	internal const string fv = "m_oPictureBox";
 	internal const string fw = "ChartControl";
 	internal const string fx = "Cylarel.Chart.CF.key";
