@@ -2,6 +2,11 @@ using System.Drawing;
 using Cylarel.Chart.CF.Data;
 using Cylarel.Chart.CF.Layout;
 
+// Mono's System.Drawing draws text through libgdiplus, which shares one Pango font map among all threads:
+// text drawn on two threads at once can corrupt it, and glyphs then land at the wrong height or the process
+// crashes. The control draws on one thread, so the tests do too.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Cylarel.Chart.CF.Tests
 {
 	/// <summary>
