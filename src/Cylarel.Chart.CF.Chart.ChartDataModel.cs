@@ -479,7 +479,9 @@ using Cylarel.Chart.CF.Layout;
                 newSeriesLst.Add(copySeries);
                 copySeries.Original = orgSeries;
 
-                double[,] newData = new double[this.chartSettins.CategoryList.Count, 1];
+                // One row more than the categories, so that with none the trim below still finds
+                // row 0.
+                double[,] newData = new double[this.chartSettins.CategoryList.Count + 1, 1];
 
                 int index = 0;
                 int direction = 0;

@@ -85,6 +85,25 @@ namespace Cylarel.Chart.CF.Tests
 		}
 
 		[Fact]
+		public void RowsAddedAfterConstructionReachTheLayerAndLabelTheirPercentage()
+		{
+			DataTable table = Table("Quarter", new[] { "North" }, new object[] { 1, 10 }, new object[] { 2, 30 });
+			IChartDataSource[] sources =
+			{
+				new DataTableDataSource(table, DataOrientation.CategoryInRow, table.Columns[0], Columns(table), null),
+				new DataViewDataSource(table.DefaultView, DataOrientation.CategoryInRow, table.Columns[0], Columns(table), null),
+			};
+			table.Rows.Add(3, 60);
+			foreach (IChartDataSource source in sources)
+			{
+				ChartDataModel layer = TestChart.Layer(TestChart.New(ChartType.Column), source);
+				DataPoint point = layer.Data[layer.CategoryList[2], layer.SeriesList[0]];
+				// {5} is the percentage with its symbol: 60 of a total of 100.
+				Assert.Equal("Q3: 60%", point.ToString("Q{0}: {5}", PercentageMode.Total));
+			}
+		}
+
+		[Fact]
 		public void XmlSourceReachesTheLayer()
 		{
 			XmlDocument document = new XmlDocument();

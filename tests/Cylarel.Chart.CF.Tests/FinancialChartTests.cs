@@ -153,10 +153,13 @@ namespace Cylarel.Chart.CF.Tests
 			for (int c = 0; c < 4; c++)
 				Assert.Equal(turns[c], layer.Data[c, 0]);
 
-			// One price makes no line, and nothing is drawn.
-			layer = TestChart.Layer(chart, TestChart.Data(new double[,] { { 100 } }));
-			bitmap = Draw(chart, layer);
-			Assert.True(TestChart.Bounds(bitmap, new Rectangle(Point.Empty, Plot), p => p.ToArgb() != Color.White.ToArgb()).IsEmpty);
+			// One price, or none (a table with no rows yet), makes no line, and nothing is drawn.
+			foreach (double[,] prices in new[] { new double[,] { { 100 } }, new double[0, 1] })
+			{
+				layer = TestChart.Layer(chart, TestChart.Data(prices));
+				bitmap = Draw(chart, layer);
+				Assert.True(TestChart.Bounds(bitmap, new Rectangle(Point.Empty, Plot), p => p.ToArgb() != Color.White.ToArgb()).IsEmpty);
+			}
 		}
 
 		[Fact]

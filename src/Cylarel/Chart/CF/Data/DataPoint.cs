@@ -81,8 +81,7 @@ namespace Cylarel.Chart.CF.Data
         public ElementLabelLocation LabelLocation { get; set; }
 
         /// <summary>
-        /// A NaN value gives 0. In Total mode a zero total gives 100. The Category and Series modes
-        /// divide without a check, so a zero total there gives Infinity or NaN.
+        /// A NaN value gives 0. In every mode a zero total gives 100.
         /// </summary>
         public double CalculatePercentage(PercentageMode mode)
         {
@@ -93,10 +92,10 @@ namespace Cylarel.Chart.CF.Data
             switch (mode)
             {
                 case PercentageMode.Category:
-                    return d * 100 / m_oCategory.Total;
+                    return m_oCategory.Total != 0 ? d * 100 / m_oCategory.Total : 100;
 
                 case PercentageMode.Series:
-                    return d * 100 / m_oSeries.Total;
+                    return m_oSeries.Total != 0 ? d * 100 / m_oSeries.Total : 100;
 
                 default:
                 case PercentageMode.Total:
@@ -126,14 +125,14 @@ namespace Cylarel.Chart.CF.Data
         /// 5: Percentage + % symbol </param>
         public string ToString(string format, PercentageMode mode)
         {
-            // Index 5 is not supplied, so a format that uses {5} throws FormatException.
             return string.Format(
                 format,
                 m_oCategory.Title,
                 m_oSeries.Title,
                 this.Value,
                 this.Object,
-                this.CalculatePercentage(mode));
+                this.CalculatePercentage(mode),
+                this.CalculatePercentage(mode) + "%");
         }
     }
 }

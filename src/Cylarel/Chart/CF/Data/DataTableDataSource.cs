@@ -61,6 +61,9 @@ namespace Cylarel.Chart.CF.Data
 				     aoCategory.Index < this.GetLength(DimensionDirection.Category) &&
 				     aoSeries.Index < this.GetLength(DimensionDirection.Series) )
 				{
+					// Rows added since construction outgrow the cache, which is then made anew.
+					if ( aoCategory.Index >= this.m_daData.GetLength(0) || aoSeries.Index >= this.m_daData.GetLength(1) )
+						this.m_daData = new DataPoint[this.GetLength(DimensionDirection.Category), this.GetLength(DimensionDirection.Series)];
 					if ( this.m_daData[aoCategory.Index, aoSeries.Index] == null )
 						CreateDataPoint(aoCategory,aoSeries);
 					return this.m_daData[aoCategory.Index, aoSeries.Index];

@@ -34,7 +34,7 @@ namespace Cylarel.Chart.CF.Data
 			this.category_label_format = asCategoryLabelFormat;
 			
 			// The fields must be assigned first, since GetLength reads orientation, list and view.
-			// The cache size is fixed from the counts at this moment.
+			// The cache size starts from the counts at this moment.
 			int nCategoryCount = this.GetLength(DimensionDirection.Category);
 			int nDataColumnCount = this.GetLength(DimensionDirection.Series);
 			
@@ -85,6 +85,9 @@ namespace Cylarel.Chart.CF.Data
 				     aoCategory.Index < this.GetLength(DimensionDirection.Category) &&
 				     aoSeries.Index < this.GetLength(DimensionDirection.Series) )
 				{
+					// Rows added since construction outgrow the cache, which is then made anew.
+					if ( aoCategory.Index >= this.m_daData.GetLength(0) || aoSeries.Index >= this.m_daData.GetLength(1) )
+						this.m_daData = new DataPoint[this.GetLength(DimensionDirection.Category), this.GetLength(DimensionDirection.Series)];
 					if ( this.m_daData[aoCategory.Index, aoSeries.Index] == null )
 						CreateDataPoint(aoCategory,aoSeries);
 					return this.m_daData[aoCategory.Index, aoSeries.Index];

@@ -454,7 +454,9 @@ namespace Cylarel.Chart.CF.Regions
                 loSeriesList.Add(loSeries);
                 loSeries.Original = loOrigSeries;
 
-                double[,] ladData = new double[this.m_oChart.CategoryList.Count, 1];
+                // One row more than the categories, so that with none the trim below still finds
+                // row 0.
+                double[,] ladData = new double[this.m_oChart.CategoryList.Count + 1, 1];
                 int liIndex = 0;
                 int liPrepared = 0;
                 double ldMax = 0.0d;
@@ -522,11 +524,13 @@ namespace Cylarel.Chart.CF.Regions
                                     {
                                         liPrepared = 1;
                                         ladData[liIndex, 0] = (ldData);
+                                        ldMax = ldData;
                                     }
                                     else if (ldPreviousData > ldData)
                                     {
                                         liPrepared = -1;
                                         ladData[liIndex, 0] = (ldData);
+                                        ldMin = ldData;
                                     }
                                     break;
 
@@ -572,7 +576,9 @@ namespace Cylarel.Chart.CF.Regions
                         {
                             // The first real value fills two rows: a start point and the point
                             // that later moves are applied to. It also uses the next category for
-                            // the second one.
+                            // the second one, so a last value has no line and draws nothing.
+                            if (i + 1 == this.m_oChart.CategoryList.Count)
+                                break;
                             ladData[liIndex++, 0] = ldData;
                             ladData[liIndex, 0] = ldData;
 
