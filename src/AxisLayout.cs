@@ -162,8 +162,8 @@ using Cylarel.Chart.CF.Layout;
 
 	private void DrawAxis()
 	{
-		// The integer division runs before Ceiling, so a thickness of 3 gives 1, not 2.
-		int x = m_Size.Width - (int)Math.Ceiling((double)(m_oAxis.Thickness / 2));
+		// Half the thickness, rounded up: a thickness of 3 gives 2.
+		int x = m_Size.Width - (int)Math.Ceiling((double)m_oAxis.Thickness / 2);
 		if (m_oValueAxis != null && m_oValueAxis.Alignment == AxisAlignment.Right)
 			x = 0;
 		Point begin = this.ShiftPoint(new Point(x, m_iTickStart));

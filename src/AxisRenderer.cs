@@ -24,7 +24,7 @@ class AxisRenderer : ChartRegion, ChartLayoutContext
 	private int m_nMaxTickLength;
 	private ChartType m_eChartType;
 	private ChartSettings m_oChartSettings;
-	private List<int> m_oCustomTicksX;
+	private List<double> m_oCustomTicksX;
 	private ValueAxis m_oValueAxis;
 	private int m_nTickShift;
 	private int m_nLabelShift;
@@ -33,7 +33,7 @@ class AxisRenderer : ChartRegion, ChartLayoutContext
 	/// <summary>
 	/// The list of custom tick locations on the x-axis.
 	/// </summary>
-	public List<int> CustomTicksX
+	public List<double> CustomTicksX
 	{
 		get { return m_oCustomTicksX; }
 	}
@@ -52,7 +52,7 @@ class AxisRenderer : ChartRegion, ChartLayoutContext
 		// other series, and one tick is made per distinct value.
 		if (oChartSettings != null && oChartSettings.ChartType == ChartType.ScatterXY)
 		{
-			m_oCustomTicksX = new List<int>();
+			m_oCustomTicksX = new List<double>();
 			titles = new List<object>();
 			// Series are read in steps of two, so only the even-indexed series supply X values.
 			for (int n = 0; n < oChartSettings.SeriesList.Count; n += 2)
@@ -61,17 +61,17 @@ class AxisRenderer : ChartRegion, ChartLayoutContext
 				foreach (Category cat in oChartSettings.CategoryList)
 				{
 					double value = oChartSettings.Data[cat, ser].Value;
-					// The duplicate check runs against titles, which only holds values of
-					// categories with ShowLabel set, so a value from a hidden category can add a
-					// tick again later.
-					if (!titles.Contains(value))
+					// One tick and one title per distinct value, so both lists line up; the title
+					// stays null (no label) unless a category with ShowLabel set has the value.
+					if (!m_oCustomTicksX.Contains(value))
 					{
-						if (cat.ShowLabel)
-							titles.Add(value);
-						// Tick positions are rounded to whole data units here and turned into
-						// pixels later in PrepareLabelsAndTicks.
-						m_oCustomTicksX.Add((int)Math.Round(value));
+						titles.Add(cat.ShowLabel ? (object)value : null);
+						// Tick positions are kept in data units here and turned into pixels later
+						// in PrepareLabelsAndTicks.
+						m_oCustomTicksX.Add(value);
 					}
+					else if (cat.ShowLabel)
+						titles[m_oCustomTicksX.IndexOf(value)] = value;
 				}	
 			}
 			// One more major tick than custom ticks, so the tick length divides the width into
@@ -189,7 +189,7 @@ class AxisRenderer : ChartRegion, ChartLayoutContext
 				// Converts the data value to a pixel position; the list entry is overwritten with
 				// the pixel value, which GridRenderer later reads through CustomTicksX.
 				x = Math.Round((m_oCustomTicksX[ind] - m_oChartSettings.ChartSpecific.ScatterXY.CalcMin) * multiplier);
-				m_oCustomTicksX[ind] = (int)x;
+				m_oCustomTicksX[ind] = x;
 				// The label is centred on the scatter tick, half a tick length to its left.
 				dWidth = x - (this.m_dTickLength / 2);
 			}
@@ -351,9 +351,9 @@ class AxisRenderer : ChartRegion, ChartLayoutContext
 		double range = nRangeMax - nRangeMin;
 
 		// Band bounds are proportional to the range. Example: min 2, max 4 on a range of 0..10
-		// over 500 pixels gives x 100 and width 200. The offset ignores the chart's X.
+		// over 500 pixels gives x 100 past the chart's X and width 200.
 		return new Rectangle(
-			(int)((min - nRangeMin) * rectChart.Width / range),
+			rectChart.X + (int)((min - nRangeMin) * rectChart.Width / range),
 			rectChart.Y,
 			(int)((max - min) * rectChart.Width / range),
 			rectChart.Height);

@@ -17,22 +17,23 @@ class CategoryChartLayout : PlotAreaLayout
 		int categoryCount = m_oChart.CategoryList.Count;
 		// The cells form a near-square grid; 5 categories give 3 columns and 2 rows.
 		int columns = Convert.ToInt32( Math.Ceiling( Math.Sqrt( categoryCount ) ) );
-		Size cellSize = new Size( (int)( (double)m_Size.Width / columns ), (int)( m_Size.Height / Math.Ceiling( (double)categoryCount / columns ) ) );
-
-		// stacked pies are drawn as nested rings
-		double diameter = Math.Min( m_Size.Width, m_Size.Height );
-		// For stacked pies the diameter is shared between the rings plus one extra share; with 300
-		// pixels and 2 categories each ring is 100 pixels wide.
-		double ringWidth = diameter / ( m_oChart.CategoryList.Count + 1 );
-		int ringStep = (int)ringWidth;
-		int ringOffset = (int)( ringWidth / 2 );
-		// These values carry over between layers, so a second PieStacked layer keeps shrinking
-		// from where the first one stopped.
-		Size stackedSize = new Size( m_Size.Width, m_Size.Height );
-		Point stackedLocation = new Point( 0, 0 );
 
 		foreach ( ChartDataModel layer in m_oLayerList )
 		{
+			Size cellSize = new Size( (int)( (double)m_Size.Width / columns ), (int)( m_Size.Height / Math.Ceiling( (double)categoryCount / columns ) ) );
+
+			// stacked pies are drawn as nested rings
+			double diameter = Math.Min( m_Size.Width, m_Size.Height );
+			// For stacked pies the diameter is shared between the rings plus one extra share; with 300
+			// pixels and 2 categories each ring is 100 pixels wide.
+			double ringWidth = diameter / ( m_oChart.CategoryList.Count + 1 );
+			int ringStep = (int)ringWidth;
+			int ringOffset = (int)( ringWidth / 2 );
+			// These values start again for each layer, so a layer after a PieStacked one gets whole
+			// cells and a second PieStacked layer starts from the whole square.
+			Size stackedSize = new Size( m_Size.Width, m_Size.Height );
+			Point stackedLocation = new Point( 0, 0 );
+
 			int row = 0;
 			int index = 0;
 			while ( index < m_oChart.CategoryList.Count )
@@ -42,8 +43,7 @@ class CategoryChartLayout : PlotAreaLayout
 					Point location;
 					if ( layer.ChartType == ChartType.PieStacked )
 					{
-						// A stacked pie uses the shrinking square instead of a grid cell, and it
-						// also replaces cellSize for any later layers.
+						// A stacked pie uses the shrinking square instead of a grid cell.
 						cellSize = stackedSize;
 						location = stackedLocation;
 					}

@@ -136,9 +136,9 @@ using Cylarel.Chart.CF.Layout;
 				// Calculate scales when minimum or maximum is not set.
 				if ( this.valueAxis != null && ( !valueAxis.IsMinSet || !this.valueAxis.IsMaxSet ) )
 				{
-						this.highScale	= double.NegativeInfinity;
-						// The low scale starts at zero rather than +infinity, so the axis always
-						// includes zero even when every value is positive.
+						this.highScale	= 0.0;
+						// The scales start at zero rather than at infinity, so the axis always
+						// includes zero even when every value is positive or negative.
 						this.lowScale	= 0.0;
 						this.highXScale	= double.NegativeInfinity;
 						this.lowXScale	= double.PositiveInfinity;

@@ -41,7 +41,8 @@ class GridRenderer : ChartRegion
 			double width = 1;
 			double widthDouble = m_oValueAxis.MinorTicks > 1 ? m_oValueAxis.TickLength / m_oValueAxis.MinorTicks : m_oValueAxis.TickLength;
 			int MinorTicksTemp = m_oValueAxis.MinorTicks > 1 ? m_oValueAxis.MajorTicks * m_oValueAxis.MinorTicks : m_oValueAxis.MajorTicks;
-			Size size1 = new Size((int)widthDouble, m_Size.Height - m_oCategoryAxis.TickShift);
+			// Widths are rounded up so neighbouring bands leave no gaps between them.
+			Size size1 = new Size((int)Math.Ceiling(widthDouble), m_Size.Height - m_oCategoryAxis.TickShift);
 			for (int gr1Count = 0; gr1Count < MinorTicksTemp; gr1Count++)
 			{
 				// GetNextBand advances qw, cycling through the configured bands.

@@ -32,8 +32,8 @@ class LegendLayout : SizedArea
         int steps = ctp.SeriesPerElement;
 
         // With Rows and Columns both 0, side placements give one column, top and bottom placements
-        // one row, and None gives an empty grid. Integer division here: 5 series with steps 2 give
-        // 2 cells.
+        // one row, and None gives an empty grid. The cell count rounds up: 5 series with steps 2 give
+        // 3 cells.
         if (m_oChart.Legend.Rows == 0 && m_oChart.Legend.Columns == 0)
         {
             switch (m_oChart.Legend.Placement)
@@ -49,7 +49,7 @@ class LegendLayout : SizedArea
                 case LegendPlacement.RightMiddle:
                 case LegendPlacement.RightBottom:
                     m_iColumns = 1;
-                    m_iRows = m_oChart.SeriesList.Count / steps;
+                    m_iRows = (int)Math.Ceiling((double)m_oChart.SeriesList.Count / steps);
                     break;
                 case LegendPlacement.TopLeft:
                 case LegendPlacement.TopCenter:
@@ -57,12 +57,12 @@ class LegendLayout : SizedArea
                 case LegendPlacement.BottomLeft:
                 case LegendPlacement.BottomCenter:
                 case LegendPlacement.BottomRight:
-                    m_iColumns = m_oChart.SeriesList.Count / steps;
+                    m_iColumns = (int)Math.Ceiling((double)m_oChart.SeriesList.Count / steps);
                     m_iRows = 1;
                     break;
                 default:
                     m_iColumns = 1;
-                    m_iRows = m_oChart.SeriesList.Count / steps;
+                    m_iRows = (int)Math.Ceiling((double)m_oChart.SeriesList.Count / steps);
                     break;
             }
         }

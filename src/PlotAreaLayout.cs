@@ -169,10 +169,11 @@ class PlotAreaLayout : SizedArea
 
                 m_oLayerList.Sort(delegate(ChartDataModel l1, ChartDataModel l2)
                     {
-                        if (l1.ValueAxis.Name == ResourceStrings.hd 
-                            && l2.ValueAxis.Name == ResourceStrings.he
-                            && l1.ChartType == m_oChart.ChartType
-                            && l2.ChartType == m_oChart.ChartType)
+                        // Default-axis layers of the chart's type first, then other default-axis
+                        // layers, then the rest; layers of the same rank compare equal.
+                        if ((l1.ValueAxis.Name == ResourceStrings.hd) == (l2.ValueAxis.Name == ResourceStrings.he)
+                            && (l1.ValueAxis.Name != ResourceStrings.hd
+                            || (l1.ChartType == m_oChart.ChartType) == (l2.ChartType == m_oChart.ChartType)))
                             return 0;
                         else if ((l1.ValueAxis.Name == ResourceStrings.hf && l2.ValueAxis.Name != ResourceStrings.hg) ||
                             (l1.ValueAxis.Name == ResourceStrings.hh && l2.ValueAxis.Name == ResourceStrings.hi

@@ -20,6 +20,11 @@ class ValueChartLayout : PlotAreaLayout
 	public override void Prepare()
 	{
 		base.Prepare();
+		// A second Prepare (after a resize) builds the axes again, so the old ones go first.
+		m_lstLeftAxes.Clear();
+		m_lstRightAxes.Clear();
+		m_lstTopAxes.Clear();
+		m_lstBottomAxes.Clear();
 		ChartTypeProperties properties = new ChartTypeProperties( m_oChart.ChartType );
 		AxisLayout verticalAxis = null;
 		AxisRenderer horizontalAxis = null;

@@ -6,11 +6,14 @@ namespace Cylarel.Chart.CF.Tests
 {
 	public class ColumnChartTests
 	{
-		[Fact]
-		public void ColumnsHaveTheirSeriesColourAndTallerValuesAreTaller()
+		/// <summary>All values negative, the axis still runs to zero, and the columns hang down from it.</summary>
+		[Theory]
+		[InlineData(1)]
+		[InlineData(-1)]
+		public void ColumnsHaveTheirSeriesColourAndTallerValuesAreTaller(int sign)
 		{
 			ChartSettings chart = TestChart.New(ChartType.Column);
-			ChartDataModel layer = TestChart.Layer(chart, TestChart.Data(new double[,] { { 10, 20 }, { 30, 5 }, { 15, 25 } }));
+			ChartDataModel layer = TestChart.Layer(chart, TestChart.Data(new double[,] { { 10 * sign, 20 * sign }, { 30 * sign, 5 * sign }, { 15 * sign, 25 * sign } }));
 			chart.SeriesList[0].Fill.Color = Color.Red;
 			chart.SeriesList[1].Fill.Color = Color.Blue;
 			Size size = new Size(300, 200);

@@ -1,5 +1,7 @@
 using System;
 using System.Drawing;
+using System.Reflection;
+using Cylarel.Chart.CF.Data;
 using Cylarel.Chart.CF.Layout;
 using Xunit;
 
@@ -227,6 +229,41 @@ namespace Cylarel.Chart.CF.Tests
 			}
 			Rectangle zero = TestChart.Bounds(bitmap, labelAt(0, label.Width / 2), Ink), hundred = TestChart.Bounds(bitmap, labelAt(100, label.Width / 2), Ink);
 			Assert.True(zero.Width < hundred.Width, zero + " " + hundred);
+		}
+
+		/// <summary>
+		/// A scatter chart's category axis puts a tick at each X value where the points are, fractions
+		/// included, and gives the grid those pixels; the value of a category whose label is hidden keeps
+		/// its tick but has no label.
+		/// </summary>
+		[Fact]
+		public void ScatterAxisTicksSitAtTheExactXValues()
+		{
+			ChartSettings chart = TestChart.New(ChartType.ScatterXY);
+			double[] xs = { 0.2, 0.5, 0.9 };
+			ArrayDataSource data = TestChart.Data(new double[,] { { xs[0], 10 }, { xs[1], 30 }, { xs[2], 15 } });
+			// The axis reads the chart's data, whose setter needs a control; its field is set as the setter sets it.
+			typeof(ChartSettings).GetField("app", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(chart, data);
+			ChartDataModel layer = TestChart.Layer(chart, data);
+			chart.CategoryList[1].ShowLabel = false;
+			// An X range of 0..1, set as PlotAreaLayout sets it.
+			chart.ChartSpecific.ScatterXY.CalcMin = 0;
+			chart.ChartSpecific.ScatterXY.CalcMax = 1;
+			chart.ChartSpecific.ScatterXY.XScale = 1;
+			AxisRenderer axis = new AxisRenderer(chart.CategoryList, 3, 0, layer.CategoryList.LabelList, chart);
+			axis.Size = new Size(300, axis.Size.Height);
+
+			Bitmap bitmap = TestChart.Draw(axis, axis.Size);
+
+			int labels = axis.Size.Height - axis.MaxLabelSize.Height - 2;
+			for (int c = 0; c < 3; c++)
+			{
+				int x = (int)Math.Round(xs[c] * 300);
+				Assert.Equal(x, axis.CustomTicksX[c]);
+				Assert.True(Ink(bitmap.GetPixel(x, 2)), "tick at " + xs[c]);
+				Rectangle label = TestChart.Bounds(bitmap, Rectangle.FromLTRB(x - 12, labels, x + 12, axis.Size.Height), Ink);
+				Assert.True(c == 1 ? label.IsEmpty : label.Width > 4 && Math.Abs(label.Left + label.Right - 2 * x) < 6, xs[c] + " " + label);
+			}
 		}
 	}
 }

@@ -184,5 +184,14 @@ namespace Cylarel.Chart.CF.Tests
 					Assert.InRange(Top(bitmap, x), Y(first[c] + second[c]) - 4, Y(first[c] + second[c]) + 1);
 			}
 		}
+
+		/// <summary>A scatter of one series has X values and no Y values; its value range is still a finite one around zero.</summary>
+		[Fact]
+		public void OneScatterSeriesGivesAFiniteValueRange()
+		{
+			ChartDataModel layer = TestChart.Layer(TestChart.New(ChartType.ScatterXY), TestChart.Data(new double[,] { { 2 }, { 5 } }));
+
+			Assert.True(layer.LowScale < 0 && layer.HighScale > 0 && layer.Scale < 10, layer.LowScale + " " + layer.HighScale);
+		}
 	}
 }

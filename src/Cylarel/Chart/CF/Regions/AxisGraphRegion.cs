@@ -53,6 +53,11 @@ namespace Cylarel.Chart.CF.Regions
         {
             
             base.Prepare();
+            // A second Prepare (after a resize) builds the axes again, so the old ones go first.
+            m_lstLeftAxis.Clear();
+            m_lstRightAxis.Clear();
+            m_lstTopAxis.Clear();
+            m_lstBottomAxis.Clear();
 
             Cylarel.Chart.CF.Layout.ChartTypeProperties oChartTypeProperties = new Cylarel.Chart.CF.Layout.ChartTypeProperties(m_oChart.ChartType);
 

@@ -217,7 +217,7 @@ namespace Cylarel.Chart.CF.Regions
                     // and drawn first.
                     m_oLayerList.Sort(delegate(Layer aLayer, Layer bLayer)
                     {
-                        if (aLayer.ValueAxis.Name == "DEFAULT" && bLayer.ValueAxis.Name == "DEFAULT" && aLayer.ChartType == m_oChart.ChartType && bLayer.ChartType == m_oChart.ChartType)
+                        if ((aLayer.ValueAxis.Name == "DEFAULT") == (bLayer.ValueAxis.Name == "DEFAULT") && (aLayer.ValueAxis.Name != "DEFAULT" || (aLayer.ChartType == m_oChart.ChartType) == (bLayer.ChartType == m_oChart.ChartType)))
                         {
                             return 0;
                         }

@@ -24,13 +24,13 @@ namespace Cylarel.Chart.CF.Regions
 		int m_iMaxTickLen;
 		ChartType m_eChartType;
 		ChartSettings m_oChart;
-		List<int> m_oCustomTicksX;
+		List<double> m_oCustomTicksX;
 
         /// <summary>
         /// Gets the custom ticks X.
         /// </summary>
         /// <value>The custom ticks X.</value>
-		public List<int> CustomTicksX
+		public List<double> CustomTicksX
 		{
 			get { return m_oCustomTicksX; }
 		}
@@ -53,7 +53,7 @@ namespace Cylarel.Chart.CF.Regions
 			// labels and the custom tick positions.
 			if(aoChart != null && aoChart.ChartType == ChartType.ScatterXY)
 			{
-				m_oCustomTicksX = new List<int>();
+				m_oCustomTicksX = new List<double>();
 				aoLabels = new List<object>();
 				for(int liThrough = 0; liThrough < aoChart.SeriesList.Count; liThrough += 2)
 				{
@@ -61,15 +61,17 @@ namespace Cylarel.Chart.CF.Regions
 					foreach(Category loCategory in aoChart.CategoryList)
 					{
 						double ldValue = aoChart.Data[loCategory, loXSeries].Value;
-						// Duplicate X values give a single tick. A hidden category label still
-						// adds its tick, so the label and tick lists can differ in length.
-						if(!aoLabels.Contains(ldValue))
+						// Duplicate X values give a single tick and a single label, so both lists
+						// line up. The label stays null (hidden) unless a category with ShowLabel
+						// set has the value.
+						if(!m_oCustomTicksX.Contains(ldValue))
 						{
-							if(loCategory.ShowLabel) aoLabels.Add(ldValue);
+							aoLabels.Add(loCategory.ShowLabel ? (object)ldValue : null);
 							// The tick is stored in data units here. ShowLabelsAndTicks later
 							// overwrites it with a pixel offset.
-							m_oCustomTicksX.Add( (int) Math.Round(ldValue));
+							m_oCustomTicksX.Add(ldValue);
 						}
+						else if(loCategory.ShowLabel) aoLabels[m_oCustomTicksX.IndexOf(ldValue)] = ldValue;
 					}
 				}
 				// One more slot than ticks. For example, 4 distinct X values give 5 major slots,
@@ -194,14 +196,14 @@ namespace Cylarel.Chart.CF.Regions
 					}
 				}
 
-				// liThrough indexes m_oCustomTicksX by label position. This relies on every X
-				// value having ShowLabel set, so that both lists line up.
+				// liThrough indexes m_oCustomTicksX by label position; the constructor keeps one
+				// label per tick, so both lists line up.
 				if(bIsScatter)
 				{
 					// Example: a tick at 30 with CalcMin 10 and a scale of 2 px per unit lands at
 					// 40 px. The label is centred on it by starting half a tick width to the left.
 					ldEndPos = Math.Round( (m_oCustomTicksX[liThrough] - m_oChart.ChartSpecific.ScatterXY.CalcMin)* dlScale);
-					m_oCustomTicksX[liThrough] = (int)ldEndPos; //In order to use it directly for drill down methods
+					m_oCustomTicksX[liThrough] = ldEndPos; //In order to use it directly for drill down methods
 					ldPos = ldEndPos - m_iTickWidth/2;
 				}
 
@@ -367,7 +369,7 @@ namespace Cylarel.Chart.CF.Regions
 			// and the integer casts give undefined sizes.
 			double ldRange = ldMax - ldMin;
 			return	new Rectangle
-				((int)(adMin * aoArea.Width / ldRange), 
+				(aoArea.X + (int)((adMin - ldMin) * aoArea.Width / ldRange), 
 				aoArea.Y, 
 				(int)((adMax - adMin) * aoArea.Width / ldRange),
 				aoArea.Height);

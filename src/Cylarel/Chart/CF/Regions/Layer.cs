@@ -95,10 +95,9 @@ namespace Cylarel.Chart.CF.Regions
                 {
                     if (!this.m_oValueAxis.IsMinSet || !this.m_oValueAxis.IsMaxSet)
                     {
-                        // High starts at negative infinity so the first value always replaces it.
-                        // Low starts at 0, so the computed range always includes zero. Example:
-                        // values 5 to 9 give a range of 0 to 9, not 5 to 9.
-                        this.m_dHighScale = double.NegativeInfinity;
+                        // High and low both start at 0, so the computed range always includes
+                        // zero. Example: values 5 to 9 give a range of 0 to 9, not 5 to 9.
+                        this.m_dHighScale = 0;
                         this.m_dLowScale = 0;
                         this.m_dHighXScale = double.NegativeInfinity;
                         this.m_dLowXScale = double.PositiveInfinity;

@@ -86,7 +86,7 @@ namespace Cylarel.Chart.CF.Regions
                         // Side placements stack entries in one column so the legend grows downward
                         // beside the plot.
                         m_iColumnCount = 1; //column positioning
-                        m_iRowCount = aoChart.SeriesList.Count / iSeriesPerElement;
+                        m_iRowCount = (int)Math.Ceiling((double)aoChart.SeriesList.Count / iSeriesPerElement);
                         break;
                     case Layout.LegendPlacement.TopLeft:
                     case Layout.LegendPlacement.TopCenter:
@@ -96,12 +96,12 @@ namespace Cylarel.Chart.CF.Regions
                     case Layout.LegendPlacement.BottomRight:
                         // Top and bottom placements lay every entry in a single row so the legend
                         // grows sideways.
-                        m_iColumnCount = aoChart.SeriesList.Count / iSeriesPerElement;
+                        m_iColumnCount = (int)Math.Ceiling((double)aoChart.SeriesList.Count / iSeriesPerElement);
                         m_iRowCount = 1;  // single row positioning
                         break;
                     default:
                         m_iColumnCount = 1;
-                        m_iRowCount = aoChart.SeriesList.Count / iSeriesPerElement;
+                        m_iRowCount = (int)Math.Ceiling((double)aoChart.SeriesList.Count / iSeriesPerElement);
                         break;
                 }
             }

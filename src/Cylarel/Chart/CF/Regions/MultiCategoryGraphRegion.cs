@@ -39,30 +39,32 @@ namespace Cylarel.Chart.CF.Regions
             // close to square. For example, 5 categories give 3 columns and 2 rows. With zero
             // categories, columns is 0 and the block size divides by zero.
             int columns = Convert.ToInt32(Math.Ceiling(Math.Sqrt(count)));
-            Size blockSize = new Size(
-                (int)((double)this.m_Size.Width / columns),
-                (int)(this.m_Size.Height / Math.Ceiling((double)count / columns)));
-
-            // если будут накладываться диаграммы - будем делать их в квадратике со стороной равной
-            // минимальному измерению рабочей области
-            double maxSize = (Math.Min(this.m_Size.Width, this.m_Size.Height));
-            // Stacked rings share one square whose side is the smaller area dimension. It is cut
-            // into count + 1 steps, so 4 categories in a 300-pixel square step by 60 pixels.
-            double blockinc = maxSize / ((m_oChart.CategoryList.Count) + 1);
-            
-            // процентное отношение внутреннего радиуса центральной круговой диаграммы к внешнему "вытаскиющее
-            //(если все диаграммы наложить) их из центра на поверхность\
-            int perc = (int)(blockinc);
-            // The outer square shrinks by a full step and its corner moves by half a step, so
-            // every ring keeps the same centre.
-            int halfPerc = (int)(blockinc / 2);
-            
-            // текущий размер наружного квадратика, в котором рисуется диаграмма - Для накладывающихся диаграмм
-            Size curSize = new Size(this.m_Size.Width, this.m_Size.Height);
-            // левый верхний угол диаграммы
-            Point location = new Point(0,0);
             foreach (Layer oLayer in this.m_oLayerList)
             {
+                // Sizes, corner and ring steps start again for each layer, so a layer after a
+                // stacked pie gets whole cells and a second stacked pie starts from the whole area.
+                Size blockSize = new Size(
+                    (int)((double)this.m_Size.Width / columns),
+                    (int)(this.m_Size.Height / Math.Ceiling((double)count / columns)));
+
+                // если будут накладываться диаграммы - будем делать их в квадратике со стороной равной
+                // минимальному измерению рабочей области
+                double maxSize = (Math.Min(this.m_Size.Width, this.m_Size.Height));
+                // Stacked rings share one square whose side is the smaller area dimension. It is cut
+                // into count + 1 steps, so 4 categories in a 300-pixel square step by 60 pixels.
+                double blockinc = maxSize / ((m_oChart.CategoryList.Count) + 1);
+            
+                // процентное отношение внутреннего радиуса центральной круговой диаграммы к внешнему "вытаскиющее
+                //(если все диаграммы наложить) их из центра на поверхность\
+                int perc = (int)(blockinc);
+                // The outer square shrinks by a full step and its corner moves by half a step, so
+                // every ring keeps the same centre.
+                int halfPerc = (int)(blockinc / 2);
+            
+                // текущий размер наружного квадратика, в котором рисуется диаграмма - Для накладывающихся диаграмм
+                Size curSize = new Size(this.m_Size.Width, this.m_Size.Height);
+                // левый верхний угол диаграммы
+                Point location = new Point(0,0);
                 // The row index restarts for each layer, so every layer lays its grid out from the
                 // top-left cell.
                 int j = 0;

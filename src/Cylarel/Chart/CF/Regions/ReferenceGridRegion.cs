@@ -40,7 +40,7 @@ namespace Cylarel.Chart.CF.Regions
 				double dbTickW = m_oHorizontalAxis.MinorTicks > 1 ? (double)m_oHorizontalAxis.TickLength / (double)m_oHorizontalAxis.MinorTicks : m_oHorizontalAxis.TickLength;
 				int iLim = m_oHorizontalAxis.MinorTicks > 1 ? m_oHorizontalAxis.MajorTicks * m_oHorizontalAxis.MinorTicks : m_oHorizontalAxis.MajorTicks;
 
-				Size oLSize = new Size((int)dbTickW, m_Size.Height - m_oVerticalAxis.TickShift);
+				Size oLSize = new Size((int)Math.Ceiling(dbTickW), m_Size.Height - m_oVerticalAxis.TickShift);
 				for (int i = 0; i < iLim; i++)
 				{
 					Band oBand = m_oChart.ReferenceGrid.VerticalBands.GetNextBand(ref idx);

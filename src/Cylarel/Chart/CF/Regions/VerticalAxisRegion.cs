@@ -283,7 +283,7 @@ namespace Cylarel.Chart.CF.Regions
 
             return new Rectangle(
                 aoArea.X + 1, // I don't know why, but we need 1 offset( different from HorizontalAxis
-                aoArea.Y + aoArea.Height - (int)(adMax * aoArea.Height / ldRange),
+                aoArea.Y + aoArea.Height - (int)((adMax - ldMin) * aoArea.Height / ldRange),
                 aoArea.Width,
                 (int)((adMax - adMin) * aoArea.Height / ldRange));
         }
