@@ -150,7 +150,7 @@ class RotatedText : SizedArea
 						switch (oData.Alignment)
 						{
 							case TextAlignment.Left:
-								point.X = m_Size.Width - xLeft; break;
+								point.X = m_Size.Width; break;
 							case TextAlignment.Right:
 								point.X = m_TextSize.Width; break;
 						}

@@ -162,14 +162,11 @@ internal class PieShapeParameters : ShapeParameters
     }
 
     /// <summary>
-    /// The centre shifts by half the border while the radius shrinks by the whole border width;
-    /// repeated calls keep shrinking it.
+    /// The centre stays while the radius shrinks by the whole border width; repeated calls keep
+    /// shrinking it.
     /// </summary>
     public override void Adjust(Cylarel.Chart.CF.Layout.Fill oFill)
     {
-        m_oCenter.X += oFill.BorderWidth / 2;
-        m_oCenter.Y += oFill.BorderWidth / 2;
-
         m_dRadius -= oFill.BorderWidth;
     }
 }

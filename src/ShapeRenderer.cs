@@ -86,42 +86,55 @@ internal abstract class ShapeRenderer
 
         List<Point> quarter;
 
-        // An end angle of exactly 0 means the arc ends at 360, so it still counts as crossing the
-        // boundary.
+        // An arc that leaves its quarter, past 360 too, is split at the quarter's end and the
+        // second piece takes the rest of the sweep.
         if (0 <= dStartAngle && dStartAngle < 90) // 0 - 90
-            if (dEndAngle > 90 || dEndAngle == 0)
+            if (dStartAngle + dSweep > 90)
             {
                 // 0 - 90
                 quarter = GetEllipseArc(oCenter, oAxisDistance, dStartAngle, 90 - dStartAngle, iSegmentCount);
                 pointsList.AddRange(quarter);
 
-                quarter = GetEllipseArc(oCenter, oAxisDistance, 90, dEndAngle - 90, iSegmentCount);
+                quarter = GetEllipseArc(oCenter, oAxisDistance, 90, dSweep - 90 + dStartAngle, iSegmentCount);
                 pointsList.AddRange(quarter);
 
                 return pointsList;
             }
 
         if (90 <= dStartAngle && dStartAngle < 180) // 90 - 180
-            if (dEndAngle > 180 || dEndAngle == 0)
+            if (dStartAngle + dSweep > 180)
             {
                 // 90 - 180
                 quarter = GetEllipseArc(oCenter, oAxisDistance, dStartAngle, 180 - dStartAngle, iSegmentCount);
                 pointsList.AddRange(quarter);
 
-                quarter = GetEllipseArc(oCenter, oAxisDistance, 180, dEndAngle - 180, iSegmentCount);
+                quarter = GetEllipseArc(oCenter, oAxisDistance, 180, dSweep - 180 + dStartAngle, iSegmentCount);
                 pointsList.AddRange(quarter);
 
                 return pointsList;
             }
 
         if (180 <= dStartAngle && dStartAngle < 270) // 180 - 270
-            if (dEndAngle > 270 || dEndAngle == 0)
+            if (dStartAngle + dSweep > 270)
             {
                 // 180 - 270
                 quarter = GetEllipseArc(oCenter, oAxisDistance, dStartAngle, 270 - dStartAngle, iSegmentCount);
                 pointsList.AddRange(quarter);
 
                 quarter = GetEllipseArc(oCenter, oAxisDistance, 270, dSweep - 270 + dStartAngle, iSegmentCount);
+                pointsList.AddRange(quarter);
+
+                return pointsList;
+            }
+
+        if (270 <= dStartAngle && dStartAngle < 360) // 270 - 360
+            if (dStartAngle + dSweep > 360)
+            {
+                // 270 - 360
+                quarter = GetEllipseArc(oCenter, oAxisDistance, dStartAngle, 360 - dStartAngle, iSegmentCount);
+                pointsList.AddRange(quarter);
+
+                quarter = GetEllipseArc(oCenter, oAxisDistance, 0, dSweep - 360 + dStartAngle, iSegmentCount);
                 pointsList.AddRange(quarter);
 
                 return pointsList;

@@ -102,5 +102,27 @@ namespace Cylarel.Chart.CF.Tests
 				Assert.Equal(type != ChartType.PieStacked, title > 0);
 			}
 		}
+
+		/// <summary>
+		/// A slice that crosses 0 degrees, from the fourth quarter or round from the first, covers
+		/// its own angles only: the arc is split at each quarter it leaves.
+		/// </summary>
+		[Theory]
+		[InlineData(300, 420)]
+		[InlineData(45, 375)]
+		public void ASliceCrossingZeroDegreesCoversItsAngles(double start, double end)
+		{
+			Layout.Fill fill = new Layout.Fill(null);
+			fill.Color = Color.Red;
+			Bitmap bitmap = TestChart.Draw(new ShapeArea(fill, new PieShapeParameters(new Point(50, 50), 40, start, end)), new Size(100, 100));
+			for (int angle = 0; angle < 360; angle += 10)
+			{
+				double a = angle * System.Math.PI / 180, from = (angle - start + 720) % 360;
+				if (from < 5 || from > end - start - 5 && from < end - start + 5)
+					continue;
+				Color pixel = bitmap.GetPixel(50 + (int)(30 * System.Math.Cos(a)), 50 + (int)(30 * System.Math.Sin(a)));
+				Assert.True(from < end - start == (pixel.ToArgb() == Color.Red.ToArgb()), "angle " + angle);
+			}
+		}
 	}
 }

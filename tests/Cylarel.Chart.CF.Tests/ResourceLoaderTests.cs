@@ -15,6 +15,9 @@ namespace Cylarel.Chart.CF.Tests
 			Assert.Equal(2.5, ResourceLoader.GetDouble("2.5", 1.0));
 			Assert.Equal(1.0, ResourceLoader.GetDouble("two", 1.0));
 			Assert.False(ResourceLoader.IsNumeric("  "));
+			// The decimal separator is matched as itself, not as any character.
+			Assert.False(ResourceLoader.IsNumeric("4x2"));
+			Assert.False(Cylarel.Licensing.ResourceLoader.IsNumeric("4x2"));
 		}
 
 		[Fact]

@@ -46,6 +46,15 @@ namespace Cylarel.Chart.CF.Tests
 		}
 
 		[Fact]
+		public void ALabelTakesItsFormatAndIsSavedAsALabel()
+		{
+			Label label = new Label(TestChart.New(ChartType.Column).Element, "{0:000}");
+			label.Data = 7;
+			Assert.Equal("007", label.Text);
+			Assert.Equal("Label", label.AppendLayoutElementTo(new System.Xml.XmlDocument()).Name);
+		}
+
+		[Fact]
 		public void CancelBubblingStopsTheChangeAtTheHandler()
 		{
 			ChartSettings chart = TestChart.New(ChartType.Column);

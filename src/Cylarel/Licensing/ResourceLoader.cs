@@ -103,8 +103,8 @@ namespace Cylarel.Licensing
 		/// exponent, so "-5" is not numeric. The pattern is built once, from the culture current at
 		/// type load.
 		/// </summary>
-		public static readonly Regex NumericTemplate = new Regex( @"^\d+(" + NumberFormatInfo.CurrentInfo.CurrencyDecimalSeparator + @"\d+)?$");
-		public static readonly Regex USNumericTemplate = new Regex( @"^\d+(" + (new CultureInfo("en-US")).NumberFormat.CurrencyDecimalSeparator + @"\d+)?$");
+		public static readonly Regex NumericTemplate = new Regex( @"^\d+(" + Regex.Escape(NumberFormatInfo.CurrentInfo.CurrencyDecimalSeparator) + @"\d+)?$");
+		public static readonly Regex USNumericTemplate = new Regex( @"^\d+(" + Regex.Escape((new CultureInfo("en-US")).NumberFormat.CurrencyDecimalSeparator) + @"\d+)?$");
 		
 		public static bool IsNumeric(string str)
 		{

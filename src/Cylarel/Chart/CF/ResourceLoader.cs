@@ -22,11 +22,11 @@ namespace Cylarel.Chart.CF
         /// <summary>
         /// Numeric Template to recognize numbers using the current culture's decimal separator.
         /// </summary>
-        public static readonly Regex NumericTemplate = new Regex(@"^[\-+]?[\d]+(" + NumberFormatInfo.CurrentInfo.CurrencyDecimalSeparator + @"[\d]+([eE][\-+][\d]+)?)?$");
+        public static readonly Regex NumericTemplate = new Regex(@"^[\-+]?[\d]+(" + Regex.Escape(NumberFormatInfo.CurrentInfo.CurrencyDecimalSeparator) + @"[\d]+([eE][\-+][\d]+)?)?$");
         /// <summary>
         /// Numeric Template to recognize numbers using the US decimal separator.
         /// </summary>
-        public static readonly Regex USNumericTemplate = new Regex(@"^[\-+]?[\d]+(" + new CultureInfo("EN-US").NumberFormat.CurrencyDecimalSeparator + @"[\d]+([eE][\-+][\d]+)?)?$");
+        public static readonly Regex USNumericTemplate = new Regex(@"^[\-+]?[\d]+(" + Regex.Escape(new CultureInfo("EN-US").NumberFormat.CurrencyDecimalSeparator) + @"[\d]+([eE][\-+][\d]+)?)?$");
 
         protected ResourceLoader()
         {

@@ -476,8 +476,7 @@ namespace Cylarel.Chart.CF {
             }
         }
         public void LoadTheme(string fileName, System.Reflection.Assembly assembly) {
-            System.IO.Stream stream = ResourceLoader.GetFileStream(fileName, assembly, true);
-            LoadTheme(stream);
+            using (System.IO.Stream stream = ResourceLoader.GetFileStream(fileName, assembly, true)) LoadTheme(stream);
         }
         public void LoadTheme(string fileName) => LoadTheme(fileName, null);
         public System.Xml.XmlDocument GetChartTheme() {
@@ -511,6 +510,7 @@ namespace Cylarel.Chart.CF {
             System.Windows.Forms.SaveFileDialog dialog = new System.Windows.Forms.SaveFileDialog();
             dialog.Filter = ResourceStrings.fr;
             if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK) SaveThemeToFile(dialog.FileName);
+            dialog.Dispose();
         }
         public string LicenseParameters {
             get {

@@ -141,7 +141,7 @@ namespace Cylarel.Chart.CF.Regions
 							switch(oData.Alignment)
 							{
 								case TextAlignment.Left:
-									location.X = m_Size.Width - ix;
+									location.X = m_Size.Width;
 									break;
 								case TextAlignment.Right:
 									location.X = m_TextSize.Width;

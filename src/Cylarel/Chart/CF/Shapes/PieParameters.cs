@@ -66,13 +66,11 @@ namespace Cylarel.Chart.CF.Shapes
 
         #region ' Overrides '
         /// <summary>
-        /// Shrinks the pie so that its border stays inside the original circle; the centre moves by
-        /// half the border width, e.g. width 4 moves it by 2 and cuts the radius by 4.
+        /// Shrinks the pie so that its border stays inside the original circle; the centre stays,
+        /// and width 4 cuts the radius by 4.
         /// </summary>
         public override void Adjust(Fill aoFill)
         {
-            m_oCenter.X += aoFill.BorderWidth / 2;
-            m_oCenter.Y += aoFill.BorderWidth / 2;
             m_dRadius -= aoFill.BorderWidth;
         }
         #endregion

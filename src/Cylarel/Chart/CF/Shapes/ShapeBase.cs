@@ -89,9 +89,9 @@ namespace Cylarel.Chart.CF.Shapes
 			// If start angle and end angle are not in one quadrant:
 			if (0 <= dParam && dParam < 90)
 			{
-				// An arc that leaves its quadrant is split at the quadrant boundary, and each
-				// piece recurses, so the stepping below only ever runs inside one quadrant.
-				if (dEndParam > 90 || dEndParam == 0)
+				// An arc that leaves its quadrant, past 360 too, is split at the quadrant boundary,
+				// and each piece recurses, so the stepping below only ever runs inside one quadrant.
+				if (dParam + adSweepAngle > 90)
 				{
 					// Add arc from start to 90
 					List<Point> oSubarc = GetEllipseArc(aoCenter, aoRadius,
@@ -99,33 +99,46 @@ namespace Cylarel.Chart.CF.Shapes
 					oArc.AddRange(oSubarc);
 					// Add arc from 90 to end
 					oSubarc = GetEllipseArc(aoCenter, aoRadius,
-						90, dEndParam - 90, aiStepCount);
+						90, adSweepAngle - 90 + dParam, aiStepCount);
 					oArc.AddRange(oSubarc);
 					return oArc;
 				}
 			}
 			if (90 <= dParam && dParam < 180)
 			{
-				if (dEndParam > 180 || dEndParam == 0)
+				if (dParam + adSweepAngle > 180)
 				{
 					List<Point> oSubarc = GetEllipseArc(aoCenter, aoRadius,
 						dParam, 180 - dParam, aiStepCount);
 					oArc.AddRange(oSubarc);
 					oSubarc = GetEllipseArc(aoCenter, aoRadius,
-						180, dEndParam - 180, aiStepCount);
+						180, adSweepAngle - 180 + dParam, aiStepCount);
 					oArc.AddRange(oSubarc);
 					return oArc;
 				}
 			}
 			if (180 <= dParam && dParam < 270)
 			{
-				if (dEndParam > 270 || dEndParam == 0)
+				if (dParam + adSweepAngle > 270)
 				{
 					List<Point> oSubarc = GetEllipseArc(aoCenter, aoRadius,
 						dParam, 270 - dParam, aiStepCount);
 					oArc.AddRange(oSubarc);
 					oSubarc = GetEllipseArc(aoCenter, aoRadius,
 						270, adSweepAngle - 270 + dParam, aiStepCount);
+					oArc.AddRange(oSubarc);
+					return oArc;
+				}
+			}
+			if (270 <= dParam && dParam < 360)
+			{
+				if (dParam + adSweepAngle > 360)
+				{
+					List<Point> oSubarc = GetEllipseArc(aoCenter, aoRadius,
+						dParam, 360 - dParam, aiStepCount);
+					oArc.AddRange(oSubarc);
+					oSubarc = GetEllipseArc(aoCenter, aoRadius,
+						0, adSweepAngle - 360 + dParam, aiStepCount);
 					oArc.AddRange(oSubarc);
 					return oArc;
 				}
@@ -298,7 +311,7 @@ namespace Cylarel.Chart.CF.Shapes
 					case ShapeOrientation.Left:
 						oPath[0].X = oRectangle.Right;
 						// adjust oPath[2] point
-						oPath[2].Y = (int)System.Math.Round((oRectangle.Bottom - oRectangle.Top) / 2.0);
+						oPath[2].Y = oRectangle.Top + (int)System.Math.Round((oRectangle.Bottom - oRectangle.Top) / 2.0);
 						break;
 					case ShapeOrientation.LeftTop:
 					case ShapeOrientation.LeftBottom:
@@ -307,7 +320,7 @@ namespace Cylarel.Chart.CF.Shapes
 					case ShapeOrientation.Right:
 						oPath[0].X = oRectangle.Left;
 						// adjust oPath[1] point
-						oPath[1].Y = (int)System.Math.Round((oRectangle.Bottom - oRectangle.Top) / 2.0);
+						oPath[1].Y = oRectangle.Top + (int)System.Math.Round((oRectangle.Bottom - oRectangle.Top) / 2.0);
 						break;
 					case ShapeOrientation.RightTop:
 					case ShapeOrientation.RightBottom:
@@ -315,7 +328,7 @@ namespace Cylarel.Chart.CF.Shapes
 						break;
 					default:
 						// for ShapeOrientation.Top and ShapeOrientation.Bottom
-						oPath[0].X = (int)System.Math.Round((oRectangle.Right - oRectangle.Left) / 2.0);
+						oPath[0].X = oRectangle.Left + (int)System.Math.Round((oRectangle.Right - oRectangle.Left) / 2.0);
 						break;
 				}
 
