@@ -379,7 +379,7 @@ internal class PyramidRenderer : CategoryLabelArea
                         {
                             double lfCurrentWidth = 2 * lfCurrentHeight * lfFactor;
 
-                            Rectangle oRect = new Rectangle((int)aoParameters[0], (int)(aoParameters[1] - lfCurrentHeight + m_oGraphArea.Y), (int)(aoParameters[2] - aoParameters[0]), (int)lfCurrentHeight);
+                            Rectangle oRect = new Rectangle((int)aoParameters[0] + m_oGraphArea.X, (int)(aoParameters[1] - lfCurrentHeight + m_oGraphArea.Y), (int)(aoParameters[2] - aoParameters[0]), (int)lfCurrentHeight);
 
                             DataPoint oPoint = m_oLayer.Data[m_oCategory, oSeries];
 

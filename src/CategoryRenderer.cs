@@ -175,7 +175,7 @@ abstract class CategoryRenderer : ChartRegion
 					{
 						// Both values of a pair must be present, otherwise the point stays
 						// null and the line breaks there.
-						float lfYPos1 = (float)( aoSize.Height - ( curValue - m_oLayer.LowScale - m_oLayer.ValueAxis.CalcMin ) * aoSize.Height / m_oLayer.Scale );
+						float lfYPos1 = (float)( aoSize.Height - ( curValue - m_oLayer.LowScale ) * aoSize.Height / m_oLayer.Scale );
 						float lfXPos = (float)( ( XValue - m_oLayer.LowXScale ) * aoSize.Width / m_oLayer.XScale );
 						laoPointPlacement[ curCategory, curLine / 2 ] = new Point( (int)lfXPos, (int)lfYPos1 );
 					}

@@ -164,8 +164,11 @@ class ColumnChartBuilder : CategoryRenderer
 												}
 												else
 												{
+													// The stack starts above CalcMax, where lfCurNeg stayed at
+													// the zero line, and ends below Min: the visible part spans
+													// CalcMax down to Min.
 													lfCurrentNeg += lfTempValue;
-													lfTempValue = -Math.Abs(lfCurrentNeg - lfTempValue - m_oLayer.ValueAxis.Min);
+													lfTempValue = m_oLayer.ValueAxis.Min;
 													lfCurNeg -= lfTempValue*m_Size.Height/m_oLayer.Scale;
 													oRectSize.Height = (int)(Math.Abs(lfTempValue - m_oLayer.ValueAxis.CalcMax) * m_Size.Height / m_oLayer.Scale - lfCurrentGap);
 													oCurrentPoint.Y = (int)(lfCurNeg - Math.Abs(lfTempValue - m_oLayer.ValueAxis.CalcMax) * m_Size.Height / m_oLayer.Scale + lfGap);
@@ -180,7 +183,10 @@ class ColumnChartBuilder : CategoryRenderer
 											}
 											else
 											{
+												// The stack starts above CalcMax, where lfCurNeg stayed at the
+												// zero line; the visible part spans CalcMax down to the new sum.
 												lfCurrentNeg += lfTempValue;
+												lfTempValue = lfCurrentNeg;
 												lfCurNeg -= lfTempValue * m_Size.Height / m_oLayer.Scale;
 												oRectSize.Height = (int)(Math.Abs(lfTempValue - m_oLayer.ValueAxis.CalcMax) * m_Size.Height / m_oLayer.Scale - lfCurrentGap);
 												oCurrentPoint.Y = (int)(lfCurNeg - Math.Abs(lfTempValue - m_oLayer.ValueAxis.CalcMax) * m_Size.Height / m_oLayer.Scale + lfGap);
@@ -188,10 +194,12 @@ class ColumnChartBuilder : CategoryRenderer
 										}
 										else if (lfCurrentNeg > m_oLayer.ValueAxis.CalcMax)
 										{
+											// As with a negative minimum set, only CalcMax down to the new sum shows.
 											lfCurrentNeg += lfTempValue;
+											lfTempValue = lfCurrentNeg;
 											lfCurNeg -= lfTempValue * m_Size.Height / m_oLayer.Scale;
-											oCurrentPoint.Y = (int)(lfCurNeg - Math.Abs(lfTempValue) * m_Size.Height / m_oLayer.Scale);
-											oRectSize.Height = 0;
+											oCurrentPoint.Y = (int)(lfCurNeg - Math.Abs(lfTempValue - m_oLayer.ValueAxis.CalcMax) * m_Size.Height / m_oLayer.Scale + lfGap);
+											oRectSize.Height = (int)(Math.Abs(lfTempValue - m_oLayer.ValueAxis.CalcMax) * m_Size.Height / m_oLayer.Scale - lfCurrentGap);
 										}
 										else
 										{

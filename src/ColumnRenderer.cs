@@ -22,8 +22,8 @@ class ColumnRenderer : CategoryRenderer
 	public override void Prepare()
 	{
 
-		// Four layer series are the minimum for one set; the layer count must be a multiple of
-		// four or the offsets index past the end.
+		// Four layer series are the minimum for one set; a last group of fewer than four is
+		// skipped, so the offsets never index past the layer's series.
 		if (this.m_oLayer.SeriesList.Count > 3)
 		{
 			m_bIsReady = true;
@@ -40,7 +40,7 @@ class ColumnRenderer : CategoryRenderer
 			// leaves CalcMin at 0 then, so NegativeMin is the bottom when it is set.
 			double fMinValue = this.m_oLayer.ValueAxis.IsNegativeMinSet ? this.m_oLayer.ValueAxis.NegativeMin : this.m_oLayer.ValueAxis.CalcMin;
 
-			for (int j = 0; j < this.m_oLayer.SeriesList.Count; j += 4)
+			for (int j = 0; j + 3 < this.m_oLayer.SeriesList.Count; j += 4)
 			{
 				Series oSeries = this.m_oLayer.SeriesList[j];
 

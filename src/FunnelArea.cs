@@ -205,8 +205,8 @@ class FunnelSeriesLayout : CategoryLabelArea
                             {
                                 Rectangle pathRect = path.Rectangle;
 
-                                // Only Y is shifted. X stays relative to the graph area.
-                                pathRect.Y += m_oGraphArea.Y;
+                                // Shifted by the area origin, as the slice is.
+                                pathRect.Offset(m_oGraphArea.Location);
                                 RectList.Add(pathRect);
                                 SerieseList.Add(points[i].Index);
                             }

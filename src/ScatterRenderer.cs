@@ -23,8 +23,8 @@ class ScatterRenderer : CategoryRenderer
 	public override void Prepare()
 	{
 
-		// Four layer series are the minimum for one set; a layer count not a multiple of four
-		// makes the offsets index past the end.
+		// Four layer series are the minimum for one set; a last group of fewer than four is
+		// skipped, so the offsets never index past the layer's series.
 		if (this.m_oLayer.SeriesList.Count > 3)
 		{
 			m_bIsReady = true;
@@ -42,7 +42,7 @@ class ScatterRenderer : CategoryRenderer
 			// leaves CalcMin at 0 then, so NegativeMin is the bottom when it is set.
 			double fMinValue = this.m_oLayer.ValueAxis.IsNegativeMinSet ? this.m_oLayer.ValueAxis.NegativeMin : this.m_oLayer.ValueAxis.CalcMin;
 
-			for (int j = 0; j < this.m_oLayer.SeriesList.Count; j += 4)
+			for (int j = 0; j + 3 < this.m_oLayer.SeriesList.Count; j += 4)
 			{
 				Series oSeries = this.m_oLayer.SeriesList[j];
 

@@ -134,7 +134,7 @@ class StackedColumnRenderer : CategoryRenderer
 										{
 											loSize.Width = 0;
 										}
-										else if(ldTempNegative < m_oLayer.ValueAxis.CalcMax)
+										else if(ldTempNegative - ldAmount < m_oLayer.ValueAxis.CalcMax)
 										{
 											// Only the part between the previous total and Min
 											// is drawn.
@@ -145,7 +145,10 @@ class StackedColumnRenderer : CategoryRenderer
 										}
 										else
 										{
-											ldAmount = -Math.Abs(ldTempNegative - ldAmount - m_oLayer.ValueAxis.Min);
+											// The stack starts above CalcMax, where ldAmountNegTotal
+											// stayed at zero, and ends below Min: the part from Min up
+											// to CalcMax is drawn.
+											ldAmount = m_oLayer.ValueAxis.Min;
 											ldAmountNegTotal -= Math.Abs(ldAmount) * m_Size.Width / m_oLayer.Scale;
 											loPos.X = (int)(ldAmountNegTotal + ldGap);
 											loSize.Width = (int)( Math.Abs(ldAmount - m_oLayer.ValueAxis.CalcMax) * m_Size.Width / m_oLayer.Scale - ldGap2 );
@@ -153,7 +156,7 @@ class StackedColumnRenderer : CategoryRenderer
 									}
 									else
 									{
-										if(ldTempNegative < m_oLayer.ValueAxis.CalcMax)
+										if(ldTempNegative - ldAmount < m_oLayer.ValueAxis.CalcMax)
 										{
 											ldAmountNegTotal -= Math.Abs(ldAmount) * m_Size.Width / m_oLayer.Scale;
 											loPos.X = (int)(ldAmountNegTotal + ldGap);
@@ -161,7 +164,10 @@ class StackedColumnRenderer : CategoryRenderer
 										}
 										else
 										{
-											ldAmount = -Math.Abs(ldTempNegative - ldAmount);
+											// The stack starts above CalcMax, where ldAmountNegTotal
+											// stayed at zero: the part from the new total up to
+											// CalcMax is drawn.
+											ldAmount = ldTempNegative;
 											ldAmountNegTotal -= Math.Abs(ldAmount) * m_Size.Width / m_oLayer.Scale;
 											loPos.X = (int)(ldAmountNegTotal + ldGap);
 											loSize.Width = (int)(Math.Abs(ldAmount - m_oLayer.ValueAxis.CalcMax) * m_Size.Width / m_oLayer.Scale - ldGap2);

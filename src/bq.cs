@@ -240,7 +240,8 @@ internal class StepLineSegment
             if (showDataPoint && data.ShowDataPoint)
             {
                 ShapeParameters oPrimitive = m_oLayer.CreateShape(oSeries, new Size(dataPointSize, dataPointSize));
-                ShapeArea oFilledPrimitive = new ShapeArea(oSeries.Fill, oPrimitive);
+                // A transparent marker draws nothing but still takes clicks for drill-down.
+                ShapeArea oFilledPrimitive = new ShapeArea(m_oLineSettings.TransparentDataPoints ? new Fill(null) : oSeries.Fill, oPrimitive);
                 m_oLayer.AppendChild(oFilledPrimitive);
                 oFilledPrimitive.Draw(new Point(oPoint.X - dataPointSize / 2, oPoint.Y - dataPointSize / 2));
                 oFilledPrimitive.BindCategorySeries(point.Category, oSeries);

@@ -135,6 +135,28 @@ namespace Cylarel.Chart.CF.Tests
 		}
 
 		/// <summary>
+		/// Pair kinds read their layer's series two by two: one series draws nothing, and an odd
+		/// last series is left out.
+		/// </summary>
+		[Theory]
+		[InlineData(ChartType.ZeroAxisBar, 1)]
+		[InlineData(ChartType.ZeroAxisColumn, 1)]
+		[InlineData(ChartType.RangeColumn, 1)]
+		[InlineData(ChartType.ZeroAxisBar, 3)]
+		[InlineData(ChartType.ZeroAxisColumn, 3)]
+		public void PairKindsLeaveOutASeriesWithoutAPartner(ChartType type, int count)
+		{
+			double[,] values = new double[1, count];
+			for (int s = 0; s < count; s++)
+				values[0, s] = new double[] { 10, -20, 5 }[s];
+			ChartRegion renderer;
+			ChartDataModel layer;
+			Bitmap bitmap = DrawChart(TestChart.New(type), values, out renderer, out layer);
+			for (int s = 0; s < count; s++)
+				Assert.Equal(s < count - 1, !Box(bitmap, new Rectangle(Point.Empty, PlotSize), Colours[s]).IsEmpty);
+		}
+
+		/// <summary>
 		/// A negative column hangs from the zero line down to its value and a positive one
 		/// stands on it, also when the axis minimum is set (values below it are cut there).
 		/// </summary>
@@ -161,6 +183,36 @@ namespace Cylarel.Chart.CF.Tests
 					double end = zero - Math.Max(values[c, s], bottom) * 200 / (20 - bottom);
 					Assert.True(Math.Abs(box.Top - Math.Min(zero, end)) <= 1 && Math.Abs(box.Bottom - Math.Max(zero, end)) <= 1, c + "," + s + ": " + box);
 				}
+		}
+
+		/// <summary>
+		/// A negative stack that starts above a set negative maximum shows from that maximum down
+		/// to its total, or down to a set minimum. (The layer clips each value to the axis range, so
+		/// -8 counts as -10.)
+		/// </summary>
+		[Theory]
+		[InlineData(ChartType.ColumnStacked, double.NaN, -10, -8, -12, -20, -10)]
+		[InlineData(ChartType.BarStacked, double.NaN, -10, -8, -12, -20, -10)]
+		[InlineData(ChartType.ColumnStacked, -12, -10, -8, -5, -12, -10)]
+		[InlineData(ChartType.BarStacked, -12, -10, -8, -5, -12, -10)]
+		public void ANegativeStackCrossingTheMaximumShowsBelowIt(ChartType type, double min, double max, double first, double second, double low, double high)
+		{
+			ChartSettings chart = TestChart.New(type);
+			chart.ValueAxisList[0].Min = min;
+			chart.ValueAxisList[0].Max = max;
+			ChartRegion renderer;
+			ChartDataModel layer;
+			Bitmap bitmap = DrawChart(chart, new double[,] { { first, second } }, out renderer, out layer);
+			bool vertical = layer.ChartTypeProperties.IsVerticalValue;
+			int length = vertical ? PlotSize.Height : PlotSize.Width;
+			Func<double, double> at = v => (v - layer.LowScale) * length / layer.Scale;
+
+			// The first series lies wholly above the maximum; the second shows low..high.
+			Rectangle all = new Rectangle(Point.Empty, PlotSize);
+			Assert.True(Box(bitmap, all, Colours[0]).IsEmpty);
+			Rectangle box = Box(bitmap, all, Colours[1]);
+			int from = vertical ? length - box.Bottom : box.Left, to = vertical ? length - box.Top : box.Right;
+			Assert.True(!box.IsEmpty && Math.Abs(from - at(low)) <= 2 && Math.Abs(to - at(high)) <= 2, type + ": " + box);
 		}
 
 		/// <summary>

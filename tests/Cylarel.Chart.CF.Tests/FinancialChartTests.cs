@@ -104,6 +104,12 @@ namespace Cylarel.Chart.CF.Tests
 			Bitmap bitmap = Draw(chart, PartLayer(chart, Ohlc, 0, 2));
 			for (int x = 0; x < 300; x += 10)
 				Assert.Null(Span(bitmap, x, Color.Blue));
+
+			// A layer of five series holds one set: its fifth series and the chart's next three
+			// (5..20) make none. The axis runs 0..40.
+			chart = Financial(type);
+			layer = PartLayer(chart, new double[,] { { 20, 25, 30, 40, 5, 10, 15, 20 } }, 0, 5);
+			AssertSpan(200 - 40 * 200 / layer.Scale, 200 - 20 * 200 / layer.Scale, Span(Draw(chart, layer), 150, Color.Blue));
 		}
 
 		/// <summary>A layer of some of the chart's series, as PlotAreaLayout makes one per type.</summary>

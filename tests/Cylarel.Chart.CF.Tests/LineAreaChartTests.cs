@@ -13,9 +13,9 @@ namespace Cylarel.Chart.CF.Tests
 
 		/// <summary>
 		/// Draws a red and a blue series, three categories each, with the renderer and settings
-		/// ValueChartLayout.Prepare gives the type.
+		/// ValueChartLayout.Prepare gives the type; markers are filled unless asked transparent.
 		/// </summary>
-		Bitmap Draw(ChartType type, double[] first, double[] second, Color zeroLine)
+		Bitmap Draw(ChartType type, double[] first, double[] second, Color zeroLine, bool transparentPoints = false)
 		{
 			ChartSettings chart = TestChart.New(type);
 			ArrayDataSource source = TestChart.Data(new double[,] { { first[0], second[0] }, { first[1], second[1] }, { first[2], second[2] } });
@@ -30,6 +30,8 @@ namespace Cylarel.Chart.CF.Tests
 			m_Layer = TestChart.Layer(chart, source);
 			ChartLayoutContext axis = TestChart.CategoryAxis(chart, m_Layer, Plot);
 			ChartSpecific specific = chart.ChartSpecific;
+			foreach (StepLine settings in new StepLine[] { specific.Line, specific.StepLine, specific.Area, specific.ScatterXY })
+				settings.TransparentDataPoints = transparentPoints;
 			CategoryRenderer renderer;
 			switch (type)
 			{
@@ -160,6 +162,19 @@ namespace Cylarel.Chart.CF.Tests
 			if (type == ChartType.ScatterXY)
 				for (int x = 0; x < Plot.Width; x++)
 					Assert.Equal(0, TestChart.ColumnHeight(bitmap, x, Color.Blue));
+		}
+
+		/// <summary>
+		/// A line's markers fill with the series, or draw nothing when the settings ask for
+		/// transparent data points (the default).
+		/// </summary>
+		[Theory]
+		[InlineData(false, 7)]
+		[InlineData(true, 1)]
+		public void TransparentDataPointsHideTheMarkers(bool transparent, int height)
+		{
+			Bitmap bitmap = Draw(ChartType.Line, new double[] { 10, 10, 10 }, new double[] { 20, 20, 20 }, Color.Transparent, transparent);
+			Assert.Equal(height, TestChart.ColumnHeight(bitmap, 50, Color.Red));
 		}
 
 		[Theory]

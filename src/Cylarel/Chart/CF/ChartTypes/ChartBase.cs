@@ -166,7 +166,7 @@ namespace Cylarel.Chart.CF.ChartTypes
                         {
                             // Both values of a pair must be present, otherwise the point stays
                             // null and the line breaks there.
-                            float lfYPos1 = (float)(aoSize.Height - (curValue - m_oLayer.LowScale - m_oLayer.ValueAxis.CalcMin) * aoSize.Height / m_oLayer.Scale);
+                            float lfYPos1 = (float)(aoSize.Height - (curValue - m_oLayer.LowScale) * aoSize.Height / m_oLayer.Scale);
                             float lfXPos = (float)((XValue - m_oLayer.LowXScale) * aoSize.Width / m_oLayer.XScale);
                             laoPointPlacement[curCategory, curLine / 2] = new Point((int)lfXPos, (int)lfYPos1);
                         }
@@ -195,12 +195,12 @@ namespace Cylarel.Chart.CF.ChartTypes
 
         public override void Prepare()
         {
-            if (m_oChart.SeriesList.Count > 0)
+            if (m_oLayer.SeriesList.Count > 1)
             {
                 m_bIsReady = true;
                 // Bar thickness: the tick length minus the gaps between slots, split over the
-                // slots, then scaled by the column MaxWidth factor. With no layer series liSeries
-                // is 0 and the division fails.
+                // slots, then scaled by the column MaxWidth factor. The guard keeps liSeries at
+                // one or more.
                 int liSeries = m_oLayer.SeriesList.Count / 2;
                 Size loSize = new Size(0, Convert.ToInt32((Math.Ceiling((m_oCategoryAxis.TickLength - m_oChart.Element.Gap * (liSeries - 1)) / liSeries * m_oChart.ChartSpecific.Column.MaxWidth))));
 
@@ -214,7 +214,7 @@ namespace Cylarel.Chart.CF.ChartTypes
 
                 for (int curCategory = 0; curCategory < m_oLayer.CategoryList.Count; curCategory++)
                 {
-                    for (int curLine = 0; curLine < m_oLayer.SeriesList.Count; curLine += 2)
+                    for (int curLine = 0; curLine + 1 < m_oLayer.SeriesList.Count; curLine += 2)
                     {
                         //Bar Color...
                         Layout.Category loCategory = m_oLayer.CategoryList[curCategory];
@@ -244,9 +244,10 @@ namespace Cylarel.Chart.CF.ChartTypes
                         Math.Abs(curValue) * m_Size.Width / m_oLayer.Scale);
 
                 //Draw a full column!
+                // Zero lies -LowScale units in from the left edge, where DrawZeroLine draws it.
                 aoBarLocation.X = (int)(curValue < 0 ?
-                    m_Size.Width + m_oLayer.LowScale * m_Size.Width / m_oLayer.Scale - aoBarSize.Width :
-                    m_Size.Width + m_oLayer.LowScale * m_Size.Width / m_oLayer.Scale);
+                    -m_oLayer.LowScale * m_Size.Width / m_oLayer.Scale - aoBarSize.Width :
+                    -m_oLayer.LowScale * m_Size.Width / m_oLayer.Scale);
                 aoBarLocation.Y = (int)(aiSeriesCounter * aoBarSize.Height + afSeriesTop + m_oChart.Element.Gap * aiSeriesCounter);
 
                 // A value above CalcMax on an all-negative axis is off the chart, so only a

@@ -41,9 +41,9 @@ namespace Cylarel.Chart.CF.ChartTypes
         public override void Prepare()
         {
 
-            // Counts chart series, not layer series; the layer count must be a multiple of four or
-            // the offsets index past the end.
-            if (m_oChart.SeriesList.Count > 3)
+            // Four layer series are the minimum for one set; a last group of fewer than four is
+            // skipped, so the offsets never index past the layer's series.
+            if (m_oLayer.SeriesList.Count > 3)
             {
                 m_bIsReady = true;
 
@@ -55,7 +55,7 @@ namespace Cylarel.Chart.CF.ChartTypes
 
                 double fBarMaxWidth = m_oCategoryAxis.TickLength;
 
-                for (int j = 0; j < this.m_oLayer.SeriesList.Count; j += 4)
+                for (int j = 0; j + 3 < this.m_oLayer.SeriesList.Count; j += 4)
                 {
                     Series oSeries = this.m_oLayer.SeriesList[j];
 
@@ -66,10 +66,10 @@ namespace Cylarel.Chart.CF.ChartTypes
                     {
                         Category oCategory = this.m_oLayer.CategoryList[i];
 
-                        double fLowValue = this.m_oLayer[oCategory.Index, j + oBar.SeriesLow];
-                        double fHighValue = this.m_oLayer[oCategory.Index, j + oBar.SeriesHigh];
-                        double fOpenValue = this.m_oLayer[oCategory.Index, j + oBar.SeriesOpen];
-                        double fCloseValue = this.m_oLayer[oCategory.Index, j + oBar.SeriesClose];
+                        double fLowValue = this.m_oLayer[oCategory.Index, oSeries.Index + oBar.SeriesLow];
+                        double fHighValue = this.m_oLayer[oCategory.Index, oSeries.Index + oBar.SeriesHigh];
+                        double fOpenValue = this.m_oLayer[oCategory.Index, oSeries.Index + oBar.SeriesOpen];
+                        double fCloseValue = this.m_oLayer[oCategory.Index, oSeries.Index + oBar.SeriesClose];
 
                         if (!double.IsNaN(fLowValue) && !double.IsNaN(fHighValue) && !double.IsNaN(fOpenValue) && !double.IsNaN(fCloseValue))
                         {

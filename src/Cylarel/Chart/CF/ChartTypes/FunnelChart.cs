@@ -218,7 +218,7 @@ namespace Cylarel.Chart.CF.ChartTypes
 							if(m_oChart.Element.ShowValues && dp.ShowLabel)
 							{
 								Rectangle oLabelRect = oShapeParams.Rectangle;
-								oLabelRect.Y += m_oGraphArea.Y;
+								oLabelRect.Offset(m_oGraphArea.Location);
 								aoLabels.Add(oLabelRect);
 								aoLabelsIndecies.Add(aoOrig[i].Index);
 							}

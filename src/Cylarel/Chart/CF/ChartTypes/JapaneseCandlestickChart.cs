@@ -40,9 +40,9 @@ namespace Cylarel.Chart.CF.ChartTypes
         public override void Prepare()
         {
 
-            // Four series are the minimum for one set; this counts the chart's series, and a layer
-            // count not a multiple of four makes the offsets index past the end.
-            if (m_oChart.SeriesList.Count > 3)
+            // Four layer series are the minimum for one set; a last group of fewer than four is
+            // skipped, so the offsets never index past the layer's series.
+            if (m_oLayer.SeriesList.Count > 3)
             {
                 m_bIsReady = true;
 
@@ -55,7 +55,7 @@ namespace Cylarel.Chart.CF.ChartTypes
                 double fBarMaxWidth = m_oCategoryAxis.TickLength;
                 double fBarWidth = fBarMaxWidth * m_oChart.ChartSpecific.Column.MaxWidth;
 
-                for (int j = 0; j < this.m_oLayer.SeriesList.Count; j += 4)
+                for (int j = 0; j + 3 < this.m_oLayer.SeriesList.Count; j += 4)
                 {
                     Series oSeries = this.m_oLayer.SeriesList[j];
 
@@ -67,10 +67,10 @@ namespace Cylarel.Chart.CF.ChartTypes
                     {
                         Category oCategory = this.m_oLayer.CategoryList[i];
 
-                        double fLowValue = this.m_oLayer[oCategory.Index, j + oCandlestick.SeriesLow];
-                        double fHighValue = this.m_oLayer[oCategory.Index, j + oCandlestick.SeriesHigh];
-                        double fOpenValue = this.m_oLayer[oCategory.Index, j + oCandlestick.SeriesOpen];
-                        double fCloseValue = this.m_oLayer[oCategory.Index, j + oCandlestick.SeriesClose];
+                        double fLowValue = this.m_oLayer[oCategory.Index, oSeries.Index + oCandlestick.SeriesLow];
+                        double fHighValue = this.m_oLayer[oCategory.Index, oSeries.Index + oCandlestick.SeriesHigh];
+                        double fOpenValue = this.m_oLayer[oCategory.Index, oSeries.Index + oCandlestick.SeriesOpen];
+                        double fCloseValue = this.m_oLayer[oCategory.Index, oSeries.Index + oCandlestick.SeriesClose];
 
                         Cylarel.Chart.CF.Data.DataPoint oLowDataPoint = this.m_oLayer.Data[oCategory.Index, j + oCandlestick.SeriesLow];
                         Cylarel.Chart.CF.Data.DataPoint oHighDataPoint = this.m_oLayer.Data[oCategory.Index, j + oCandlestick.SeriesHigh];

@@ -154,9 +154,9 @@ namespace Cylarel.Chart.CF.ChartTypes
                 Point            oPoint      = aoLinePoint.Point.Value;
                 //Filled Region
                 if (abShowDataPoints && oDataPoint.ShowDataPoint) {
-                    Color           oColor                = m_oLineSettings.TransparentDataPoints ? Color.Transparent : oSeries.Fill.Color;
+                    Fill            oFill                 = m_oLineSettings.TransparentDataPoints ? new Fill(null) : oSeries.Fill;
                     ShapeParameters oShapeParameters = m_oChartClass.GetShapeParameters(oSeries, new Size(aiPointSize, aiPointSize));
-                    FilledRegion    oChartShape      = new FilledRegion(oSeries.Fill, oShapeParameters);
+                    FilledRegion    oChartShape      = new FilledRegion(oFill, oShapeParameters);
                     m_oChartClass.AppendChild(oChartShape);
                     // Shifting by half the size centres the marker on the point. Integer division
                     // applies: size 7 shifts by 3.

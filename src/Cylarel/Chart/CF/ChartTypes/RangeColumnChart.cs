@@ -22,7 +22,7 @@ namespace Cylarel.Chart.CF.ChartTypes
 
 		override public void Prepare()
 		{								
-			if( m_oChart.SeriesList.Count > 0 )
+			if( m_oLayer.SeriesList.Count > 1 )
 			{
 				//Initialize the area.
 				m_bIsReady = true;
@@ -69,7 +69,7 @@ namespace Cylarel.Chart.CF.ChartTypes
 								oSize.Height	= (int)(Math.Abs(ldValueMax - ldValueMin)*m_Size.Height / m_oLayer.Scale); // the normal height
 					
 								// Getting the position on the X-Axis.
-								oPoint.X = (int)( j == 0 ? ldCategoryOffset + j*oSize.Width/2 : ldCategoryOffset + j*oSize.Width/2 + m_oChart.Element.Gap*j );
+								oPoint.X = (int)( j == 0 ? ldCategoryOffset + j*oSize.Width/2 : ldCategoryOffset + j*oSize.Width/2 + m_oChart.Element.Gap*j/2 );
 																						
 								// Drawing the rectangle
 								ShapeParameters loParams = this.GetShapeParameters(loSeries, oSize);

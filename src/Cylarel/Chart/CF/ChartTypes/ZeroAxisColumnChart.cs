@@ -40,9 +40,9 @@ namespace Cylarel.Chart.CF.ChartTypes
         public override void Prepare()
         {
 
-            // The guard counts series on the chart, not on the layer; an odd layer series count
-            // makes SeriesList[j + 1] throw.
-            if (m_oChart.SeriesList.Count > 0)
+            // The guard counts the layer's series, which must hold at least one pair; an odd last
+            // series is skipped by the loop.
+            if (m_oLayer.SeriesList.Count > 1)
             {
                 m_bIsReady = true;
 
@@ -50,7 +50,7 @@ namespace Cylarel.Chart.CF.ChartTypes
                 Size oMaxBarSize;
                 int elementCount = m_oLayer.SeriesList.Count / 2;
                 // Slot width is (TickLength - Gap*(pairs-1)) / pairs * MaxWidth, e.g. 60, gap 4, 2
-                // pairs, 0.8 gives ceil((60-4)/2*0.8) = 23. No pairs means a division by zero.
+                // pairs, 0.8 gives ceil((60-4)/2*0.8) = 23.
                 oMaxBarSize = new Size(Convert.ToInt32(Math.Ceiling((m_oCategoryAxis.TickLength - (m_oChart.Element.Gap * (elementCount - 1))) / (elementCount) * m_oChart.ChartSpecific.Column.MaxWidth)), 0);
                 DrawZeroLine();
 
@@ -65,7 +65,7 @@ namespace Cylarel.Chart.CF.ChartTypes
                 for (int i = 0; i < this.m_oLayer.CategoryList.Count; i++)
                 {
 
-                    for (int j = 0; j < this.m_oLayer.SeriesList.Count; j += 2)
+                    for (int j = 0; j + 1 < this.m_oLayer.SeriesList.Count; j += 2)
                     {
                         Category oCategory = this.m_oLayer.CategoryList[i];
                         Series oSeries = this.m_oLayer.SeriesList[j];

@@ -390,7 +390,7 @@ internal class AreaChart:StepLineRenderer{
 internal class PlainChart:CategoryRenderer{
 	public PlainChart(ChartSettings settings,Size size,ChartDataModel dataModel,ChartLayoutContext context):base(settings,size,dataModel,context){}
 	override public void Prepare(){
-		if( m_oChart.SeriesList.Count > 0 ){
+		if( m_oLayer.SeriesList.Count > 1 ){
 			//Initialize the area.
 			m_bIsReady = true;
 
@@ -697,7 +697,7 @@ internal class StepLineChart:StepLineRenderer{
 internal partial class ColumnChart:CategoryRenderer{
 	public ColumnChart(ChartSettings settings,Size size,ChartDataModel dataModel,ChartLayoutContext context):base(settings,size,dataModel,context){}
 	public override void Prepare(){
-		if(this.m_oChart.SeriesList.Count>0){
+		if(this.m_oLayer.SeriesList.Count>1){
 			this.m_bIsReady=true;
 			int pairCount=this.m_oLayer.SeriesList.Count/2;
 			// Each pair of series shares one column width. The tick length minus the gaps between
@@ -710,9 +710,9 @@ internal partial class ColumnChart:CategoryRenderer{
 			// pixels in.
 			double offset=this.m_oCategoryAxis.TickLength*((1.0-this.m_oChart.ChartSpecific.Column.MaxWidth)/2.0);
 			for(int i=0;i<this.m_oLayer.CategoryList.Count;i=i+1){
-				// Stepping by two and reading j+1 requires an even series count. Both series of a
+				// Series are read in pairs, and an odd last series is skipped. Both series of a
 				// pair are drawn in the same slot j/2.
-				for(int j=0;j<this.m_oLayer.SeriesList.Count;j=j+2){
+				for(int j=0;j+1<this.m_oLayer.SeriesList.Count;j=j+2){
 					Cylarel.Chart.CF.Layout.Category category=this.m_oLayer.CategoryList[i];
 					Cylarel.Chart.CF.Layout.Series series=this.m_oLayer.SeriesList[j];
 					this.DrawColumn(category,series,offset,j/2,location,size);
@@ -727,7 +727,7 @@ internal partial class ColumnChart:CategoryRenderer{
 internal partial class BarChart:CategoryRenderer{
 	public BarChart(ChartSettings settings,Size size,ChartDataModel dataModel,ChartLayoutContext context):base(settings,size,dataModel,context){}
 	public override void Prepare(){
-		if(this.m_oChart.SeriesList.Count>0){
+		if(this.m_oLayer.SeriesList.Count>1){
 			this.m_bIsReady=true;
 			int pairCount=this.m_oLayer.SeriesList.Count/2;
 			// This is the same width rule as the column chart, applied to the bar height.
@@ -736,7 +736,7 @@ internal partial class BarChart:CategoryRenderer{
 			Point location=new Point(0,0);
 			double offset=this.m_oCategoryAxis.TickLength*((1.0-this.m_oChart.ChartSpecific.Column.MaxWidth)/2.0);
 			for(int i=0;i<this.m_oLayer.CategoryList.Count;i=i+1){
-				for(int j=0;j<this.m_oLayer.SeriesList.Count;j=j+2){
+				for(int j=0;j+1<this.m_oLayer.SeriesList.Count;j=j+2){
 					Cylarel.Chart.CF.Layout.Category category=this.m_oLayer.CategoryList[i];
 					Cylarel.Chart.CF.Layout.Series series=this.m_oLayer.SeriesList[j];
 					this.DrawBar(category,series,offset,j/2,location,size);
