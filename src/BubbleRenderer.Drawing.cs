@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using Cylarel.Chart.CF.Layout;
 
-partial class BubbleRenderer : CategoryRenderer
+partial class BubbleRenderer : ChartRenderer
 {
 	/// <summary>
 	/// Draws the bubble of one value, centred on the category slot and on the height of the value.

@@ -6,12 +6,12 @@ using System.Drawing.Drawing2D;
 /// <summary>
 /// The bubble renderer.
 /// </summary>
-partial class BubbleRenderer : CategoryRenderer
+partial class BubbleRenderer : ChartRenderer
 {
 	Point m_oBarLocation;
 	Size m_oBarSize;
 
-	public BubbleRenderer(ChartSettings oChart, Size NewSize, ChartDataModel CategoryAxis, ChartLayoutContext ValueAxis)
+	public BubbleRenderer(ChartSettings oChart, Size NewSize, ChartDataModel CategoryAxis, IAxisRegion ValueAxis)
 		: base(oChart, NewSize, CategoryAxis, ValueAxis)
 	{
 	}

@@ -51,14 +51,14 @@ class CategoryChartLayout : PlotAreaLayout
 						location = new Point( column * cellSize.Width, row * cellSize.Height );
 
 					Category category = m_oChart.CategoryList[index];
-					CategoryLabelArea builder = null;
+					SingleCategoryRenderer builder = null;
 					switch ( layer.ChartType )
 					{
 						case ChartType.Doughnut:
 							builder = new DoughnutRenderer( m_oChart, cellSize, layer, category );
 							break;
 						case ChartType.Funnel:
-							builder = new FunnelSeriesLayout( m_oChart, cellSize, layer, category );
+							builder = new FunnelRenderer( m_oChart, cellSize, layer, category );
 							break;
 						case ChartType.Pie:
 						case ChartType.PieStacked:

@@ -6,7 +6,7 @@ using Cylarel.Chart.CF.Data;
 /// <summary>
 /// Drawing procedures for Doughnut chart
 /// </summary>
-internal class DoughnutRenderer : CategoryLabelArea
+internal class DoughnutRenderer : SingleCategoryRenderer
 {
     public DoughnutRenderer(ChartSettings aoChart, Size aoSize, ChartDataModel aoLayer, Category aoCategory) : base(aoChart, aoSize, aoLayer, aoCategory)
     {

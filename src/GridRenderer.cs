@@ -9,8 +9,8 @@ class GridRenderer : ChartRegion
 {
 	private ChartSettings m_oChart;
 	private Size m_Size;
-	private AxisLayout m_oCategoryAxis;
-	private AxisRenderer m_oValueAxis;
+	private VerticalAxisRenderer m_oCategoryAxis;
+	private HorizontalAxisRenderer m_oValueAxis;
 
 	/// <summary>
 	/// The constructor of Gradient.
@@ -19,7 +19,7 @@ class GridRenderer : ChartRegion
 	/// <param name="NewSize">The size of the grid.</param>
 	/// <param name="CategoryAxis">The axis whose ticks place the horizontal lines and bands.</param>
 	/// <param name="ValueAxis">The axis whose ticks place the vertical lines and bands.</param>
-	public GridRenderer(ChartSettings oChart, Size NewSize, AxisLayout CategoryAxis, AxisRenderer ValueAxis)
+	public GridRenderer(ChartSettings oChart, Size NewSize, VerticalAxisRenderer CategoryAxis, HorizontalAxisRenderer ValueAxis)
 	{
 		this.m_oChart = oChart;
         this.m_Size = NewSize;
@@ -140,7 +140,7 @@ class GridRenderer : ChartRegion
 			p1.DashStyle = m_oChart.ReferenceGrid.VerticalMajor.DashStyle;
 			for (int ind1 = 0; ind1 < m_oValueAxis.MajorTicks - 1; ind1++)
 			{
-				// For scatter charts the pixel positions computed by AxisRenderer replace the even
+				// For scatter charts the pixel positions computed by HorizontalAxisRenderer replace the even
 				// spacing.
 				if (m_oValueAxis.CustomTicksX != null)
 					width = m_oValueAxis.CustomTicksX[ind1];

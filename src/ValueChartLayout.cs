@@ -8,10 +8,10 @@ using Cylarel.Chart.CF.Layout;
 /// </summary>
 class ValueChartLayout : PlotAreaLayout
 {
-	private List<AxisLayout> m_lstLeftAxes = new List<AxisLayout>(); // vertical axes on the left side
-	private List<AxisLayout> m_lstRightAxes = new List<AxisLayout>(); // vertical axes on the right side
-	private List<AxisRenderer> m_lstTopAxes = new List<AxisRenderer>(); // horizontal axes above the plot area
-	private List<AxisRenderer> m_lstBottomAxes = new List<AxisRenderer>(); // horizontal axes below the plot area
+	private List<VerticalAxisRenderer> m_lstLeftAxes = new List<VerticalAxisRenderer>(); // vertical axes on the left side
+	private List<VerticalAxisRenderer> m_lstRightAxes = new List<VerticalAxisRenderer>(); // vertical axes on the right side
+	private List<HorizontalAxisRenderer> m_lstTopAxes = new List<HorizontalAxisRenderer>(); // horizontal axes above the plot area
+	private List<HorizontalAxisRenderer> m_lstBottomAxes = new List<HorizontalAxisRenderer>(); // horizontal axes below the plot area
 
 	public ValueChartLayout()
 	{
@@ -26,9 +26,9 @@ class ValueChartLayout : PlotAreaLayout
 		m_lstTopAxes.Clear();
 		m_lstBottomAxes.Clear();
 		ChartTypeProperties properties = new ChartTypeProperties( m_oChart.ChartType );
-		AxisLayout verticalAxis = null;
-		AxisRenderer horizontalAxis = null;
-		Dictionary<ValueAxis, ChartLayoutContext> axisMap = new Dictionary<ValueAxis, ChartLayoutContext>();
+		VerticalAxisRenderer verticalAxis = null;
+		HorizontalAxisRenderer horizontalAxis = null;
+		Dictionary<ValueAxis, IAxisRegion> axisMap = new Dictionary<ValueAxis, IAxisRegion>();
 
 		foreach ( ValueAxis valueAxis in m_oChart.ValueAxisList )
 		{
@@ -45,7 +45,7 @@ class ValueChartLayout : PlotAreaLayout
 			switch ( valueAxis.Orientation )
 			{
 				case Orientation.Horizontal:
-					AxisRenderer horizontal = new AxisRenderer( valueAxis, valueAxis.MajorTicks, valueAxis.MinorTicks, valueAxis.LabelList, null );
+					HorizontalAxisRenderer horizontal = new HorizontalAxisRenderer( valueAxis, valueAxis.MajorTicks, valueAxis.MinorTicks, valueAxis.LabelList, null );
 					// Horizontal axes reuse AxisAlignment, with Left meaning the top of the plot
 					// and Right meaning the bottom; any other alignment creates the axis without
 					// giving it any space.
@@ -65,7 +65,7 @@ class ValueChartLayout : PlotAreaLayout
 					axisMap[valueAxis] = horizontal;
 					break;
 				case Orientation.Vertical:
-					AxisLayout vertical = new AxisLayout( valueAxis, valueAxis.MajorTicks, valueAxis.MinorTicks, valueAxis.LabelList );
+					VerticalAxisRenderer vertical = new VerticalAxisRenderer( valueAxis, valueAxis.MajorTicks, valueAxis.MinorTicks, valueAxis.LabelList );
 					switch ( valueAxis.Alignment )
 					{
 						case AxisAlignment.Left:
@@ -83,18 +83,18 @@ class ValueChartLayout : PlotAreaLayout
 		}
 
 		// category axis
-		ChartLayoutContext categoryAxis;
+		IAxisRegion categoryAxis;
 		if ( properties.IsVerticalValue )
 		{
 			// The category axis always follows the first layer's categories, so m_oLayerList must
 			// not be empty.
-			AxisRenderer categoryRenderer = new AxisRenderer( m_oChart.CategoryList, m_oLayerList[0].CategoryList.Count, 0, m_oLayerList[0].CategoryList.LabelList, m_oChart );
+			HorizontalAxisRenderer categoryRenderer = new HorizontalAxisRenderer( m_oChart.CategoryList, m_oLayerList[0].CategoryList.Count, 0, m_oLayerList[0].CategoryList.LabelList, m_oChart );
 			categoryAxis = horizontalAxis = categoryRenderer;
 			m_lstBottomAxes.Add( categoryRenderer );
 		}
 		else
 		{
-			AxisLayout categoryLayout = new AxisLayout( m_oChart.CategoryList, m_oLayerList[0].CategoryList.Count, 0, m_oLayerList[0].CategoryList.LabelList );
+			VerticalAxisRenderer categoryLayout = new VerticalAxisRenderer( m_oChart.CategoryList, m_oLayerList[0].CategoryList.Count, 0, m_oLayerList[0].CategoryList.LabelList );
 			categoryAxis = verticalAxis = categoryLayout;
 			m_lstLeftAxes.Add( categoryLayout );
 		}
@@ -104,24 +104,24 @@ class ValueChartLayout : PlotAreaLayout
 		// Every axis takes its space out of the plot rectangle before anything is drawn, so all
 		// axes must be measured by this point.
 		Rectangle plot = new Rectangle( border, border, m_Size.Width - 2 * border, m_Size.Height - 2 * border );
-		foreach ( AxisLayout axis in m_lstLeftAxes )
+		foreach ( VerticalAxisRenderer axis in m_lstLeftAxes )
 		{
 			plot.X += axis.Size.Width;
 			plot.Width -= axis.Size.Width;
 		}
-		foreach ( AxisLayout axis in m_lstRightAxes )
+		foreach ( VerticalAxisRenderer axis in m_lstRightAxes )
 			plot.Width -= axis.Size.Width;
-		foreach ( AxisRenderer axis in m_lstTopAxes )
+		foreach ( HorizontalAxisRenderer axis in m_lstTopAxes )
 		{
 			plot.Y += axis.Size.Height;
 			plot.Height -= axis.Size.Height;
 		}
-		foreach ( AxisRenderer axis in m_lstBottomAxes )
+		foreach ( HorizontalAxisRenderer axis in m_lstBottomAxes )
 			plot.Height -= axis.Size.Height;
 
 		int x = border;
 		int y = plot.Y;
-		foreach ( AxisLayout axis in m_lstLeftAxes )
+		foreach ( VerticalAxisRenderer axis in m_lstLeftAxes )
 		{
 			// Value axes grow by half a label height so the end labels, centred on their ticks,
 			// are not cut off.
@@ -133,7 +133,7 @@ class ValueChartLayout : PlotAreaLayout
 		}
 
 		x = m_Size.Width - border;
-		foreach ( AxisLayout axis in m_lstRightAxes )
+		foreach ( VerticalAxisRenderer axis in m_lstRightAxes )
 		{
 			int overhang = axis.Axis is ValueAxis ? axis.MaxLabelSize.Height / 2 : 0;
 			axis.Size = new Size( axis.Size.Width, plot.Height + overhang );
@@ -148,7 +148,7 @@ class ValueChartLayout : PlotAreaLayout
 		// edge.
 		x = plot.X;
 		y = border;
-		foreach ( AxisRenderer axis in m_lstTopAxes )
+		foreach ( HorizontalAxisRenderer axis in m_lstTopAxes )
 		{
 			int overhang = axis.Axis is ValueAxis ? axis.MaxLabelSize.Width / 2 : 0;
 			axis.Size = new Size( plot.Width - overhang, axis.Size.Height );
@@ -158,7 +158,7 @@ class ValueChartLayout : PlotAreaLayout
 		}
 
 		y = plot.Y + plot.Height;
-		foreach ( AxisRenderer axis in m_lstBottomAxes )
+		foreach ( HorizontalAxisRenderer axis in m_lstBottomAxes )
 		{
 			int overhang = axis.Axis is ValueAxis ? axis.MaxLabelSize.Width / 2 : 0;
 			axis.Size = new Size( plot.Width - overhang, axis.Size.Height );
@@ -180,26 +180,26 @@ class ValueChartLayout : PlotAreaLayout
 		{
 			// Throws if a layer's value axis is not in ValueAxisList, or if its orientation
 			// matched neither case.
-			ChartLayoutContext layerAxis = axisMap[layer.ValueAxis];
+			IAxisRegion layerAxis = axisMap[layer.ValueAxis];
 			Rectangle area;
 			// Offsets the layer area by the tick shift of its axis, vertically or horizontally.
-			if ( layerAxis is AxisLayout )
+			if ( layerAxis is VerticalAxisRenderer )
 				area = new Rectangle( plot.X, plot.Y + layerAxis.TickShift, plot.Width, plot.Height - layerAxis.TickShift );
 			else
 				area = new Rectangle( plot.X, plot.Y, plot.Width - layerAxis.TickShift, plot.Height );
 
-			CategoryRenderer builder = null;
+			ChartRenderer builder = null;
 			switch ( layer.ChartType )
 			{
 				case ChartType.Area:
 				case ChartType.Area100:
 				case ChartType.AreaStacked:
-					builder = new LineSeriesRenderer( m_oChart, area.Size, layer, categoryAxis, m_oChart.ChartSpecific.Area );
+					builder = new AreaRenderer( m_oChart, area.Size, layer, categoryAxis, m_oChart.ChartSpecific.Area );
 					break;
 				case ChartType.Bar:
 				case ChartType.Bar100:
 				case ChartType.BarStacked:
-					builder = new StackedColumnRenderer( m_oChart, area.Size, layer, categoryAxis );
+					builder = new BarRenderer( m_oChart, area.Size, layer, categoryAxis );
 					break;
 				case ChartType.Bubble:
 					builder = new BubbleRenderer( m_oChart, area.Size, layer, categoryAxis );
@@ -207,13 +207,13 @@ class ValueChartLayout : PlotAreaLayout
 				case ChartType.Column:
 				case ChartType.Column100:
 				case ChartType.ColumnStacked:
-					builder = new ColumnChartBuilder( m_oChart, area.Size, layer, categoryAxis );
-					break;
-				case ChartType.FinancialBar:
 					builder = new ColumnRenderer( m_oChart, area.Size, layer, categoryAxis );
 					break;
+				case ChartType.FinancialBar:
+					builder = new FinancialBarRenderer( m_oChart, area.Size, layer, categoryAxis );
+					break;
 				case ChartType.JapaneseCandlestick:
-					builder = new ScatterRenderer( m_oChart, area.Size, layer, categoryAxis );
+					builder = new JapaneseCandlestickRenderer( m_oChart, area.Size, layer, categoryAxis );
 					break;
 				case ChartType.Kagi:
 					builder = new KagiChart( m_oChart, area.Size, layer, categoryAxis );
@@ -222,13 +222,13 @@ class ValueChartLayout : PlotAreaLayout
 					builder = new LineChart( m_oChart, area.Size, layer, categoryAxis, m_oChart.ChartSpecific.Line );
 					break;
 				case ChartType.RangeArea:
-					builder = new AreaChart( m_oChart, area.Size, layer, categoryAxis, m_oChart.ChartSpecific.Area );
+					builder = new RangeAreaRenderer( m_oChart, area.Size, layer, categoryAxis, m_oChart.ChartSpecific.Area );
 					break;
 				case ChartType.RangeColumn:
-					builder = new PlainChart( m_oChart, area.Size, layer, categoryAxis );
+					builder = new RangeColumnRenderer( m_oChart, area.Size, layer, categoryAxis );
 					break;
 				case ChartType.Renko:
-					builder = new SimpleChart( m_oChart, area.Size, layer, categoryAxis );
+					builder = new RenkoRenderer( m_oChart, area.Size, layer, categoryAxis );
 					break;
 				case ChartType.ScatterXY:
 					builder = new ScatterLineChart( m_oChart, area.Size, layer, categoryAxis, m_oChart.ChartSpecific.ScatterXY );
@@ -237,10 +237,10 @@ class ValueChartLayout : PlotAreaLayout
 					builder = new StepLineChart( m_oChart, area.Size, layer, categoryAxis, m_oChart.ChartSpecific.StepLine );
 					break;
 				case ChartType.ZeroAxisBar:
-					builder = new ColumnChart( m_oChart, area.Size, layer, categoryAxis );
+					builder = new ZeroAxisBarRenderer( m_oChart, area.Size, layer, categoryAxis );
 					break;
 				case ChartType.ZeroAxisColumn:
-					builder = new BarChart( m_oChart, area.Size, layer, categoryAxis );
+					builder = new ZeroAxisColumnRenderer( m_oChart, area.Size, layer, categoryAxis );
 					break;
 			}
 			// Runs for every layer, even when its chart type has no renderer.

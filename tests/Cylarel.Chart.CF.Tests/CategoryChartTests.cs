@@ -36,11 +36,11 @@ namespace Cylarel.Chart.CF.Tests
 			for (int c = 0; c < 3; c++)
 			{
 				Category category = chart.CategoryList[c];
-				CategoryLabelArea figure;
+				SingleCategoryRenderer figure;
 				if (type == ChartType.Doughnut)
 					figure = new DoughnutRenderer(chart, size, layer, category);
 				else if (type == ChartType.Funnel)
-					figure = new FunnelSeriesLayout(chart, size, layer, category);
+					figure = new FunnelRenderer(chart, size, layer, category);
 				else if (type == ChartType.Pyramid)
 					figure = new PyramidRenderer(chart, size, layer, category);
 				else

@@ -22,16 +22,16 @@ namespace Cylarel.Chart.CF.Tests
 			for (int s = 0; s < chart.SeriesList.Count; s++)
 				chart.SeriesList[s].Fill.Color = Colours[s];
 			layer = TestChart.Layer(chart, data);
-			ChartLayoutContext axis = TestChart.CategoryAxis(chart, layer, PlotSize);
+			IAxisRegion axis = TestChart.CategoryAxis(chart, layer, PlotSize);
 			switch (chart.ChartType)
 			{
 				case ChartType.Bar: case ChartType.Bar100: case ChartType.BarStacked:
-					renderer = new StackedColumnRenderer(chart, PlotSize, layer, axis); break;
-				case ChartType.ZeroAxisBar: renderer = new ColumnChart(chart, PlotSize, layer, axis); break;
-				case ChartType.ZeroAxisColumn: renderer = new BarChart(chart, PlotSize, layer, axis); break;
-				case ChartType.RangeColumn: renderer = new PlainChart(chart, PlotSize, layer, axis); break;
-				case ChartType.FinancialBar: renderer = new ColumnRenderer(chart, PlotSize, layer, axis); break;
-				default: renderer = new ColumnChartBuilder(chart, PlotSize, layer, axis); break;
+					renderer = new BarRenderer(chart, PlotSize, layer, axis); break;
+				case ChartType.ZeroAxisBar: renderer = new ZeroAxisBarRenderer(chart, PlotSize, layer, axis); break;
+				case ChartType.ZeroAxisColumn: renderer = new ZeroAxisColumnRenderer(chart, PlotSize, layer, axis); break;
+				case ChartType.RangeColumn: renderer = new RangeColumnRenderer(chart, PlotSize, layer, axis); break;
+				case ChartType.FinancialBar: renderer = new FinancialBarRenderer(chart, PlotSize, layer, axis); break;
+				default: renderer = new ColumnRenderer(chart, PlotSize, layer, axis); break;
 			}
 			return TestChart.Draw(renderer, PlotSize);
 		}

@@ -18,7 +18,7 @@ namespace Cylarel.Chart.CF.Tests
 			chart.SeriesList[1].Fill.Color = Color.Blue;
 			Size size = new Size(300, 200);
 
-			Bitmap bitmap = TestChart.Draw(new ColumnChartBuilder(chart, size, layer, TestChart.CategoryAxis(chart, layer, size)), size);
+			Bitmap bitmap = TestChart.Draw(new ColumnRenderer(chart, size, layer, TestChart.CategoryAxis(chart, layer, size)), size);
 
 			// Three slots of 100 pixels; each pair of columns sits in the middle of its slot.
 			int[] red = new int[3], blue = new int[3];

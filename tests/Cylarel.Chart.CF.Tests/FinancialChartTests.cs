@@ -11,13 +11,13 @@ namespace Cylarel.Chart.CF.Tests
 		/// <summary>Draws the layer with the renderer ValueChartLayout picks for its type.</summary>
 		static Bitmap Draw(ChartSettings chart, ChartDataModel layer)
 		{
-			ChartLayoutContext axis = TestChart.CategoryAxis(chart, layer, Plot);
+			IAxisRegion axis = TestChart.CategoryAxis(chart, layer, Plot);
 			switch (layer.ChartType)
 			{
-				case ChartType.FinancialBar: return TestChart.Draw(new ColumnRenderer(chart, Plot, layer, axis), Plot);
-				case ChartType.JapaneseCandlestick: return TestChart.Draw(new ScatterRenderer(chart, Plot, layer, axis), Plot);
+				case ChartType.FinancialBar: return TestChart.Draw(new FinancialBarRenderer(chart, Plot, layer, axis), Plot);
+				case ChartType.JapaneseCandlestick: return TestChart.Draw(new JapaneseCandlestickRenderer(chart, Plot, layer, axis), Plot);
 				case ChartType.Kagi: return TestChart.Draw(new KagiChart(chart, Plot, layer, axis), Plot);
-				default: return TestChart.Draw(new SimpleChart(chart, Plot, layer, axis), Plot);
+				default: return TestChart.Draw(new RenkoRenderer(chart, Plot, layer, axis), Plot);
 			}
 		}
 

@@ -156,14 +156,14 @@ namespace Cylarel.Chart.CF.Tests
 			Bitmap bitmap = TestChart.White(300, 250);
 			Canvas canvas = new Canvas(bitmap);
 
-			ChartLayoutContext valueAxis, categoryAxis;
+			IAxisRegion valueAxis, categoryAxis;
 			Rectangle plot;
-			AxisLayout left;
-			AxisRenderer bottomOrTop;
+			VerticalAxisRenderer left;
+			HorizontalAxisRenderer bottomOrTop;
 			if (vertical)
 			{
-				valueAxis = left = new AxisLayout(axis, axis.MajorTicks, axis.MinorTicks, axis.LabelList);
-				categoryAxis = bottomOrTop = new AxisRenderer(chart.CategoryList, 3, 0, layer.CategoryList.LabelList, chart);
+				valueAxis = left = new VerticalAxisRenderer(axis, axis.MajorTicks, axis.MinorTicks, axis.LabelList);
+				categoryAxis = bottomOrTop = new HorizontalAxisRenderer(chart.CategoryList, 3, 0, layer.CategoryList.LabelList, chart);
 				plot = new Rectangle(left.Size.Width, 0, 300 - left.Size.Width, 250 - bottomOrTop.Size.Height);
 				left.Size = new Size(left.Size.Width, plot.Height + left.MaxLabelSize.Height / 2);
 				bottomOrTop.Size = new Size(plot.Width, bottomOrTop.Size.Height);
@@ -174,8 +174,8 @@ namespace Cylarel.Chart.CF.Tests
 			}
 			else
 			{
-				categoryAxis = left = new AxisLayout(chart.CategoryList, 3, 0, layer.CategoryList.LabelList);
-				valueAxis = bottomOrTop = new AxisRenderer(axis, axis.MajorTicks, axis.MinorTicks, axis.LabelList, null);
+				categoryAxis = left = new VerticalAxisRenderer(chart.CategoryList, 3, 0, layer.CategoryList.LabelList);
+				valueAxis = bottomOrTop = new HorizontalAxisRenderer(axis, axis.MajorTicks, axis.MinorTicks, axis.LabelList, null);
 				plot = new Rectangle(left.Size.Width, bottomOrTop.Size.Height, 300 - left.Size.Width, 250 - bottomOrTop.Size.Height);
 				left.Size = new Size(left.Size.Width, plot.Height);
 				bottomOrTop.Size = new Size(plot.Width - bottomOrTop.MaxLabelSize.Width / 2, bottomOrTop.Size.Height);
@@ -189,8 +189,8 @@ namespace Cylarel.Chart.CF.Tests
 			canvas.AppendChild(grid);
 			grid.Draw(plot.Location);
 			Rectangle area = vertical ? Rectangle.FromLTRB(plot.X, plot.Y + valueAxis.TickShift, plot.Right, plot.Bottom) : plot;
-			CategoryRenderer renderer = vertical ? (CategoryRenderer)new ColumnChartBuilder(chart, area.Size, layer, categoryAxis)
-				: new StackedColumnRenderer(chart, area.Size, layer, categoryAxis);
+			ChartRenderer renderer = vertical ? (ChartRenderer)new ColumnRenderer(chart, area.Size, layer, categoryAxis)
+				: new BarRenderer(chart, area.Size, layer, categoryAxis);
 			canvas.AppendChild(renderer);
 			renderer.Draw(area.Location);
 
@@ -250,7 +250,7 @@ namespace Cylarel.Chart.CF.Tests
 			chart.ChartSpecific.ScatterXY.CalcMin = 0;
 			chart.ChartSpecific.ScatterXY.CalcMax = 1;
 			chart.ChartSpecific.ScatterXY.XScale = 1;
-			AxisRenderer axis = new AxisRenderer(chart.CategoryList, 3, 0, layer.CategoryList.LabelList, chart);
+			HorizontalAxisRenderer axis = new HorizontalAxisRenderer(chart.CategoryList, 3, 0, layer.CategoryList.LabelList, chart);
 			axis.Size = new Size(300, axis.Size.Height);
 
 			Bitmap bitmap = TestChart.Draw(axis, axis.Size);

@@ -28,11 +28,11 @@ namespace Cylarel.Chart.CF.Tests
 			chart.SeriesList[1].Fill.Color = Color.Blue;
 			chart.ValueAxisList[0].ZeroLine.Color = zeroLine;
 			m_Layer = TestChart.Layer(chart, source);
-			ChartLayoutContext axis = TestChart.CategoryAxis(chart, m_Layer, Plot);
+			IAxisRegion axis = TestChart.CategoryAxis(chart, m_Layer, Plot);
 			ChartSpecific specific = chart.ChartSpecific;
 			foreach (StepLine settings in new StepLine[] { specific.Line, specific.StepLine, specific.Area, specific.ScatterXY })
 				settings.TransparentDataPoints = transparentPoints;
-			CategoryRenderer renderer;
+			ChartRenderer renderer;
 			switch (type)
 			{
 				case ChartType.Line:
@@ -42,7 +42,7 @@ namespace Cylarel.Chart.CF.Tests
 					renderer = new StepLineChart(chart, Plot, m_Layer, axis, specific.StepLine);
 					break;
 				case ChartType.RangeArea:
-					renderer = new AreaChart(chart, Plot, m_Layer, axis, specific.Area);
+					renderer = new RangeAreaRenderer(chart, Plot, m_Layer, axis, specific.Area);
 					break;
 				case ChartType.ScatterXY:
 					// The x range comes from the layer, as PlotAreaLayout sets it.
@@ -52,7 +52,7 @@ namespace Cylarel.Chart.CF.Tests
 					renderer = new ScatterLineChart(chart, Plot, m_Layer, axis, specific.ScatterXY);
 					break;
 				default:
-					renderer = new LineSeriesRenderer(chart, Plot, m_Layer, axis, specific.Area);
+					renderer = new AreaRenderer(chart, Plot, m_Layer, axis, specific.Area);
 					break;
 			}
 			return TestChart.Draw(renderer, Plot);

@@ -49,17 +49,17 @@ namespace Cylarel.Chart.CF.Tests
 		/// The category axis along a plot of the given size, as ValueChartLayout makes it; drawing
 		/// it (here aside) sets its tick length.
 		/// </summary>
-		public static ChartLayoutContext CategoryAxis(ChartSettings chart, ChartDataModel layer, Size plot)
+		public static IAxisRegion CategoryAxis(ChartSettings chart, ChartDataModel layer, Size plot)
 		{
-			ChartLayoutContext axis;
+			IAxisRegion axis;
 			if (layer.ChartTypeProperties.IsVerticalValue)
 			{
-				axis = new AxisRenderer(chart.CategoryList, layer.CategoryList.Count, 0, layer.CategoryList.LabelList, chart);
+				axis = new HorizontalAxisRenderer(chart.CategoryList, layer.CategoryList.Count, 0, layer.CategoryList.LabelList, chart);
 				axis.Size = new Size(plot.Width, axis.Size.Height);
 			}
 			else
 			{
-				axis = new AxisLayout(chart.CategoryList, layer.CategoryList.Count, 0, layer.CategoryList.LabelList);
+				axis = new VerticalAxisRenderer(chart.CategoryList, layer.CategoryList.Count, 0, layer.CategoryList.LabelList);
 				axis.Size = new Size(axis.Size.Width, plot.Height);
 			}
 			Draw((ChartRegion)axis, axis.Size);

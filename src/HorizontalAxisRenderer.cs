@@ -6,7 +6,7 @@ using Cylarel.Chart.CF.Layout;
 /// <summary>
 /// The Axis class contains size of labels, major ticks and title.
 /// </summary>
-class AxisRenderer : ChartRegion, ChartLayoutContext
+class HorizontalAxisRenderer : ChartRegion, IAxisRegion
 {
 	/// <summary>
 	/// The size of the blank space between the title, the labels and the ticks.
@@ -46,7 +46,7 @@ class AxisRenderer : ChartRegion, ChartLayoutContext
 	/// <param name="nMinorTicks">The number of minor ticks in each major tick.</param>
 	/// <param name="titles">The titles on the axis which have to be considered.</param>
 	/// <param name="oChartSettings">The current chart settings.</param>
-	public AxisRenderer(AxisDecoration oAxis, int nMajorTicks, int nMinorTicks, List<object> titles, ChartSettings oChartSettings)
+	public HorizontalAxisRenderer(AxisDecoration oAxis, int nMajorTicks, int nMinorTicks, List<object> titles, ChartSettings oChartSettings)
 	{
 		// For scatter XY charts the given titles are replaced by the distinct X values of every
 		// other series, and one tick is made per distinct value.
@@ -107,7 +107,7 @@ class AxisRenderer : ChartRegion, ChartLayoutContext
 		// Height stacks title, tallest label, longest tick, axis thickness and two gaps; width is
 		// the title width and can be set later through Size.
 		m_Size = new Size(m_TitleSize.Width,
-			m_TitleSize.Height + m_MaxLabelSize.Height + m_nMaxTickLength + oAxis.Thickness + 2 * AxisRenderer.BlankSpace);
+			m_TitleSize.Height + m_MaxLabelSize.Height + m_nMaxTickLength + oAxis.Thickness + 2 * HorizontalAxisRenderer.BlankSpace);
 	}
 
 	/// <summary>
@@ -165,10 +165,10 @@ class AxisRenderer : ChartRegion, ChartLayoutContext
 		bool bIsOnTheLeft = m_oValueAxis != null && m_oValueAxis.Alignment == AxisAlignment.Left;
 		if (bIsOnTheLeft)
 		{
-			y = m_TitleSize.Height + AxisRenderer.BlankSpace;
+			y = m_TitleSize.Height + HorizontalAxisRenderer.BlankSpace;
 			// On a left value axis the ticks hang below the labels, ending at the same line as the
 			// longest tick.
-			isView = y + AxisRenderer.BlankSpace + m_MaxLabelSize.Height + m_nMaxTickLength - m_oAxis.MajorTick.Length;
+			isView = y + HorizontalAxisRenderer.BlankSpace + m_MaxLabelSize.Height + m_nMaxTickLength - m_oAxis.MajorTick.Length;
 		}
 
 		Pen p = new Pen(m_oAxis.Color, m_oAxis.MajorTick.Thickness);
@@ -209,7 +209,7 @@ class AxisRenderer : ChartRegion, ChartLayoutContext
 					double tx = x - dTickLength;
 					int ty = m_oAxis.Thickness / 2;
 					if (bIsOnTheLeft)
-						ty = y + AxisRenderer.BlankSpace + m_MaxLabelSize.Height + m_nMaxTickLength - m_oAxis.MinorTick.Length;
+						ty = y + HorizontalAxisRenderer.BlankSpace + m_MaxLabelSize.Height + m_nMaxTickLength - m_oAxis.MinorTick.Length;
 					Pen p2 = new Pen(m_oAxis.Color, m_oAxis.MinorTick.Thickness);
 					for (int minorTickNumber = 0; minorTickNumber < this.m_nMinorTicks - 1; minorTickNumber++)
 					{
@@ -254,8 +254,8 @@ class AxisRenderer : ChartRegion, ChartLayoutContext
 		bool bIsOnTheLeft = m_oValueAxis != null && m_oValueAxis.Alignment == AxisAlignment.Left;
 		if (bIsOnTheLeft)
 		{
-			y = m_TitleSize.Height + AxisRenderer.BlankSpace;
-			_0Range = y + AxisRenderer.BlankSpace + m_MaxLabelSize.Height + m_nMaxTickLength + m_oAxis.Thickness / 2;
+			y = m_TitleSize.Height + HorizontalAxisRenderer.BlankSpace;
+			_0Range = y + HorizontalAxisRenderer.BlankSpace + m_MaxLabelSize.Height + m_nMaxTickLength + m_oAxis.Thickness / 2;
 		}
 
 		Point from = ShiftPoint(new Point(0, _0Range));

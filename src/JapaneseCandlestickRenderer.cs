@@ -7,12 +7,12 @@ using System.Drawing;
 /// one candlestick set; SeriesLow, SeriesHigh, SeriesOpen and SeriesClose are offsets inside the
 /// group.
 /// </summary>
-class ScatterRenderer : CategoryRenderer
+class JapaneseCandlestickRenderer : ChartRenderer
 {
 	/// <summary>
-	/// Prepare a new instance of <see cref="ScatterRenderer"/>.
+	/// Prepare a new instance of <see cref="JapaneseCandlestickRenderer"/>.
 	/// </summary>
-	public ScatterRenderer(ChartSettings oChart, Size NewSize, ChartDataModel CategoryAxis, ChartLayoutContext ValueAxis)
+	public JapaneseCandlestickRenderer(ChartSettings oChart, Size NewSize, ChartDataModel CategoryAxis, IAxisRegion ValueAxis)
 		: base(oChart, NewSize, CategoryAxis, ValueAxis)
 	{
 	}

@@ -3,21 +3,21 @@ using System.Collections.Generic;
 using System.Drawing;
 using Cylarel.Chart.CF.Layout;
 
-internal partial class StepLineRenderer : CategoryRenderer
+internal partial class BaseLineRenderer : ChartRenderer
 {
     /// <summary>
     /// Builds one dictionary of x-segments per series, keyed by pixel x, plus a last dictionary
     /// holding the zero-line points. ScatterXY fills only the even series indices.
     /// </summary>
-    protected virtual Dictionary<int, StepLineSegment>[] PrepareLineSegments(Size aoSize)
+    protected virtual Dictionary<int, LineSegment>[] PrepareLineSegments(Size aoSize)
     {
-        Dictionary<int, StepLineSegment>[] ldctSegments = new Dictionary<int, StepLineSegment>[m_oLayer.SeriesList.Count + 1];
+        Dictionary<int, LineSegment>[] ldctSegments = new Dictionary<int, LineSegment>[m_oLayer.SeriesList.Count + 1];
         if (m_oLayer.ChartType != ChartType.ScatterXY)
         {
             for (int curLine = 0; curLine < m_oLayer.SeriesList.Count; curLine++)
             {
                 Series loSeries = m_oLayer.SeriesList[curLine];
-                ldctSegments[curLine] = new Dictionary<int, StepLineSegment>();
+                ldctSegments[curLine] = new Dictionary<int, LineSegment>();
                 double curXStart = m_oCategoryAxis.TickLength * 0.5;
 
                 for (int curCategory = 0; curCategory < m_oLayer.CategoryList.Count; curCategory++)
@@ -53,10 +53,10 @@ internal partial class StepLineRenderer : CategoryRenderer
                                 m_oLayer,
                                 aoSize
                                 );
-                    StepLineSegment loXSeg = null;
+                    LineSegment loXSeg = null;
                     if (!ldctSegments[curLine].ContainsKey(liXCoord))
                     {
-                        loXSeg = new StepLineSegment(liXCoord,
+                        loXSeg = new LineSegment(liXCoord,
                             m_oChart, m_oLayer, this, m_oLineSettings);
                         ldctSegments[curLine][liXCoord] = loXSeg;
                     }
@@ -76,7 +76,7 @@ internal partial class StepLineRenderer : CategoryRenderer
             // The zero row is filled after all series, at the same rounded x positions, so
             // lookups by x always find the key for every category.
             double lfXPos = m_oCategoryAxis.TickLength * 0.5;
-            ldctSegments[m_oLayer.SeriesList.Count] = new Dictionary<int, StepLineSegment>();
+            ldctSegments[m_oLayer.SeriesList.Count] = new Dictionary<int, LineSegment>();
             // Expand the dictionary with zero positions
             for (int liLine = 0; liLine < m_oLayer.CategoryList.Count; liLine++)
             {
@@ -89,10 +89,10 @@ internal partial class StepLineRenderer : CategoryRenderer
                         m_oLayer,
                         aoSize
                         );
-                StepLineSegment loXSeg = null;
+                LineSegment loXSeg = null;
                 if (!ldctSegments[m_oLayer.SeriesList.Count].ContainsKey(liXCoord))
                 {
-                    loXSeg = new StepLineSegment(liXCoord,
+                    loXSeg = new LineSegment(liXCoord,
                         m_oChart, m_oLayer, this, m_oLineSettings);
                     ldctSegments[m_oLayer.SeriesList.Count][liXCoord] = loXSeg;
                 }
@@ -116,7 +116,7 @@ internal partial class StepLineRenderer : CategoryRenderer
             for (int curLine = 0; curLine < m_oLayer.SeriesList.Count; curLine += 2)
             {
                 int liIndex = curLine;
-                ldctSegments[liIndex] = new Dictionary<int, StepLineSegment>();
+                ldctSegments[liIndex] = new Dictionary<int, LineSegment>();
                 Series loSeries1 = m_oLayer.SeriesList[curLine];
                 Series loSeries = m_oLayer.SeriesList[curLine + 1];
 
@@ -136,10 +136,10 @@ internal partial class StepLineRenderer : CategoryRenderer
                                 m_oLayer,
                                 aoSize
                                 );
-                    StepLineSegment loXSeg = null;
+                    LineSegment loXSeg = null;
                     if (!ldctSegments[liIndex].ContainsKey(liXValue))
                     {
-                        loXSeg = new StepLineSegment(liXValue,
+                        loXSeg = new LineSegment(liXValue,
                             m_oChart, m_oLayer, this, m_oLineSettings);
                         ldctSegments[liIndex][liXValue] = loXSeg;
                     }

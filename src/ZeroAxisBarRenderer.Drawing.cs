@@ -3,7 +3,7 @@ using System.Drawing;
 using Cylarel.Chart.CF.Data;
 using Cylarel.Chart.CF.Layout;
 
-internal partial class ColumnChart : CategoryRenderer
+internal partial class ZeroAxisBarRenderer : ChartRenderer
 {
 	/// <summary>
 	/// Draws the horizontal bar of one value of a ZeroAxisBar chart, growing left or right from

@@ -7,7 +7,7 @@ using Cylarel.Chart.CF.Layout;
  /// Lays out a vertical axis strip: rotated title, one label per entry, tick marks and the axis
  /// line. Width is the sum of the parts; height comes from the title.
  /// </summary>
- class AxisLayout : ChartRegion, ChartLayoutContext
+ class VerticalAxisRenderer : ChartRegion, IAxisRegion
 {
 	 const int m_iLabelPadding = 2;
 
@@ -30,7 +30,7 @@ using Cylarel.Chart.CF.Layout;
 	 int m_iTickFinish;
 	 double m_iTick;
 
-	 public AxisLayout(AxisDecoration oAxis, int iMajorTickCount, int iMinorTickCount, List<Object> oLabels)
+	 public VerticalAxisRenderer(AxisDecoration oAxis, int iMajorTickCount, int iMinorTickCount, List<Object> oLabels)
 	{
 		m_oAxis = oAxis;
 		m_iMajorTickCount = iMajorTickCount;

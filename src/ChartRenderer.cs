@@ -5,14 +5,14 @@ using Cylarel.Chart.CF.Layout;
 /// <summary>
 /// Builds and draws charts. 
 /// </summary>
-abstract class CategoryRenderer : ChartRegion
+abstract class ChartRenderer : ChartRegion
 {
 	protected ChartSettings m_oChart; // Chart
 	protected Size m_Size; // Chart size
 	protected ChartDataModel m_oLayer; // Layer that containes data series to draw
-	protected ChartLayoutContext m_oCategoryAxis; // category axis of the next level
+	protected IAxisRegion m_oCategoryAxis; // category axis of the next level
 
-	public CategoryRenderer( ChartSettings chart, Size size, ChartDataModel layer, ChartLayoutContext axis )
+	public ChartRenderer( ChartSettings chart, Size size, ChartDataModel layer, IAxisRegion axis )
 	{
 		m_oChart = chart;
 		m_Size = size;

@@ -6,9 +6,9 @@ using Cylarel.Chart.CF.Layout;
 /// <summary>
 /// Draws line series as filled areas: each unbroken run is closed down to its base and filled.
 /// </summary>
-class LineSeriesRenderer : StepLineRenderer
+class AreaRenderer : BaseLineRenderer
 {
-	public LineSeriesRenderer(ChartSettings oChart, Size NewSize, ChartDataModel CategoryAxis, ChartLayoutContext ValueAxis, Cylarel.Chart.CF.Layout.Line oSettings) 
+	public AreaRenderer(ChartSettings oChart, Size NewSize, ChartDataModel CategoryAxis, IAxisRegion ValueAxis, Cylarel.Chart.CF.Layout.Line oSettings) 
 		: base(oChart, NewSize, CategoryAxis, ValueAxis, oSettings)
 	{
 	}
@@ -28,12 +28,12 @@ class LineSeriesRenderer : StepLineRenderer
 
 				Pen p = new Pen(oSeries.Fill.Color, this.m_oLineSettings.Thickness);
 
-				List<StepLineSegment> oSegmentsList = new List<StepLineSegment>(this.m_oSegments[ser].Values);
+				List<LineSegment> oSegmentsList = new List<LineSegment>(this.m_oSegments[ser].Values);
 				// Segments are kept by key, so they are sorted by X before they are joined.
-				oSegmentsList.Sort(delegate(StepLineSegment x, StepLineSegment y) { return x.X.CompareTo(y.X); });
+				oSegmentsList.Sort(delegate(LineSegment x, LineSegment y) { return x.X.CompareTo(y.X); });
 
 				List<Point> nextLine = new List<Point>();
-				foreach (StepLineSegment oSegment in oSegmentsList)
+				foreach (LineSegment oSegment in oSegmentsList)
 					switch (oSegment.Status)
 					{
 						// Break states split a series into runs; a run is only drawn when it has
@@ -74,10 +74,10 @@ class LineSeriesRenderer : StepLineRenderer
 			{
 				Series oSeries = this.m_oLayer.SeriesList[ser2];
 
-				List<StepLineSegment> oSegmentsList = new List<StepLineSegment>(this.m_oSegments[ser2].Values);
-				oSegmentsList.Sort(delegate(StepLineSegment x, StepLineSegment y) { return x.X.CompareTo(y.X); });
+				List<LineSegment> oSegmentsList = new List<LineSegment>(this.m_oSegments[ser2].Values);
+				oSegmentsList.Sort(delegate(LineSegment x, LineSegment y) { return x.X.CompareTo(y.X); });
 
-				foreach (StepLineSegment oSegment in oSegmentsList)
+				foreach (LineSegment oSegment in oSegmentsList)
 					oSegment.ShowDataPointsAndLabels(this.m_oLineSettings.ShowDataPoints, outerCircleDiameter, this.m_Size);
 			}
 	}

@@ -3,7 +3,7 @@ using System.Drawing;
 using Cylarel.Chart.CF.Data;
 using Cylarel.Chart.CF.Layout;
 
-internal partial class BarChart : CategoryRenderer
+internal partial class ZeroAxisColumnRenderer : ChartRenderer
 {
 	/// <summary>
 	/// Draws the vertical column of one value of a ZeroAxisColumn chart, growing up or down from

@@ -5,7 +5,7 @@ using Cylarel.Chart.CF.Layout;
 /// <summary>
 /// Size is the only settable member; every other member is read-only here.
 /// </summary>
-internal interface ChartLayoutContext
+internal interface IAxisRegion
 {
 	Size Size
 	{

@@ -4,15 +4,15 @@ using System.Xml.XPath;
 using Cylarel.Chart.CF.Layout;
 using Cylarel.Chart.CF.Data;
 
-internal partial class StepLineRenderer : CategoryRenderer
+internal partial class BaseLineRenderer : ChartRenderer
 {
     /// <summary>
     /// One map per series, keyed by category index, plus one more at index SeriesList.Count used as
     /// the zero line.
     /// </summary>
-    protected Dictionary<int, StepLineSegment>[] m_oSegments;
+    protected Dictionary<int, LineSegment>[] m_oSegments;
     protected StepLine m_oLineSettings;
-    public StepLineRenderer(ChartSettings oChart, Size oSizeOfLayer, ChartDataModel oDataSource, ChartLayoutContext oReservedSpace, StepLine oLineSettings) : base(oChart, oSizeOfLayer, oDataSource, oReservedSpace)
+    public BaseLineRenderer(ChartSettings oChart, Size oSizeOfLayer, ChartDataModel oDataSource, IAxisRegion oReservedSpace, StepLine oLineSettings) : base(oChart, oSizeOfLayer, oDataSource, oReservedSpace)
     {
         m_oLineSettings = oLineSettings;       
         m_oSegments = PrepareLineSegments(oSizeOfLayer);        
@@ -57,7 +57,7 @@ internal partial class StepLineRenderer : CategoryRenderer
     /// series with a segment in this category. Without one, and with bAutoStartZero, the zero line
     /// is used; null means no base.
     /// </summary>
-    protected SegmentPoint GetBasePoint(Dictionary<int, StepLineSegment>[] oSegments, int iSeries, int iCategory, bool bAutoStartZero)
+    protected SegmentPoint GetBasePoint(Dictionary<int, LineSegment>[] oSegments, int iSeries, int iCategory, bool bAutoStartZero)
     {
         SegmentPoint oBasePoint = null;
         if (m_oLayer.ChartTypeProperties.IsStackedChart && iSeries > 0)
@@ -67,7 +67,7 @@ internal partial class StepLineRenderer : CategoryRenderer
             {
                 if (oSegments[i].ContainsKey(iCategory))
                 {
-                    StepLineSegment oPrevSegment = oSegments[i][iCategory];
+                    LineSegment oPrevSegment = oSegments[i][iCategory];
                     oBasePoint = oPrevSegment.HighPoint;
                     break;
                 }
@@ -95,7 +95,7 @@ internal partial class StepLineRenderer : CategoryRenderer
 /// Collects the points that fall on one x position and keeps the first, highest-Y, lowest-Y and
 /// last of them.
 /// </summary>
-internal class StepLineSegment
+internal class LineSegment
 {
     private int m_X;
     private SegmentPoint m_First;
@@ -110,11 +110,11 @@ internal class StepLineSegment
 
     private ChartSettings m_oChart;
     private ChartDataModel m_oDataSource;
-	private CategoryRenderer m_oLayer;
+	private ChartRenderer m_oLayer;
     private StepLine m_oLineSettings;
 	private Series m_oSeries;
 
-    public StepLineSegment(int x, ChartSettings oChart, ChartDataModel oDataSource, CategoryRenderer oLayer, StepLine oLineSettings)
+    public LineSegment(int x, ChartSettings oChart, ChartDataModel oDataSource, ChartRenderer oLayer, StepLine oLineSettings)
     {
         m_X = x;
         m_oChart = oChart;

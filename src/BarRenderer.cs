@@ -7,12 +7,12 @@ using Cylarel.Chart.CF.Layout;
 /// Draws Bar, Bar100 and BarStacked charts: horizontal bars, clustered or stacked, clipped to the
 /// value axis limits, with optional value labels and drill-down areas.
 /// </summary>
-class StackedColumnRenderer : CategoryRenderer
+class BarRenderer : ChartRenderer
 {
 	/// <summary>
-	/// The zero line and the shapes come from CategoryRenderer; the bars are laid out in Prepare.
+	/// The zero line and the shapes come from ChartRenderer; the bars are laid out in Prepare.
 	/// </summary>
-	public StackedColumnRenderer(ChartSettings oChart, Size NewSize, ChartDataModel CategoryAxis, ChartLayoutContext ValueAxis)
+	public BarRenderer(ChartSettings oChart, Size NewSize, ChartDataModel CategoryAxis, IAxisRegion ValueAxis)
 		: base(oChart, NewSize, CategoryAxis, ValueAxis)
 	{
 	}

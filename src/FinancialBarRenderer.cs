@@ -1,0 +1,93 @@
+using System;
+using Cylarel.Chart.CF.Layout;
+using System.Drawing;
+
+/// <summary>
+/// Draws the FinancialBar chart type. Each group of four consecutive layer series forms one
+/// open-high-low-close bar set; offsets inside the group come from FinancialBar.
+/// </summary>
+class FinancialBarRenderer : ChartRenderer
+{
+	/// <summary>
+	/// Prepare a new instance of <see cref="FinancialBarRenderer"/>.
+	/// </summary>
+	public FinancialBarRenderer(ChartSettings oChart, Size NewSize, ChartDataModel CategoryAxis, IAxisRegion ValueAxis)
+		: base(oChart, NewSize, CategoryAxis, ValueAxis)
+	{
+	}
+
+	/// <summary>
+	/// Prepare method overriden to draw financial bar charts
+	/// </summary>
+	public override void Prepare()
+	{
+
+		// Four layer series are the minimum for one set; a last group of fewer than four is
+		// skipped, so the offsets never index past the layer's series.
+		if (this.m_oLayer.SeriesList.Count > 3)
+		{
+			m_bIsReady = true;
+
+			_ = this.m_oLayer.ChartTypeProperties;
+
+			FinancialBar oBar = m_oChart.ChartSpecific.FinancialBar;
+
+			Pen oPen = new Pen(oBar.Color, (float)oBar.Thickness);
+
+			double fBarMaxWidth = m_oCategoryAxis.TickLength;
+
+			// The value at the bottom edge. ValueAxis keeps a negative minimum in NegativeMin and
+			// leaves CalcMin at 0 then, so NegativeMin is the bottom when it is set.
+			double fMinValue = this.m_oLayer.ValueAxis.IsNegativeMinSet ? this.m_oLayer.ValueAxis.NegativeMin : this.m_oLayer.ValueAxis.CalcMin;
+
+			for (int j = 0; j + 3 < this.m_oLayer.SeriesList.Count; j += 4)
+			{
+				Series oSeries = this.m_oLayer.SeriesList[j];
+
+				// Reset for every set, so all sets share the same category slots.
+				double fCenter = (double)fBarMaxWidth * 0.5;
+
+				for (int i = 0; i < this.m_oLayer.CategoryList.Count; i++)
+				{
+					Category oCategory = this.m_oLayer.CategoryList[i];
+
+					double fLowValue = this.m_oLayer[oCategory.Index, oSeries.Index + oBar.SeriesLow];
+					double fHighValue = this.m_oLayer[oCategory.Index, oSeries.Index + oBar.SeriesHigh];
+					double fOpenValue = this.m_oLayer[oCategory.Index, oSeries.Index + oBar.SeriesOpen];
+					double fCloseValue = this.m_oLayer[oCategory.Index, oSeries.Index + oBar.SeriesClose];
+
+					if (!double.IsNaN(fLowValue) && !double.IsNaN(fHighValue) && !double.IsNaN(fOpenValue) && !double.IsNaN(fCloseValue))
+					{
+
+						// Y grows downwards: fMinValue maps to the bottom, fMinValue + Scale to
+						// the top.
+						double fLowY = m_Size.Height - (fLowValue - fMinValue) * m_Size.Height / this.m_oLayer.Scale;
+						double fHighY = m_Size.Height - (fHighValue - fMinValue) * m_Size.Height / this.m_oLayer.Scale;
+
+						int iCenter = (int)fCenter;
+
+						Point oLow = ShiftPoint(new Point(iCenter, (int)fLowY));
+						Point oHigh = ShiftPoint(new Point(iCenter, (int)fHighY));
+						Graphics.DrawLine(oPen, oLow.X, oLow.Y, oHigh.X, oHigh.Y);
+
+						//open 
+						fHighY = m_Size.Height - (fOpenValue - fMinValue) * m_Size.Height / this.m_oLayer.Scale;
+						// The open tick goes left from the centre and the close tick goes
+						// right, each 40% of the tick length, e.g. 12 pixels for a tick of 30.
+						oLow = ShiftPoint(new Point((int)(fCenter - fBarMaxWidth * 0.4), (int)fHighY));
+						oHigh = ShiftPoint(new Point((int)(fCenter), (int)fHighY));
+						Graphics.DrawLine(oPen, oLow.X, oLow.Y, oHigh.X, oHigh.Y);
+
+						fHighY = m_Size.Height - (fCloseValue - fMinValue) * m_Size.Height / this.m_oLayer.Scale;
+						oLow = ShiftPoint(new Point((int)(fCenter), (int)fHighY));
+						oHigh = ShiftPoint(new Point((int)(fCenter + fBarMaxWidth * 0.4), (int)fHighY));
+						Graphics.DrawLine(oPen, oLow.X, oLow.Y, oHigh.X, oHigh.Y);
+					}
+
+					fCenter += fBarMaxWidth;
+				}
+			}
+			oPen.Dispose();
+		}
+	}
+}
