@@ -19,19 +19,19 @@ namespace Cylarel.Chart.CF.Data
         /// </summary>
         public ArrayDataSource(double[,] data, DataOrientation orientation)
         {
-			int i = data.GetLength(0);
-            int j = data.GetLength(1);
+			int rowCount = data.GetLength(0);
+            int columnCount = data.GetLength(1);
 
             m_Data = data;
             m_Orientation = orientation;
             if (m_Orientation == DataOrientation.CategoryInRow)
             {
-                m_CategoryCount = i;
-                m_SeriesCount = j;
+                m_CategoryCount = rowCount;
+                m_SeriesCount = columnCount;
             } else
             {
-                m_CategoryCount = j;
-                m_SeriesCount = i;				
+                m_CategoryCount = columnCount;
+                m_SeriesCount = rowCount;				
             }
             m_daData = new DataPoint[m_CategoryCount, m_SeriesCount];
         }

@@ -34,7 +34,7 @@ namespace Cylarel.Chart.CF.Data
         /// </summary>
         private double GetValue()
         {
-            double d = double.NaN;
+            double dValue = double.NaN;
 
             if (m_oObject != null)
                 switch (m_oObject.GetType().FullName)
@@ -43,15 +43,14 @@ namespace Cylarel.Chart.CF.Data
                     case "System.Int16":
                     case "System.Int32":
                     case "System.Double":
-                        d = Convert.ToDouble(m_oObject);
+                        dValue = Convert.ToDouble(m_oObject);
                         break;
                     case "System.DateTime":
-                        DateTime dt = (DateTime)m_oObject;
-                        d = Convert.ToDouble(dt.Ticks);
+                        dValue = Convert.ToDouble(((DateTime)m_oObject).Ticks);
                         break;
                 }
 
-            return d;
+            return dValue;
         }
 
         public double Value
@@ -85,22 +84,22 @@ namespace Cylarel.Chart.CF.Data
         /// </summary>
         public double CalculatePercentage(PercentageMode mode)
         {
-            double d = this.Value;
-            if (double.IsNaN(d))
+            double dValue = this.Value;
+            if (double.IsNaN(dValue))
                 return 0;
 
             switch (mode)
             {
                 case PercentageMode.Category:
-                    return m_oCategory.Total != 0 ? d * 100 / m_oCategory.Total : 100;
+                    return m_oCategory.Total != 0 ? dValue * 100 / m_oCategory.Total : 100;
 
                 case PercentageMode.Series:
-                    return m_oSeries.Total != 0 ? d * 100 / m_oSeries.Total : 100;
+                    return m_oSeries.Total != 0 ? dValue * 100 / m_oSeries.Total : 100;
 
                 default:
                 case PercentageMode.Total:
                     if (m_dDimensionTotal != 0)
-                        return d * 100 / m_dDimensionTotal;
+                        return dValue * 100 / m_dDimensionTotal;
                     else
                         return 100;
             }
