@@ -26,9 +26,9 @@ namespace Cylarel.Chart.CF.Data
 			this.category_label_format = asCategoryLabelFormat;
 			
 			int nCategoryCount = this.GetLength(DimensionDirection.Category);
-			int nDataColumnCount = this.GetLength(DimensionDirection.Series);
+			int nSeriesCount = this.GetLength(DimensionDirection.Series);
 			
-			this.m_daData = new DataPoint[nCategoryCount, nDataColumnCount];
+			this.m_daData = new DataPoint[nCategoryCount, nSeriesCount];
 		}
 		#endregion
 		
@@ -82,7 +82,7 @@ namespace Cylarel.Chart.CF.Data
 					{
 						if ( anCategory < this.data_column_list.Count && anSeries < this.data_table.Rows.Count )
 						{
-							DataColumn oColumn = (DataColumn)this.data_column_list[anCategory];
+							DataColumn oColumn = this.data_column_list[anCategory];
 							if ( oColumn != null && !this.data_table.Rows[anSeries].IsNull(oColumn) )
 								return Convert.ToDouble( this.data_table.Rows[anSeries][oColumn] );
 						}
@@ -91,7 +91,7 @@ namespace Cylarel.Chart.CF.Data
 					{
 						if ( anSeries < this.data_column_list.Count && anCategory < this.data_table.Rows.Count )
 						{
-							DataColumn oColumn = (DataColumn)this.data_column_list[anSeries];
+							DataColumn oColumn = this.data_column_list[anSeries];
 							if ( oColumn != null && !this.data_table.Rows[anCategory].IsNull(oColumn) )
 								return Convert.ToDouble( this.data_table.Rows[anCategory][oColumn] );
 						}
@@ -111,7 +111,7 @@ namespace Cylarel.Chart.CF.Data
 						{
 							if ( anIndex < this.data_column_list.Count )
 							{
-								DataColumn oColumn = (DataColumn)this.data_column_list[anIndex];
+								DataColumn oColumn = this.data_column_list[anIndex];
 								if ( oColumn != null )
 									return oColumn.ColumnName;
 								return null;
@@ -139,7 +139,7 @@ namespace Cylarel.Chart.CF.Data
 						{
 							if ( anIndex < this.data_column_list.Count )
 							{
-								DataColumn oColumn = (DataColumn)this.data_column_list[anIndex];
+								DataColumn oColumn = this.data_column_list[anIndex];
 								if ( oColumn != null )
 									return oColumn.ColumnName;
 								return null;
@@ -176,7 +176,7 @@ namespace Cylarel.Chart.CF.Data
 						{
 							if ( anIndex < this.data_column_list.Count )
 							{
-								DataColumn oColumn = (DataColumn)this.data_column_list[anIndex];
+								DataColumn oColumn = this.data_column_list[anIndex];
 								if ( oColumn != null )
 									return oColumn.ColumnName;
 								return null;
@@ -200,7 +200,7 @@ namespace Cylarel.Chart.CF.Data
 						{
 							if ( anIndex < this.data_column_list.Count )
 							{
-								DataColumn oColumn = (DataColumn)this.data_column_list[anIndex];
+								DataColumn oColumn = this.data_column_list[anIndex];
 								if ( oColumn != null )
 									return oColumn.ColumnName;
 								return null;

@@ -36,9 +36,9 @@ namespace Cylarel.Chart.CF.Data
 			// The fields must be assigned first, since GetLength reads orientation, list and view.
 			// The cache size starts from the counts at this moment.
 			int nCategoryCount = this.GetLength(DimensionDirection.Category);
-			int nDataColumnCount = this.GetLength(DimensionDirection.Series);
+			int nSeriesCount = this.GetLength(DimensionDirection.Series);
 			
-			this.m_daData = new DataPoint[nCategoryCount, nDataColumnCount];
+			this.m_daData = new DataPoint[nCategoryCount, nSeriesCount];
 		}
 		#endregion
 		
@@ -106,7 +106,7 @@ namespace Cylarel.Chart.CF.Data
 					{
 						if ( anCategory < this.data_column_list.Count && anSeries < this.data_view.Count )
 						{
-							DataColumn oColumn = (DataColumn)this.data_column_list[anCategory];
+							DataColumn oColumn = this.data_column_list[anCategory];
 							if ( oColumn != null && !this.data_view[anSeries].Row.IsNull(oColumn) )
 								return Convert.ToDouble( this.data_view[anSeries][oColumn.ColumnName] );
 						}
@@ -115,7 +115,7 @@ namespace Cylarel.Chart.CF.Data
 					{
 						if ( anSeries < this.data_column_list.Count && anCategory < this.data_view.Count )
 						{
-							DataColumn oColumn = (DataColumn)this.data_column_list[anSeries];
+							DataColumn oColumn = this.data_column_list[anSeries];
 							if ( oColumn != null && !this.data_view[anCategory].Row.IsNull(oColumn) )
 								return Convert.ToDouble( this.data_view[anCategory][oColumn.ColumnName] );
 						}
@@ -135,7 +135,7 @@ namespace Cylarel.Chart.CF.Data
 						{
 							if ( anIndex < this.data_column_list.Count )
 							{
-								DataColumn oColumn = (DataColumn)this.data_column_list[anIndex];
+								DataColumn oColumn = this.data_column_list[anIndex];
 								if ( oColumn != null )
 									return oColumn.ColumnName;
 								return null;
@@ -169,7 +169,7 @@ namespace Cylarel.Chart.CF.Data
 						{
 							if ( anIndex < this.data_column_list.Count )
 							{
-								DataColumn oColumn = (DataColumn)this.data_column_list[anIndex];
+								DataColumn oColumn = this.data_column_list[anIndex];
 								if ( oColumn != null )
 									return oColumn.ColumnName;
 								return null;
@@ -210,7 +210,7 @@ namespace Cylarel.Chart.CF.Data
 						{
 							if ( anIndex < this.data_column_list.Count )
 							{
-								DataColumn oColumn = (DataColumn)this.data_column_list[anIndex];
+								DataColumn oColumn = this.data_column_list[anIndex];
 								if ( oColumn != null )
 									return oColumn.ColumnName;
 								return null;
@@ -234,7 +234,7 @@ namespace Cylarel.Chart.CF.Data
 						{
 							if ( anIndex < this.data_column_list.Count )
 							{
-								DataColumn oColumn = (DataColumn)this.data_column_list[anIndex];
+								DataColumn oColumn = this.data_column_list[anIndex];
 								if ( oColumn != null )
 									return oColumn.ColumnName;
 								return null;
