@@ -26,8 +26,8 @@ namespace Cylarel.Chart.CF.Data
         {
             this.m_Data = new double[m_CategoryCount, m_SeriesCount];
             this.m_daData = new DataPoint[m_CategoryCount, m_SeriesCount];
-            this.m_oDimensionNames.Clear();
-            this.m_oDimensionTitles.Clear();
+            this.m_oCategoryNames.Clear();
+            this.m_oCategoryTitles.Clear();
             this.m_oSeriesNames.Clear();
             this.m_oSeriesTitles.Clear();
 
@@ -64,8 +64,8 @@ namespace Cylarel.Chart.CF.Data
                 }
                 for (; iSeries < m_SeriesCount; iSeries++)
                     this.m_Data[iCategory, iSeries] = double.NaN;
-                this.m_oDimensionNames.Add(sName);
-                this.m_oDimensionTitles.Add(sTitle);
+                this.m_oCategoryNames.Add(sName);
+                this.m_oCategoryTitles.Add(sTitle);
                 iCategory++;
             }
             for (; iCategory < m_CategoryCount; iCategory++)

@@ -14,9 +14,9 @@ namespace Cylarel.Chart.CF.Data
         private int m_CategoryCount;
         private int m_SeriesCount;
         
-        private List<string> m_oDimensionNames = new List<string>();
+        private List<string> m_oCategoryNames = new List<string>();
         private List<string> m_oSeriesNames = new List<string>();
-        private List<string> m_oDimensionTitles = new List<string>();
+        private List<string> m_oCategoryTitles = new List<string>();
         private List<string> m_oSeriesTitles = new List<string>();
 
         /// <summary>
@@ -78,7 +78,7 @@ namespace Cylarel.Chart.CF.Data
             switch (direction)
             {
                 case DimensionDirection.Category:
-                    return (index < this.m_oDimensionNames.Count && !string.IsNullOrEmpty(this.m_oDimensionNames[index])) ? this.m_oDimensionNames[index] : null;
+                    return (index < this.m_oCategoryNames.Count && !string.IsNullOrEmpty(this.m_oCategoryNames[index])) ? this.m_oCategoryNames[index] : null;
                 case DimensionDirection.Series:
                     return (index < this.m_oSeriesNames.Count && !string.IsNullOrEmpty(this.m_oSeriesNames[index])) ? this.m_oSeriesNames[index] : null;
                 default:
@@ -94,9 +94,9 @@ namespace Cylarel.Chart.CF.Data
             switch (direction)
             {
                 case DimensionDirection.Category:
-                    return (index < this.m_oDimensionTitles.Count && !string.IsNullOrEmpty(this.m_oDimensionTitles[index])) ? (object) this.m_oDimensionTitles[index] : GetDimensionName(direction, index);
+                    return (index < this.m_oCategoryTitles.Count && !string.IsNullOrEmpty(this.m_oCategoryTitles[index])) ? this.m_oCategoryTitles[index] : GetDimensionName(direction, index);
                 case DimensionDirection.Series:
-                    return (index < this.m_oSeriesTitles.Count && !string.IsNullOrEmpty(this.m_oSeriesTitles[index])) ? (object)this.m_oSeriesTitles[index] : GetDimensionName(direction, index);
+                    return (index < this.m_oSeriesTitles.Count && !string.IsNullOrEmpty(this.m_oSeriesTitles[index])) ? this.m_oSeriesTitles[index] : GetDimensionName(direction, index);
                 default:
                     return null;
             }
