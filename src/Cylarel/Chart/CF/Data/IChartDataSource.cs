@@ -12,7 +12,7 @@ namespace Cylarel.Chart.CF.Data
 	}
 
 	/// <summary>
-	/// Implemented by the DataTable and DataView sources.
+	/// Implemented by every data source, through ChartDataSourceBase.
 	/// </summary>
 	public interface IChartDataSource
 	{
