@@ -49,9 +49,9 @@ namespace Cylarel.Chart.CF.Tests
 							width++;
 					Assert.InRange(width, diameter - 3, diameter + 3);
 					// Background beside the bubble; the square fills its corners, the round one does not.
-					int r = (int)(diameter / 2);
-					Assert.Equal(Color.White.ToArgb(), bitmap.GetPixel(x - r - 3, y).ToArgb());
-					Assert.Equal((s == 0 ? color : Color.White).ToArgb(), bitmap.GetPixel(x + r - 3, y + r - 3).ToArgb());
+					int radius = (int)(diameter / 2);
+					Assert.Equal(Color.White.ToArgb(), bitmap.GetPixel(x - radius - 3, y).ToArgb());
+					Assert.Equal((s == 0 ? color : Color.White).ToArgb(), bitmap.GetPixel(x + radius - 3, y + radius - 3).ToArgb());
 				}
 			}
 		}

@@ -117,10 +117,10 @@ namespace Cylarel.Chart.CF.Tests
 			Bitmap bitmap = TestChart.Draw(new ShapeArea(fill, new PieShapeParameters(new Point(50, 50), 40, start, end)), new Size(100, 100));
 			for (int angle = 0; angle < 360; angle += 10)
 			{
-				double a = angle * System.Math.PI / 180, from = (angle - start + 720) % 360;
+				double radians = angle * System.Math.PI / 180, from = (angle - start + 720) % 360;
 				if (from < 5 || from > end - start - 5 && from < end - start + 5)
 					continue;
-				Color pixel = bitmap.GetPixel(50 + (int)(30 * System.Math.Cos(a)), 50 + (int)(30 * System.Math.Sin(a)));
+				Color pixel = bitmap.GetPixel(50 + (int)(30 * System.Math.Cos(radians)), 50 + (int)(30 * System.Math.Sin(radians)));
 				Assert.True(from < end - start == (pixel.ToArgb() == Color.Red.ToArgb()), "angle " + angle);
 			}
 		}
