@@ -28,7 +28,7 @@ internal partial class BaseLineRenderer : ChartRenderer
                     int liXCoord = (int)Math.Round(curXStart);
                     // The default base is the bottom edge; for stacked series it is replaced
                     // by the y of the series below.
-                    double loStackedYCoord = m_Size.Height;
+                    double ldStackedYCoord = m_Size.Height;
                     if (m_oLayer.ChartTypeProperties.IsStackedChart && curLine > 0)
                     {
                         SegmentPoint loBasePoint = GetBasePoint(ldctSegments, curLine, liXCoord, false);
@@ -39,15 +39,15 @@ internal partial class BaseLineRenderer : ChartRenderer
                             // The base point already holds the lift of a negative minimum, and
                             // SegmentPoint adds (value - min) on top of it, so the lift is taken
                             // off here once.
-                            loStackedYCoord = loBasePoint.Point.Value.Y;
+                            ldStackedYCoord = loBasePoint.Point.Value.Y;
                             if (m_oLayer.ValueAxis.IsNegativeMinSet)
-                                loStackedYCoord -= m_oLayer.ValueAxis.NegativeMin * aoSize.Height / m_oLayer.Scale;
+                                ldStackedYCoord -= m_oLayer.ValueAxis.NegativeMin * aoSize.Height / m_oLayer.Scale;
                         }
                     }
 
                     SegmentPoint loPoint = new SegmentPoint(
                                 liXCoord,
-                                (float)loStackedYCoord,
+                                (float)ldStackedYCoord,
                                 loCategory,
                                 loSeries,
                                 m_oLayer,
@@ -75,14 +75,14 @@ internal partial class BaseLineRenderer : ChartRenderer
 
             // The zero row is filled after all series, at the same rounded x positions, so
             // lookups by x always find the key for every category.
-            double lfXPos = m_oCategoryAxis.TickLength * 0.5;
+            double ldXPos = m_oCategoryAxis.TickLength * 0.5;
             ldctSegments[m_oLayer.SeriesList.Count] = new Dictionary<int, LineSegment>();
             // Expand the dictionary with zero positions
-            for (int liLine = 0; liLine < m_oLayer.CategoryList.Count; liLine++)
+            for (int liCategory = 0; liCategory < m_oLayer.CategoryList.Count; liCategory++)
             {
-                int liXCoord = (int)Math.Round(lfXPos);
+                int liXCoord = (int)Math.Round(ldXPos);
                 SegmentPoint loPoint = new SegmentPoint(
-                        (int)Math.Round(lfXPos),
+                        (int)Math.Round(ldXPos),
                         m_Size.Height,
                         null,
                         null,
@@ -104,7 +104,7 @@ internal partial class BaseLineRenderer : ChartRenderer
                 {
                     loXSeg.Insert(loPoint);
                 }
-                lfXPos += m_oCategoryAxis.TickLength;
+                ldXPos += m_oCategoryAxis.TickLength;
             }
 
         }
@@ -112,12 +112,12 @@ internal partial class BaseLineRenderer : ChartRenderer
         {
             // ScatterXY: pixels per X unit. Series come in pairs, and only even indices get a
             // dictionary, so the odd entries stay null.
-            double lfXPos = m_oCategoryAxis.Size.Width / m_oChart.ChartSpecific.ScatterXY.XScale;
+            double ldPixelsPerXUnit = m_oCategoryAxis.Size.Width / m_oChart.ChartSpecific.ScatterXY.XScale;
             for (int curLine = 0; curLine < m_oLayer.SeriesList.Count; curLine += 2)
             {
                 int liIndex = curLine;
                 ldctSegments[liIndex] = new Dictionary<int, LineSegment>();
-                Series loSeries1 = m_oLayer.SeriesList[curLine];
+                Series loXSeries = m_oLayer.SeriesList[curLine];
                 Series loSeries = m_oLayer.SeriesList[curLine + 1];
 
                 for (int curCategory = 0; curCategory < m_oLayer.CategoryList.Count; curCategory++)
@@ -125,12 +125,12 @@ internal partial class BaseLineRenderer : ChartRenderer
                     Category loCategory = m_oLayer.CategoryList[curCategory];
                     // The rounding is applied to the X value before the scaling, so x
                     // positions snap to whole X units.
-                    int liXValue = (int)(Math.Round(m_oLayer.Data[loCategory.Index, loSeries1.Index] - m_oChart.ChartSpecific.ScatterXY.CalcMin) * lfXPos);
-                    double loYCoord = m_Size.Height;
+                    int liXValue = (int)(Math.Round(m_oLayer.Data[loCategory.Index, loXSeries.Index] - m_oChart.ChartSpecific.ScatterXY.CalcMin) * ldPixelsPerXUnit);
+                    double ldYCoord = m_Size.Height;
 
                     SegmentPoint loPoint = new SegmentPoint(
                                 liXValue,
-                                (float)loYCoord,
+                                (float)ldYCoord,
                                 loCategory,
                                 loSeries,
                                 m_oLayer,

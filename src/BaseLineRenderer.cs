@@ -12,7 +12,7 @@ internal partial class BaseLineRenderer : ChartRenderer
     /// </summary>
     protected Dictionary<int, LineSegment>[] m_oSegments;
     protected StepLine m_oLineSettings;
-    public BaseLineRenderer(ChartSettings oChart, Size oSizeOfLayer, ChartDataModel oDataSource, IAxisRegion oReservedSpace, StepLine oLineSettings) : base(oChart, oSizeOfLayer, oDataSource, oReservedSpace)
+    public BaseLineRenderer(ChartSettings oChart, Size oSizeOfLayer, ChartDataModel oDataSource, IAxisRegion oCategoryAxis, StepLine oLineSettings) : base(oChart, oSizeOfLayer, oDataSource, oCategoryAxis)
     {
         m_oLineSettings = oLineSettings;       
         m_oSegments = PrepareLineSegments(oSizeOfLayer);        
@@ -28,24 +28,24 @@ internal partial class BaseLineRenderer : ChartRenderer
     }
 
     /// <summary>
-    /// A point at or below the bottom edge moves up by half the padding. In a stacked chart, for
-    /// every series but the last or when dResult is 1, it moves up by dResult times half the gap
-    /// plus half the padding; otherwise a point at the top edge moves down by half the padding.
+    /// A point at or below the bottom edge moves up by half the line width. In a stacked chart, for
+    /// every series but the last or when dSign is 1, it moves up by dSign times half the gap
+    /// plus half the line width; otherwise a point at the top edge moves down by half the line width.
     /// </summary>
-    protected Point DecreaseY(Point oPoint, double dResult, int iSeries, int iPadding)
+    protected Point DecreaseY(Point oPoint, double dSign, int iSeries, int iLineWidth)
     {
         if (oPoint.Y >= m_Size.Height) 
-            oPoint.Y -= iPadding / 2;
+            oPoint.Y -= iLineWidth / 2;
        	else
         {
-            if (m_oLayer.ChartTypeProperties.IsStackedChart && (iSeries < m_oLayer.SeriesList.Count - 1 || dResult == 1))
+            if (m_oLayer.ChartTypeProperties.IsStackedChart && (iSeries < m_oLayer.SeriesList.Count - 1 || dSign == 1))
             {
-                oPoint.Y -= (int)(dResult * (m_oChart.Element.Gap / 2d + iPadding / 2d));
+                oPoint.Y -= (int)(dSign * (m_oChart.Element.Gap / 2d + iLineWidth / 2d));
             }
             else
             {
                 if (oPoint.Y <= 1)
-                    oPoint.Y += iPadding / 2;
+                    oPoint.Y += iLineWidth / 2;
             }
         }
 
@@ -110,16 +110,16 @@ internal class LineSegment
 
     private ChartSettings m_oChart;
     private ChartDataModel m_oDataSource;
-	private ChartRenderer m_oLayer;
+	private ChartRenderer m_oRenderer;
     private StepLine m_oLineSettings;
 	private Series m_oSeries;
 
-    public LineSegment(int x, ChartSettings oChart, ChartDataModel oDataSource, ChartRenderer oLayer, StepLine oLineSettings)
+    public LineSegment(int x, ChartSettings oChart, ChartDataModel oDataSource, ChartRenderer oRenderer, StepLine oLineSettings)
     {
         m_X = x;
         m_oChart = oChart;
         m_oDataSource = oDataSource;
-        m_oLayer = oLayer;
+        m_oRenderer = oRenderer;
         m_oLineSettings = oLineSettings;
     }
 
@@ -186,13 +186,13 @@ internal class LineSegment
     /// Appends first, high, low and last in that order, skipping points without a position. Some
     /// may repeat the same point.
     /// </summary>
-    public void AddSegment(List<Point> psPoints)
+    public void AddSegment(List<Point> oPoints)
 	{
         if (this.m_bIsDirect)
         {
             if (m_First.Point.HasValue)
             {
-                psPoints.Add(m_First.Point.Value);
+                oPoints.Add(m_First.Point.Value);
                 return;
             }
             else
@@ -202,13 +202,13 @@ internal class LineSegment
         } else
         {
             if (m_First.Point.HasValue)
-                psPoints.Add(m_First.Point.Value);
+                oPoints.Add(m_First.Point.Value);
             if (m_High.Point.HasValue)
-                psPoints.Add(m_High.Point.Value);
+                oPoints.Add(m_High.Point.Value);
             if (m_Low.Point.HasValue)
-                psPoints.Add(m_Low.Point.Value);
+                oPoints.Add(m_Low.Point.Value);
             if (m_Last.Point.HasValue)
-                psPoints.Add(m_Last.Point.Value);
+                oPoints.Add(m_Last.Point.Value);
         }
 	}
 
@@ -239,10 +239,10 @@ internal class LineSegment
             Point oPoint = point.Point.Value;
             if (showDataPoint && data.ShowDataPoint)
             {
-                ShapeParameters oPrimitive = m_oLayer.CreateShape(oSeries, new Size(dataPointSize, dataPointSize));
+                ShapeParameters oPrimitive = m_oRenderer.CreateShape(oSeries, new Size(dataPointSize, dataPointSize));
                 // A transparent marker draws nothing but still takes clicks for drill-down.
                 ShapeArea oFilledPrimitive = new ShapeArea(m_oLineSettings.TransparentDataPoints ? new Fill(null) : oSeries.Fill, oPrimitive);
-                m_oLayer.AppendChild(oFilledPrimitive);
+                m_oRenderer.AppendChild(oFilledPrimitive);
                 oFilledPrimitive.Draw(new Point(oPoint.X - dataPointSize / 2, oPoint.Y - dataPointSize / 2));
                 oFilledPrimitive.BindCategorySeries(point.Category, oSeries);
             }
@@ -250,7 +250,7 @@ internal class LineSegment
             if (m_oChart.Element.ShowValues && data.ShowLabel)
             {
 			    RotatedText element = m_oDataSource.CreateLabel(point.Category, point.Series);
-                m_oLayer.AppendChild(element);
+                m_oRenderer.AppendChild(element);
                 element.Size = element.TextSize;
                 if (element != null)
                 {
@@ -304,25 +304,25 @@ internal class LineSegment
 	/// <summary>
 	/// The override series applies only for this call and is cleared afterwards.
 	/// </summary>
-	public void ShowDataPointsAndLabels(bool zero, int dataPointGap, Size sizeOfLayer, Series seriesSettings)
+	public void ShowDataPointsAndLabels(bool showDataPoints, int dataPointSize, Size sizeOfLayer, Series seriesSettings)
 	{
 		this.m_oSeries = seriesSettings;
-        this.ShowDataPointsAndLabels(zero, dataPointGap, sizeOfLayer);
+        this.ShowDataPointsAndLabels(showDataPoints, dataPointSize, sizeOfLayer);
 		this.m_oSeries = null;
 	}
 
-    public void ShowDataPointsAndLabels(bool zero, int dataPointGap, Size sizeOfLayer)
+    public void ShowDataPointsAndLabels(bool showDataPoints, int dataPointSize, Size sizeOfLayer)
     {
         if (this.m_bIsDirect)
         {
-            this.ShowDataPointAndLabel(this.m_First, zero, dataPointGap, sizeOfLayer);
+            this.ShowDataPointAndLabel(this.m_First, showDataPoints, dataPointSize, sizeOfLayer);
         }
         else
         {
-            this.ShowDataPointAndLabel(this.m_First, zero, dataPointGap, sizeOfLayer);
-            this.ShowDataPointAndLabel(this.m_High, zero, dataPointGap, sizeOfLayer);
-            this.ShowDataPointAndLabel(this.m_Low, zero, dataPointGap, sizeOfLayer);
-            this.ShowDataPointAndLabel(this.m_Last, zero, dataPointGap, sizeOfLayer);
+            this.ShowDataPointAndLabel(this.m_First, showDataPoints, dataPointSize, sizeOfLayer);
+            this.ShowDataPointAndLabel(this.m_High, showDataPoints, dataPointSize, sizeOfLayer);
+            this.ShowDataPointAndLabel(this.m_Low, showDataPoints, dataPointSize, sizeOfLayer);
+            this.ShowDataPointAndLabel(this.m_Last, showDataPoints, dataPointSize, sizeOfLayer);
         }
     }
 

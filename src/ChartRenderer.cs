@@ -33,25 +33,25 @@ abstract class ChartRenderer : ChartRegion
 			&& m_oLayer.ValueAxis.ZeroLine.Color != Color.Transparent
 			&& m_oLayer.ValueAxis.ZeroLine.Thickness > 0 )
 		{
-			Pen zeroLinePen = new Pen( m_oLayer.ValueAxis.ZeroLine.Color, (float)m_oLayer.ValueAxis.ZeroLine.Thickness );
+			Pen zeroLinePen = new Pen( m_oLayer.ValueAxis.ZeroLine.Color, m_oLayer.ValueAxis.ZeroLine.Thickness );
 			zeroLinePen.DashStyle = m_oLayer.ValueAxis.ZeroLine.DashStyle;
 			if( m_oLayer.ChartTypeProperties.IsVerticalValue )
 			{
 				// NegativeMin is negative, so this moves up from the bottom edge by its share of
 				// the scale; with a height of 200, NegativeMin -25 and Scale 100 the line sits at
 				// y = 150.
-				int zl = Convert.ToInt32( m_Size.Height + m_oLayer.ValueAxis.NegativeMin * m_Size.Height / m_oLayer.Scale );
-				Point pt1 = ShiftPoint( new Point( 0, zl ) );
-				Point pt2 = ShiftPoint( new Point( m_Size.Width - 1, zl ) );
+				int iZeroPos = Convert.ToInt32( m_Size.Height + m_oLayer.ValueAxis.NegativeMin * m_Size.Height / m_oLayer.Scale );
+				Point pt1 = ShiftPoint( new Point( 0, iZeroPos ) );
+				Point pt2 = ShiftPoint( new Point( m_Size.Width - 1, iZeroPos ) );
 				Graphics.DrawLine( zeroLinePen, pt1.X, pt1.Y, pt2.X, pt2.Y );
 			}
 			else
 			{
 				// On horizontal-value charts zero lies |LowScale| units from the left edge; with a
 				// width of 300, LowScale -20 and Scale 100 it sits at x = 60.
-				int zl = Convert.ToInt32( Math.Abs( m_oLayer.LowScale ) * m_Size.Width / m_oLayer.Scale );
-				Point pt1 = ShiftPoint( new Point( zl, 0 ) );
-				Point pt2 = ShiftPoint( new Point( zl, m_Size.Height - 1 ) );
+				int iZeroPos = Convert.ToInt32( Math.Abs( m_oLayer.LowScale ) * m_Size.Width / m_oLayer.Scale );
+				Point pt1 = ShiftPoint( new Point( iZeroPos, 0 ) );
+				Point pt2 = ShiftPoint( new Point( iZeroPos, m_Size.Height - 1 ) );
 				Graphics.DrawLine( zeroLinePen, pt1.X, pt1.Y, pt2.X, pt2.Y );
 			}
 			// The pen is disposed by hand because it is created on every call.
@@ -60,22 +60,22 @@ abstract class ChartRenderer : ChartRegion
 	}
 
 	/// <summary>
-	/// Creates an instance of ShapeParameters operating descendent according to the parameters given.
+	/// Creates the ShapeParameters subclass for the series' shape, sized to the given size.
 	/// </summary>
-	/// <param name="settings">Series object whose appearance properties are shape descendants</param>
+	/// <param name="series">Series whose shape settings give the shape</param>
 	/// <param name="size">Shape size</param>
-	/// <returns></returns>
-	internal ShapeParameters CreateShape( Series settings, Size size )
+	/// <returns>The shape parameters, or null for a shape type without a case</returns>
+	internal ShapeParameters CreateShape( Series series, Size size )
 	{
 		// Shape types with no case here give null, so callers must handle a missing shape.
 		ShapeParameters result = null;
-		switch( settings.Shape )
+		switch( series.Shape )
 		{
 			case Cylarel.Chart.CF.Shapes.ShapeType.Rectangle:
-				result = new RectangleShapeParameters( new Rectangle( 0, 0, size.Width, size.Height ), settings.RadiusX, settings.RadiusY );
+				result = new RectangleShapeParameters( new Rectangle( 0, 0, size.Width, size.Height ), series.RadiusX, series.RadiusY );
 				break;
 			case Cylarel.Chart.CF.Shapes.ShapeType.Triangle:
-				result = new TriangleShapeParameters( new Rectangle( 0, 0, size.Width, size.Height ), settings.Orientation );
+				result = new TriangleShapeParameters( new Rectangle( 0, 0, size.Width, size.Height ), series.Orientation );
 				break;
 			case Cylarel.Chart.CF.Shapes.ShapeType.Rhomb:
 				result = new RhombShapeParameters( new Rectangle( 0, 0, size.Width, size.Height ) );
@@ -108,12 +108,12 @@ abstract class ChartRenderer : ChartRegion
 
 			//Create an array of points that will be drawn
 			laoPointPlacement = new Point?[ m_oLayer.CategoryList.Count, m_oLayer.SeriesList.Count + 1 ];
-			float lfYPos = (float)( aoSize.Height + m_oLayer.LowScale * aoSize.Height / m_oLayer.Scale );
+			float lfZeroYPos = (float)( aoSize.Height + m_oLayer.LowScale * aoSize.Height / m_oLayer.Scale );
 
 			//(0,SeriesCount, just for Zero Point) Extra Indicies for Shadow calculation
 			for( int curCategory = 0; curCategory < m_oLayer.CategoryList.Count; curCategory++ )
 			{
-				laoPointPlacement[ curCategory, m_oLayer.SeriesList.Count ] = new Point( (int)curXStart, (int)lfYPos );
+				laoPointPlacement[ curCategory, m_oLayer.SeriesList.Count ] = new Point( (int)curXStart, (int)lfZeroYPos );
 				curXStart += m_oCategoryAxis.TickLength;
 			}
 
@@ -134,9 +134,9 @@ abstract class ChartRenderer : ChartRegion
 					{
 						// Maps a value to a y pixel with the axis minimum on the bottom edge.
 						// Example: Height 100, minimum 0, Scale 50, value 10 gives y = 80.
-						float lfYPos1 = (float)( aoSize.Height - ( curValue - ldMin ) * aoSize.Height / m_oLayer.Scale );
+						float lfValueYPos = (float)( aoSize.Height - ( curValue - ldMin ) * aoSize.Height / m_oLayer.Scale );
 						float lfXPos = (float)curXStart;
-						laoPointPlacement[ curCategory, curLine ] = new Point( (int)lfXPos, (int)lfYPos1 );
+						laoPointPlacement[ curCategory, curLine ] = new Point( (int)lfXPos, (int)lfValueYPos );
 					}
 					else
 					{
@@ -152,12 +152,12 @@ abstract class ChartRenderer : ChartRegion
 
 			//Create an array of points that will be drawn
 			laoPointPlacement = new Point?[ m_oLayer.CategoryList.Count, m_oLayer.SeriesList.Count / 2 + 1 ];
-			float lfYPos = (float)( aoSize.Height + m_oLayer.LowScale * aoSize.Height / m_oLayer.Scale );
+			float lfZeroYPos = (float)( aoSize.Height + m_oLayer.LowScale * aoSize.Height / m_oLayer.Scale );
 
 			//(0,SeriesCount, just for Zero Point) Extra Indicies for Shadow calculation
 			for( int curCategory = 0; curCategory < m_oLayer.CategoryList.Count; curCategory++ )
 			{
-				laoPointPlacement[ curCategory, m_oLayer.SeriesList.Count / 2 ] = new Point( (int)curXStart, (int)lfYPos );
+				laoPointPlacement[ curCategory, m_oLayer.SeriesList.Count / 2 ] = new Point( (int)curXStart, (int)lfZeroYPos );
 				curXStart += m_oCategoryAxis.TickLength;
 			}
 
@@ -168,16 +168,16 @@ abstract class ChartRenderer : ChartRegion
 				for( int curLine = 0; curLine < m_oLayer.SeriesList.Count; curLine += 2 )
 				{
 					Series loSeries = m_oLayer.SeriesList[ curLine ];
-					double XValue = m_oLayer.Data[ loCategory.Index, loSeries.Index ];
+					double ldXValue = m_oLayer.Data[ loCategory.Index, loSeries.Index ];
 					loSeries = m_oLayer.SeriesList[ curLine + 1 ];
 					double curValue = m_oLayer[ loCategory, loSeries ];
-					if( !Double.IsNaN( XValue ) && !Double.IsNaN( curValue ) )
+					if( !Double.IsNaN( ldXValue ) && !Double.IsNaN( curValue ) )
 					{
 						// Both values of a pair must be present, otherwise the point stays
 						// null and the line breaks there.
-						float lfYPos1 = (float)( aoSize.Height - ( curValue - m_oLayer.LowScale ) * aoSize.Height / m_oLayer.Scale );
-						float lfXPos = (float)( ( XValue - m_oLayer.LowXScale ) * aoSize.Width / m_oLayer.XScale );
-						laoPointPlacement[ curCategory, curLine / 2 ] = new Point( (int)lfXPos, (int)lfYPos1 );
+						float lfValueYPos = (float)( aoSize.Height - ( curValue - m_oLayer.LowScale ) * aoSize.Height / m_oLayer.Scale );
+						float lfXPos = (float)( ( ldXValue - m_oLayer.LowXScale ) * aoSize.Width / m_oLayer.XScale );
+						laoPointPlacement[ curCategory, curLine / 2 ] = new Point( (int)lfXPos, (int)lfValueYPos );
 					}
 					else
 					{
