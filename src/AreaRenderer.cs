@@ -8,13 +8,13 @@ using Cylarel.Chart.CF.Layout;
 /// </summary>
 class AreaRenderer : BaseLineRenderer
 {
-	public AreaRenderer(ChartSettings oChart, Size NewSize, ChartDataModel CategoryAxis, IAxisRegion ValueAxis, Cylarel.Chart.CF.Layout.Line oSettings) 
-		: base(oChart, NewSize, CategoryAxis, ValueAxis, oSettings)
+	public AreaRenderer(ChartSettings oChart, Size oSize, ChartDataModel oLayer, IAxisRegion oCategoryAxis, Cylarel.Chart.CF.Layout.Line oSettings) 
+		: base(oChart, oSize, oLayer, oCategoryAxis, oSettings)
 	{
 	}
 
 	/// <summary>
-	/// Prepare the line chart.
+	/// Prepare the area chart.
 	/// </summary>
 	public override void Prepare()
 	{
@@ -26,7 +26,7 @@ class AreaRenderer : BaseLineRenderer
 				// drawing normal lines
 				Series oSeries = this.m_oLayer.SeriesList[ser];
 
-				Pen p = new Pen(oSeries.Fill.Color, this.m_oLineSettings.Thickness);
+				Pen oPen = new Pen(oSeries.Fill.Color, this.m_oLineSettings.Thickness);
 
 				List<LineSegment> oSegmentsList = new List<LineSegment>(this.m_oSegments[ser].Values);
 				// Segments are kept by key, so they are sorted by X before they are joined.
@@ -44,7 +44,7 @@ class AreaRenderer : BaseLineRenderer
 
 						case BrakeStatus.BrakeAtStart:
 							if (nextLine.Count > 1)
-								this.DrawLine(p, nextLine, ser);
+								this.DrawArea(oPen, nextLine, ser);
 
 							nextLine.Clear();
 
@@ -56,25 +56,25 @@ class AreaRenderer : BaseLineRenderer
 							oSegment.AddSegment(nextLine);
 
 							if (nextLine.Count > 1)
-								this.DrawLine(p, nextLine, ser);
+								this.DrawArea(oPen, nextLine, ser);
 
 							nextLine.Clear();
 							break;
 					}
 				if (nextLine.Count > 1)
-					this.DrawLine(p, nextLine, ser);
+					this.DrawArea(oPen, nextLine, ser);
 
-				p.Dispose();
+				oPen.Dispose();
 			}
 
 		// adding value labels and data points
 		int outerCircleDiameter = Math.Max(7, this.m_oLineSettings.Thickness * 2);
 		if (this.m_oChart.Element.ShowValues || this.m_oLineSettings.ShowDataPoints)
-			for (int ser2 = 0; ser2 < this.m_oLayer.SeriesList.Count; ser2++)
+			for (int ser = 0; ser < this.m_oLayer.SeriesList.Count; ser++)
 			{
-				Series oSeries = this.m_oLayer.SeriesList[ser2];
+				Series oSeries = this.m_oLayer.SeriesList[ser];
 
-				List<LineSegment> oSegmentsList = new List<LineSegment>(this.m_oSegments[ser2].Values);
+				List<LineSegment> oSegmentsList = new List<LineSegment>(this.m_oSegments[ser].Values);
 				oSegmentsList.Sort(delegate(LineSegment x, LineSegment y) { return x.X.CompareTo(y.X); });
 
 				foreach (LineSegment oSegment in oSegmentsList)
@@ -82,14 +82,13 @@ class AreaRenderer : BaseLineRenderer
 			}
 	}
 
-	private void DrawLine(Pen p, List<Point> nextLine, int ser)
+	private void DrawArea(Pen oPen, List<Point> nextLine, int ser)
 	{
 		Series oSeries = this.m_oLayer.SeriesList[ser];
 
-		int j = nextLine.Count;
 		// Walks the run backwards, adding the matching base points so the polygon comes back along
 		// the base.
-		for (int i = j - 1; i >= 0; i--)
+		for (int i = nextLine.Count - 1; i >= 0; i--)
 		{
 			Point currentPoint = nextLine[i];
 			SegmentPoint basePoint = GetBasePoint(this.m_oSegments, ser, currentPoint.X, true);
@@ -100,8 +99,8 @@ class AreaRenderer : BaseLineRenderer
 					// does not cover the line below; the others move up by half.
 					int shift = (int)
 						(this.m_oLayer.ChartTypeProperties.IsStackedChart && ser > 0
-							? p.Width
-							: p.Width / 2.0f);
+							? oPen.Width
+							: oPen.Width / 2.0f);
 					Point oShiftedPoint = new Point(basePoint.Point.Value.X, (basePoint.Point.Value.Y - shift));
 					nextLine.Add(oShiftedPoint);
 				}
@@ -110,14 +109,14 @@ class AreaRenderer : BaseLineRenderer
 		// Repeats the first point to close the outline for DrawLines.
 		nextLine.Add(nextLine[0]);
 
-		Point[] points = (Point[])this.ShiftPoints(nextLine.ToArray());
+		Point[] points = this.ShiftPoints(nextLine.ToArray());
 		
-		this.Graphics.DrawLines(p, points);
+		this.Graphics.DrawLines(oPen, points);
 
-		Brush br = oSeries.Fill.GetBrush(PathShape.GetBounds(points));
+		Brush oBrush = oSeries.Fill.GetBrush(PathShape.GetBounds(points));
 
-		this.Graphics.FillPolygon(br, points);
+		this.Graphics.FillPolygon(oBrush, points);
 
-		br.Dispose();
+		oBrush.Dispose();
 	}
 }

@@ -18,10 +18,10 @@ internal class KagiChart:ChartRenderer{
 			Cylarel.Chart.CF.Layout.Kagi kagi=this.m_oChart.ChartSpecific.Kagi;
 			// Markers are never smaller than 8 pixels. For example, Thickness 3 gives max(8,6)=8
 			// with halfMarker 4, and Thickness 5 gives 10 with halfMarker 5.
-			double markerSize=(double)Math.Max(8,kagi.Thickness*2);
+			double markerSize=Math.Max(8,kagi.Thickness*2);
 			int halfMarker=(int)(markerSize/2.0);
-			Pen thickPen=new Pen(kagi.ThickColor,(float)kagi.Thickness);
-			Pen thinPen=new Pen(kagi.ThinColor,(float)kagi.Thickness);
+			Pen thickPen=new Pen(kagi.ThickColor,kagi.Thickness);
+			Pen thinPen=new Pen(kagi.ThinColor,kagi.Thickness);
 			for(int i=0;i<this.m_oLayer.SeriesList.Count;i=i+1){
 				Cylarel.Chart.CF.Layout.Series series=this.m_oLayer.SeriesList[i];
 				double previous=this.m_oLayer.Data[0,series.Index];

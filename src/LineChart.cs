@@ -9,7 +9,7 @@ internal class LineChart:BaseLineRenderer{
 		if(this.m_oLayer.CategoryList.Count>1){
 			for(int i=0;i<this.m_oLayer.SeriesList.Count;i=i+1){
 				Cylarel.Chart.CF.Layout.Series series=this.m_oLayer.SeriesList[i];
-				Pen pen=new Pen(series.Fill.Color,(float)this.m_oLineSettings.Thickness);
+				Pen pen=new Pen(series.Fill.Color,this.m_oLineSettings.Thickness);
 				// Segments come out of a keyed collection and are sorted by X so that the polyline
 				// runs left to right.
 				List<LineSegment> segments=new List<LineSegment>(this.m_oSegments[i].Values);

@@ -13,7 +13,7 @@ internal class RangeAreaRenderer:BaseLineRenderer{
 			// upper segment's break status decides for both.
 			for(int seriesIndex=0;seriesIndex<this.m_oLayer.SeriesList.Count;seriesIndex=seriesIndex+2){
 				Cylarel.Chart.CF.Layout.Series series=this.m_oLayer.SeriesList[seriesIndex];
-				Pen pen=new Pen(series.Fill.Color,(float)this.m_oLineSettings.Thickness);
+				Pen pen=new Pen(series.Fill.Color,this.m_oLineSettings.Thickness);
 				List<LineSegment> upperSegments=new List<LineSegment>(this.m_oSegments[seriesIndex].Values);
 				upperSegments.Sort(delegate(LineSegment first,LineSegment second){
 					return first.X.CompareTo(second.X);

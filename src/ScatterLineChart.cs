@@ -11,7 +11,7 @@ internal class ScatterLineChart:BaseLineRenderer{
 		if(this.m_oLayer.CategoryList.Count>1 && ((ScatterXY)this.m_oLineSettings).ShowLine){
 			for(int seriesIndex=0;seriesIndex<this.m_oLayer.SeriesList.Count;seriesIndex=seriesIndex+2){
 				Cylarel.Chart.CF.Layout.Series series=this.m_oLayer.SeriesList[seriesIndex];
-				Pen pen=new Pen(series.Fill.Color,(float)this.m_oLineSettings.Thickness);
+				Pen pen=new Pen(series.Fill.Color,this.m_oLineSettings.Thickness);
 				List<LineSegment> segments=new List<LineSegment>(this.m_oSegments[seriesIndex].Values);
 				List<Point> points=new List<Point>();
 				for(int i=0;i<segments.Count;i=i+1){

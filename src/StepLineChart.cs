@@ -9,7 +9,7 @@ internal class StepLineChart:BaseLineRenderer{
 		if(this.m_oLayer.CategoryList.Count>1){
 			for(int i=0;i<this.m_oLayer.SeriesList.Count;i=i+1){
 				Cylarel.Chart.CF.Layout.Series series=this.m_oLayer.SeriesList[i];
-				Pen pen=new Pen(series.Fill.Color,(float)this.m_oLineSettings.Thickness);
+				Pen pen=new Pen(series.Fill.Color,this.m_oLineSettings.Thickness);
 				List<LineSegment> segments=new List<LineSegment>(this.m_oSegments[i].Values);
 				segments.Sort(delegate(LineSegment first,LineSegment second){
 					return first.X.CompareTo(second.X);
