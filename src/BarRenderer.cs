@@ -12,8 +12,8 @@ class BarRenderer : ChartRenderer
 	/// <summary>
 	/// The zero line and the shapes come from ChartRenderer; the bars are laid out in Prepare.
 	/// </summary>
-	public BarRenderer(ChartSettings oChart, Size NewSize, ChartDataModel CategoryAxis, IAxisRegion ValueAxis)
-		: base(oChart, NewSize, CategoryAxis, ValueAxis)
+	public BarRenderer(ChartSettings oChart, Size oSize, ChartDataModel oLayer, IAxisRegion oCategoryAxis)
+		: base(oChart, oSize, oLayer, oCategoryAxis)
 	{
 	}
 
@@ -30,7 +30,6 @@ class BarRenderer : ChartRenderer
 		m_bIsReady = true;
 
 		ChartTypeProperties loChartTypeProperties = m_oLayer.ChartTypeProperties;
-		/* row up*/
 		Size loSize;
 		// Stacked bars fill MaxWidth of the slot. Clustered bars share the slot minus the gaps
 		// between series. For example, a 60 px slot, gap 2, 3 series and MaxWidth 1 give
@@ -54,14 +53,14 @@ class BarRenderer : ChartRenderer
 		// rightwards.
 		double ldAmountNegTotal = Math.Abs( m_oLayer.LowScale) * m_Size.Width / m_oLayer.Scale;
 		double ldAmountPosTotal = Math.Abs( m_oLayer.LowScale < 0 ? m_oLayer.LowScale : 0 ) * m_Size.Width / m_oLayer.Scale;
-		double ldTempPositive = 0;
-		double ldTempNegative = 0;
+		double ldPositiveSum = 0;
+		double ldNegativeSum = 0;
 	
 		for(int liCategory = 0; liCategory < m_oLayer.CategoryList.Count; liCategory++)
 		{
 			Category loCategory = m_oLayer.CategoryList[liCategory];
 			
-			bool bIsZeroFounded = true;
+			bool bIsFirstNegative = true;
 
 			for(int liSeries = 0; liSeries < m_oLayer.SeriesList.Count; liSeries++)
 			{
@@ -110,38 +109,38 @@ class BarRenderer : ChartRenderer
 					// Stacked bars are centred in the category slot. Their X position and
 					// width come from the running totals for the category.
 					loPos.Y = (int)((liCategory + (1 - m_oChart.ChartSpecific.Column.MaxWidth)/2) * m_oCategoryAxis.TickLength);                
-					double ldGap = m_oChart.Element.Gap > 0 ? m_oChart.Element.Gap / 2 : 0;
-					double ldGap2 = m_oChart.Element.Gap > 0 ? m_oChart.Element.Gap : 0;
+					double ldHalfGap = m_oChart.Element.Gap > 0 ? m_oChart.Element.Gap / 2 : 0;
+					double ldFullGap = m_oChart.Element.Gap > 0 ? m_oChart.Element.Gap : 0;
 					if( ldAmount < 0)
 					{
 						// The running negative sum for this category. The checks below clip
 						// the segment to Min and CalcMax.
-						ldTempNegative += ldAmount;
+						ldNegativeSum += ldAmount;
 						if(m_oLayer.ValueAxis.CalcMin > 0)
 						{
 							loSize.Width = 0;
 						}
 						else if(m_oLayer.ValueAxis.IsMaxSet)
 						{
-							if(ldTempNegative < m_oLayer.ValueAxis.CalcMax)
+							if(ldNegativeSum < m_oLayer.ValueAxis.CalcMax)
 							{
 								if(m_oLayer.ValueAxis.IsNegativeMinSet)
 								{
-									if(ldTempNegative < m_oLayer.ValueAxis.Min)
+									if(ldNegativeSum < m_oLayer.ValueAxis.Min)
 									{
-										//totalneg - valorActual
-										if(ldTempNegative - ldAmount< m_oLayer.ValueAxis.Min)
+										// the running negative sum without the current value
+										if(ldNegativeSum - ldAmount< m_oLayer.ValueAxis.Min)
 										{
 											loSize.Width = 0;
 										}
-										else if(ldTempNegative - ldAmount < m_oLayer.ValueAxis.CalcMax)
+										else if(ldNegativeSum - ldAmount < m_oLayer.ValueAxis.CalcMax)
 										{
 											// Only the part between the previous total and Min
 											// is drawn.
-											ldAmount = -Math.Abs(ldTempNegative - ldAmount -m_oLayer.ValueAxis.Min);
+											ldAmount = -Math.Abs(ldNegativeSum - ldAmount -m_oLayer.ValueAxis.Min);
 											ldAmountNegTotal -= Math.Abs(ldAmount) * m_Size.Width / m_oLayer.Scale;
-											loPos.X = (int)(ldAmountNegTotal + ldGap);
-											loSize.Width = (int)(Math.Abs(ldAmount) * m_Size.Width / m_oLayer.Scale - ldGap2);
+											loPos.X = (int)(ldAmountNegTotal + ldHalfGap);
+											loSize.Width = (int)(Math.Abs(ldAmount) * m_Size.Width / m_oLayer.Scale - ldFullGap);
 										}
 										else
 										{
@@ -150,42 +149,42 @@ class BarRenderer : ChartRenderer
 											// to CalcMax is drawn.
 											ldAmount = m_oLayer.ValueAxis.Min;
 											ldAmountNegTotal -= Math.Abs(ldAmount) * m_Size.Width / m_oLayer.Scale;
-											loPos.X = (int)(ldAmountNegTotal + ldGap);
-											loSize.Width = (int)( Math.Abs(ldAmount - m_oLayer.ValueAxis.CalcMax) * m_Size.Width / m_oLayer.Scale - ldGap2 );
+											loPos.X = (int)(ldAmountNegTotal + ldHalfGap);
+											loSize.Width = (int)( Math.Abs(ldAmount - m_oLayer.ValueAxis.CalcMax) * m_Size.Width / m_oLayer.Scale - ldFullGap );
 										}
 									}
 									else
 									{
-										if(ldTempNegative - ldAmount < m_oLayer.ValueAxis.CalcMax)
+										if(ldNegativeSum - ldAmount < m_oLayer.ValueAxis.CalcMax)
 										{
 											ldAmountNegTotal -= Math.Abs(ldAmount) * m_Size.Width / m_oLayer.Scale;
-											loPos.X = (int)(ldAmountNegTotal + ldGap);
-											loSize.Width = (int)(Math.Abs(ldAmount) * m_Size.Width / m_oLayer.Scale - ldGap2 );
+											loPos.X = (int)(ldAmountNegTotal + ldHalfGap);
+											loSize.Width = (int)(Math.Abs(ldAmount) * m_Size.Width / m_oLayer.Scale - ldFullGap );
 										}
 										else
 										{
 											// The stack starts above CalcMax, where ldAmountNegTotal
 											// stayed at zero: the part from the new total up to
 											// CalcMax is drawn.
-											ldAmount = ldTempNegative;
+											ldAmount = ldNegativeSum;
 											ldAmountNegTotal -= Math.Abs(ldAmount) * m_Size.Width / m_oLayer.Scale;
-											loPos.X = (int)(ldAmountNegTotal + ldGap);
-											loSize.Width = (int)(Math.Abs(ldAmount - m_oLayer.ValueAxis.CalcMax) * m_Size.Width / m_oLayer.Scale - ldGap2);
+											loPos.X = (int)(ldAmountNegTotal + ldHalfGap);
+											loSize.Width = (int)(Math.Abs(ldAmount - m_oLayer.ValueAxis.CalcMax) * m_Size.Width / m_oLayer.Scale - ldFullGap);
 										}
 
 									}
 								}
-								else if(ldTempNegative < m_oLayer.ValueAxis.CalcMax)
+								else if(ldNegativeSum < m_oLayer.ValueAxis.CalcMax)
 								{
 									ldAmountNegTotal -= Math.Abs(ldAmount) * m_Size.Width / m_oLayer.Scale;
-									loPos.X = (int)(ldAmountNegTotal + ldGap);
-									loSize.Width = (int)(Math.Abs(ldAmount) * m_Size.Width / m_oLayer.Scale - ldGap2 );
+									loPos.X = (int)(ldAmountNegTotal + ldHalfGap);
+									loSize.Width = (int)(Math.Abs(ldAmount) * m_Size.Width / m_oLayer.Scale - ldFullGap );
 								}
 								else
 								{
 									ldAmountNegTotal -= Math.Abs(ldAmount) * m_Size.Width / m_oLayer.Scale;
-									loPos.X = (int)(ldAmountNegTotal + ldGap);
-									loSize.Width = (int)(Math.Abs(ldAmount - m_oLayer.ValueAxis.CalcMax) * m_Size.Width / m_oLayer.Scale - ldGap2 );
+									loPos.X = (int)(ldAmountNegTotal + ldHalfGap);
+									loSize.Width = (int)(Math.Abs(ldAmount - m_oLayer.ValueAxis.CalcMax) * m_Size.Width / m_oLayer.Scale - ldFullGap );
 								}
 							}
 							else
@@ -195,60 +194,60 @@ class BarRenderer : ChartRenderer
 						}
 						else if(m_oLayer.ValueAxis.IsNegativeMinSet)
 						{
-							if(ldTempNegative < m_oLayer.ValueAxis.Min)
+							if(ldNegativeSum < m_oLayer.ValueAxis.Min)
 							{
-								if(ldTempNegative - ldAmount < m_oLayer.ValueAxis.Min)
+								if(ldNegativeSum - ldAmount < m_oLayer.ValueAxis.Min)
 								{
 									loSize.Width = 0;
 								}
 								else
 								{
-									ldAmount = -Math.Abs(ldTempNegative - ldAmount - m_oLayer.ValueAxis.Min);
+									ldAmount = -Math.Abs(ldNegativeSum - ldAmount - m_oLayer.ValueAxis.Min);
 									ldAmountNegTotal -= Math.Abs(ldAmount) * m_Size.Width / m_oLayer.Scale;
-									loPos.X = (int)(ldAmountNegTotal + ldGap);
-									loSize.Width = (int)(Math.Abs(ldAmount) * m_Size.Width / m_oLayer.Scale - ldGap2 );
+									loPos.X = (int)(ldAmountNegTotal + ldHalfGap);
+									loSize.Width = (int)(Math.Abs(ldAmount) * m_Size.Width / m_oLayer.Scale - ldFullGap );
 								}
 							}
 							else
 							{
 								ldAmountNegTotal -= Math.Abs(ldAmount) * m_Size.Width / m_oLayer.Scale;
-								loPos.X = (int)(ldAmountNegTotal + ldGap);
-								loSize.Width = (int)(Math.Abs(ldAmount) * m_Size.Width / m_oLayer.Scale - ldGap2);
+								loPos.X = (int)(ldAmountNegTotal + ldHalfGap);
+								loSize.Width = (int)(Math.Abs(ldAmount) * m_Size.Width / m_oLayer.Scale - ldFullGap);
 							}
 						}
 						else
 						{
 							ldAmountNegTotal -= Math.Abs(ldAmount) * m_Size.Width / m_oLayer.Scale;
-							loPos.X = (int)(ldAmountNegTotal + ldGap);
-							loSize.Width = (int)(Math.Abs(ldAmount) * m_Size.Width / m_oLayer.Scale - ldGap2 );
+							loPos.X = (int)(ldAmountNegTotal + ldHalfGap);
+							loSize.Width = (int)(Math.Abs(ldAmount) * m_Size.Width / m_oLayer.Scale - ldFullGap );
 						}
 					}
 					else if(m_oLayer.ValueAxis.IsMaxSet)
 					{
 						// A positive segment is clipped so that the running sum never passes
 						// CalcMax. Segments that start at or beyond CalcMax get zero width.
-						if(ldTempPositive < m_oLayer.ValueAxis.CalcMax)
+						if(ldPositiveSum < m_oLayer.ValueAxis.CalcMax)
 						{
 							ldAmount = ldAmount > m_oLayer.ValueAxis.CalcMax ? m_oLayer.ValueAxis.CalcMax:ldAmount;
-							if( ldTempPositive + ldAmount >  m_oLayer.ValueAxis.CalcMax)
+							if( ldPositiveSum + ldAmount >  m_oLayer.ValueAxis.CalcMax)
 							{
-								ldAmount -= (ldTempPositive + ldAmount -  m_oLayer.ValueAxis.CalcMax);
+								ldAmount -= (ldPositiveSum + ldAmount -  m_oLayer.ValueAxis.CalcMax);
 							}
-							if(ldTempPositive > m_oLayer.ValueAxis.CalcMin)
+							if(ldPositiveSum > m_oLayer.ValueAxis.CalcMin)
 							{
-								ldTempPositive += ldAmount; 
+								ldPositiveSum += ldAmount; 
 								ldAmountPosTotal += ldAmount * m_Size.Width / m_oLayer.Scale;
-								loPos.X = (int)(ldAmountPosTotal - Math.Abs(ldAmount * m_Size.Width / m_oLayer.Scale) + ldGap);
-								loSize.Width = (int)(Math.Abs(ldAmount) * m_Size.Width / m_oLayer.Scale - ldGap2 );
+								loPos.X = (int)(ldAmountPosTotal - Math.Abs(ldAmount * m_Size.Width / m_oLayer.Scale) + ldHalfGap);
+								loSize.Width = (int)(Math.Abs(ldAmount) * m_Size.Width / m_oLayer.Scale - ldFullGap );
 							}
 							else
 							{
-								ldTempPositive += ldAmount; 
-								if(ldTempPositive > m_oLayer.ValueAxis.CalcMin)
+								ldPositiveSum += ldAmount; 
+								if(ldPositiveSum > m_oLayer.ValueAxis.CalcMin)
 								{
-									ldAmountPosTotal += Math.Abs(ldTempPositive - m_oLayer.ValueAxis.CalcMin) * m_Size.Width / m_oLayer.Scale;
-									loPos.X = (int)(ldAmountPosTotal - Math.Abs(ldTempPositive - m_oLayer.ValueAxis.CalcMin) * m_Size.Width / m_oLayer.Scale + ldGap);
-									loSize.Width = (int)(Math.Abs(ldTempPositive - m_oLayer.ValueAxis.CalcMin) * m_Size.Width / m_oLayer.Scale - ldGap2);
+									ldAmountPosTotal += Math.Abs(ldPositiveSum - m_oLayer.ValueAxis.CalcMin) * m_Size.Width / m_oLayer.Scale;
+									loPos.X = (int)(ldAmountPosTotal - Math.Abs(ldPositiveSum - m_oLayer.ValueAxis.CalcMin) * m_Size.Width / m_oLayer.Scale + ldHalfGap);
+									loSize.Width = (int)(Math.Abs(ldPositiveSum - m_oLayer.ValueAxis.CalcMin) * m_Size.Width / m_oLayer.Scale - ldFullGap);
 								}
 								else
 								{
@@ -261,23 +260,23 @@ class BarRenderer : ChartRenderer
 							loSize.Width = 0;
 						}
 					}
-					else if(ldTempPositive > m_oLayer.ValueAxis.CalcMin)
+					else if(ldPositiveSum > m_oLayer.ValueAxis.CalcMin)
 					{
-						ldTempPositive += ldAmount; 
+						ldPositiveSum += ldAmount; 
 						ldAmountPosTotal += Math.Abs(ldAmount) * m_Size.Width / m_oLayer.Scale;
-						loPos.X = (int)(ldAmountPosTotal - Math.Abs(ldAmount * m_Size.Width / m_oLayer.Scale) + ldGap);
-						loSize.Width = (int)(Math.Abs(ldAmount) * m_Size.Width / m_oLayer.Scale - ldGap2 );
+						loPos.X = (int)(ldAmountPosTotal - Math.Abs(ldAmount * m_Size.Width / m_oLayer.Scale) + ldHalfGap);
+						loSize.Width = (int)(Math.Abs(ldAmount) * m_Size.Width / m_oLayer.Scale - ldFullGap );
 					}
 					else
 					{
-						ldTempPositive += ldAmount; 
+						ldPositiveSum += ldAmount; 
 						// The segment crosses CalcMin, so only the part above the minimum is
 						// drawn.
-						if(ldTempPositive > m_oLayer.ValueAxis.CalcMin)
+						if(ldPositiveSum > m_oLayer.ValueAxis.CalcMin)
 						{
-							ldAmountPosTotal += Math.Abs(ldTempPositive - m_oLayer.ValueAxis.CalcMin) * m_Size.Width / m_oLayer.Scale;
-							loPos.X = (int)(ldAmountPosTotal - Math.Abs(ldTempPositive - m_oLayer.ValueAxis.CalcMin) * m_Size.Width / m_oLayer.Scale + ldGap);
-							loSize.Width = (int)(Math.Abs(ldTempPositive - m_oLayer.ValueAxis.CalcMin) * m_Size.Width / m_oLayer.Scale - ldGap2);
+							ldAmountPosTotal += Math.Abs(ldPositiveSum - m_oLayer.ValueAxis.CalcMin) * m_Size.Width / m_oLayer.Scale;
+							loPos.X = (int)(ldAmountPosTotal - Math.Abs(ldPositiveSum - m_oLayer.ValueAxis.CalcMin) * m_Size.Width / m_oLayer.Scale + ldHalfGap);
+							loSize.Width = (int)(Math.Abs(ldPositiveSum - m_oLayer.ValueAxis.CalcMin) * m_Size.Width / m_oLayer.Scale - ldFullGap);
 						}
 						else
 						{
@@ -291,9 +290,9 @@ class BarRenderer : ChartRenderer
 				{
 					if(ldAmount < 0)
 					{
-						if(bIsZeroFounded)
+						if(bIsFirstNegative)
 						{
-							bIsZeroFounded = false;
+							bIsFirstNegative = false;
 							loSize.Width -= m_oLayer.ValueAxis.ZeroLine.Thickness/2;
 						}
 					}
@@ -335,8 +334,8 @@ class BarRenderer : ChartRenderer
 
 			ldAmountNegTotal = Math.Abs(m_oLayer.LowScale) * m_Size.Width / m_oLayer.Scale;
 			ldAmountPosTotal = Math.Abs(m_oLayer.LowScale < 0 ? m_oLayer.LowScale : 0) * m_Size.Width / m_oLayer.Scale;
-			ldTempPositive = 0;
-			ldTempNegative = 0;
+			ldPositiveSum = 0;
+			ldNegativeSum = 0;
 		}//Category loop
 	}
 }

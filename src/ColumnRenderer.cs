@@ -62,16 +62,16 @@ class ColumnRenderer : ChartRenderer
 			// The clipping tests compare them against the axis limits.
 			double lfCurrentPos = 0, lfCurrentNeg = 0; //used for stackedchart
 
-			for (int lc = 0; lc < m_oLayer.CategoryList.Count; lc++)
+			for (int liCategory = 0; liCategory < m_oLayer.CategoryList.Count; liCategory++)
 			{
-				Category oCategory = m_oLayer.CategoryList[lc];
+				Category oCategory = m_oLayer.CategoryList[liCategory];
 
-				bool bFirst = true;
-				bool bSecond = true;
+				bool bIsFirstNegative = true;
+				bool bShortenPositive = true;
 
-				for (int ld = 0; ld < m_oLayer.SeriesList.Count; ld++)
+				for (int liSeries = 0; liSeries < m_oLayer.SeriesList.Count; liSeries++)
 				{
-					Series oSeries = m_oLayer.SeriesList[ld];
+					Series oSeries = m_oLayer.SeriesList[liSeries];
 
 					double lfTempValue = m_oLayer[oCategory, oSeries];
 
@@ -84,7 +84,7 @@ class ColumnRenderer : ChartRenderer
 							// edge of the range.
 							oRectSize.Height = lfTempValue < 0 ? (int)(((m_oLayer.ValueAxis.CalcMax < 0) ? Math.Abs(lfTempValue - m_oLayer.ValueAxis.CalcMax) : Math.Abs(lfTempValue - m_oLayer.ValueAxis.CalcMin))*m_Size.Height/m_oLayer.Scale) : (int)(((m_oLayer.ValueAxis.CalcMax < 0) ? Math.Abs(lfTempValue - m_oLayer.ValueAxis.CalcMax) : Math.Abs(lfTempValue - m_oLayer.ValueAxis.CalcMin))*m_Size.Height/m_oLayer.Scale);
 							oCurrentPoint.Y = (int)(lfTempValue < 0 ? m_Size.Height + (m_oLayer.LowScale)*m_Size.Height/m_oLayer.Scale : m_Size.Height + (m_oLayer.LowScale < 0 ? (m_oLayer.LowScale) : 0)*m_Size.Height/m_oLayer.Scale - oRectSize.Height);
-							oCurrentPoint.X = (int)(ld*oRectSize.Width + lfCurrentCoordinate + m_oChart.Element.Gap*ld);
+							oCurrentPoint.X = (int)(liSeries*oRectSize.Width + lfCurrentCoordinate + m_oChart.Element.Gap*liSeries);
 
 							if (lfTempValue != 0)
 							{
@@ -117,15 +117,15 @@ class ColumnRenderer : ChartRenderer
 						{
 							// Every stacked segment in a category shares the same X. Only Y
 							// and height differ.
-							oCurrentPoint.X = (int)((lc + (1 - m_oChart.ChartSpecific.Column.MaxWidth)/2.0)*m_oCategoryAxis.TickLength);
+							oCurrentPoint.X = (int)((liCategory + (1 - m_oChart.ChartSpecific.Column.MaxWidth)/2.0)*m_oCategoryAxis.TickLength);
 
 							// Each segment gives up one gap in total: half at its top and half
 							// at its bottom, so neighbouring segments are separated by a full
 							// gap.
-							double lfGap = m_oChart.Element.Gap > 0 ? m_oChart.Element.Gap/2.0 : 0;
-							double lfCurrentGap = m_oChart.Element.Gap > 0 ? m_oChart.Element.Gap : 0;
+							double lfHalfGap = m_oChart.Element.Gap > 0 ? m_oChart.Element.Gap/2.0 : 0;
+							double lfFullGap = m_oChart.Element.Gap > 0 ? m_oChart.Element.Gap : 0;
 
-							#region "lfSum < 0"
+							#region "lfTempValue < 0"
 							if (lfTempValue < 0)
 							{
 								// When the axis starts above zero, negative segments still add
@@ -159,8 +159,8 @@ class ColumnRenderer : ChartRenderer
 													// kept negative.
 													lfTempValue = -Math.Abs(lfCurrentNeg - lfTempValue - m_oLayer.ValueAxis.Min);
 													lfCurNeg -= lfTempValue*m_Size.Height/m_oLayer.Scale;
-													oRectSize.Height = (int)(Math.Abs(lfTempValue)*m_Size.Height/m_oLayer.Scale - lfCurrentGap);
-													oCurrentPoint.Y = (int)(lfCurNeg - Math.Abs(lfTempValue) * m_Size.Height / m_oLayer.Scale + lfGap);
+													oRectSize.Height = (int)(Math.Abs(lfTempValue)*m_Size.Height/m_oLayer.Scale - lfFullGap);
+													oCurrentPoint.Y = (int)(lfCurNeg - Math.Abs(lfTempValue) * m_Size.Height / m_oLayer.Scale + lfHalfGap);
 												}
 												else
 												{
@@ -170,16 +170,16 @@ class ColumnRenderer : ChartRenderer
 													lfCurrentNeg += lfTempValue;
 													lfTempValue = m_oLayer.ValueAxis.Min;
 													lfCurNeg -= lfTempValue*m_Size.Height/m_oLayer.Scale;
-													oRectSize.Height = (int)(Math.Abs(lfTempValue - m_oLayer.ValueAxis.CalcMax) * m_Size.Height / m_oLayer.Scale - lfCurrentGap);
-													oCurrentPoint.Y = (int)(lfCurNeg - Math.Abs(lfTempValue - m_oLayer.ValueAxis.CalcMax) * m_Size.Height / m_oLayer.Scale + lfGap);
+													oRectSize.Height = (int)(Math.Abs(lfTempValue - m_oLayer.ValueAxis.CalcMax) * m_Size.Height / m_oLayer.Scale - lfFullGap);
+													oCurrentPoint.Y = (int)(lfCurNeg - Math.Abs(lfTempValue - m_oLayer.ValueAxis.CalcMax) * m_Size.Height / m_oLayer.Scale + lfHalfGap);
 												}
 											}
 											else if (lfCurrentNeg < m_oLayer.ValueAxis.CalcMax)
 											{
 												lfCurrentNeg += lfTempValue;
 												lfCurNeg -= lfTempValue * m_Size.Height / m_oLayer.Scale;
-												oRectSize.Height = (int)(Math.Abs(lfTempValue)*m_Size.Height/m_oLayer.Scale - lfCurrentGap);
-												oCurrentPoint.Y = (int)(lfCurNeg - Math.Abs(lfTempValue) * m_Size.Height / m_oLayer.Scale + lfGap);
+												oRectSize.Height = (int)(Math.Abs(lfTempValue)*m_Size.Height/m_oLayer.Scale - lfFullGap);
+												oCurrentPoint.Y = (int)(lfCurNeg - Math.Abs(lfTempValue) * m_Size.Height / m_oLayer.Scale + lfHalfGap);
 											}
 											else
 											{
@@ -188,8 +188,8 @@ class ColumnRenderer : ChartRenderer
 												lfCurrentNeg += lfTempValue;
 												lfTempValue = lfCurrentNeg;
 												lfCurNeg -= lfTempValue * m_Size.Height / m_oLayer.Scale;
-												oRectSize.Height = (int)(Math.Abs(lfTempValue - m_oLayer.ValueAxis.CalcMax) * m_Size.Height / m_oLayer.Scale - lfCurrentGap);
-												oCurrentPoint.Y = (int)(lfCurNeg - Math.Abs(lfTempValue - m_oLayer.ValueAxis.CalcMax) * m_Size.Height / m_oLayer.Scale + lfGap);
+												oRectSize.Height = (int)(Math.Abs(lfTempValue - m_oLayer.ValueAxis.CalcMax) * m_Size.Height / m_oLayer.Scale - lfFullGap);
+												oCurrentPoint.Y = (int)(lfCurNeg - Math.Abs(lfTempValue - m_oLayer.ValueAxis.CalcMax) * m_Size.Height / m_oLayer.Scale + lfHalfGap);
 											}
 										}
 										else if (lfCurrentNeg > m_oLayer.ValueAxis.CalcMax)
@@ -198,15 +198,15 @@ class ColumnRenderer : ChartRenderer
 											lfCurrentNeg += lfTempValue;
 											lfTempValue = lfCurrentNeg;
 											lfCurNeg -= lfTempValue * m_Size.Height / m_oLayer.Scale;
-											oCurrentPoint.Y = (int)(lfCurNeg - Math.Abs(lfTempValue - m_oLayer.ValueAxis.CalcMax) * m_Size.Height / m_oLayer.Scale + lfGap);
-											oRectSize.Height = (int)(Math.Abs(lfTempValue - m_oLayer.ValueAxis.CalcMax) * m_Size.Height / m_oLayer.Scale - lfCurrentGap);
+											oCurrentPoint.Y = (int)(lfCurNeg - Math.Abs(lfTempValue - m_oLayer.ValueAxis.CalcMax) * m_Size.Height / m_oLayer.Scale + lfHalfGap);
+											oRectSize.Height = (int)(Math.Abs(lfTempValue - m_oLayer.ValueAxis.CalcMax) * m_Size.Height / m_oLayer.Scale - lfFullGap);
 										}
 										else
 										{
 											lfCurrentNeg += lfTempValue;
 											lfCurNeg -= lfTempValue * m_Size.Height / m_oLayer.Scale;
-											oRectSize.Height = (int)(Math.Abs(lfTempValue)*m_Size.Height/m_oLayer.Scale - lfCurrentGap);
-											oCurrentPoint.Y = (int)(lfCurNeg - Math.Abs(lfTempValue) * m_Size.Height / m_oLayer.Scale + lfGap);
+											oRectSize.Height = (int)(Math.Abs(lfTempValue)*m_Size.Height/m_oLayer.Scale - lfFullGap);
+											oCurrentPoint.Y = (int)(lfCurNeg - Math.Abs(lfTempValue) * m_Size.Height / m_oLayer.Scale + lfHalfGap);
 										}
 									}
 									else
@@ -231,28 +231,28 @@ class ColumnRenderer : ChartRenderer
 											lfCurrentNeg += lfTempValue;
 											lfTempValue = -Math.Abs(lfCurrentNeg - lfTempValue - m_oLayer.ValueAxis.Min);
 											lfCurNeg -= lfTempValue * m_Size.Height / m_oLayer.Scale;
-											oRectSize.Height = (int)(Math.Abs(lfTempValue) * m_Size.Height / m_oLayer.Scale - lfCurrentGap);
-											oCurrentPoint.Y = (int)(lfCurNeg - Math.Abs(lfTempValue) * m_Size.Height / m_oLayer.Scale + lfGap);
+											oRectSize.Height = (int)(Math.Abs(lfTempValue) * m_Size.Height / m_oLayer.Scale - lfFullGap);
+											oCurrentPoint.Y = (int)(lfCurNeg - Math.Abs(lfTempValue) * m_Size.Height / m_oLayer.Scale + lfHalfGap);
 										}
 									}
 									else
 									{
 										lfCurrentNeg += lfTempValue;
 										lfCurNeg -= lfTempValue * m_Size.Height / m_oLayer.Scale;
-										oRectSize.Height = (int)(Math.Abs(lfTempValue) * m_Size.Height / m_oLayer.Scale - lfCurrentGap);
-										oCurrentPoint.Y = (int)(lfCurNeg - Math.Abs(lfTempValue) * m_Size.Height / m_oLayer.Scale + lfGap);
+										oRectSize.Height = (int)(Math.Abs(lfTempValue) * m_Size.Height / m_oLayer.Scale - lfFullGap);
+										oCurrentPoint.Y = (int)(lfCurNeg - Math.Abs(lfTempValue) * m_Size.Height / m_oLayer.Scale + lfHalfGap);
 									}
 								}
 								else
 								{
 									lfCurrentNeg += lfTempValue;
 									lfCurNeg -= lfTempValue * m_Size.Height / m_oLayer.Scale;
-									oRectSize.Height = (int)(Math.Abs(lfTempValue) * m_Size.Height / m_oLayer.Scale - lfCurrentGap);
-									oCurrentPoint.Y = (int)(lfCurNeg - Math.Abs(lfTempValue) * m_Size.Height / m_oLayer.Scale + lfGap);
+									oRectSize.Height = (int)(Math.Abs(lfTempValue) * m_Size.Height / m_oLayer.Scale - lfFullGap);
+									oCurrentPoint.Y = (int)(lfCurNeg - Math.Abs(lfTempValue) * m_Size.Height / m_oLayer.Scale + lfHalfGap);
 								}
 							}
 							#endregion
-							#region "lfSum >= 0"
+							#region "lfTempValue >= 0"
 							else
 							{
 								if (m_oLayer.ValueAxis.IsMaxSet)
@@ -274,8 +274,8 @@ class ColumnRenderer : ChartRenderer
 										{
 											lfCurrentPos += lfTempValue;
 											lfCurPos -= Math.Abs(lfTempValue)*m_Size.Height/m_oLayer.Scale;
-											oRectSize.Height = (int)(lfTempValue* m_Size.Height / m_oLayer.Scale  - lfCurrentGap);
-											oCurrentPoint.Y = (int)(lfCurPos + lfGap);
+											oRectSize.Height = (int)(lfTempValue* m_Size.Height / m_oLayer.Scale  - lfFullGap);
+											oCurrentPoint.Y = (int)(lfCurPos + lfHalfGap);
 										}
 										else
 										{
@@ -287,8 +287,8 @@ class ColumnRenderer : ChartRenderer
 											if (lfCurrentPos > m_oLayer.ValueAxis.CalcMin)
 											{
 												lfCurPos -= Math.Abs(lfCurrentPos - m_oLayer.ValueAxis.CalcMin) * m_Size.Height / m_oLayer.Scale;
-												oRectSize.Height = (int)(Math.Abs(lfCurrentPos - m_oLayer.ValueAxis.CalcMin) * m_Size.Height / m_oLayer.Scale - lfCurrentGap);
-												oCurrentPoint.Y = (int)(lfCurPos + lfGap);                                                    
+												oRectSize.Height = (int)(Math.Abs(lfCurrentPos - m_oLayer.ValueAxis.CalcMin) * m_Size.Height / m_oLayer.Scale - lfFullGap);
+												oCurrentPoint.Y = (int)(lfCurPos + lfHalfGap);                                                    
 											}
 											else
 											{
@@ -307,8 +307,8 @@ class ColumnRenderer : ChartRenderer
 									{
 										lfCurrentPos += lfTempValue;
 										lfCurPos -= Math.Abs(lfTempValue) * m_Size.Height / m_oLayer.Scale;
-										oRectSize.Height = (int)(lfTempValue * m_Size.Height / m_oLayer.Scale - lfCurrentGap);
-										oCurrentPoint.Y = (int)(lfCurPos + lfGap);
+										oRectSize.Height = (int)(lfTempValue * m_Size.Height / m_oLayer.Scale - lfFullGap);
+										oCurrentPoint.Y = (int)(lfCurPos + lfHalfGap);
 									}
 									else
 									{
@@ -316,8 +316,8 @@ class ColumnRenderer : ChartRenderer
 										if (lfCurrentPos > m_oLayer.ValueAxis.CalcMin)
 										{
 											lfCurPos -= Math.Abs(lfCurrentPos - m_oLayer.ValueAxis.CalcMin) * m_Size.Height / m_oLayer.Scale;
-											oRectSize.Height = (int)(Math.Abs(lfCurrentPos - m_oLayer.ValueAxis.CalcMin) * m_Size.Height / m_oLayer.Scale - lfCurrentGap);
-											oCurrentPoint.Y = (int)(lfCurPos + lfGap);
+											oRectSize.Height = (int)(Math.Abs(lfCurrentPos - m_oLayer.ValueAxis.CalcMin) * m_Size.Height / m_oLayer.Scale - lfFullGap);
+											oCurrentPoint.Y = (int)(lfCurPos + lfHalfGap);
 										}
 										else
 										{
@@ -335,15 +335,15 @@ class ColumnRenderer : ChartRenderer
 						// line. Every positive segment is shortened.
 						if (oProp.IsStackedChart)
 						{
-							if (lfTempValue < 0 && bFirst)
+							if (lfTempValue < 0 && bIsFirstNegative)
 							{
-								bFirst = false;
+								bIsFirstNegative = false;
 								oCurrentPoint.Y += m_oLayer.ValueAxis.ZeroLine.Thickness/2;
 								oRectSize.Height -= m_oLayer.ValueAxis.ZeroLine.Thickness/2;
 							}
 							else if (lfTempValue > 0)
 							{
-								if (bSecond)
+								if (bShortenPositive)
 								{
 									oRectSize.Height -= m_oLayer.ValueAxis.ZeroLine.Thickness/2;
 								}
