@@ -9,9 +9,9 @@ partial class BubbleRenderer : ChartRenderer
 	/// A NaN value draws nothing.
 	/// </summary>
 	/// <param name="oCategory">The represented category.</param>
-	/// <param name="oSeries">The represented serie.</param>
-	/// <param name="TickWidth">The x coordinate of the category slot centre.</param>
-	private void DrawPoint(Category oCategory, Series oSeries, double TickWidth)
+	/// <param name="oSeries">The represented series.</param>
+	/// <param name="nCenterX">The x coordinate of the category slot centre.</param>
+	private void DrawPoint(Category oCategory, Series oSeries, double nCenterX)
 	{
 		double nData = this.m_oLayer[oCategory, oSeries];
 
@@ -24,15 +24,15 @@ partial class BubbleRenderer : ChartRenderer
 			// The centre of the bubble: the middle of the category slot, and the value mapped onto
 			// the height with the axis minimum on the bottom edge. CalcBubbleShape then moves this
 			// location back by half the diameter.
-			this.m_oBarLocation.X = (int)Math.Round(TickWidth);
-			this.m_oBarLocation.Y = (int)(this.m_Size.Height - (nData - nMin) * this.m_Size.Height / this.m_oLayer.Scale);
+			this.m_oBubbleLocation.X = (int)Math.Round(nCenterX);
+			this.m_oBubbleLocation.Y = (int)(this.m_Size.Height - (nData - nMin) * this.m_Size.Height / this.m_oLayer.Scale);
 
 			ShapeParameters oBubbleShape = this.CalcBubbleShape(oSeries, nData);
 
 			// The bubble is filled with the series fill and answers drill-down for its value.
 			ShapeArea oBubble = new ShapeArea(oSeries.Fill, oBubbleShape);
 			this.AppendChild(oBubble);
-			oBubble.Draw(this.m_oBarLocation);
+			oBubble.Draw(this.m_oBubbleLocation);
 			oBubble.BindCategorySeries(oCategory, oSeries);
 		}
 	}

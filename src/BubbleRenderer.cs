@@ -8,11 +8,11 @@ using System.Drawing.Drawing2D;
 /// </summary>
 partial class BubbleRenderer : ChartRenderer
 {
-	Point m_oBarLocation;
-	Size m_oBarSize;
+	Point m_oBubbleLocation;
+	Size m_oBubbleSize;
 
-	public BubbleRenderer(ChartSettings oChart, Size NewSize, ChartDataModel CategoryAxis, IAxisRegion ValueAxis)
-		: base(oChart, NewSize, CategoryAxis, ValueAxis)
+	public BubbleRenderer(ChartSettings oChart, Size oSize, ChartDataModel oLayer, IAxisRegion oCategoryAxis)
+		: base(oChart, oSize, oLayer, oCategoryAxis)
 	{
 	}
 
@@ -24,14 +24,14 @@ partial class BubbleRenderer : ChartRenderer
 		if (this.m_oChart.SeriesList.Count > 0)
 		{
 			this.m_bIsReady = true;
-			this.m_oBarSize = new Size((int)this.m_oCategoryAxis.TickLength, 0);
+			this.m_oBubbleSize = new Size((int)this.m_oCategoryAxis.TickLength, 0);
 
 			//draw 0 line
 			this.DrawZeroLine();
 
-			this.m_oBarLocation = new Point(0, 0);
+			this.m_oBubbleLocation = new Point(0, 0);
 
-			double TickWidth = this.m_oCategoryAxis.TickLength / 2;
+			double nCenterX = this.m_oCategoryAxis.TickLength / 2;
 
 
 			// One slot per category; each category's bubbles are centred half a tick length into
@@ -43,43 +43,43 @@ partial class BubbleRenderer : ChartRenderer
 					Category oCategory = this.m_oLayer.CategoryList[cat];
 					Series oSeries = this.m_oLayer.SeriesList[ser];
 
-					this.DrawPoint(oCategory, oSeries, TickWidth);
+					this.DrawPoint(oCategory, oSeries, nCenterX);
 				}
 
-				TickWidth += this.m_oCategoryAxis.TickLength;
+				nCenterX += this.m_oCategoryAxis.TickLength;
 			}
 		}
 	}
 
 	/// <summary>
-	/// Prepare the bubble chart.
+	/// Sizes the bubble of a value and moves its location back by half the diameter.
 	/// </summary>
-	/// <param name="oSeries">The represetend serie.</param>
-	/// <param name="nData">The serie inside parameter.</param>
-	/// <returns>The label shift.</returns>
+	/// <param name="oSeries">The represented series.</param>
+	/// <param name="nData">The value of the bubble.</param>
+	/// <returns>The shape parameters of the bubble.</returns>
 	internal ShapeParameters CalcBubbleShape(Series oSeries, double nData)
 	{
-		Bubble b = this.m_oChart.ChartSpecific.Bubble;
+		Bubble oBubble = this.m_oChart.ChartSpecific.Bubble;
 
 		// The radius grows linearly from MinRadius to MaxRadius over the scaled value. Example:
 		// radii 5 and 25, offset value 30, scale 60 give radius 15 and diameter 30.
-		double Diameter = 2 * (
-			b.MinRadius
-			+ (((double)b.MaxRadius - (double)b.MinRadius) * (nData - this.m_oLayer.LowScale) / this.m_oLayer.Scale)
+		double nDiameter = 2 * (
+			oBubble.MinRadius
+			+ (((double)oBubble.MaxRadius - (double)oBubble.MinRadius) * (nData - this.m_oLayer.LowScale) / this.m_oLayer.Scale)
 			);														
 
-		this.m_oBarSize = new Size((int) Math.Round(Diameter),(int) Math.Round(Diameter));
+		this.m_oBubbleSize = new Size((int) Math.Round(nDiameter),(int) Math.Round(nDiameter));
 
 		// The height is cut by half the zero line thickness and half the border width, so the
 		// bubble does not overlap either.
-		this.m_oBarSize.Height -= (this.m_oLayer.ValueAxis.ZeroLine.Thickness / 2);
+		this.m_oBubbleSize.Height -= (this.m_oLayer.ValueAxis.ZeroLine.Thickness / 2);
 		
-		this.m_oBarSize.Height -= (int) Math.Ceiling(oSeries.Fill.BorderWidth / 2.0);
+		this.m_oBubbleSize.Height -= (int) Math.Ceiling(oSeries.Fill.BorderWidth / 2.0);
 		
 		// Moves the location back by half the diameter so the bubble is centred on the point.
-		this.m_oBarLocation.X -= (int) Math.Round(Diameter / 2);
-		this.m_oBarLocation.Y -= (int) Math.Round(Diameter / 2);
+		this.m_oBubbleLocation.X -= (int) Math.Round(nDiameter / 2);
+		this.m_oBubbleLocation.Y -= (int) Math.Round(nDiameter / 2);
 		
-		return this.CreateShape(oSeries, this.m_oBarSize);
+		return this.CreateShape(oSeries, this.m_oBubbleSize);
 	}
 }
