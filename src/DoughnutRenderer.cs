@@ -32,7 +32,7 @@ internal class DoughnutRenderer : SingleCategoryRenderer
 
             Point oCenter = new Point(m_oGraphArea.X + m_oGraphArea.Width / 2, m_oGraphArea.Y + m_oGraphArea.Height / 2);
             FunnelSlice[] oValues = new FunnelSlice[m_oLayer.SeriesList.Count];
-            int j = 0;
+            int iSliceCount = 0;
             //Get all data, filter out all data points without value
             for (int i = 0; i < m_oLayer.SeriesList.Count; i++)
             {
@@ -40,17 +40,17 @@ internal class DoughnutRenderer : SingleCategoryRenderer
                 double oValue = m_oLayer.Data[m_oCategory.Index, oSeries.Index];
                 if (!Double.IsNaN(oValue) && oValue != 0)
                 {
-                    oValues[j] = new FunnelSlice(i, oValue);
-                    j++;
+                    oValues[iSliceCount] = new FunnelSlice(i, oValue);
+                    iSliceCount++;
                 }
             }
 
             //Get a list of data, ordered by value.
             //This will make minimum angles be calculated sequentially and avoid the situation
             //that a large slice steals angles needed for smaller slices.
-            double oAvailablePoints = 360 - ((m_oChart.Element.Gap > 0 && j > 1) ? j * m_oChart.Element.Gap : 0);
-            FunnelSlice[] oArraySortedByValue = new FunnelSlice[j];
-            Array.Copy(oValues, 0, oArraySortedByValue, 0, j);
+            double oAvailableDegrees = 360 - ((m_oChart.Element.Gap > 0 && iSliceCount > 1) ? iSliceCount * m_oChart.Element.Gap : 0);
+            FunnelSlice[] oArraySortedByValue = new FunnelSlice[iSliceCount];
+            Array.Copy(oValues, 0, oArraySortedByValue, 0, iSliceCount);
             Array.Sort<FunnelSlice>(oArraySortedByValue, delegate(FunnelSlice aoX, FunnelSlice aoY)
             {
                 if (aoX.Value < aoY.Value)
@@ -65,13 +65,13 @@ internal class DoughnutRenderer : SingleCategoryRenderer
             });
 
             //Distribute angles to each data piece.
-            //First calculate an angle base on the total angles and a minimum angle thershold,
+            //First calculate an angle base on the total angles and a minimum angle threshold,
             //then assign the angle proportionally to data in the doughnut.
-            double oAngleMin = m_oChart.ChartSpecific.Doughnut.MinAngle > oAvailablePoints / m_oLayer.SeriesList.Count ? oAvailablePoints / m_oLayer.SeriesList.Count : m_oChart.ChartSpecific.Doughnut.MinAngle;
+            double oAngleMin = m_oChart.ChartSpecific.Doughnut.MinAngle > oAvailableDegrees / m_oLayer.SeriesList.Count ? oAvailableDegrees / m_oLayer.SeriesList.Count : m_oChart.ChartSpecific.Doughnut.MinAngle;
             double[] oAngles = new double[m_oLayer.SeriesList.Count];
             double oDataSum = m_oCategory.Total;
-            double oDataAvailablePoints = oAvailablePoints;
-            for (int i = 0; i < j; i++)
+            double oDegreesLeft = oAvailableDegrees;
+            for (int i = 0; i < iSliceCount; i++)
             {
                 double oValue = oArraySortedByValue[i].Value;
                 if (!Double.IsNaN(oValue) && oValue != 0)
@@ -79,37 +79,37 @@ internal class DoughnutRenderer : SingleCategoryRenderer
                     // Going smallest first, each slice takes its share of what is left; a
                     // slice raised to the minimum reduces the degrees left for larger ones,
                     // not the other way round.
-                    oAngles[oArraySortedByValue[i].Index] = oDataAvailablePoints * Math.Abs(oValue) / oDataSum;
+                    oAngles[oArraySortedByValue[i].Index] = oDegreesLeft * Math.Abs(oValue) / oDataSum;
                     if (oAngles[oArraySortedByValue[i].Index] < oAngleMin)
                     {
                         oAngles[oArraySortedByValue[i].Index] = oAngleMin;
                     }
                     oDataSum -= oValue;
-                    oDataAvailablePoints -= oAngles[oArraySortedByValue[i].Index];
+                    oDegreesLeft -= oAngles[oArraySortedByValue[i].Index];
                 }
             }
 
 
             //Calculate the angles for each data in turn. Put line and fill there.
-            double oLastQ = 0;
-            for (int j2 = 0; j2 < m_oLayer.SeriesList.Count; j2++)
+            double oStartAngle = 0;
+            for (int iSeries = 0; iSeries < m_oLayer.SeriesList.Count; iSeries++)
             {
-                Series oSeries = m_oLayer.SeriesList[j2];
+                Series oSeries = m_oLayer.SeriesList[iSeries];
                 double oValue = m_oLayer.Data[m_oCategory.Index, oSeries.Index];
                 if (!double.IsNaN(oValue) && oValue != 0)
                 {
                     // A gap is added before every slice when more than one slice shows, so the
                     // ring starts offset by one gap.
-                    if (j > 1)
+                    if (iSliceCount > 1)
                     {
-                        oLastQ += m_oChart.Element.Gap;
+                        oStartAngle += m_oChart.Element.Gap;
                     }
-                    double oSweepAngle = oAngles[j2];
-                    double oQ = oLastQ + oSweepAngle;
+                    double oSweepAngle = oAngles[iSeries];
+                    double oEndAngle = oStartAngle + oSweepAngle;
                     // Angles are clamped to 360 so rounding cannot wrap a slice past the
                     // start.
-                    oQ = Math.Min(oQ, 360);
-                    PieShapeParameters oPie = new PieShapeParameters(oCenter, oAvailableRadius, oInnerRadius, oLastQ, oQ);
+                    oEndAngle = Math.Min(oEndAngle, 360);
+                    PieShapeParameters oPie = new PieShapeParameters(oCenter, oAvailableRadius, oInnerRadius, oStartAngle, oEndAngle);
                     if (oPie != null)
                     {
                         ShapeArea oFilledRegion = new ShapeArea(oSeries.Fill, oPie);
@@ -117,7 +117,7 @@ internal class DoughnutRenderer : SingleCategoryRenderer
                         oFilledRegion.Draw(new Point(0, 0));
                         oFilledRegion.BindCategorySeries(m_oCategory, oSeries);
                     }
-                    oLastQ = oQ;
+                    oStartAngle = oEndAngle;
                 }
             }
 
@@ -126,24 +126,24 @@ internal class DoughnutRenderer : SingleCategoryRenderer
             {
                 // This repeats the exact angle walk of the drawing loop so labels land in the
                 // middle of their slices.
-                oLastQ = 0;
-                for (int j2 = 0; j2 < m_oLayer.SeriesList.Count; j2++)
+                oStartAngle = 0;
+                for (int iSeries = 0; iSeries < m_oLayer.SeriesList.Count; iSeries++)
                 {
-                    Series oSeries = m_oLayer.SeriesList[j2];
+                    Series oSeries = m_oLayer.SeriesList[iSeries];
                     double oValue = m_oLayer.Data[m_oCategory.Index, oSeries.Index];
                     if (!Double.IsNaN(oValue) && oValue != 0)
                     {
-                        if (j > 1)
+                        if (iSliceCount > 1)
                         {
-                            oLastQ += m_oChart.Element.Gap;
+                            oStartAngle += m_oChart.Element.Gap;
                         }
-                        double oSweepAngle = oAngles[j2];
-                        double oQ = oLastQ + oSweepAngle;
-                        oQ = Math.Min(oQ, 360);
+                        double oSweepAngle = oAngles[iSeries];
+                        double oEndAngle = oStartAngle + oSweepAngle;
+                        oEndAngle = Math.Min(oEndAngle, 360);
                         DataPoint oDataPoint = m_oLayer.Data[m_oCategory, oSeries];
                         if (oDataPoint.ShowLabel)
                         {
-                            double oAngle = oLastQ + oSweepAngle / 2;
+                            double oAngle = oStartAngle + oSweepAngle / 2;
                             // A slice holding the whole total gets its label at 270 degrees
                             // instead of its midpoint.
                             if (Math.Abs(oValue) == m_oCategory.Total)
@@ -172,8 +172,8 @@ internal class DoughnutRenderer : SingleCategoryRenderer
                             }
                             // Labels sit midway through the ring, halfway between the inner
                             // and outer radius.
-                            double tx = oCenter.X + (oAvailableRadius + oInnerRadius) * Math.Cos(Math.PI * oAngle / 180) / 2;
-                            double ty = oCenter.Y + (oAvailableRadius + oInnerRadius) * Math.Sin(Math.PI * oAngle / 180) / 2;
+                            double oLabelX = oCenter.X + (oAvailableRadius + oInnerRadius) * Math.Cos(Math.PI * oAngle / 180) / 2;
+                            double oLabelY = oCenter.Y + (oAvailableRadius + oInnerRadius) * Math.Sin(Math.PI * oAngle / 180) / 2;
                             // The shared label rotation is changed only for this label and
                             // restored right after, so other labels keep the user's setting.
                             int iOriginalRotation = m_oChart.Element.Label.Rotation;
@@ -181,22 +181,22 @@ internal class DoughnutRenderer : SingleCategoryRenderer
                             RotatedText oTextRegion = m_oLayer.CreateLabel(m_oCategory, oSeries);
 
                             AppendChild(oTextRegion);
-                            double iRectifiedWidth;
+                            double oSquareSide;
                             Size oTextSize = oTextRegion.TextSize;
-                            iRectifiedWidth = Math.Max((double)oTextSize.Width, (double)oTextRegion.TextSize.Height);
-                            // Because the center is alone horizontal and vertical axises of the text,
-                            // it needs to rectify into the center of the square of text.
-                            tx -= iRectifiedWidth / 2;
-                            ty -= iRectifiedWidth / 2;
+                            oSquareSide = Math.Max((double)oTextSize.Width, (double)oTextRegion.TextSize.Height);
+                            // The point is the centre of the text, so it is moved back by half the side
+                            // of the text's square box to give the box's corner.
+                            oLabelX -= oSquareSide / 2;
+                            oLabelY -= oSquareSide / 2;
                             // The label gets a square box as wide as its longest side so
                             // rotated text stays centred on the ring point.
-                            oTextRegion.Size = new Size((int)iRectifiedWidth, (int)iRectifiedWidth);
-                            oTextRegion.Draw(new Point((int)tx, (int)ty));
+                            oTextRegion.Size = new Size((int)oSquareSide, (int)oSquareSide);
+                            oTextRegion.Draw(new Point((int)oLabelX, (int)oLabelY));
                             //Restore the original rotation
                             m_oChart.Element.Label.SetValueInternal(Label.Rotation_Str, iOriginalRotation, false);
 
                         }
-                        oLastQ = oQ;
+                        oStartAngle = oEndAngle;
                     }
                 }
             }

@@ -15,7 +15,7 @@ internal class PieRenderer : SingleCategoryRenderer
 {
 	private double innerRadius = 0.0;
 	
-	public PieRenderer ( ChartSettings aoChartSettings , Size aoSize , ChartDataModel aoFigure , Category aoCategory ) : base(aoChartSettings, aoSize, aoFigure, aoCategory)
+	public PieRenderer ( ChartSettings aoChartSettings , Size aoSize , ChartDataModel aoLayer , Category aoCategory ) : base(aoChartSettings, aoSize, aoLayer, aoCategory)
 	{
 	}
 
@@ -40,22 +40,22 @@ internal class PieRenderer : SingleCategoryRenderer
 
 			// calculate angles
 			FunnelSlice[] aoValues = new FunnelSlice[m_oLayer.SeriesList.Count];
-			int aiValueCount = 0;
+			int liValueCount = 0;
 			for( int i=0; i < m_oLayer.SeriesList.Count; i ++ )
 			{
-				Series loSeries = (Series)m_oLayer.SeriesList[i];
-				double ldY = (double)m_oLayer.Data[ m_oCategory.Index, loSeries.Index];
-				if( !double.IsNaN( ldY ) && ldY != 0 )
+				Series loSeries = m_oLayer.SeriesList[i];
+				double ldValue = m_oLayer.Data[ m_oCategory.Index, loSeries.Index];
+				if( !double.IsNaN( ldValue ) && ldValue != 0 )
 				{
-					aoValues[aiValueCount] = new FunnelSlice( i, ldY );
-					aiValueCount ++;
+					aoValues[liValueCount] = new FunnelSlice( i, ldValue );
+					liValueCount ++;
 				}
 			}
 			// available angle
-			double ldAngle = 360 - ( m_oChart.Element.Gap > 0 && aiValueCount > 1 ? aiValueCount * m_oChart.Element.Gap : 0 );
+			double ldAvailableAngle = 360 - ( m_oChart.Element.Gap > 0 && liValueCount > 1 ? liValueCount * m_oChart.Element.Gap : 0 );
 
-			FunnelSlice[] aoSortedValues = new FunnelSlice[aiValueCount];
-			Array.Copy( aoValues, 0, aoSortedValues, 0, aiValueCount );
+			FunnelSlice[] aoSortedValues = new FunnelSlice[liValueCount];
+			Array.Copy( aoValues, 0, aoSortedValues, 0, liValueCount );
 			
 			// Ascending order lets the smallest slices be raised to the minimum angle first,
 			// with the later, larger slices sharing whatever angle is left.
@@ -63,12 +63,12 @@ internal class PieRenderer : SingleCategoryRenderer
 
 			// The minimum angle is capped at an equal share per series so the raised slices
 			// cannot need more than the available angle, e.g. 340 over 4 series caps it at 85.
-			double ldAngleLimit = m_oChart.ChartSpecific.Pie.MinAngle > ldAngle/m_oLayer.SeriesList.Count ? ldAngle/m_oLayer.SeriesList.Count : m_oChart.ChartSpecific.Pie.MinAngle;
+			double ldAngleLimit = m_oChart.ChartSpecific.Pie.MinAngle > ldAvailableAngle/m_oLayer.SeriesList.Count ? ldAvailableAngle/m_oLayer.SeriesList.Count : m_oChart.ChartSpecific.Pie.MinAngle;
 			double[] aoAngleValues = new double[m_oLayer.SeriesList.Count];
 			double ldTotal = m_oCategory.Total;
 		
-			double ldTotalAngle = ldAngle;
-			for(int i=0;i< aiValueCount; i ++ )
+			double ldTotalAngle = ldAvailableAngle;
+			for(int i=0;i< liValueCount; i ++ )
 			{
 				double ldValue = aoSortedValues[i].Value;
 				if( !double.IsNaN( ldValue ) && ldValue != 0 )
@@ -91,30 +91,30 @@ internal class PieRenderer : SingleCategoryRenderer
 			// draw whole slices
 			for( int i=0; i < m_oLayer.SeriesList.Count; i ++ )
             {
-                Series loSeries = (Series)m_oLayer.SeriesList[i];
-				double ldY = (double)m_oLayer.Data[ m_oCategory.Index, loSeries.Index];
-				if( !double.IsNaN( ldY ) && ldY != 0 )
+                Series loSeries = m_oLayer.SeriesList[i];
+				double ldValue = m_oLayer.Data[ m_oCategory.Index, loSeries.Index];
+				if( !double.IsNaN( ldValue ) && ldValue != 0 )
 				{
-					if ( aiValueCount > 1 )
+					if ( liValueCount > 1 )
 					{
 						// The gap goes before each slice, so the first slice starts at Gap
 						// rather than 0.
 						ldPrevAngle += m_oChart.Element.Gap;
 					}
-					double ldAngleY = aoAngleValues[i];
-					double ldAngleCurr = ldPrevAngle + ldAngleY;
-					if ( ldAngleCurr > 360 ) { ldAngleCurr = 360; }
+					double ldSweepAngle = aoAngleValues[i];
+					double ldEndAngle = ldPrevAngle + ldSweepAngle;
+					if ( ldEndAngle > 360 ) { ldEndAngle = 360; }
 				
 				
-					PieShapeParameters loPie = new PieShapeParameters( oCenter, ldOuterRadius, ldPrevAngle, ldAngleCurr );
+					PieShapeParameters loPie = new PieShapeParameters( oCenter, ldOuterRadius, ldPrevAngle, ldEndAngle );
 					if( loPie != null )
 					{
 						ShapeArea loPieRegion = new ShapeArea( loSeries.Fill, loPie );
-						this.AppendChild( (ChartRegion)loPieRegion );
+						this.AppendChild( loPieRegion );
 						loPieRegion.Draw( new Point() );
 						loPieRegion.BindCategorySeries( m_oCategory, loSeries );
 					}
-					ldPrevAngle = ldAngleCurr;
+					ldPrevAngle = ldEndAngle;
 				}
 			}
 
@@ -126,28 +126,28 @@ internal class PieRenderer : SingleCategoryRenderer
 				ldPrevAngle = 0;
 				for( int i=0; i < m_oLayer.SeriesList.Count; i ++ )
 				{
-					Series loSeries = (Series)m_oLayer.SeriesList[i];
-					double ldY = (double)m_oLayer.Data[ m_oCategory.Index, loSeries.Index];
-					if( !double.IsNaN( ldY ) && ldY != 0 )
+					Series loSeries = m_oLayer.SeriesList[i];
+					double ldValue = m_oLayer.Data[ m_oCategory.Index, loSeries.Index];
+					if( !double.IsNaN( ldValue ) && ldValue != 0 )
 					{
-						if ( aiValueCount > 1 )
+						if ( liValueCount > 1 )
 						{
 							ldPrevAngle += m_oChart.Element.Gap;
 						}
 
-						double ldAngleY = aoAngleValues[i];
-						double ldAngleCurr = ldPrevAngle + ldAngleY;
-						if ( ldAngleCurr > 360 ) { ldAngleCurr = 360; }
+						double ldSweepAngle = aoAngleValues[i];
+						double ldEndAngle = ldPrevAngle + ldSweepAngle;
+						if ( ldEndAngle > 360 ) { ldEndAngle = 360; }
 
-						DataPoint loData = (DataPoint)m_oLayer.Data[m_oCategory, loSeries];
+						DataPoint loData = m_oLayer.Data[m_oCategory, loSeries];
 						if ( loData.ShowLabel )
 						{
-							double ldMiddleAngle = ldPrevAngle + ldAngleY/2;
+							double ldMiddleAngle = ldPrevAngle + ldSweepAngle/2;
 
 							// special case for full pies
-							if( Math.Abs( ldY ) == m_oCategory.Total )
+							if( Math.Abs( ldValue ) == m_oCategory.Total )
 							{
-								ldMiddleAngle = 270; // special case, I need it top most
+								ldMiddleAngle = 270; // the label goes to the top
 							}
 
 							double ldRotate = 0;
@@ -176,27 +176,27 @@ internal class PieRenderer : SingleCategoryRenderer
 							double ldLabelOffsetY = oCenter.Y + (ldOuterRadius + innerRadius) * Math.Sin(Math.PI*ldMiddleAngle/180) / 2;
 						
 							// change rotation
-							int aiOldRotation = m_oChart.Element.Label.Rotation;
+							int liOldRotation = m_oChart.Element.Label.Rotation;
 							m_oChart.Element.Label.SetValueInternal(Label.Rotation_Str, (int)ldRotate, false);
 						
-							RotatedText loNumberFont = m_oLayer.CreateLabel( m_oCategory, loSeries );
-							this.AppendChild( (ChartRegion)loNumberFont );
+							RotatedText loLabel = m_oLayer.CreateLabel( m_oCategory, loSeries );
+							this.AppendChild( loLabel );
 
 							double ldTextSize;
-							Size loTextSize = loNumberFont.TextSize;
-							ldTextSize = Math.Max( loTextSize.Width, loNumberFont.TextSize.Height );
+							Size loTextSize = loLabel.TextSize;
+							ldTextSize = Math.Max( loTextSize.Width, loLabel.TextSize.Height );
 							ldLabelOffsetX -= ldTextSize/2;
 							ldLabelOffsetY -= ldTextSize/2;
 							
 							// A square as wide as the longer text side keeps the rotated text
 							// inside its box.
-							loNumberFont.Size = new Size( (int)ldTextSize, (int)ldTextSize );
-							loNumberFont.Draw( new Point((int)ldLabelOffsetX,(int)ldLabelOffsetY) );
-							m_oChart.Element.Label.SetValueInternal(Label.Rotation_Str, aiOldRotation, false);
+							loLabel.Size = new Size( (int)ldTextSize, (int)ldTextSize );
+							loLabel.Draw( new Point((int)ldLabelOffsetX,(int)ldLabelOffsetY) );
+							m_oChart.Element.Label.SetValueInternal(Label.Rotation_Str, liOldRotation, false);
 
 						}
 
-						ldPrevAngle = ldAngleCurr;
+						ldPrevAngle = ldEndAngle;
 
 					}
 				}
