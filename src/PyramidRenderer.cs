@@ -14,7 +14,7 @@ internal class PyramidRenderer : SingleCategoryRenderer
 {
 	private static Comparison<FunnelSlice> valueComparison = new Comparison<FunnelSlice>(CompareByValue);
 	
-	public PyramidRenderer ( ChartSettings aoChartSettings , Size aoSize , ChartDataModel aoFigure , Category aoCategory ) : base(aoChartSettings, aoSize, aoFigure, aoCategory)
+	public PyramidRenderer ( ChartSettings aoChartSettings , Size aoSize , ChartDataModel aoLayer , Category aoCategory ) : base(aoChartSettings, aoSize, aoLayer, aoCategory)
 	{
 	}
 
@@ -63,7 +63,7 @@ internal class PyramidRenderer : SingleCategoryRenderer
 		    // can look heights up in original series order.
 		    double[] heights = new double[m_oLayer.SeriesList.Count];
 		    double lfTotal = m_oCategory.Total;
-		    double lfRemainedHeight = lfTotalHeight;
+		    double lfRemainingHeight = lfTotalHeight;
 		    // Each value gets its share of the height still unassigned, relative to the total
 		    // still unassigned. With values 10, 30, 60 and 100 px: 10 gets 10 px, then 30 of
 		    // the remaining 90 gets 30 px, then 60 gets the last 60 px. When a small value is
@@ -73,43 +73,43 @@ internal class PyramidRenderer : SingleCategoryRenderer
 		        double lfVal = aoSortedValues[i].Value;
 		        if (!double.IsNaN(lfVal) && lfVal != 0)
 		        {
-		            heights[aoSortedValues[i].Index] = lfRemainedHeight*Math.Abs(lfVal)/lfTotal;
+		            heights[aoSortedValues[i].Index] = lfRemainingHeight*Math.Abs(lfVal)/lfTotal;
 		            if (heights[aoSortedValues[i].Index] < lfMinHeight)
 		            {
 		                heights[aoSortedValues[i].Index] = lfMinHeight;
 		            }
 		            lfTotal -= lfVal;
-		            lfRemainedHeight -= heights[aoSortedValues[i].Index];
+		            lfRemainingHeight -= heights[aoSortedValues[i].Index];
 		        }
 		    }
 
 		    // The slope is fixed by the graph area: a slice of height h is h * Width / Height
 		    // wide. With a 200 x 100 area, a 40 px slice is 80 px wide, and each side moves in
 		    // by 40 px for the next slice.
-		    double lfFactor = ((double)m_oGraphArea.Width/(2*m_oGraphArea.Height));
+		    double lfSlope = ((double)m_oGraphArea.Width/(2*m_oGraphArea.Height));
 
 		    // Holds left, bottom, right and top in graph-area coordinates, starting at the
 		    // full-width base. Each slice shrinks this toward the apex.
-		    double[] aoParameters = new double[4] { 0, m_oGraphArea.Height, m_oGraphArea.Width, m_oGraphArea.Height };
+		    double[] aoBounds = new double[4] { 0, m_oGraphArea.Height, m_oGraphArea.Width, m_oGraphArea.Height };
             // Slices are placed bottom-up in series order, not in sorted order.
             for (int i = 0; i < iCount; i++)
 			{
                 Series oSeries = m_oLayer.SeriesList[aoValues[i].Index];
-			    double lfTempValue = aoValues[i].Value;
+			    double lfVal = aoValues[i].Value;
 				double lfCurrentHeight;
 
-                if (!double.IsNaN(lfTempValue) && lfTempValue != 0)
+                if (!double.IsNaN(lfVal) && lfVal != 0)
                 {
 			        lfCurrentHeight = heights[aoValues[i].Index];
                     if (lfCurrentHeight != 0)
                     {
-                        double lfCurrentWidth = 2 * lfCurrentHeight * lfFactor;
+                        double lfCurrentWidth = 2 * lfCurrentHeight * lfSlope;
                         // The top width is the current base narrowed by the slice width. The
                         // trapezium therefore spans the current base and tapers inward by half
                         // that width on each side.
-                        double lfCurrentTopWidth = aoParameters[2] - aoParameters[0] - lfCurrentWidth;
+                        double lfCurrentTopWidth = aoBounds[2] - aoBounds[0] - lfCurrentWidth;
 
-                        TrapeziumShapeParameters oParameters = new TrapeziumShapeParameters(new Rectangle((int)aoParameters[0], (int)(aoParameters[1] - lfCurrentHeight), (int)(aoParameters[2] - aoParameters[0]), (int)lfCurrentHeight), lfCurrentTopWidth, false, false, new Rectangle(0, 0, 0, 0));
+                        TrapeziumShapeParameters oParameters = new TrapeziumShapeParameters(new Rectangle((int)aoBounds[0], (int)(aoBounds[1] - lfCurrentHeight), (int)(aoBounds[2] - aoBounds[0]), (int)lfCurrentHeight), lfCurrentTopWidth, false, false, new Rectangle(0, 0, 0, 0));
 
                         if (oParameters != null)
                         {
@@ -120,20 +120,20 @@ internal class PyramidRenderer : SingleCategoryRenderer
                             oRegion.BindCategorySeries(m_oCategory, oSeries);
                         }
 
-                        aoParameters[0] += lfCurrentWidth / 2;
-                        aoParameters[1] -= lfCurrentHeight;
-                        aoParameters[2] -= lfCurrentWidth / 2;
-                        aoParameters[3] -= lfCurrentHeight;
+                        aoBounds[0] += lfCurrentWidth / 2;
+                        aoBounds[1] -= lfCurrentHeight;
+                        aoBounds[2] -= lfCurrentWidth / 2;
+                        aoBounds[3] -= lfCurrentHeight;
 
                         // A gap also narrows the next slice, using the same slope as the
                         // slices, so the outline stays one straight line.
                         if (m_oChart.Element.Gap > 0)
                         {
-                            double lfGap = 2*m_oChart.Element.Gap*lfFactor;
-                            aoParameters[0] += lfGap / 2;
-                            aoParameters[1] -= m_oChart.Element.Gap;
-                            aoParameters[2] -= lfGap / 2;
-                            aoParameters[3] -= m_oChart.Element.Gap;
+                            double lfGap = 2*m_oChart.Element.Gap*lfSlope;
+                            aoBounds[0] += lfGap / 2;
+                            aoBounds[1] -= m_oChart.Element.Gap;
+                            aoBounds[2] -= lfGap / 2;
+                            aoBounds[3] -= m_oChart.Element.Gap;
                         }
                     }
 			    }
@@ -144,44 +144,44 @@ internal class PyramidRenderer : SingleCategoryRenderer
                 // Replays the same geometry from a fresh base so every label rectangle covers
                 // exactly its own slice. Any change to the slice layout above must be mirrored
                 // here.
-                aoParameters = new double[4] { 0, m_oGraphArea.Height, m_oGraphArea.Width, m_oGraphArea.Height };
+                aoBounds = new double[4] { 0, m_oGraphArea.Height, m_oGraphArea.Width, m_oGraphArea.Height };
                 for (int i = 0; i < iCount; i++)
                 {
                     Series oSeries = m_oLayer.SeriesList[aoValues[i].Index];
-                    double lfTempValue = aoValues[i].Value;
+                    double lfVal = aoValues[i].Value;
 
-                    if (!double.IsNaN(lfTempValue) && lfTempValue != 0)
+                    if (!double.IsNaN(lfVal) && lfVal != 0)
                     {
                         double lfCurrentHeight = heights[aoValues[i].Index];
                         if (lfCurrentHeight != 0)
                         {
-                            double lfCurrentWidth = 2 * lfCurrentHeight * lfFactor;
+                            double lfCurrentWidth = 2 * lfCurrentHeight * lfSlope;
 
-                            Rectangle oRect = new Rectangle((int)aoParameters[0] + m_oGraphArea.X, (int)(aoParameters[1] - lfCurrentHeight + m_oGraphArea.Y), (int)(aoParameters[2] - aoParameters[0]), (int)lfCurrentHeight);
+                            Rectangle oRect = new Rectangle((int)aoBounds[0] + m_oGraphArea.X, (int)(aoBounds[1] - lfCurrentHeight + m_oGraphArea.Y), (int)(aoBounds[2] - aoBounds[0]), (int)lfCurrentHeight);
 
-                            DataPoint oPoint = m_oLayer.Data[m_oCategory, oSeries];
+                            DataPoint oDataPoint = m_oLayer.Data[m_oCategory, oSeries];
 
-                            if (oPoint.ShowLabel)
+                            if (oDataPoint.ShowLabel)
                             {
-                                RotatedText oRegion = m_oLayer.CreateLabel(m_oCategory, oSeries);
+                                RotatedText oLabel = m_oLayer.CreateLabel(m_oCategory, oSeries);
 
-                                AppendChild(oRegion);
-                                oRegion.Size = oRect.Size;
-                                oRegion.Draw(oRect.Location);
+                                AppendChild(oLabel);
+                                oLabel.Size = oRect.Size;
+                                oLabel.Draw(oRect.Location);
                             }
 
-                            aoParameters[0] += lfCurrentWidth / 2;
-                            aoParameters[1] -= lfCurrentHeight;
-                            aoParameters[2] -= lfCurrentWidth / 2;
-                            aoParameters[3] -= lfCurrentHeight;
+                            aoBounds[0] += lfCurrentWidth / 2;
+                            aoBounds[1] -= lfCurrentHeight;
+                            aoBounds[2] -= lfCurrentWidth / 2;
+                            aoBounds[3] -= lfCurrentHeight;
 
                             if (m_oChart.Element.Gap > 0)
                             {
-                                double lfGap = 2 * m_oChart.Element.Gap * lfFactor;
-                                aoParameters[0] += lfGap / 2;
-                                aoParameters[1] -= m_oChart.Element.Gap;
-                                aoParameters[2] -= lfGap / 2;
-                                aoParameters[3] -= m_oChart.Element.Gap;
+                                double lfGap = 2 * m_oChart.Element.Gap * lfSlope;
+                                aoBounds[0] += lfGap / 2;
+                                aoBounds[1] -= m_oChart.Element.Gap;
+                                aoBounds[2] -= lfGap / 2;
+                                aoBounds[3] -= m_oChart.Element.Gap;
                             }
                         }
                     }
