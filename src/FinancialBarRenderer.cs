@@ -11,13 +11,13 @@ class FinancialBarRenderer : ChartRenderer
 	/// <summary>
 	/// Prepare a new instance of <see cref="FinancialBarRenderer"/>.
 	/// </summary>
-	public FinancialBarRenderer(ChartSettings oChart, Size NewSize, ChartDataModel CategoryAxis, IAxisRegion ValueAxis)
-		: base(oChart, NewSize, CategoryAxis, ValueAxis)
+	public FinancialBarRenderer(ChartSettings oChart, Size oSize, ChartDataModel oLayer, IAxisRegion oCategoryAxis)
+		: base(oChart, oSize, oLayer, oCategoryAxis)
 	{
 	}
 
 	/// <summary>
-	/// Prepare method overriden to draw financial bar charts
+	/// Prepare method overridden to draw financial bar charts
 	/// </summary>
 	public override void Prepare()
 	{
@@ -28,11 +28,9 @@ class FinancialBarRenderer : ChartRenderer
 		{
 			m_bIsReady = true;
 
-			_ = this.m_oLayer.ChartTypeProperties;
-
 			FinancialBar oBar = m_oChart.ChartSpecific.FinancialBar;
 
-			Pen oPen = new Pen(oBar.Color, (float)oBar.Thickness);
+			Pen oPen = new Pen(oBar.Color, oBar.Thickness);
 
 			double fBarMaxWidth = m_oCategoryAxis.TickLength;
 
@@ -45,7 +43,7 @@ class FinancialBarRenderer : ChartRenderer
 				Series oSeries = this.m_oLayer.SeriesList[j];
 
 				// Reset for every set, so all sets share the same category slots.
-				double fCenter = (double)fBarMaxWidth * 0.5;
+				double fCenter = fBarMaxWidth * 0.5;
 
 				for (int i = 0; i < this.m_oLayer.CategoryList.Count; i++)
 				{

@@ -12,13 +12,13 @@ class JapaneseCandlestickRenderer : ChartRenderer
 	/// <summary>
 	/// Prepare a new instance of <see cref="JapaneseCandlestickRenderer"/>.
 	/// </summary>
-	public JapaneseCandlestickRenderer(ChartSettings oChart, Size NewSize, ChartDataModel CategoryAxis, IAxisRegion ValueAxis)
-		: base(oChart, NewSize, CategoryAxis, ValueAxis)
+	public JapaneseCandlestickRenderer(ChartSettings oChart, Size oSize, ChartDataModel oLayer, IAxisRegion oCategoryAxis)
+		: base(oChart, oSize, oLayer, oCategoryAxis)
 	{
 	}
 
 	/// <summary>
-	/// Prepare method overriden to draw candlestick charts
+	/// Prepare method overridden to draw candlestick charts
 	/// </summary>
 	public override void Prepare()
 	{
@@ -29,11 +29,9 @@ class JapaneseCandlestickRenderer : ChartRenderer
 		{
 			m_bIsReady = true;
 
-			_ = this.m_oLayer.ChartTypeProperties;
-
 			JapaneseCandlestick oCandlestick = m_oChart.ChartSpecific.JapaneseCandlestick;
 
-			Pen oShadowPen = new Pen(oCandlestick.ShadowColor, (float)oCandlestick.ShadowThickness);
+			Pen oShadowPen = new Pen(oCandlestick.ShadowColor, oCandlestick.ShadowThickness);
 
 			double fBarMaxWidth = m_oCategoryAxis.TickLength;
 			double fBarWidth = fBarMaxWidth * m_oChart.ChartSpecific.Column.MaxWidth;
@@ -48,7 +46,7 @@ class JapaneseCandlestickRenderer : ChartRenderer
 
 				// Reset for every set, so all sets are drawn in the same category slots, on
 				// top of each other.
-				double fCenter = (double)fBarMaxWidth * 0.5;
+				double fCenter = fBarMaxWidth * 0.5;
 
 				for (int i = 0; i < this.m_oLayer.CategoryList.Count; i++)
 				{
@@ -91,9 +89,9 @@ class JapaneseCandlestickRenderer : ChartRenderer
 						// horizontal line across the bar width marks it.
 						if (Math.Abs(fBodyHighY - fBodyLowY) < 0.01)
 						{
-							int iHeight = (int)fBodyLowY;
-							oHigh = ShiftPoint(new Point((int)(fCenter - fBarWidth / 2), iHeight));
-							oLow = ShiftPoint(new Point((int)(fCenter + fBarWidth / 2), iHeight));
+							int iBodyY = (int)fBodyLowY;
+							oHigh = ShiftPoint(new Point((int)(fCenter - fBarWidth / 2), iBodyY));
+							oLow = ShiftPoint(new Point((int)(fCenter + fBarWidth / 2), iBodyY));
 							Graphics.DrawLine(oShadowPen, oLow.X, oLow.Y, oHigh.X, oHigh.Y);
 
 						}
@@ -116,10 +114,10 @@ class JapaneseCandlestickRenderer : ChartRenderer
 						Cylarel.Chart.CF.Data.DataPoint oValueDataPoint = this.m_oLayer.Data[oCategory, oSeries];
 						if (m_oChart.Element.ShowValues && oValueDataPoint.ShowLabel && oBarSize.Height > 0)
 						{
-							RotatedText oBarValue = this.m_oLayer.CreateLabel(oCategory, oSeries);
-							AppendChild(oBarValue);
-							oBarValue.Size = oBarSize;
-							oBarValue.Draw(oBarLocation);
+							RotatedText oLabel = this.m_oLayer.CreateLabel(oCategory, oSeries);
+							AppendChild(oLabel);
+							oLabel.Size = oBarSize;
+							oLabel.Draw(oBarLocation);
 						}
 					}
 

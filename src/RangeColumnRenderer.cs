@@ -14,11 +14,11 @@ internal class RangeColumnRenderer:ChartRenderer{
 
 			// Series are read in pairs; an odd last series is skipped by the check inside the
 			// loop.
-			int aiCountPerCategory = m_oLayer.SeriesList.Count/2;
+			int liPairCount = m_oLayer.SeriesList.Count/2;
 
 			// Column width is the tick length minus the gaps between columns, split across the
 			// pairs and scaled by MaxWidth.
-			Size oSize = new Size( Convert.ToInt32( Math.Ceiling( (m_oCategoryAxis.TickLength - m_oChart.Element.Gap*(aiCountPerCategory-1))/aiCountPerCategory * m_oChart.ChartSpecific.Column.MaxWidth)), 0);
+			Size oSize = new Size( Convert.ToInt32( Math.Ceiling( (m_oCategoryAxis.TickLength - m_oChart.Element.Gap*(liPairCount-1))/liPairCount * m_oChart.ChartSpecific.Column.MaxWidth)), 0);
 
 			this.DrawZeroLine();
 
@@ -32,10 +32,10 @@ internal class RangeColumnRenderer:ChartRenderer{
 			for ( int i = 0; i < m_oLayer.CategoryList.Count; i++){
 				for ( int j = 0; j < m_oLayer.SeriesList.Count; j += 2 ){
 					if ( j + 1 < m_oLayer.SeriesList.Count ){
-						Category loCategory  = (Category)m_oLayer.CategoryList[i];
+						Category loCategory  = m_oLayer.CategoryList[i];
 
-						Series loSeries = (Series)m_oLayer.SeriesList[j];
-						Series loSeriesNext = (Series)m_oLayer.SeriesList[j+1];
+						Series loSeries = m_oLayer.SeriesList[j];
+						Series loSeriesNext = m_oLayer.SeriesList[j+1];
 
 						double ldValueY = m_oLayer[loCategory, loSeries];
 						double ldValueYNext = m_oLayer[loCategory, loSeriesNext];
@@ -61,15 +61,15 @@ internal class RangeColumnRenderer:ChartRenderer{
 							loRange.BindCategorySeries(loCategory, loSeries);
 
 							// Labels
-							Cylarel.Chart.CF.Data.DataPoint loData = (Cylarel.Chart.CF.Data.DataPoint)m_oLayer.Data[loCategory, loSeries];
+							Cylarel.Chart.CF.Data.DataPoint loData = m_oLayer.Data[loCategory, loSeries];
 
 							// Creating the text labels.
 							if ( m_oChart.Element.ShowValues && loData.ShowLabel ){
 								// The label is built from both series of the pair.
-								RotatedText loNumberFont = m_oLayer.CreateSeriesPairLabel(loCategory, loSeries, loSeriesNext);
-								this.AppendChild(loNumberFont);
-								loNumberFont.Size = oSize;
-								loNumberFont.Draw( oPoint );
+								RotatedText loLabel = m_oLayer.CreateSeriesPairLabel(loCategory, loSeries, loSeriesNext);
+								this.AppendChild(loLabel);
+								loLabel.Size = oSize;
+								loLabel.Draw( oPoint );
 							}
 
 						}
