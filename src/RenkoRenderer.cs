@@ -15,7 +15,7 @@ internal class RenkoRenderer:ChartRenderer{
 		if (m_oLayer.CategoryList.Count > 0){
 			DrawZeroLine();
 
-			// размер "секции" внутри одной категории
+			// size of a "section" inside one category
 
 			Double tickLength = m_oCategoryAxis.TickLength;
 
@@ -26,7 +26,7 @@ internal class RenkoRenderer:ChartRenderer{
 				(int)(3 * tickLength / m_oLayer.SeriesList.Count * this.m_oChart.ChartSpecific.Column.MaxWidth),
 				(int)Math.Ceiling(this.m_oChart.ChartSpecific.Renko.BoxSize * this.m_Size.Height / this.m_oLayer.Scale));
 
-			// сдвиг от левой границы области рисования
+			// offset from the left edge of the drawing area
 			Double left = tickLength * (1 - this.m_oChart.ChartSpecific.Column.MaxWidth) / 2;
 
 			// The value at the bottom edge. ValueAxis keeps a negative minimum in NegativeMin and
@@ -43,13 +43,13 @@ internal class RenkoRenderer:ChartRenderer{
 
 					Double value = this.m_oLayer[oCategory.Index, j];
 
-					// самый верхний пиксел: series j + 1 holds the brick's top edge
-					Double bottom = this.m_Size.Height - (this.m_oLayer[oCategory.Index, j + 1] - minValue)
+					// the topmost pixel: series j + 1 holds the brick's top edge
+					Double top = this.m_Size.Height - (this.m_oLayer[oCategory.Index, j + 1] - minValue)
 						* this.m_Size.Height / this.m_oLayer.Scale;
 
 					// The x position counts bricks (j / 3) inside the category, offset from
 					// the left margin of that category.
-					Point location = new Point((int)(sectionSize.Width * j / 3 + left), (int)(bottom));
+					Point location = new Point((int)(sectionSize.Width * j / 3 + left), (int)(top));
 
 					// A box size that rounds to zero pixels draws no brick and no label.
 					if(sectionSize.Height > 0){
@@ -78,7 +78,7 @@ internal class RenkoRenderer:ChartRenderer{
 						oText.Draw(location);
 					}
 				}
-				// переходим к новой категории, прибавляем "правый" отступ
+				// move on to the next category, adding the "right" margin
 				left += tickLength;
 			}
 		}
