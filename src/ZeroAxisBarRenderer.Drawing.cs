@@ -10,27 +10,27 @@ internal partial class ZeroAxisBarRenderer : ChartRenderer
 	/// the zero position, and its value label. aoBarLocation and aoBarSize are value types, so
 	/// changes here never reach the caller, which can pass the same values for every bar.
 	/// </summary>
-	void DrawColumn(Category aoCategory, Series aoSeries,
-		double afSeriesTop, int aiSeriesCounter, Point aoBarLocation, Size aoBarSize)
+	void DrawBar(Category aoCategory, Series aoSeries,
+		double afSeriesTop, int aiPairIndex, Point aoBarLocation, Size aoBarSize)
 	{
 		double curValue = m_oLayer[aoCategory, aoSeries];
 
 		if (!double.IsNaN(curValue))
 		{
-			//Column Width...
+			//Bar width...
 			aoBarSize.Width = (int)(
 				m_oLayer.ValueAxis.CalcMax < 0 ?
 					Math.Abs(curValue - m_oLayer.ValueAxis.CalcMax) * m_Size.Width / m_oLayer.Scale :
 					Math.Abs(curValue) * m_Size.Width / m_oLayer.Scale);
 
-			//Draw a full column!
+			//Draw a full bar!
 			// The value axis runs from LowScale at the left edge, so zero lies -LowScale units in
 			// from the left, where DrawZeroLine draws it. Negative bars end there, the others
 			// start there.
 			aoBarLocation.X = (int)(curValue < 0 ?
 				-m_oLayer.LowScale * m_Size.Width / m_oLayer.Scale - aoBarSize.Width :
 				-m_oLayer.LowScale * m_Size.Width / m_oLayer.Scale);
-			aoBarLocation.Y = (int)(aiSeriesCounter * aoBarSize.Height + afSeriesTop + m_oChart.Element.Gap * aiSeriesCounter);
+			aoBarLocation.Y = (int)(aiPairIndex * aoBarSize.Height + afSeriesTop + m_oChart.Element.Gap * aiPairIndex);
 
 			// A value above CalcMax on an all-negative axis is off the chart, so only a
 			// zero-width speck is kept; with IsMinSet the value must also be above CalcMin.
@@ -65,22 +65,22 @@ internal partial class ZeroAxisBarRenderer : ChartRenderer
 			// Zero-width bars are not drawn, but their label below is still placed.
 			if (aoBarSize.Width > 0)
 			{
-				//Draw the column...
+				//Draw the bar...
 				ShapeParameters loParam = CreateShape(aoSeries, aoBarSize);
-				ShapeArea loControl = new ShapeArea(aoSeries.Fill, loParam);
-				AppendChild(loControl);
-				loControl.Draw(aoBarLocation);
-				loControl.BindCategorySeries(aoCategory, aoSeries);
+				ShapeArea loBar = new ShapeArea(aoSeries.Fill, loParam);
+				AppendChild(loBar);
+				loBar.Draw(aoBarLocation);
+				loBar.BindCategorySeries(aoCategory, aoSeries);
 			}
 
-			DataPoint loPoint = m_oLayer.Data[aoCategory, aoSeries];
-			if (m_oChart.Element.ShowValues && loPoint.ShowLabel)
+			DataPoint loDataPoint = m_oLayer.Data[aoCategory, aoSeries];
+			if (m_oChart.Element.ShowValues && loDataPoint.ShowLabel)
 			{
-				//Draw the column caption!
-				RotatedText loControl = m_oLayer.CreateLabel(aoCategory, aoSeries);
-				AppendChild(loControl);
-				loControl.Size = aoBarSize;
-				loControl.Draw(aoBarLocation);
+				//Draw the bar caption!
+				RotatedText loLabel = m_oLayer.CreateLabel(aoCategory, aoSeries);
+				AppendChild(loLabel);
+				loLabel.Size = aoBarSize;
+				loLabel.Draw(aoBarLocation);
 			}
 		}
 	}

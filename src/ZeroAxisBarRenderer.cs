@@ -7,7 +7,7 @@ internal partial class ZeroAxisBarRenderer:ChartRenderer{
 		if(this.m_oLayer.SeriesList.Count>1){
 			this.m_bIsReady=true;
 			int pairCount=this.m_oLayer.SeriesList.Count/2;
-			// Each pair of series shares one column width. The tick length minus the gaps between
+			// Each pair of series shares one bar height. The tick length minus the gaps between
 			// pairs is split across the pairs and scaled by MaxWidth, then rounded up. For
 			// example, tick 60, gap 4, 2 pairs and MaxWidth 0.8 give ceil(56/2*0.8)=ceil(22.4)=23.
 			Size size=new Size(0,Convert.ToInt32(Math.Ceiling((this.m_oCategoryAxis.TickLength-this.m_oChart.Element.Gap*(pairCount-1))/pairCount*this.m_oChart.ChartSpecific.Column.MaxWidth)));
@@ -22,9 +22,9 @@ internal partial class ZeroAxisBarRenderer:ChartRenderer{
 				for(int j=0;j+1<this.m_oLayer.SeriesList.Count;j=j+2){
 					Cylarel.Chart.CF.Layout.Category category=this.m_oLayer.CategoryList[i];
 					Cylarel.Chart.CF.Layout.Series series=this.m_oLayer.SeriesList[j];
-					this.DrawColumn(category,series,offset,j/2,location,size);
+					this.DrawBar(category,series,offset,j/2,location,size);
 					series=this.m_oLayer.SeriesList[j+1];
-					this.DrawColumn(category,series,offset,j/2,location,size);
+					this.DrawBar(category,series,offset,j/2,location,size);
 				}
 				offset+=this.m_oCategoryAxis.TickLength;
 			}

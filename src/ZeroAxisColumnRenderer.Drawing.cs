@@ -10,7 +10,7 @@ internal partial class ZeroAxisColumnRenderer : ChartRenderer
 	/// the zero line, and its value label. aoBarLocation and aoBarSize are value types, so
 	/// changes here never reach the caller, which can pass the same values for every column.
 	/// </summary>
-	private void DrawBar(Category aoCategory, Series aoSeries, double afSeriesLeft, int aiSeriesCounter, Point aoBarLocation, Size aoBarSize)
+	private void DrawColumn(Category aoCategory, Series aoSeries, double afSeriesLeft, int aiPairIndex, Point aoBarLocation, Size aoBarSize)
 	{
 
 		double fValue = this.m_oLayer[aoCategory, aoSeries];
@@ -22,10 +22,10 @@ internal partial class ZeroAxisColumnRenderer : ChartRenderer
 			// Both branches start at the zero line; positive bars are moved up by their height
 			// so they grow upwards, negative ones hang down from it.
 			aoBarLocation.Y = (int)(fValue < 0 ? m_Size.Height + this.m_oLayer.LowScale * m_Size.Height / this.m_oLayer.Scale : m_Size.Height + this.m_oLayer.LowScale * m_Size.Height / this.m_oLayer.Scale - aoBarSize.Height);
-			aoBarLocation.X = (int)(aiSeriesCounter * aoBarSize.Width + afSeriesLeft + m_oChart.Element.Gap * aiSeriesCounter);
+			aoBarLocation.X = (int)(aiPairIndex * aoBarSize.Width + afSeriesLeft + m_oChart.Element.Gap * aiPairIndex);
 
 
-			// Values above a negative CalcMax are off the plot and get no bar; with IsMinSet
+			// Values above a negative CalcMax are off the plot and get no column; with IsMinSet
 			// they must also be above CalcMin.
 			if (fValue != 0)
 			{
@@ -46,7 +46,7 @@ internal partial class ZeroAxisColumnRenderer : ChartRenderer
 				}
 			}
 
-			// Half the zero line's thickness is taken off every bar so it does not cover the
+			// Half the zero line's thickness is taken off every column so it does not cover the
 			// line; negative bars also start below it.
 			if (fValue < 0)
 			{
@@ -68,16 +68,16 @@ internal partial class ZeroAxisColumnRenderer : ChartRenderer
 				oColumn.BindCategorySeries(aoCategory, aoSeries);
 			}
 
-			DataPoint oPoint = this.m_oLayer.Data[aoCategory, aoSeries];
+			DataPoint oDataPoint = this.m_oLayer.Data[aoCategory, aoSeries];
 
 			//Create a text region to render value
-			if (m_oChart.Element.ShowValues && oPoint.ShowLabel)
+			if (m_oChart.Element.ShowValues && oDataPoint.ShowLabel)
 			{
 
-				RotatedText oValue = this.m_oLayer.CreateLabel(aoCategory, aoSeries);
-				AppendChild(oValue);
-				oValue.Size = aoBarSize; 
-				oValue.Draw(aoBarLocation);
+				RotatedText oLabel = this.m_oLayer.CreateLabel(aoCategory, aoSeries);
+				AppendChild(oLabel);
+				oLabel.Size = aoBarSize; 
+				oLabel.Draw(aoBarLocation);
 			}
 		}
 	}
