@@ -71,9 +71,8 @@ internal abstract class ShapeRenderer
 
         // Normalises the angle into [0, 360); for example -30 becomes 330 and 450 becomes 90.
         double dStartAngle = dStart - Math.Floor(dStart / 360) * 360;
-        // The names are swapped: dSin1 holds the cosine and dCos1 the sine of the start angle.
-        double dSin1 = Math.Cos(dStartAngle * Math.PI / 180);
-        double dCos1 = Math.Sin(dStartAngle * Math.PI / 180);
+        double dStartCos = Math.Cos(dStartAngle * Math.PI / 180);
+        double dStartSin = Math.Sin(dStartAngle * Math.PI / 180);
 
         // A full 360 degree sweep would normalise the end angle back to the start, so it is pulled
         // just short of 360.
@@ -81,8 +80,8 @@ internal abstract class ShapeRenderer
             dSweep = 359.99999;
 
         double dEndAngle = (dStart + dSweep) - Math.Floor((dStart + dSweep) / 360) * 360;
-        double dSin2 = Math.Cos(dEndAngle * Math.PI / 180);
-        double dCos2 = Math.Sin(dEndAngle * Math.PI / 180);
+        double dEndCos = Math.Cos(dEndAngle * Math.PI / 180);
+        double dEndSin = Math.Sin(dEndAngle * Math.PI / 180);
 
         List<Point> quarter;
 
@@ -144,10 +143,10 @@ internal abstract class ShapeRenderer
         double yDistance = oAxisDistance.Y; // Y axis
 
         // X coordinate where a ray at the given angle meets the ellipse, relative to the centre.
-        double xIntersection = xDistance * yDistance * dSin1 / Math.Sqrt(yDistance*yDistance*dSin1*dSin1 + xDistance*xDistance*dCos1*dCos1);
-        double yIntersection = xDistance * yDistance * dSin2 / Math.Sqrt(yDistance*yDistance*dSin2*dSin2 + xDistance*xDistance*dCos2*dCos2);
+        double startIntersection = xDistance * yDistance * dStartCos / Math.Sqrt(yDistance*yDistance*dStartCos*dStartCos + xDistance*xDistance*dStartSin*dStartSin);
+        double endIntersection = xDistance * yDistance * dEndCos / Math.Sqrt(yDistance*yDistance*dEndCos*dEndCos + xDistance*xDistance*dEndSin*dEndSin);
 
-        double deltaX = yIntersection - xIntersection;
+        double deltaX = endIntersection - startIntersection;
         // The x range is split into iSegmentCount equal steps, giving iSegmentCount + 1 points
         // including both ends; a count of 0 divides by zero.
         double delta = Math.Abs(deltaX) / iSegmentCount;
@@ -160,10 +159,10 @@ internal abstract class ShapeRenderer
 
             for (int i = 0; i <= iSegmentCount; i++)
             {
-                double deltaXStep = xIntersection + i * delta;
+                double deltaXStep = startIntersection + i * delta;
                 // Clamped at zero so rounding cannot give Sqrt a negative value at the arc's end.
-                double templeOfX = Math.Max(xDistance * xDistance - deltaXStep*deltaXStep, 0);
-                double deltaYStep = nSign * yDistance * Math.Sqrt(templeOfX) / xDistance;
+                double radicand = Math.Max(xDistance * xDistance - deltaXStep*deltaXStep, 0);
+                double deltaYStep = nSign * yDistance * Math.Sqrt(radicand) / xDistance;
                 pointsList.Add(new Point((int)Math.Round(deltaXStep + oCenter.X), (int)Math.Round(deltaYStep + oCenter.Y)));
             }
         }
@@ -173,18 +172,18 @@ internal abstract class ShapeRenderer
 
             for (int i = 0; i <= iSegmentCount; i++)
             {
-                double deltaXStep = xIntersection - i * delta;
-                double templeOfX = Math.Max(xDistance * xDistance - deltaXStep*deltaXStep, 0);
-                double deltaYStep = nSign * yDistance * Math.Sqrt(templeOfX) / xDistance;
+                double deltaXStep = startIntersection - i * delta;
+                double radicand = Math.Max(xDistance * xDistance - deltaXStep*deltaXStep, 0);
+                double deltaYStep = nSign * yDistance * Math.Sqrt(radicand) / xDistance;
                 pointsList.Add(new Point((int)Math.Round(deltaXStep + oCenter.X), (int)Math.Round(deltaYStep + oCenter.Y)));
             }
         }
         else
         {
-            xIntersection = xDistance * yDistance * dCos1 / Math.Sqrt(yDistance * yDistance * dSin1 * dSin1 + xDistance * xDistance * dCos1 * dCos1);
-            yIntersection = xDistance * yDistance * dCos2 / Math.Sqrt(yDistance * yDistance * dSin2 * dSin2 + xDistance * xDistance * dCos2 * dCos2);
+            startIntersection = xDistance * yDistance * dStartSin / Math.Sqrt(yDistance * yDistance * dStartCos * dStartCos + xDistance * xDistance * dStartSin * dStartSin);
+            endIntersection = xDistance * yDistance * dEndSin / Math.Sqrt(yDistance * yDistance * dEndCos * dEndCos + xDistance * xDistance * dEndSin * dEndSin);
 
-            deltaX = yIntersection - xIntersection;
+            deltaX = endIntersection - startIntersection;
             delta = Math.Abs(deltaX) / iSegmentCount;
 
             if (deltaX > 0)
@@ -193,9 +192,9 @@ internal abstract class ShapeRenderer
 
                 for (int i = 0; i <= iSegmentCount; i++)
                 {
-                    double deltaXStep = xIntersection + i * delta;
-                    double templeOfX = Math.Max(yDistance * yDistance - deltaXStep * deltaXStep, 0);
-                    double deltaYStep = nSign * xDistance * Math.Sqrt(templeOfX) / yDistance;
+                    double deltaXStep = startIntersection + i * delta;
+                    double radicand = Math.Max(yDistance * yDistance - deltaXStep * deltaXStep, 0);
+                    double deltaYStep = nSign * xDistance * Math.Sqrt(radicand) / yDistance;
                     pointsList.Add(new Point((int)Math.Round(deltaYStep + oCenter.X), (int)Math.Round(deltaXStep + oCenter.Y)));
                 }
             }
@@ -205,9 +204,9 @@ internal abstract class ShapeRenderer
 
                 for (int i = 0; i <= iSegmentCount; i++)
                 {
-                    double deltaXStep = xIntersection - i * delta;
-                    double templeOfX = Math.Max(yDistance * yDistance - deltaXStep * deltaXStep, 0);
-                    double deltaYStep = nSign * xDistance * Math.Sqrt(templeOfX) / yDistance;
+                    double deltaXStep = startIntersection - i * delta;
+                    double radicand = Math.Max(yDistance * yDistance - deltaXStep * deltaXStep, 0);
+                    double deltaYStep = nSign * xDistance * Math.Sqrt(radicand) / yDistance;
                     pointsList.Add(new Point((int)Math.Round(deltaYStep + oCenter.X), (int)Math.Round(deltaXStep + oCenter.Y)));
                 }
             }
