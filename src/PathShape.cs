@@ -16,7 +16,7 @@ internal abstract class PathShape : ShapeRenderer
 	{
 	}
 
-	public override void Draw(ChartRegion c, Fill oFill)
+	public override void Draw(ChartRegion oVisual, Fill oFill)
 	{
 		// Parameters are adjusted to the fill before the path is built, so PrepareShape sees the
 		// final values.
@@ -26,12 +26,12 @@ internal abstract class PathShape : ShapeRenderer
 		if (m_oShapePath.Count > 0)
 		{
 			Pen borderPen = new Pen(oFill.BorderColor, oFill.BorderWidth);
-			Brush brush = oFill.GetBrush(c.ShiftRectangle(GetBounds()));
-			Point[] points = c.ShiftPoints(m_oShapePath.ToArray());
+			Brush brush = oFill.GetBrush(oVisual.ShiftRectangle(GetBounds()));
+			Point[] points = oVisual.ShiftPoints(m_oShapePath.ToArray());
 			if (oFill.Color != Color.Transparent)
-				c.Graphics.FillPolygon(brush, points);
+				oVisual.Graphics.FillPolygon(brush, points);
 			if (oFill.BorderColor != Color.Transparent && oFill.BorderWidth > 0)
-				c.Graphics.DrawPolygon(borderPen, points);
+				oVisual.Graphics.DrawPolygon(borderPen, points);
 			brush.Dispose();
 			borderPen.Dispose();
 		}

@@ -69,19 +69,19 @@ internal class RectangleShapeParameters : ShapeParameters
     {
         get
         {
-            bool b = false;
+            bool bRounded = false;
 
             foreach (Point p in m_oaCorners)
             {
                 // A corner with only one non-zero radius does not count as rounded.
                 if (p.X != 0 && p.Y != 0)
                 {
-                    b = true;
+                    bRounded = true;
                     break;
                 }
             }
 
-            return b;
+            return bRounded;
         }
     }
 

@@ -37,107 +37,105 @@ internal class RectangleShapeRenderer : ShapeRenderer
                 Point oLeftTop = oRectangleParameters.Rectangle.Location;
                 List<Point> oRnCorners = new List<Point>();
 
-                // Despite the names, the indexes follow the corner constants: 0 left-top, 1
-                // right-top, 2 right-bottom, 3 left-bottom.
-                Point oPRightTop = oRectangleParameters[0];
-                Point oPRightUp = oRectangleParameters[1];
-                Point oPLeftDown = oRectangleParameters[2];
-                Point oPLeftTop = oRectangleParameters[3];
+                Point oPLeftTop = oRectangleParameters[RectangleShapeParameters.LEFT_TOP];
+                Point oPRightTop = oRectangleParameters[RectangleShapeParameters.RIGHT_TOP];
+                Point oPRightBottom = oRectangleParameters[RectangleShapeParameters.RIGHT_BOTTOM];
+                Point oPLeftBottom = oRectangleParameters[RectangleShapeParameters.LEFT_BOTTOM];
 
                 // The outline runs clockwise from the end of the top-left corner, and each corner
                 // arc is added between the two straight edges that meet there.
-                oRnCorners.Add(new Point(oLeftTop.X + oPRightTop.X,
+                oRnCorners.Add(new Point(oLeftTop.X + oPLeftTop.X,
                                          oLeftTop.Y));
 
                 // Put the points of a right-up rounded corner.
-                oRnCorners.Add(new Point(oLeftTop.X + oRectangleParameters.Rectangle.Width - oPRightUp.X,
+                oRnCorners.Add(new Point(oLeftTop.X + oRectangleParameters.Rectangle.Width - oPRightTop.X,
                                          oLeftTop.Y));
 
-                if(oPRightUp.X > 0 && oPRightUp.Y > 0)
+                if(oPRightTop.X > 0 && oPRightTop.Y > 0)
                 {
-                    Point uCorner = new Point(oLeftTop.X + oRectangleParameters.Rectangle.Width - oPRightUp.X,
-                                              oLeftTop.Y + oPRightUp.Y);
+                    Point oArcCenter = new Point(oLeftTop.X + oRectangleParameters.Rectangle.Width - oPRightTop.X,
+                                              oLeftTop.Y + oPRightTop.Y);
 
                     // Centre of the right-top arc; the arc runs from 270 to 360 degrees, the
                     // upper-right quarter on screen.
-                    List<Point> cPts = GetEllipseArc(uCorner, oPRightUp, 270, 90, 10);
+                    List<Point> oArcPoints = GetEllipseArc(oArcCenter, oPRightTop, 270, 90, 10);
 
-                    foreach (Point oP in cPts)
+                    foreach (Point oP in oArcPoints)
                         oRnCorners.Add(oP);
 
-                    cPts.Clear();
+                    oArcPoints.Clear();
                 }
                 else
                     oRnCorners.Add(new Point(oLeftTop.X + oRectangleParameters.Rectangle.Width,
                                              oLeftTop.Y));
 
                 oRnCorners.Add(new Point(oLeftTop.X + oRectangleParameters.Rectangle.Width,
-                                         oLeftTop.Y + oPRightUp.Y));
+                                         oLeftTop.Y + oPRightTop.Y));
 
                 // Put the points of a right-down rounded corner.
                 oRnCorners.Add(new Point(oLeftTop.X + oRectangleParameters.Rectangle.Width,
-                                         oLeftTop.Y + oRectangleParameters.Rectangle.Height - oPLeftDown.Y));
+                                         oLeftTop.Y + oRectangleParameters.Rectangle.Height - oPRightBottom.Y));
 
-                if(oPLeftDown.X > 0 && oPLeftDown.Y > 0)
+                if(oPRightBottom.X > 0 && oPRightBottom.Y > 0)
                 {
-                    Point rCorner = new Point(oLeftTop.X + oRectangleParameters.Rectangle.Width - oPLeftDown.X,
-                                              oLeftTop.Y + oRectangleParameters.Rectangle.Height - oPLeftDown.Y);
+                    Point oArcCenter = new Point(oLeftTop.X + oRectangleParameters.Rectangle.Width - oPRightBottom.X,
+                                              oLeftTop.Y + oRectangleParameters.Rectangle.Height - oPRightBottom.Y);
 
                     // The right-bottom arc runs from 0 to 90 degrees.
-                    List<Point> cPts = GetEllipseArc(rCorner, oPLeftDown, 0, 90, 10);
+                    List<Point> oArcPoints = GetEllipseArc(oArcCenter, oPRightBottom, 0, 90, 10);
 
-                    foreach (Point oP in cPts)
+                    foreach (Point oP in oArcPoints)
                         oRnCorners.Add(oP);
 
-                    cPts.Clear();
+                    oArcPoints.Clear();
                 }
                 else
                     oRnCorners.Add(new Point(oLeftTop.X + oRectangleParameters.Rectangle.Width,
                                              oLeftTop.Y + oRectangleParameters.Rectangle.Height));
 
-                oRnCorners.Add(new Point(oLeftTop.X + oRectangleParameters.Rectangle.Width - oPLeftDown.X,
+                oRnCorners.Add(new Point(oLeftTop.X + oRectangleParameters.Rectangle.Width - oPRightBottom.X,
                                          oLeftTop.Y + oRectangleParameters.Rectangle.Height));
 
                 // Put the points of a left-down rounded corner.
-                oRnCorners.Add(new Point(oLeftTop.X + oPLeftTop.X,
+                oRnCorners.Add(new Point(oLeftTop.X + oPLeftBottom.X,
                                          oLeftTop.Y + oRectangleParameters.Rectangle.Height));
 
-                if(oPLeftTop.X > 0 && oPLeftTop.Y > 0)
+                if(oPLeftBottom.X > 0 && oPLeftBottom.Y > 0)
                 {
-                    Point rCorner = new Point(oLeftTop.X + oPLeftTop.X,
-                                              oLeftTop.Y + oRectangleParameters.Rectangle.Height - oPLeftTop.Y);
+                    Point oArcCenter = new Point(oLeftTop.X + oPLeftBottom.X,
+                                              oLeftTop.Y + oRectangleParameters.Rectangle.Height - oPLeftBottom.Y);
 
                     // The left-bottom arc runs from 90 to 180 degrees.
-                    List<Point> cPts = GetEllipseArc(rCorner, oPLeftTop, 90, 90, 10);
+                    List<Point> oArcPoints = GetEllipseArc(oArcCenter, oPLeftBottom, 90, 90, 10);
 
-                    foreach (Point oP in cPts)
+                    foreach (Point oP in oArcPoints)
                         oRnCorners.Add(oP);
 
-                    cPts.Clear();
+                    oArcPoints.Clear();
                 }
                 else
                     oRnCorners.Add(new Point(oLeftTop.X,
                                              oLeftTop.Y + oRectangleParameters.Rectangle.Height));
 
                 oRnCorners.Add(new Point(oLeftTop.X,
-                                         oLeftTop.Y + oRectangleParameters.Rectangle.Height - oPLeftTop.Y));
+                                         oLeftTop.Y + oRectangleParameters.Rectangle.Height - oPLeftBottom.Y));
 
                 // Put the points of a left-up rounded corner.
                 oRnCorners.Add(new Point(oLeftTop.X,
-                                         oLeftTop.Y + oPRightTop.Y));
+                                         oLeftTop.Y + oPLeftTop.Y));
 
-                if(oPRightTop.X > 0 && oPRightTop.Y > 0)
+                if(oPLeftTop.X > 0 && oPLeftTop.Y > 0)
                 {
-                    Point lCorner = new Point(oLeftTop.X + oPRightTop.X,
-                                              oLeftTop.Y + oPRightTop.Y);
+                    Point oArcCenter = new Point(oLeftTop.X + oPLeftTop.X,
+                                              oLeftTop.Y + oPLeftTop.Y);
 
                     // The left-top arc runs from 180 to 270 degrees.
-                    List<Point> cPts = GetEllipseArc(lCorner, oPRightTop, 180, 90, 10);
+                    List<Point> oArcPoints = GetEllipseArc(oArcCenter, oPLeftTop, 180, 90, 10);
 
-                    foreach (Point oP in cPts)
+                    foreach (Point oP in oArcPoints)
                         oRnCorners.Add(oP);
 
-                    cPts.Clear();
+                    oArcPoints.Clear();
                 }
                 else
                     oRnCorners.Add(new Point(oLeftTop.X,
@@ -205,14 +203,14 @@ internal class PieShapeRenderer : PathShape
         {
             // The outer arc uses 50 segments; the radius is cut to an int, so the slice is drawn
             // as a circle with a whole-number radius.
-            List<Point> outRadEl = GetEllipseArc(oPieParameters.Center,
+            List<Point> outerArc = GetEllipseArc(oPieParameters.Center,
                 new Point((int)oPieParameters.Radius, (int)oPieParameters.Radius),
                 oPieParameters.Start, oPieParameters.End - oPieParameters.Start, 50);
-            List<Point> innerRadEl = null;
+            List<Point> innerArc = null;
 
             if (oPieParameters.InnerRadius > 0)
             {
-                innerRadEl = GetEllipseArc(oPieParameters.Center,
+                innerArc = GetEllipseArc(oPieParameters.Center,
                     new Point((int)oPieParameters.InnerRadius, (int)oPieParameters.InnerRadius),
                     oPieParameters.Start, oPieParameters.End - oPieParameters.Start, 50);
             }
@@ -221,18 +219,18 @@ internal class PieShapeRenderer : PathShape
             // through the centre or through the inner arc's ends; a full circle gets no such edge.
             if ((oPieParameters.End - oPieParameters.Start) % 360 != 0)
                 if (oPieParameters.InnerRadius > 0)
-                    m_oShapePath.Add(innerRadEl[0]);
+                    m_oShapePath.Add(innerArc[0]);
                 else
                     m_oShapePath.Add(oPieParameters.Center);
 
-            foreach (Point onRE in outRadEl)
-                m_oShapePath.Add(onRE);
+            foreach (Point oPoint in outerArc)
+                m_oShapePath.Add(oPoint);
 
-            outRadEl.Clear();
+            outerArc.Clear();
 
             if ((oPieParameters.End - oPieParameters.Start) % 360 != 0)
                 if (oPieParameters.InnerRadius > 0)
-                    m_oShapePath.Add(innerRadEl[innerRadEl.Count - 1]);
+                    m_oShapePath.Add(innerArc[innerArc.Count - 1]);
                 else
                     m_oShapePath.Add(oPieParameters.Center);
 
@@ -240,8 +238,8 @@ internal class PieShapeRenderer : PathShape
             {
                 // Walks the inner arc backwards, skipping both end points already added, so the
                 // ring closes without repeated vertices.
-                for (int i = innerRadEl.Count - 2; i > 0; i--)
-                    m_oShapePath.Add(innerRadEl[i]);
+                for (int i = innerArc.Count - 2; i > 0; i--)
+                    m_oShapePath.Add(innerArc[i]);
             }
         }
     }
@@ -301,10 +299,10 @@ internal class TriangleShapeRenderer : PathShape
                 case ShapeOrientation.Bottom:
                 case ShapeOrientation.LeftBottom:
                 case ShapeOrientation.RightBottom:
-                    int temp = triPoints[0].Y;
+                    int apexY = triPoints[0].Y;
                     triPoints[0].Y = triPoints[1].Y;
-                    triPoints[1].Y = temp;
-                    triPoints[2].Y = temp;
+                    triPoints[1].Y = apexY;
+                    triPoints[2].Y = apexY;
                     break;
             }
 
@@ -329,12 +327,12 @@ internal class RhombShapeRenderer : PathShape
             Point[] rhPoints = new Point[4];
             Rectangle rhRect = oRhombParameters.Rectangle;
             // The midpoint is rounded; for example Left 0 and Right 5 gives 3.
-            int rDx = rhRect.Left + (int)Math.Round((rhRect.Right - rhRect.Left) / 2d);
-            int rDy = rhRect.Top + (int)Math.Round((rhRect.Bottom - rhRect.Top) / 2d);
-            rhPoints[0] = new Point(rDx, rhRect.Top);
-            rhPoints[1] = new Point(rhRect.Right, rDy);
-            rhPoints[2] = new Point(rDx, rhRect.Bottom);
-            rhPoints[3] = new Point(rhRect.Left, rDy);
+            int centerX = rhRect.Left + (int)Math.Round((rhRect.Right - rhRect.Left) / 2d);
+            int centerY = rhRect.Top + (int)Math.Round((rhRect.Bottom - rhRect.Top) / 2d);
+            rhPoints[0] = new Point(centerX, rhRect.Top);
+            rhPoints[1] = new Point(rhRect.Right, centerY);
+            rhPoints[2] = new Point(centerX, rhRect.Bottom);
+            rhPoints[3] = new Point(rhRect.Left, centerY);
 
             m_oShapePath.AddRange(rhPoints);
         }
@@ -364,50 +362,50 @@ internal class TrapeziumShapeRenderer : PathShape
                 if (oTrapeziumParameters.Rectangle.Height <= 0)
                     return;
 
-                // d is the inset of the short side on each end; for example Width 100 and LowSide
+                // inset is how far the short side sits in at each end; for example Width 100 and LowSide
                 // 40 gives 30, and it is truncated to an int when used.
-                double d = (oTrapeziumParameters.Rectangle.Width - oTrapeziumParameters.LowSide) / 2;
+                double inset = (oTrapeziumParameters.Rectangle.Width - oTrapeziumParameters.LowSide) / 2;
 
                 // Reverse puts the wide side at the top and the narrow side at the bottom.
                 if (oTrapeziumParameters.Reverse)
                 {
                     m_oShapePath.Add(new Point(oTrapeziumParameters.Rectangle.Left, oTrapeziumParameters.Rectangle.Top));
                     m_oShapePath.Add(new Point(oTrapeziumParameters.Rectangle.Right, oTrapeziumParameters.Rectangle.Top));
-                    m_oShapePath.Add(new Point(oTrapeziumParameters.Rectangle.Right - (int)d, oTrapeziumParameters.Rectangle.Bottom));
+                    m_oShapePath.Add(new Point(oTrapeziumParameters.Rectangle.Right - (int)inset, oTrapeziumParameters.Rectangle.Bottom));
                     m_oShapePath.Add(new Point(oTrapeziumParameters.TrunkRect.Right, oTrapeziumParameters.TrunkRect.Bottom));
                     m_oShapePath.Add(new Point(oTrapeziumParameters.TrunkRect.Left, oTrapeziumParameters.TrunkRect.Bottom));
-                    m_oShapePath.Add(new Point(oTrapeziumParameters.Rectangle.Left + (int)d, oTrapeziumParameters.Rectangle.Bottom));
+                    m_oShapePath.Add(new Point(oTrapeziumParameters.Rectangle.Left + (int)inset, oTrapeziumParameters.Rectangle.Bottom));
                     m_oShapePath.Add(new Point(oTrapeziumParameters.Rectangle.Left, oTrapeziumParameters.Rectangle.Top));
                 }
                 else
                 {
                     m_oShapePath.Add(new Point(oTrapeziumParameters.Rectangle.Left, oTrapeziumParameters.Rectangle.Bottom));
                     m_oShapePath.Add(new Point(oTrapeziumParameters.Rectangle.Right, oTrapeziumParameters.Rectangle.Bottom));
-                    m_oShapePath.Add(new Point(oTrapeziumParameters.Rectangle.Right - (int)d, oTrapeziumParameters.Rectangle.Top));
+                    m_oShapePath.Add(new Point(oTrapeziumParameters.Rectangle.Right - (int)inset, oTrapeziumParameters.Rectangle.Top));
                     m_oShapePath.Add(new Point(oTrapeziumParameters.TrunkRect.Right, oTrapeziumParameters.TrunkRect.Top));
                     m_oShapePath.Add(new Point(oTrapeziumParameters.TrunkRect.Left, oTrapeziumParameters.TrunkRect.Top));
-                    m_oShapePath.Add(new Point(oTrapeziumParameters.Rectangle.Left + (int)d, oTrapeziumParameters.Rectangle.Top));
+                    m_oShapePath.Add(new Point(oTrapeziumParameters.Rectangle.Left + (int)inset, oTrapeziumParameters.Rectangle.Top));
                     m_oShapePath.Add(new Point(oTrapeziumParameters.Rectangle.Left, oTrapeziumParameters.Rectangle.Bottom));
                 }   
             }
             else
             {
-                double d = (oTrapeziumParameters.Rectangle.Width - oTrapeziumParameters.LowSide) / 2;
+                double inset = (oTrapeziumParameters.Rectangle.Width - oTrapeziumParameters.LowSide) / 2;
 
                 if (oTrapeziumParameters.Reverse)
                 {
                     m_oShapePath.Add(new Point(oTrapeziumParameters.Rectangle.Left, oTrapeziumParameters.Rectangle.Top));
                     m_oShapePath.Add(new Point(oTrapeziumParameters.Rectangle.Right, oTrapeziumParameters.Rectangle.Top));
-                    m_oShapePath.Add(new Point(oTrapeziumParameters.Rectangle.Right - (int)d, oTrapeziumParameters.Rectangle.Bottom));
-                    m_oShapePath.Add(new Point(oTrapeziumParameters.Rectangle.Left + (int)d, oTrapeziumParameters.Rectangle.Bottom));
+                    m_oShapePath.Add(new Point(oTrapeziumParameters.Rectangle.Right - (int)inset, oTrapeziumParameters.Rectangle.Bottom));
+                    m_oShapePath.Add(new Point(oTrapeziumParameters.Rectangle.Left + (int)inset, oTrapeziumParameters.Rectangle.Bottom));
                     m_oShapePath.Add(new Point(oTrapeziumParameters.Rectangle.Left, oTrapeziumParameters.Rectangle.Top));
                 }
                 else
                 {
                     m_oShapePath.Add(new Point(oTrapeziumParameters.Rectangle.Left, oTrapeziumParameters.Rectangle.Bottom));
                     m_oShapePath.Add(new Point(oTrapeziumParameters.Rectangle.Right, oTrapeziumParameters.Rectangle.Bottom));
-                    m_oShapePath.Add(new Point(oTrapeziumParameters.Rectangle.Right - (int)d, oTrapeziumParameters.Rectangle.Top));
-                    m_oShapePath.Add(new Point(oTrapeziumParameters.Rectangle.Left + (int)d, oTrapeziumParameters.Rectangle.Top));
+                    m_oShapePath.Add(new Point(oTrapeziumParameters.Rectangle.Right - (int)inset, oTrapeziumParameters.Rectangle.Top));
+                    m_oShapePath.Add(new Point(oTrapeziumParameters.Rectangle.Left + (int)inset, oTrapeziumParameters.Rectangle.Top));
                     m_oShapePath.Add(new Point(oTrapeziumParameters.Rectangle.Left, oTrapeziumParameters.Rectangle.Bottom));
                 }   
             }
