@@ -10,16 +10,16 @@ internal class SingleCategoryRenderer:ChartRenderer{
 		// The category title is written into the shared category label settings before rendering.
 		// The value left behind is the title of the last area prepared.
 		m_oChart.CategoryList.Label.SetValueInternal(ResourceStrings.jc, m_oCategory.Title, false);
-		RotatedText renderer = new RotatedText(m_oChart.CategoryList.Label, new Size(m_Size.Width, 0));
+		RotatedText titleText = new RotatedText(m_oChart.CategoryList.Label, new Size(m_Size.Width, 0));
 		// For PieStacked the strip is measured but not drawn, so its height is still reserved
 		// above the graph area.
 		if (m_oLayer.ChartType != Cylarel.Chart.CF.Layout.ChartType.PieStacked)
 		{
-			AppendChild(renderer);
-			renderer.Draw(new Point(0, 0));
+			AppendChild(titleText);
+			titleText.Draw(new Point(0, 0));
 		}
 		// The graph area is whatever lies below the title strip. A strip taller than the area
 		// gives a negative height.
-		m_oGraphArea = new Rectangle(0, renderer.Size.Height, m_Size.Width, m_Size.Height - renderer.Size.Height);
+		m_oGraphArea = new Rectangle(0, titleText.Size.Height, m_Size.Width, m_Size.Height - titleText.Size.Height);
 	}
 }
