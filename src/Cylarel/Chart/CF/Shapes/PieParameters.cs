@@ -5,7 +5,7 @@ using Cylarel.Chart.CF.Layout;
 namespace Cylarel.Chart.CF.Shapes
 {
     /// <summary>
-    /// Provides pie charts pie specified required parameters.
+    /// Holds the centre, radii and start and end angles of a pie slice.
     /// </summary>
     internal class PieParameters : ShapeParameters
     {

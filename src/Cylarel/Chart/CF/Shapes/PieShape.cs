@@ -14,7 +14,7 @@ namespace Cylarel.Chart.CF.Shapes
     {
         #region Constructor
         /// <summary>
-        /// Constructs a new instance of the ar for pie chart
+        /// Constructs a new instance of the arc for pie chart
         /// </summary>
         /// <param name="aoShapeParameters">Parameters of the shape</param>
         public PieShape(PieParameters aoShapeParameters)
@@ -25,7 +25,7 @@ namespace Cylarel.Chart.CF.Shapes
         #endregion
 
         /// <summary>
-        /// Standard overridden method of feeling shape path
+        /// Standard overridden method of filling the shape path
         /// </summary>
         protected override void PrepareShape()
         {

@@ -34,103 +34,103 @@ namespace Cylarel.Chart.CF.Shapes
 					// The outline runs clockwise from the top-left: top edge, then the top-right,
 					// bottom-right, bottom-left and top-left corners. Each indexer point holds a
 					// corner's X and Y radii.
-					List<Point> aoPoints = new List<Point>();
+					List<Point> oPoints = new List<Point>();
 
-					Point p1 = oParams[0];
-					Point p2 = oParams[1];
-					Point p3 = oParams[2];
-					Point p4 = oParams[3];
+					Point oLeftTopRadii = oParams[RectangleParameters.LEFT_TOP];
+					Point oRightTopRadii = oParams[RectangleParameters.RIGHT_TOP];
+					Point oRightBottomRadii = oParams[RectangleParameters.RIGHT_BOTTOM];
+					Point oLeftBottomRadii = oParams[RectangleParameters.LEFT_BOTTOM];
 
-					aoPoints.Add(new Point(oPoint.X + p1.X, oPoint.Y));
-					aoPoints.Add(new Point(oPoint.X + oParams.Rectangle.Width - p2.X, oPoint.Y));
+					oPoints.Add(new Point(oPoint.X + oLeftTopRadii.X, oPoint.Y));
+					oPoints.Add(new Point(oPoint.X + oParams.Rectangle.Width - oRightTopRadii.X, oPoint.Y));
 
 					// A corner is rounded only when both of its radii are positive. Otherwise the
 					// sharp corner point is used.
-					if (p2.X > 0 && p2.Y > 0)
+					if (oRightTopRadii.X > 0 && oRightTopRadii.Y > 0)
 					{
                         // The arc centre is inset from the corner by that corner's radii.
-                        Point tpn = new Point(oPoint.X + oParams.Rectangle.Width - p2.X, oPoint.Y + p2.Y);
-						List<Point> TempPoints = GetEllipseArc(tpn, p2, 270, 90, 10);
-						foreach (Point p in TempPoints)
+                        Point oArcCenter = new Point(oPoint.X + oParams.Rectangle.Width - oRightTopRadii.X, oPoint.Y + oRightTopRadii.Y);
+						List<Point> oArc = GetEllipseArc(oArcCenter, oRightTopRadii, 270, 90, 10);
+						foreach (Point p in oArc)
                         {
-							aoPoints.Add(p);
+							oPoints.Add(p);
 						}
-						TempPoints.Clear();
+						oArc.Clear();
 					}
 					else
 					{
-						aoPoints.Add(new Point(oPoint.X + oParams.Rectangle.Width, oPoint.Y));
+						oPoints.Add(new Point(oPoint.X + oParams.Rectangle.Width, oPoint.Y));
 					}
 
-					aoPoints.Add(new Point(oPoint.X + oParams.Rectangle.Width, oPoint.Y + p2.Y));
+					oPoints.Add(new Point(oPoint.X + oParams.Rectangle.Width, oPoint.Y + oRightTopRadii.Y));
 
-					aoPoints.Add(new Point(oPoint.X + oParams.Rectangle.Width, oPoint.Y + oParams.Rectangle.Height - p3.Y));
+					oPoints.Add(new Point(oPoint.X + oParams.Rectangle.Width, oPoint.Y + oParams.Rectangle.Height - oRightBottomRadii.Y));
 
-					if (p3.X > 0 && p3.Y > 0)
+					if (oRightBottomRadii.X > 0 && oRightBottomRadii.Y > 0)
 					{
-                        Point tpn = new Point(oPoint.X + oParams.Rectangle.Width - p3.X, oPoint.Y + oParams.Rectangle.Height - p3.Y);
-						List<Point> TempPoints = GetEllipseArc(tpn, p3, 0, 90, 10);
-						foreach (Point p in TempPoints)
+                        Point oArcCenter = new Point(oPoint.X + oParams.Rectangle.Width - oRightBottomRadii.X, oPoint.Y + oParams.Rectangle.Height - oRightBottomRadii.Y);
+						List<Point> oArc = GetEllipseArc(oArcCenter, oRightBottomRadii, 0, 90, 10);
+						foreach (Point p in oArc)
                         {
-							aoPoints.Add(p);
+							oPoints.Add(p);
 						}
-						TempPoints.Clear();
+						oArc.Clear();
 					}
 					else
 					{
-						aoPoints.Add(new Point(oPoint.X + oParams.Rectangle.Width, oPoint.Y + oParams.Rectangle.Height));
+						oPoints.Add(new Point(oPoint.X + oParams.Rectangle.Width, oPoint.Y + oParams.Rectangle.Height));
 					}
 
-					aoPoints.Add(new Point(oPoint.X + oParams.Rectangle.Width - p3.X, oPoint.Y + oParams.Rectangle.Height));
+					oPoints.Add(new Point(oPoint.X + oParams.Rectangle.Width - oRightBottomRadii.X, oPoint.Y + oParams.Rectangle.Height));
 
-					aoPoints.Add(new Point(oPoint.X + p4.X, oPoint.Y + oParams.Rectangle.Height));
+					oPoints.Add(new Point(oPoint.X + oLeftBottomRadii.X, oPoint.Y + oParams.Rectangle.Height));
 
-					if (p4.X > 0 && p4.Y > 0)
+					if (oLeftBottomRadii.X > 0 && oLeftBottomRadii.Y > 0)
 					{
-						Point tpn = new Point(oPoint.X + p4.X, oPoint.Y + oParams.Rectangle.Height - p4.Y);
-						List<Point> TempPoints = GetEllipseArc(tpn, p4, 90, 90, 10);
-						foreach (Point p in TempPoints)
+						Point oArcCenter = new Point(oPoint.X + oLeftBottomRadii.X, oPoint.Y + oParams.Rectangle.Height - oLeftBottomRadii.Y);
+						List<Point> oArc = GetEllipseArc(oArcCenter, oLeftBottomRadii, 90, 90, 10);
+						foreach (Point p in oArc)
 						{
-							aoPoints.Add(p);
+							oPoints.Add(p);
 						}
-						TempPoints.Clear();
+						oArc.Clear();
 					}
 					else
 					{
-						aoPoints.Add(new Point(oPoint.X, oPoint.Y + oParams.Rectangle.Height));
+						oPoints.Add(new Point(oPoint.X, oPoint.Y + oParams.Rectangle.Height));
 					}
 
-					aoPoints.Add(new Point(oPoint.X, oPoint.Y + oParams.Rectangle.Height - p4.Y));
+					oPoints.Add(new Point(oPoint.X, oPoint.Y + oParams.Rectangle.Height - oLeftBottomRadii.Y));
 
-					aoPoints.Add(new Point(oPoint.X, oPoint.Y + p1.Y));
+					oPoints.Add(new Point(oPoint.X, oPoint.Y + oLeftTopRadii.Y));
 
-					if (p1.X > 0 && p1.Y > 0)
+					if (oLeftTopRadii.X > 0 && oLeftTopRadii.Y > 0)
 					{
-                        Point tempPoint = new Point(oPoint.X + p1.X, oPoint.Y + p1.Y);
-						List<Point> TempPoints = GetEllipseArc(tempPoint, p1, 180, 90, 10);
-						foreach (Point p in TempPoints)
+                        Point oArcCenter = new Point(oPoint.X + oLeftTopRadii.X, oPoint.Y + oLeftTopRadii.Y);
+						List<Point> oArc = GetEllipseArc(oArcCenter, oLeftTopRadii, 180, 90, 10);
+						foreach (Point p in oArc)
 						{
-							aoPoints.Add(p);
+							oPoints.Add(p);
 						}
-						TempPoints.Clear();
+						oArc.Clear();
 					}
 					else
 					{
-						aoPoints.Add(new Point(oPoint.X, oPoint.Y));
+						oPoints.Add(new Point(oPoint.X, oPoint.Y));
 					}
 
 					// The points are built in shape coordinates and shifted into the region only
 					// once, just before drawing.
-					Point[] points = aoChartRegion.ShiftPoints(aoPoints.ToArray());
+					Point[] oPath = aoChartRegion.ShiftPoints(oPoints.ToArray());
 					// A transparent fill colour skips filling. A border is drawn only when it is
 					// visible and has a positive width.
 					if (aoFill.Color != Color.Transparent)
 					{
-						aoChartRegion.Graphics.FillPolygon(oBrush, points);
+						aoChartRegion.Graphics.FillPolygon(oBrush, oPath);
 					}
 					if (aoFill.BorderColor != Color.Transparent  && aoFill.BorderWidth > 0)
 					{
-						aoChartRegion.Graphics.DrawPolygon(oPen, points);
+						aoChartRegion.Graphics.DrawPolygon(oPen, oPath);
 					}
 				}
 				else

@@ -12,7 +12,7 @@ namespace Cylarel.Chart.CF.Shapes
         /// Maximum rectangle for rhomb shape
         /// </summary>
 #pragma warning disable IDE1006 // Naming rule violation
-        private System.Drawing.Rectangle m_oRhomb;
+        private System.Drawing.Rectangle m_oRectangle;
 #pragma warning restore IDE1006
         #endregion
         #region Constructor
@@ -25,7 +25,7 @@ namespace Cylarel.Chart.CF.Shapes
         {
             // The rectangle is kept as given; the diamond's corners are taken from it when it is
             // drawn.
-            m_oRhomb = aoRectangle;
+            m_oRectangle = aoRectangle;
         }
         #endregion
         /// <summary>
@@ -35,7 +35,7 @@ namespace Cylarel.Chart.CF.Shapes
         {
             get
             {
-                return m_oRhomb;
+                return m_oRectangle;
             }
         }
 

@@ -5,7 +5,7 @@ using System.Drawing;
 namespace Cylarel.Chart.CF.Shapes
 {
 	/// <summary>
-	/// RhombShape class
+	/// Draws a rhomb whose vertices are the edge midpoints of its rectangle.
 	/// </summary>
 	internal class RhombShape : PathShape
 	{
@@ -17,20 +17,20 @@ namespace Cylarel.Chart.CF.Shapes
 		/// </summary>
 		protected override void PrepareShape()
 		{
-			RhombParameters rp = m_oShapeParameters as RhombParameters;
-			if(rp != null)
+			RhombParameters oParams = m_oShapeParameters as RhombParameters;
+			if(oParams != null)
 			{
-				Point[] points = new Point[4];
+				Point[] oPath = new Point[4];
 
-				Rectangle rc = rp.Rectangle;
-				int dx = rc.Left + (int)Math.Round((double)(rc.Right - rc.Left) / 2.0);
-				int dy = rc.Top + (int)Math.Round((double)(rc.Bottom - rc.Top) / 2.0);
-				points[0] = new Point(dx, rc.Top);
-				points[1] = new Point(rc.Right, dy);
-				points[2] = new Point(dx, rc.Bottom);
-				points[3] = new Point(rc.Left, dy);
+				Rectangle oRectangle = oParams.Rectangle;
+				int iCenterX = oRectangle.Left + (int)Math.Round((oRectangle.Right - oRectangle.Left) / 2.0);
+				int iCenterY = oRectangle.Top + (int)Math.Round((oRectangle.Bottom - oRectangle.Top) / 2.0);
+				oPath[0] = new Point(iCenterX, oRectangle.Top);
+				oPath[1] = new Point(oRectangle.Right, iCenterY);
+				oPath[2] = new Point(iCenterX, oRectangle.Bottom);
+				oPath[3] = new Point(oRectangle.Left, iCenterY);
 
-				m_oShapePath.AddRange(points);
+				m_oShapePath.AddRange(oPath);
 			}
 		}
 	}

@@ -22,7 +22,7 @@ namespace Cylarel.Chart.CF.Shapes
 
 	class TriangleParameters : ShapeParameters
 	{
-		private Rectangle m_oTriangle;
+		private Rectangle m_oRectangle;
 		private ShapeOrientation m_oOrientation;
 
 		/// <summary>
@@ -31,7 +31,7 @@ namespace Cylarel.Chart.CF.Shapes
 		public TriangleParameters(Rectangle aoRectangle)
 			: base(ShapeType.Triangle)
 		{
-			m_oTriangle = aoRectangle;
+			m_oRectangle = aoRectangle;
 		}
 
 		public TriangleParameters(Rectangle aoRectangle,
@@ -41,7 +41,7 @@ namespace Cylarel.Chart.CF.Shapes
 			m_oOrientation = aoShapeOrientation;
 		}
 
-		public Rectangle Rectangle { get { return m_oTriangle; } }
+		public Rectangle Rectangle { get { return m_oRectangle; } }
 		public ShapeOrientation Orientation { get { return m_oOrientation; } }
 
 		public override void Adjust(Layout.Fill aoFill) { }

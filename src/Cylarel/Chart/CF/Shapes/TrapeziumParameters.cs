@@ -9,7 +9,7 @@ namespace Cylarel.Chart.CF.Shapes
 	/// </summary>
 	class TrapeziumParameters : ShapeParameters
 	{
-		private Rectangle m_Rectangle;
+		private Rectangle m_oRectangle;
 		private double m_dLowSide;
 		private bool m_bReverse;
 		private bool m_bShowTrunk;
@@ -23,14 +23,14 @@ namespace Cylarel.Chart.CF.Shapes
 			Rectangle aoTrunkRect) :
 			base(ShapeType.Trapezium)
 		{
-			m_Rectangle = aoRectangle;
+			m_oRectangle = aoRectangle;
 			m_dLowSide = adLowSide;
 			m_bReverse = abReverse;
 			m_bShowTrunk = abShowTrunk;
 			m_oTrunkRect = aoTrunkRect;
 		}
 
-		public Rectangle Rectangle { get { return m_Rectangle; } }
+		public Rectangle Rectangle { get { return m_oRectangle; } }
 
 		public double LowSide { get { return m_dLowSide; } }
 

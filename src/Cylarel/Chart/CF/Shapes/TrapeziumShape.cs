@@ -36,49 +36,49 @@ namespace Cylarel.Chart.CF.Shapes
             TrapeziumParameters oParameters = m_oShapeParameters as TrapeziumParameters;
             if (oParameters != null)
             {
-                double fSide;
+                double dInset;
 
                 if (oParameters.ShowTrunk)
                 {
                     if (oParameters.Rectangle.Height > 0)
                     {
                         // Inset of each short end, e.g. width 100 and LowSide 40 give 30 per side.
-                        fSide = (oParameters.Rectangle.Width - oParameters.LowSide) / 2d;
+                        dInset = (oParameters.Rectangle.Width - oParameters.LowSide) / 2d;
 
                         if (oParameters.Reverse)
                         {
                             m_oShapePath.Add(new Point(oParameters.Rectangle.Left, oParameters.Rectangle.Top));
                             m_oShapePath.Add(new Point(oParameters.Rectangle.Right, oParameters.Rectangle.Top));
-                            m_oShapePath.Add(new Point(oParameters.Rectangle.Right - (int)fSide, oParameters.Rectangle.Bottom));
+                            m_oShapePath.Add(new Point(oParameters.Rectangle.Right - (int)dInset, oParameters.Rectangle.Bottom));
                             // The trunk's bottom edge is inserted between the narrow corners, so
                             // TrunkRect is expected to sit within that narrow edge.
                             m_oShapePath.Add(new Point(oParameters.TrunkRect.Right, oParameters.TrunkRect.Bottom));
                             m_oShapePath.Add(new Point(oParameters.TrunkRect.Left, oParameters.TrunkRect.Bottom));
-                            m_oShapePath.Add(new Point(oParameters.Rectangle.Left + (int)fSide, oParameters.Rectangle.Bottom));
+                            m_oShapePath.Add(new Point(oParameters.Rectangle.Left + (int)dInset, oParameters.Rectangle.Bottom));
                             m_oShapePath.Add(new Point(oParameters.Rectangle.Left, oParameters.Rectangle.Top));
                         }
                         else
                         {
                             m_oShapePath.Add(new Point(oParameters.Rectangle.Left, oParameters.Rectangle.Bottom));
                             m_oShapePath.Add(new Point(oParameters.Rectangle.Right, oParameters.Rectangle.Bottom));
-                            m_oShapePath.Add(new Point(oParameters.Rectangle.Right - (int)fSide, oParameters.Rectangle.Top));
+                            m_oShapePath.Add(new Point(oParameters.Rectangle.Right - (int)dInset, oParameters.Rectangle.Top));
                             m_oShapePath.Add(new Point(oParameters.TrunkRect.Right, oParameters.TrunkRect.Top));
                             m_oShapePath.Add(new Point(oParameters.TrunkRect.Left, oParameters.TrunkRect.Top));
-                            m_oShapePath.Add(new Point(oParameters.Rectangle.Left + (int)fSide, oParameters.Rectangle.Top));
+                            m_oShapePath.Add(new Point(oParameters.Rectangle.Left + (int)dInset, oParameters.Rectangle.Top));
                             m_oShapePath.Add(new Point(oParameters.Rectangle.Left, oParameters.Rectangle.Bottom));
                         }
                     }
                 }
                 else
                 {
-                    fSide = (oParameters.Rectangle.Width - oParameters.LowSide) / 2d;
+                    dInset = (oParameters.Rectangle.Width - oParameters.LowSide) / 2d;
                     
                     if (oParameters.Reverse)
                     {
                         m_oShapePath.Add(new Point(oParameters.Rectangle.Left, oParameters.Rectangle.Top));
                         m_oShapePath.Add(new Point(oParameters.Rectangle.Right, oParameters.Rectangle.Top));
-                        m_oShapePath.Add(new Point(oParameters.Rectangle.Right - (int)fSide, oParameters.Rectangle.Bottom));
-                        m_oShapePath.Add(new Point(oParameters.Rectangle.Left + (int)fSide, oParameters.Rectangle.Bottom));
+                        m_oShapePath.Add(new Point(oParameters.Rectangle.Right - (int)dInset, oParameters.Rectangle.Bottom));
+                        m_oShapePath.Add(new Point(oParameters.Rectangle.Left + (int)dInset, oParameters.Rectangle.Bottom));
                         m_oShapePath.Add(new Point(oParameters.Rectangle.Left, oParameters.Rectangle.Top));
 
                     }
@@ -86,8 +86,8 @@ namespace Cylarel.Chart.CF.Shapes
                     {
                         m_oShapePath.Add(new Point(oParameters.Rectangle.Left, oParameters.Rectangle.Bottom));
                         m_oShapePath.Add(new Point(oParameters.Rectangle.Right, oParameters.Rectangle.Bottom));
-                        m_oShapePath.Add(new Point(oParameters.Rectangle.Right - (int)fSide, oParameters.Rectangle.Top));
-                        m_oShapePath.Add(new Point(oParameters.Rectangle.Left + (int)fSide, oParameters.Rectangle.Top));
+                        m_oShapePath.Add(new Point(oParameters.Rectangle.Right - (int)dInset, oParameters.Rectangle.Top));
+                        m_oShapePath.Add(new Point(oParameters.Rectangle.Left + (int)dInset, oParameters.Rectangle.Top));
                         m_oShapePath.Add(new Point(oParameters.Rectangle.Left, oParameters.Rectangle.Bottom));
                     }
                 }
