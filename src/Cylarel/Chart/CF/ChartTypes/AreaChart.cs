@@ -21,10 +21,10 @@ namespace Cylarel.Chart.CF.ChartTypes
         /// <param name="aoSize">Size of the element</param>
         /// <param name="aoLayer">Layer</param>
         /// <param name="aoCategoryAxis">Category Axis</param>
-        /// <param name="aoLineSttings">Line settings</param>
+        /// <param name="aoLineSettings">Line settings</param>
         public AreaChart(ChartSettings aoChart, Size aoSize, Layer aoLayer,
-               IAxisRegion aoCategoryAxis, Line aoLineSttings)
-            : base(aoChart, aoSize, aoLayer, aoCategoryAxis, aoLineSttings)
+               IAxisRegion aoCategoryAxis, Line aoLineSettings)
+            : base(aoChart, aoSize, aoLayer, aoCategoryAxis, aoLineSettings)
         {
         }
         #endregion
@@ -44,18 +44,18 @@ namespace Cylarel.Chart.CF.ChartTypes
                 {
                     Series loSeries = m_oLayer.SeriesList[i];
                     Pen loPen = new Pen(loSeries.Fill.Color, m_oLineSettings.Thickness);
-                    List<LineChartXSegment> aoSegments =
+                    List<LineChartXSegment> loSegments =
                       new List<LineChartXSegment>(m_oSegments[i].Values);
 
                     // Segments come from a keyed collection whose order is not relied on, so they
                     // are sorted by X to build the outline left to right.
-                    aoSegments.Sort(delegate(LineChartXSegment aoX, LineChartXSegment aoY)
+                    loSegments.Sort(delegate(LineChartXSegment aoX, LineChartXSegment aoY)
                     {
                         return aoX.X.CompareTo(aoY.X);
                     });
 
                     List<Point> loCurve = new List<Point>();
-                    foreach (LineChartXSegment loSeg in aoSegments)
+                    foreach (LineChartXSegment loSeg in loSegments)
                     {
                         switch (loSeg.Status)
                         {
@@ -94,15 +94,15 @@ namespace Cylarel.Chart.CF.ChartTypes
                 for (int i = 0; i < m_oLayer.SeriesList.Count; i++)
                 {
                     Series loSeries = m_oLayer.SeriesList[i];
-                    List<LineChartXSegment> aoSegments =
+                    List<LineChartXSegment> loSegments =
                       new List<LineChartXSegment>(m_oSegments[i].Values);
 
-                    aoSegments.Sort(delegate(LineChartXSegment aoX, LineChartXSegment aoY)
+                    loSegments.Sort(delegate(LineChartXSegment aoX, LineChartXSegment aoY)
                     {
                         return aoX.X.CompareTo(aoY.X);
                     });
 
-                    foreach (LineChartXSegment loSeg in aoSegments)
+                    foreach (LineChartXSegment loSeg in loSegments)
                     {
                         loSeg.ShowDataPointsAndLabels(m_oLineSettings.ShowDataPoints, liRadius, m_Size);
                     }
@@ -113,10 +113,9 @@ namespace Cylarel.Chart.CF.ChartTypes
         private void DrawLines(Pen aoPen, List<Point> aoCurve, int aiSeries)
         {
             Series loSeries = m_oLayer.SeriesList[aiSeries];
-            int loCount = aoCurve.Count;
             // Walks the top curve backwards and appends the matching base points, so the polygon
             // goes along the top and then back along the bottom without crossing itself.
-            for (int i = loCount - 1; i >= 0; i--)
+            for (int i = aoCurve.Count - 1; i >= 0; i--)
             {
                 Point loPoint = aoCurve[i];
                 LinePoint loBasePoint = GetBasePoint(m_oSegments, aiSeries, loPoint.X, true);

@@ -159,15 +159,15 @@ namespace Cylarel.Chart.CF.ChartTypes
                     for (int curLine = 0; curLine < m_oLayer.SeriesList.Count; curLine += 2)
                     {
                         Layout.Series loSeries = m_oLayer.SeriesList[curLine];
-                        double XValue = m_oLayer.Data[loCategory.Index, loSeries.Index];
+                        double curXValue = m_oLayer.Data[loCategory.Index, loSeries.Index];
                         loSeries = m_oLayer.SeriesList[curLine + 1];
                         double curValue = m_oLayer[loCategory, loSeries];
-                        if (!Double.IsNaN(XValue) && !Double.IsNaN(curValue))
+                        if (!Double.IsNaN(curXValue) && !Double.IsNaN(curValue))
                         {
                             // Both values of a pair must be present, otherwise the point stays
                             // null and the line breaks there.
                             float lfYPos1 = (float)(aoSize.Height - (curValue - m_oLayer.LowScale) * aoSize.Height / m_oLayer.Scale);
-                            float lfXPos = (float)((XValue - m_oLayer.LowXScale) * aoSize.Width / m_oLayer.XScale);
+                            float lfXPos = (float)((curXValue - m_oLayer.LowXScale) * aoSize.Width / m_oLayer.XScale);
                             laoPointPlacement[curCategory, curLine / 2] = new Point((int)lfXPos, (int)lfYPos1);
                         }
                         else
@@ -231,7 +231,7 @@ namespace Cylarel.Chart.CF.ChartTypes
         }
 
         void DrawColumn(Layout.Category aoCategory, Layout.Series aoSeries,
-            double afSeriesTop, double aiSeriesCounter, Point aoBarLocation, Size aoBarSize)
+            double afSeriesTop, double afSeriesIndex, Point aoBarLocation, Size aoBarSize)
         {
             double curValue = m_oLayer[aoCategory, aoSeries];
 
@@ -248,7 +248,7 @@ namespace Cylarel.Chart.CF.ChartTypes
                 aoBarLocation.X = (int)(curValue < 0 ?
                     -m_oLayer.LowScale * m_Size.Width / m_oLayer.Scale - aoBarSize.Width :
                     -m_oLayer.LowScale * m_Size.Width / m_oLayer.Scale);
-                aoBarLocation.Y = (int)(aiSeriesCounter * aoBarSize.Height + afSeriesTop + m_oChart.Element.Gap * aiSeriesCounter);
+                aoBarLocation.Y = (int)(afSeriesIndex * aoBarSize.Height + afSeriesTop + m_oChart.Element.Gap * afSeriesIndex);
 
                 // A value above CalcMax on an all-negative axis is off the chart, so only a
                 // zero-width speck is kept; with IsMinSet the value must also be above CalcMin.
@@ -313,10 +313,10 @@ namespace Cylarel.Chart.CF.ChartTypes
         protected Dictionary<int, LineChartXSegment>[] m_oSegments;
         protected Layout.StepLine m_oLineSettings;
 
-        public BaseLineChart(Layout.ChartSettings aoChart, Size aoSize, Regions.Layer aoLayer, Regions.IAxisRegion aoCategoryAxis, Layout.StepLine aoLineSttings)
+        public BaseLineChart(Layout.ChartSettings aoChart, Size aoSize, Regions.Layer aoLayer, Regions.IAxisRegion aoCategoryAxis, Layout.StepLine aoLineSettings)
             : base(aoChart, aoSize, aoLayer, aoCategoryAxis)
         {
-            m_oLineSettings = aoLineSttings;
+            m_oLineSettings = aoLineSettings;
             // Segments are built in the constructor, so the layer and the category axis must be
             // ready before the chart object is created.
             m_oSegments = PrepareLineSegments(aoSize);
@@ -335,7 +335,7 @@ namespace Cylarel.Chart.CF.ChartTypes
         /// and does not cover the neighbouring stack. Points on or below the bottom edge are
         /// raised.
         /// </summary>
-        protected Point DecreaseY(Point aoPoint, double aiSign, int aiSeries, int aiLineWidth)
+        protected Point DecreaseY(Point aoPoint, double adSign, int aiSeries, int aiLineWidth)
         {
             if (aoPoint.Y >= m_Size.Height)
             {
@@ -345,10 +345,10 @@ namespace Cylarel.Chart.CF.ChartTypes
             else
             {
             	// For stacked charts the gap and the half line width are applied in the direction
-            	// of aiSign. The top series is only moved when aiSign is 1.
-            	if (m_oLayer.ChartTypeProperties.IsStackedChart && (aiSeries < m_oLayer.SeriesList.Count - 1 || aiSign == 1))
+            	// of adSign. The top series is only moved when adSign is 1.
+            	if (m_oLayer.ChartTypeProperties.IsStackedChart && (aiSeries < m_oLayer.SeriesList.Count - 1 || adSign == 1))
                 {
-                    aoPoint.Y -= (int)(aiSign * (m_oChart.Element.Gap / 2.0 + aiLineWidth / 2.0));
+                    aoPoint.Y -= (int)(adSign * (m_oChart.Element.Gap / 2.0 + aiLineWidth / 2.0));
                 }
                 else
                 {
@@ -364,35 +364,34 @@ namespace Cylarel.Chart.CF.ChartTypes
         /// that has a segment at this x. If there is none, the zero-line point is used, but only
         /// when lbGetZeroPoint is set.
         /// </summary>
-        protected LinePoint GetBasePoint(Dictionary<int, LineChartXSegment>[] ldctSegments, int aiSeries, int liXCoord, bool lbGetZeroPoint)
+        protected LinePoint GetBasePoint(Dictionary<int, LineChartXSegment>[] adctSegments, int aiSeries, int aiXCoord, bool abGetZeroPoint)
         {
             LinePoint loBasePoint = null;
-            // aiSeries != 0 becaouse we need upper bound of the stack.
+            // aiSeries != 0 because we need upper bound of the stack.
             if (m_oLayer.ChartTypeProperties.IsStackedChart && aiSeries > 0)
             {
                 for (int curLine = aiSeries - 1; curLine >= 0; curLine--)
                 {
                     
-                    if (ldctSegments[curLine].ContainsKey(liXCoord))
+                    if (adctSegments[curLine].ContainsKey(aiXCoord))
                     {
-                        LineChartXSegment loXSegTmp = ldctSegments[curLine][liXCoord];
-                        loBasePoint = loXSegTmp.HighPoint;
+                        loBasePoint = adctSegments[curLine][aiXCoord].HighPoint;
                         break;
                     }
                 }
                 if (loBasePoint == null)
                 {
-                    if (lbGetZeroPoint)
+                    if (abGetZeroPoint)
                     {
-                        // This indexer throws if the zero row has no entry at liXCoord; in the
+                        // This indexer throws if the zero row has no entry at aiXCoord; in the
                         // non-stacked branch below the key is checked first.
-                        loBasePoint = ldctSegments[m_oLayer.SeriesList.Count][liXCoord].HighPoint;
+                        loBasePoint = adctSegments[m_oLayer.SeriesList.Count][aiXCoord].HighPoint;
                     }
                 }
             }
-            else if (lbGetZeroPoint && ldctSegments[m_oLayer.SeriesList.Count].ContainsKey(liXCoord))
+            else if (abGetZeroPoint && adctSegments[m_oLayer.SeriesList.Count].ContainsKey(aiXCoord))
             {
-                loBasePoint = ldctSegments[m_oLayer.SeriesList.Count][liXCoord].HighPoint;
+                loBasePoint = adctSegments[m_oLayer.SeriesList.Count][aiXCoord].HighPoint;
             }
             return loBasePoint;
         }
@@ -416,19 +415,19 @@ namespace Cylarel.Chart.CF.ChartTypes
                         int liXCoord = (int)Math.Round(curXStart);
                         // The default base is the bottom edge; for stacked series it is replaced
                         // by the y of the series below.
-                        double loStackedYCoord = m_Size.Height;
+                        double ldStackedYCoord = m_Size.Height;
                         if (m_oLayer.ChartTypeProperties.IsStackedChart && curLine > 0)
                         {
                             LinePoint loBasePoint = GetBasePoint(ldctSegments, curLine, liXCoord, false);
                             if (loBasePoint != null)
                             {
-                                loStackedYCoord = loBasePoint.Point.Value.Y;
+                                ldStackedYCoord = loBasePoint.Point.Value.Y;
                             }
                         }
 
                         LinePoint loPoint = new LinePoint(
                                     liXCoord,
-                                    (float)loStackedYCoord,
+                                    (float)ldStackedYCoord,
                                     loCategory,
                                     loSeries,
                                     m_oLayer,
@@ -507,11 +506,11 @@ namespace Cylarel.Chart.CF.ChartTypes
                         // The rounding is applied to the X value before the scaling, so x
                         // positions snap to whole X units.
                         int liXValue = (int)(Math.Round(m_oLayer.Data[loCategory.Index, loSeries1.Index] - m_oChart.ChartSpecific.ScatterXY.CalcMin) * lfXPos);
-                        double loYCoord = m_Size.Height;
+                        double ldYCoord = m_Size.Height;
 
                         LinePoint loPoint = new LinePoint(
                                     liXValue,
-                                    (float)loYCoord,
+                                    (float)ldYCoord,
                                     loCategory,
                                     loSeries,
                                     m_oLayer,
@@ -546,8 +545,8 @@ namespace Cylarel.Chart.CF.ChartTypes
     /// </summary>
     internal class RangeAreaChart : BaseLineChart
     {
-        public RangeAreaChart(Layout.ChartSettings aoChart, Size aoSize, Regions.Layer aoLayer, Regions.IAxisRegion aoCategoryAxis, Layout.Line aoLineSttings)
-            : base(aoChart, aoSize, aoLayer, aoCategoryAxis, aoLineSttings)
+        public RangeAreaChart(Layout.ChartSettings aoChart, Size aoSize, Regions.Layer aoLayer, Regions.IAxisRegion aoCategoryAxis, Layout.Line aoLineSettings)
+            : base(aoChart, aoSize, aoLayer, aoCategoryAxis, aoLineSettings)
         {
         }
 
@@ -557,7 +556,7 @@ namespace Cylarel.Chart.CF.ChartTypes
             // A single category cannot make an area, so only markers and labels are drawn.
             if (m_oLayer.CategoryList.Count > 1)
             {
-                // Go throug all of the area data to fill them.
+                // Go through all of the area data to fill them.
                 for (int i = 0; i < m_oLayer.SeriesList.Count; i += 2)
                 {
                     Layout.Series loSeriesMin = m_oLayer.SeriesList[i];
@@ -658,9 +657,7 @@ namespace Cylarel.Chart.CF.ChartTypes
         {
             Layout.Series loSeries = m_oLayer.SeriesList[aiSeries];
 
-            int len = aoCurve.Count;
-
-            for (int i = len - 1; i > -1; i--)
+            for (int i = aoCurve.Count - 1; i > -1; i--)
             {
                 aoCurve.Add(aoCurveTo[i]);
             }
@@ -684,8 +681,8 @@ namespace Cylarel.Chart.CF.ChartTypes
     /// </summary>
     internal class LineChart : BaseLineChart
     {
-        public LineChart(Layout.ChartSettings aoChart, Size aoSize, Regions.Layer aoLayer, Regions.IAxisRegion aoCategoryAxis, Layout.Line aoLineSttings)
-            : base(aoChart, aoSize, aoLayer, aoCategoryAxis, aoLineSttings)
+        public LineChart(Layout.ChartSettings aoChart, Size aoSize, Regions.Layer aoLayer, Regions.IAxisRegion aoCategoryAxis, Layout.Line aoLineSettings)
+            : base(aoChart, aoSize, aoLayer, aoCategoryAxis, aoLineSettings)
         {
         }
 
@@ -698,7 +695,7 @@ namespace Cylarel.Chart.CF.ChartTypes
                 for (int i = 0; i < m_oLayer.SeriesList.Count; i++)
                 {
                     Layout.Series loSeries = m_oLayer.SeriesList[i];
-                    Pen pen = new Pen(loSeries.Fill.Color, m_oLineSettings.Thickness);
+                    Pen loPen = new Pen(loSeries.Fill.Color, m_oLineSettings.Thickness);
                     List<LineChartXSegment> loPointsList = new List<LineChartXSegment>(m_oSegments[i].Values);
                     loPointsList.Sort(delegate(LineChartXSegment aoX, LineChartXSegment aoY) { return aoX.X.CompareTo(aoY.X); });
                     List<Point> loPointCurve = new List<Point>();
@@ -713,17 +710,17 @@ namespace Cylarel.Chart.CF.ChartTypes
                             case SegmentStatus.BrakeAtStart:
                                 // The run collected so far is drawn before the break; a run of a
                                 // single point draws nothing.
-                                Point[] arr = ShiftPoints(loPointCurve.ToArray());
-                                if (arr.Length > 1)
-                                    Graphics.DrawLines(pen, arr);
+                                Point[] lapRun = ShiftPoints(loPointCurve.ToArray());
+                                if (lapRun.Length > 1)
+                                    Graphics.DrawLines(loPen, lapRun);
                                 loPointCurve.Clear();
                                 loXSeg.AddSegment(loPointCurve);
                                 break;
                             case SegmentStatus.BrakeAtEnd:
                                 loXSeg.AddSegment(loPointCurve);
-                                arr = ShiftPoints(loPointCurve.ToArray());
-                                if (arr.Length > 1)
-                                    Graphics.DrawLines(pen, arr);
+                                lapRun = ShiftPoints(loPointCurve.ToArray());
+                                if (lapRun.Length > 1)
+                                    Graphics.DrawLines(loPen, lapRun);
                                 loPointCurve.Clear();
                                 break;
                         }
@@ -734,10 +731,10 @@ namespace Cylarel.Chart.CF.ChartTypes
                     if (lapArray.Length > 1)
                     {
                         //Draw Lines!
-                        Graphics.DrawLines(pen, lapArray);
+                        Graphics.DrawLines(loPen, lapArray);
                     }
 
-                    pen.Dispose();
+                    loPen.Dispose();
                 }
             }
 

@@ -47,11 +47,9 @@ namespace Cylarel.Chart.CF.ChartTypes
             {
                 m_bIsReady = true;
 
-                _ = this.m_oLayer.ChartTypeProperties;
-
                 FinancialBar oBar = m_oChart.ChartSpecific.FinancialBar;
 
-                Pen oPen = new Pen(oBar.Color, (float)oBar.Thickness);
+                Pen oPen = new Pen(oBar.Color, oBar.Thickness);
 
                 double fBarMaxWidth = m_oCategoryAxis.TickLength;
 
@@ -60,7 +58,7 @@ namespace Cylarel.Chart.CF.ChartTypes
                     Series oSeries = this.m_oLayer.SeriesList[j];
 
                     // Reset for every set, so all sets share the same category slots.
-                    double fCenter = (double)fBarMaxWidth * 0.5;
+                    double fCenter = fBarMaxWidth * 0.5;
 
                     for (int i = 0; i < this.m_oLayer.CategoryList.Count; i++)
                     {

@@ -46,11 +46,9 @@ namespace Cylarel.Chart.CF.ChartTypes
             {
                 m_bIsReady = true;
 
-                _ = this.m_oLayer.ChartTypeProperties;
-
                 JapaneseCandlestick oCandlestick = m_oChart.ChartSpecific.JapaneseCandlestick;
 
-                Pen oShadowPen = new Pen(oCandlestick.ShadowColor, (float)oCandlestick.ShadowThickness);
+                Pen oShadowPen = new Pen(oCandlestick.ShadowColor, oCandlestick.ShadowThickness);
 
                 double fBarMaxWidth = m_oCategoryAxis.TickLength;
                 double fBarWidth = fBarMaxWidth * m_oChart.ChartSpecific.Column.MaxWidth;
@@ -61,7 +59,7 @@ namespace Cylarel.Chart.CF.ChartTypes
 
                     // Reset for every set, so all sets are drawn in the same category slots, on
                     // top of each other.
-                    double fCenter = (double)fBarMaxWidth * 0.5;
+                    double fCenter = fBarMaxWidth * 0.5;
 
                     for (int i = 0; i < this.m_oLayer.CategoryList.Count; i++)
                     {

@@ -30,8 +30,8 @@ namespace Cylarel.Chart.CF.ChartTypes
     {
         private Int32            m_iXCoord;
         LinePoint                m_oIn, m_oHigh, m_oLow, m_oOut;
-        ChartSettings            m_Chart;
-        Layer                    m_Layer;
+        ChartSettings            m_oChart;
+        Layer                    m_oLayer;
         /// <summary>
         /// Stays true until a second point is inserted. After that one point may still fill several
         /// slots.
@@ -44,8 +44,8 @@ namespace Cylarel.Chart.CF.ChartTypes
         public LineChartXSegment(Int32 aiXCoord, ChartSettings aoChart, Layer aoLayer, ChartBase aoChartClass, Cylarel.Chart.CF.Layout.StepLine aoLineSettings) {
 
             m_iXCoord       = aiXCoord;
-            m_Chart         = aoChart;
-            m_Layer         = aoLayer;
+            m_oChart        = aoChart;
+            m_oLayer        = aoLayer;
             m_oChartClass   = aoChartClass;
             m_oLineSettings = aoLineSettings;
         }
@@ -146,10 +146,10 @@ namespace Cylarel.Chart.CF.ChartTypes
                 // Points carrying an Original category are looked up in the chart data by their
                 // original keys; all others are looked up in the layer data.
                 if (aoLinePoint.Category.Original != null) {
-                    oDataPoint  = m_Chart.Data[aoLinePoint.Category.Original, aoLinePoint.Series.Original];
+                    oDataPoint  = m_oChart.Data[aoLinePoint.Category.Original, aoLinePoint.Series.Original];
                 }
                 else {
-                    oDataPoint  = m_Layer.Data[aoLinePoint.Category, aoLinePoint.Series];
+                    oDataPoint  = m_oLayer.Data[aoLinePoint.Category, aoLinePoint.Series];
                 }
                 Point            oPoint      = aoLinePoint.Point.Value;
                 //Filled Region
@@ -165,10 +165,10 @@ namespace Cylarel.Chart.CF.ChartTypes
                 }
 
                 //Element
-                if (!m_Chart.Element.ShowValues || !oDataPoint.ShowLabel) {
+                if (!m_oChart.Element.ShowValues || !oDataPoint.ShowLabel) {
                     return;
                 }
-                TextRegion       oElement = m_Layer.CreateElementLabel(aoLinePoint.Category, aoLinePoint.Series);
+                TextRegion       oElement = m_oLayer.CreateElementLabel(aoLinePoint.Category, aoLinePoint.Series);
                 m_oChartClass.AppendChild(oElement);
                 oElement.Size = oElement.TextSize;
                 if (oElement != null){

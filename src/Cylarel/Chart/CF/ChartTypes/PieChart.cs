@@ -43,22 +43,22 @@ namespace Cylarel.Chart.CF.ChartTypes
 
 				// calculate angles
 				IndexedValue[] aoValues = new IndexedValue[m_oLayer.SeriesList.Count];
-				int aiValueCount = 0;
+				int liValueCount = 0;
 				for( int i=0; i < m_oLayer.SeriesList.Count; i ++ )
 				{
-					Series loSeries = (Series)m_oLayer.SeriesList[i];
-					double ldY = (double)m_oLayer.Data[ m_oCategory.Index, loSeries.Index];
+					Series loSeries = m_oLayer.SeriesList[i];
+					double ldY = m_oLayer.Data[ m_oCategory.Index, loSeries.Index];
 					if( !double.IsNaN( ldY ) && ldY != 0 )
 					{
-						aoValues[aiValueCount] = new IndexedValue( i, ldY );
-						aiValueCount ++;
+						aoValues[liValueCount] = new IndexedValue( i, ldY );
+						liValueCount ++;
 					}
 				}
 				// available angle
-				double ldAngle = 360 - ( m_oChart.Element.Gap > 0 && aiValueCount > 1 ? aiValueCount * m_oChart.Element.Gap : 0 );
+				double ldAngle = 360 - ( m_oChart.Element.Gap > 0 && liValueCount > 1 ? liValueCount * m_oChart.Element.Gap : 0 );
 
-				IndexedValue[] aoSortedValues = new IndexedValue[aiValueCount];
-				Array.Copy( aoValues, 0, aoSortedValues, 0, aiValueCount );
+				IndexedValue[] aoSortedValues = new IndexedValue[liValueCount];
+				Array.Copy( aoValues, 0, aoSortedValues, 0, liValueCount );
 				
 				// Ascending order lets the smallest slices be raised to the minimum angle first,
 				// with the later, larger slices sharing whatever angle is left.
@@ -69,26 +69,26 @@ namespace Cylarel.Chart.CF.ChartTypes
 				// The minimum angle is capped at an equal share per series so the raised slices
 				// cannot need more than the available angle, e.g. 340 over 4 series caps it at 85.
 				double ldAngleLimit = m_oChart.ChartSpecific.Pie.MinAngle > ldAngle/m_oLayer.SeriesList.Count ? ldAngle/m_oLayer.SeriesList.Count : m_oChart.ChartSpecific.Pie.MinAngle;
-				double[] aoAngleValues = new double[m_oLayer.SeriesList.Count];
+				double[] adAngleValues = new double[m_oLayer.SeriesList.Count];
 				double ldTotal = m_oCategory.Total;
 			
 				double ldTotalAngle = ldAngle;
-				for(int i=0;i< aiValueCount; i ++ )
+				for(int i=0;i< liValueCount; i ++ )
 				{
 					double ldValue = aoSortedValues[i].Value;
 					if( !double.IsNaN( ldValue ) && ldValue != 0 )
 					{
 						// Each slice gets its share of the angle and value still left, so angle
 						// taken by raised small slices is removed from the larger ones.
-						aoAngleValues[aoSortedValues[i].Index] = ldTotalAngle * Math.Abs(ldValue)/ldTotal;
-						if ( aoAngleValues[aoSortedValues[i].Index] < ldAngleLimit ) 
+						adAngleValues[aoSortedValues[i].Index] = ldTotalAngle * Math.Abs(ldValue)/ldTotal;
+						if ( adAngleValues[aoSortedValues[i].Index] < ldAngleLimit ) 
 						{
-							aoAngleValues[aoSortedValues[i].Index] = ldAngleLimit;
+							adAngleValues[aoSortedValues[i].Index] = ldAngleLimit;
 						}
 						// IndexedValue holds the absolute value, so this subtracts a positive
 						// amount even when the input was negative.
 						ldTotal -= ldValue;
-						ldTotalAngle -= aoAngleValues[aoSortedValues[i].Index];
+						ldTotalAngle -= adAngleValues[aoSortedValues[i].Index];
 					}
 				}
 				// calculate angles for series
@@ -96,17 +96,17 @@ namespace Cylarel.Chart.CF.ChartTypes
 				// draw whole slices
 				for( int i=0; i < m_oLayer.SeriesList.Count; i ++ )
                 {
-                    Series loSeries = (Series)m_oLayer.SeriesList[i];
-					double ldY = (double)m_oLayer[ m_oCategory, loSeries ];
+                    Series loSeries = m_oLayer.SeriesList[i];
+					double ldY = m_oLayer[ m_oCategory, loSeries ];
 					if( !double.IsNaN( ldY ) && ldY != 0 )
 					{
-						if ( aiValueCount > 1 )
+						if ( liValueCount > 1 )
 						{
 							// The gap goes before each slice, so the first slice starts at Gap
 							// rather than 0.
 							ldPrevAngle += m_oChart.Element.Gap;
 						}
-						double ldAngleY = aoAngleValues[i];
+						double ldAngleY = adAngleValues[i];
 						double ldAngleCurr = ldPrevAngle + ldAngleY;
 						if ( ldAngleCurr > 360 ) { ldAngleCurr = 360; }
 					
@@ -115,7 +115,7 @@ namespace Cylarel.Chart.CF.ChartTypes
 						if( loPie != null )
 						{
 							FilledRegion loPieRegion = new FilledRegion( loSeries.Fill, loPie );
-							this.AppendChild( (BaseChartRegion)loPieRegion );
+							this.AppendChild( loPieRegion );
 							loPieRegion.Draw( new Point() );
 							loPieRegion.SetupDrillDown( m_oCategory, loSeries );
 						}
@@ -131,20 +131,20 @@ namespace Cylarel.Chart.CF.ChartTypes
 					ldPrevAngle = 0;
 					for( int i=0; i < m_oLayer.SeriesList.Count; i ++ )
 					{
-						Series loSeries = (Series)m_oLayer.SeriesList[i];
-						double ldY = (double)m_oLayer[ m_oCategory, loSeries ];
+						Series loSeries = m_oLayer.SeriesList[i];
+						double ldY = m_oLayer[ m_oCategory, loSeries ];
 						if( !double.IsNaN( ldY ) && ldY != 0 )
 						{
-							if ( aiValueCount > 1 )
+							if ( liValueCount > 1 )
 							{
 								ldPrevAngle += m_oChart.Element.Gap;
 							}
 
-							double ldAngleY = aoAngleValues[i];
+							double ldAngleY = adAngleValues[i];
 							double ldAngleCurr = ldPrevAngle + ldAngleY;
 							if ( ldAngleCurr > 360 ) { ldAngleCurr = 360; }
 
-							DataPoint loData = (DataPoint)m_oLayer.Data[m_oCategory, loSeries];
+							DataPoint loData = m_oLayer.Data[m_oCategory, loSeries];
 							if ( loData.ShowLabel )
 							{
 								double ldMiddleAngle = ldPrevAngle + ldAngleY/2;
@@ -152,7 +152,7 @@ namespace Cylarel.Chart.CF.ChartTypes
 								// special case for full pies
 								if( Math.Abs( ldY ) == m_oCategory.Total )
 								{
-									ldMiddleAngle = 270; // special case, I need it top most
+									ldMiddleAngle = 270; // special case, the label goes top most
 								}
 
 								double ldRotate = 0;
@@ -181,23 +181,23 @@ namespace Cylarel.Chart.CF.ChartTypes
 								double ldLabelOffsetY = oCenter.Y + (ldOuterRadius + m_dInnerRadius) * Math.Sin(Math.PI*ldMiddleAngle/180) / 2;
 							
 								// change rotation
-								int aiOldRotation = m_oChart.Element.Label.Rotation;
+								int liOldRotation = m_oChart.Element.Label.Rotation;
 								m_oChart.Element.Label.SetValue("Rotation", (int)ldRotate, false);
 							
-								TextRegion loNumberFont = m_oLayer.CreateElementLabel( m_oCategory, loSeries );
-								this.AppendChild( (BaseChartRegion)loNumberFont );
+								TextRegion loLabel = m_oLayer.CreateElementLabel( m_oCategory, loSeries );
+								this.AppendChild( loLabel );
 
 								double ldTextSize;
-								Size loTextSize = loNumberFont.TextSize;
-								ldTextSize = Math.Max( loTextSize.Width, loNumberFont.TextSize.Height );
+								Size loTextSize = loLabel.TextSize;
+								ldTextSize = Math.Max( loTextSize.Width, loLabel.TextSize.Height );
 								ldLabelOffsetX -= ldTextSize/2;
 								ldLabelOffsetY -= ldTextSize/2;
 								
 								// A square as wide as the longer text side keeps the rotated text
 								// inside its box.
-								loNumberFont.Size = new Size( (int)ldTextSize, (int)ldTextSize );
-								loNumberFont.Draw( new Point((int)ldLabelOffsetX,(int)ldLabelOffsetY) );
-								m_oChart.Element.Label.SetValue("Rotation", aiOldRotation, false);
+								loLabel.Size = new Size( (int)ldTextSize, (int)ldTextSize );
+								loLabel.Draw( new Point((int)ldLabelOffsetX,(int)ldLabelOffsetY) );
+								m_oChart.Element.Label.SetValue("Rotation", liOldRotation, false);
 
 							}
 

@@ -29,11 +29,11 @@ namespace Cylarel.Chart.CF.ChartTypes
 
 				// Series are read in pairs; an odd last series is skipped by the check inside the
 				// loop.
-				int aiCountPerCategory = m_oLayer.SeriesList.Count/2;
+				int liCountPerCategory = m_oLayer.SeriesList.Count/2;
 
 				// Column width is the tick length minus the gaps between columns, split across the
 				// pairs and scaled by MaxWidth.
-				Size oSize = new Size( Convert.ToInt32( Math.Ceiling( (m_oCategoryAxis.TickLength - m_oChart.Element.Gap*(aiCountPerCategory-1))/aiCountPerCategory * m_oChart.ChartSpecific.Column.MaxWidth)), 0);
+				Size oSize = new Size( Convert.ToInt32( Math.Ceiling( (m_oCategoryAxis.TickLength - m_oChart.Element.Gap*(liCountPerCategory-1))/liCountPerCategory * m_oChart.ChartSpecific.Column.MaxWidth)), 0);
 
 				this.DrawZeroLine();
 
@@ -50,10 +50,10 @@ namespace Cylarel.Chart.CF.ChartTypes
 					{
 						if ( j + 1 < m_oLayer.SeriesList.Count )
 						{
-							Category loCategory  = (Category)m_oLayer.CategoryList[i];
+							Category loCategory  = m_oLayer.CategoryList[i];
 														
-							Series loSeries = (Series)m_oLayer.SeriesList[j];
-							Series loSeriesNext = (Series)m_oLayer.SeriesList[j+1];
+							Series loSeries = m_oLayer.SeriesList[j];
+							Series loSeriesNext = m_oLayer.SeriesList[j+1];
 						
 							double ldValueY = m_oLayer[loCategory, loSeries];
 							double ldValueYNext = m_oLayer[loCategory, loSeriesNext];
@@ -80,16 +80,16 @@ namespace Cylarel.Chart.CF.ChartTypes
 								loRange.SetupDrillDown(loCategory, loSeries);
 								
 								// Labels
-								DataPoint loData = (DataPoint)m_oLayer.Data[loCategory, loSeries];
+								DataPoint loData = m_oLayer.Data[loCategory, loSeries];
 							
 								// Creating the text labels.
 								if ( m_oChart.Element.ShowValues && loData.ShowLabel )
 								{
 									// The label is built from both series of the pair.
-									TextRegion loNumberFont = m_oLayer.CreateElementLabel(loCategory, loSeries, loSeriesNext);
-									this.AppendChild(loNumberFont);
-									loNumberFont.Size = oSize;
-									loNumberFont.Draw( oPoint );
+									TextRegion loLabel = m_oLayer.CreateElementLabel(loCategory, loSeries, loSeriesNext);
+									this.AppendChild(loLabel);
+									loLabel.Size = oSize;
+									loLabel.Draw( oPoint );
 								}
 							
 							}

@@ -7,12 +7,12 @@ namespace Cylarel.Chart.CF.ChartTypes
     using System.Drawing;
 
     /// <summary>
-    /// Summary description for RenkoChart.
+    /// Draws Renko bricks, one brick for each group of three layer series per category.
     /// </summary>
     internal class RenkoChart : ChartBase
     {
-        public RenkoChart(ChartSettings aoChart, Size m_Size, Layer aoLayer, IAxisRegion aoCategoryAxis)
-            : base(aoChart, m_Size, aoLayer, aoCategoryAxis)
+        public RenkoChart(ChartSettings aoChart, Size aoSize, Layer aoLayer, IAxisRegion aoCategoryAxis)
+            : base(aoChart, aoSize, aoLayer, aoCategoryAxis)
         {
         }
 
@@ -27,7 +27,7 @@ namespace Cylarel.Chart.CF.ChartTypes
             {
                 DrawZeroLine();
 
-                // размер "секции" внутри одной категории
+                // size of one "section" within a category
 
                 Double tickLength = m_oCategoryAxis.TickLength;
 
@@ -38,7 +38,7 @@ namespace Cylarel.Chart.CF.ChartTypes
                     (int)(3 * tickLength / m_oLayer.SeriesList.Count * this.m_oChart.ChartSpecific.Column.MaxWidth),
                     (int)Math.Ceiling(this.m_oChart.ChartSpecific.Renko.BoxSize * this.m_Size.Height / this.m_oLayer.Scale));
                 
-                // сдвиг от левой границы области рисования
+                // offset from the left edge of the drawing area
                 Double left = tickLength * (1 - this.m_oChart.ChartSpecific.Column.MaxWidth) / 2;
 
                 for (int i = 0; i < this.m_oLayer.CategoryList.Count; i ++)
@@ -53,7 +53,7 @@ namespace Cylarel.Chart.CF.ChartTypes
                         
                         Double value = this.m_oLayer[oCategory.Index, j];
                         
-                        // самый нижний пиксел
+                        // the lowest pixel
                         Double bottom = this.m_Size.Height - (this.m_oLayer[oCategory.Index, j + 1] - this.m_oLayer.ValueAxis.CalcMin)
                             * this.m_Size.Height / this.m_oLayer.Scale;
 
@@ -92,7 +92,7 @@ namespace Cylarel.Chart.CF.ChartTypes
                             oText.Draw(location);
                         }
                     }
-                    // переходим к новой категории, прибавляем "правый" отступ
+                    // move on to the next category, adding the "right" margin
                     left += tickLength;
                 }
             }

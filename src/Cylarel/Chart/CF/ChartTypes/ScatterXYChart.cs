@@ -21,10 +21,10 @@ namespace Cylarel.Chart.CF.ChartTypes
         /// <param name="aoSize">Size of graph element</param>
         /// <param name="aoLayer">Layer</param>
         /// <param name="aoCategoryAxis">Category Axis</param>
-        /// <param name="aoLineSttings">Line settings</param>
+        /// <param name="aoLineSettings">Line settings</param>
         public ScatterXYChart(ChartSettings aoChart, Size aoSize, Layer aoLayer,
-               IAxisRegion aoCategoryAxis, Line aoLineSttings)
-            : base(aoChart, aoSize, aoLayer, aoCategoryAxis, aoLineSttings)
+               IAxisRegion aoCategoryAxis, Line aoLineSettings)
+            : base(aoChart, aoSize, aoLayer, aoCategoryAxis, aoLineSettings)
         {
 
         }
@@ -48,14 +48,14 @@ namespace Cylarel.Chart.CF.ChartTypes
                 {
                     Series loSeries = m_oLayer.SeriesList[i];
                     Pen loPen = new Pen(loSeries.Fill.Color, m_oLineSettings.Thickness);
-                    List<LineChartXSegment> aoSegments =
+                    List<LineChartXSegment> loSegments =
                       new List<LineChartXSegment>(m_oSegments[i].Values);
                     List<Point> loCurve = new List<Point>();
                     // Segments are used in collection order without sorting, so points are joined
                     // in the order they were stored rather than by X.
-                    for (int j = 0; j < aoSegments.Count; j++)
+                    for (int j = 0; j < loSegments.Count; j++)
                     {
-                        LineChartXSegment loSeg = aoSegments[j];
+                        LineChartXSegment loSeg = loSegments[j];
                         switch (loSeg.Status)
                         {
                             case SegmentStatus.NoBrakes:
@@ -89,10 +89,10 @@ namespace Cylarel.Chart.CF.ChartTypes
                 for (int i = 0; i < m_oLayer.SeriesList.Count; i += 2)
                 {
                     Series loSeries = m_oLayer.SeriesList[i];
-                    List<LineChartXSegment> aoSegments =
+                    List<LineChartXSegment> loSegments =
                       new List<LineChartXSegment>(m_oSegments[i].Values);
 
-                    foreach (LineChartXSegment loSeg in aoSegments)
+                    foreach (LineChartXSegment loSeg in loSegments)
                     {
                         loSeg.ShowDataPointsAndLabels(m_oLineSettings.ShowDataPoints, liRadius, m_Size, loSeries);
                     }
@@ -103,7 +103,6 @@ namespace Cylarel.Chart.CF.ChartTypes
         private void DrawLines(Pen aoPen, List<Point> aoCurve, int aiSeries)
         {
             Series loSeries = m_oLayer.SeriesList[aiSeries];
-            int loCount = aoCurve.Count;
             Point[] laPoints = ShiftPoints(aoCurve.ToArray());
             if (((ScatterXY)m_oLineSettings).StepLine)
             {

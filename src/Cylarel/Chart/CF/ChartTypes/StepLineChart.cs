@@ -9,7 +9,7 @@ namespace Cylarel.Chart.CF.ChartTypes
 {
     class StepLineChart : BaseLineChart
     {
-        public StepLineChart(Layout.ChartSettings aoChart, Size aoSize, Layer aoLayer, IAxisRegion aoCategoryAxis, StepLine aoLineSttings) : base(aoChart, aoSize, aoLayer, aoCategoryAxis, aoLineSttings){}
+        public StepLineChart(Layout.ChartSettings aoChart, Size aoSize, Layer aoLayer, IAxisRegion aoCategoryAxis, StepLine aoLineSettings) : base(aoChart, aoSize, aoLayer, aoCategoryAxis, aoLineSettings){}
 
         /// <summary>
         /// Base preparation must run first because it fills the segments used here.
@@ -70,7 +70,7 @@ namespace Cylarel.Chart.CF.ChartTypes
                 }
             }
             //Display data points and labels if requested
-            int iBlobSize = Math.Max(7, m_oLineSettings.Thickness * 2);
+            int iMarkerSize = Math.Max(7, m_oLineSettings.Thickness * 2);
             if (m_oChart.Element.ShowValues || m_oLineSettings.ShowDataPoints)
             {
                 for (int i = 0; i < m_oLayer.SeriesList.Count; i++)
@@ -83,7 +83,7 @@ namespace Cylarel.Chart.CF.ChartTypes
                     });
                     foreach (LineChartXSegment loSegment in loSegments)
                     {
-                        loSegment.ShowDataPointsAndLabels(m_oLineSettings.ShowDataPoints, iBlobSize, m_Size);
+                        loSegment.ShowDataPointsAndLabels(m_oLineSettings.ShowDataPoints, iMarkerSize, m_Size);
                     }
                 }
             }
@@ -96,11 +96,11 @@ namespace Cylarel.Chart.CF.ChartTypes
             // the next X, e.g. (0,10),(5,20) gives (0,10),(5,10),(5,20).
             for (int i = 0; i < aoCurve.Length - 1; i++)
             {
-                Point oA = aoCurve[i];
-                Point oB = aoCurve[i + 1];
-                loPoints.Add(oA);
-                loPoints.Add(new Point(oB.X, oA.Y));
-                loPoints.Add(oB);
+                Point oFrom = aoCurve[i];
+                Point oTo = aoCurve[i + 1];
+                loPoints.Add(oFrom);
+                loPoints.Add(new Point(oTo.X, oFrom.Y));
+                loPoints.Add(oTo);
             }
             Graphics.DrawLines(aoPen, loPoints.ToArray());
         }

@@ -46,7 +46,6 @@ namespace Cylarel.Chart.CF.ChartTypes
             {
                 m_bIsReady = true;
 
-                _ = this.m_oLayer.ChartTypeProperties;
                 Size oMaxBarSize;
                 int elementCount = m_oLayer.SeriesList.Count / 2;
                 // Slot width is (TickLength - Gap*(pairs-1)) / pairs * MaxWidth, e.g. 60, gap 4, 2
@@ -54,7 +53,7 @@ namespace Cylarel.Chart.CF.ChartTypes
                 oMaxBarSize = new Size(Convert.ToInt32(Math.Ceiling((m_oCategoryAxis.TickLength - (m_oChart.Element.Gap * (elementCount - 1))) / (elementCount) * m_oChart.ChartSpecific.Column.MaxWidth)), 0);
                 DrawZeroLine();
 
-                // We can us a single point instance and create a new point from it 
+                // We can use a single point instance and create a new point from it 
                 // when necessary in order to increase performance.
                 Point oBarLocation = new Point(0, 0);
 
@@ -88,7 +87,7 @@ namespace Cylarel.Chart.CF.ChartTypes
         /// aoBarLocation and aoBarSize are value types, so changes here never reach the caller,
         /// which can pass the same values for every column.
         /// </summary>
-        private void DrawColumn(Category aoCategory, Series aoSeries, double afSeriesLeft, double aiSeriesCounter, Point aoBarLocation, Size aoBarSize)
+        private void DrawColumn(Category aoCategory, Series aoSeries, double afSeriesLeft, double afSeriesIndex, Point aoBarLocation, Size aoBarSize)
         {
 
             double fValue = this.m_oLayer[aoCategory, aoSeries];
@@ -100,7 +99,7 @@ namespace Cylarel.Chart.CF.ChartTypes
                 // Both branches start at the zero line; positive bars are moved up by their height
                 // so they grow upwards, negative ones hang down from it.
                 aoBarLocation.Y = (int)(fValue < 0 ? m_Size.Height + this.m_oLayer.LowScale * m_Size.Height / this.m_oLayer.Scale : m_Size.Height + this.m_oLayer.LowScale * m_Size.Height / this.m_oLayer.Scale - aoBarSize.Height);
-                aoBarLocation.X = (int)(aiSeriesCounter * aoBarSize.Width + afSeriesLeft + m_oChart.Element.Gap * aiSeriesCounter);
+                aoBarLocation.X = (int)(afSeriesIndex * aoBarSize.Width + afSeriesLeft + m_oChart.Element.Gap * afSeriesIndex);
 
 
                 // Values above a negative CalcMax are off the plot and get no bar; with IsMinSet
