@@ -65,7 +65,7 @@ namespace Cylarel.Chart.CF.Regions
 
             HorizontalAxisRegion oHorizontalAxis = null;
 
-            Dictionary<ValueAxis, IAxisRegion> dicAxes = new Dictionary<ValueAxis,IAxisRegion>();
+            Dictionary<ValueAxis, IAxisRegion> dctAxes = new Dictionary<ValueAxis,IAxisRegion>();
             
             // We need to create all value axes defined in the chart because 
             // different layers might use different value axes.
@@ -91,7 +91,7 @@ namespace Cylarel.Chart.CF.Regions
                         HorizontalAxisRegion oHorizontalAxisRegion = new HorizontalAxisRegion(oValueAxis, oValueAxis.MajorTicks, oValueAxis.MinorTicks, oValueAxis.LabelList, null);
                         // An Alignment other than Left or Right leaves the axis out of every side
                         // list, so it takes no space and is not drawn, though layers can still
-                        // look it up in dicAxes.
+                        // look it up in dctAxes.
                         switch (oValueAxis.Alignment)
                         {
                             case AxisAlignment.Left:
@@ -109,24 +109,24 @@ namespace Cylarel.Chart.CF.Regions
                         {
                             oHorizontalAxis = oHorizontalAxisRegion;
                         }
-                        dicAxes[oValueAxis] = oHorizontalAxisRegion;
+                        dctAxes[oValueAxis] = oHorizontalAxisRegion;
                         break;
                     case Orientation.Vertical:
-                        VerticalAxisRegion oHVerticalAxisRegion = new VerticalAxisRegion(oValueAxis, oValueAxis.MajorTicks, oValueAxis.MinorTicks, oValueAxis.LabelList);
+                        VerticalAxisRegion oVerticalAxisRegion = new VerticalAxisRegion(oValueAxis, oValueAxis.MajorTicks, oValueAxis.MinorTicks, oValueAxis.LabelList);
                         switch (oValueAxis.Alignment)
                         {
                             case AxisAlignment.Left:
-                                m_lstLeftAxis.Add(oHVerticalAxisRegion);
+                                m_lstLeftAxis.Add(oVerticalAxisRegion);
                                 break;
                             case AxisAlignment.Right:
-                                m_lstRightAxis.Add(oHVerticalAxisRegion);
+                                m_lstRightAxis.Add(oVerticalAxisRegion);
                                 break;
                         }
                         if (oVerticalAxis == null && oValueAxis.Name == "DEFAULT")
                         {
-                            oVerticalAxis = oHVerticalAxisRegion;
+                            oVerticalAxis = oVerticalAxisRegion;
                         }
-                        dicAxes[oValueAxis] = oHVerticalAxisRegion;
+                        dctAxes[oValueAxis] = oVerticalAxisRegion;
                         break;
                 }
             }
@@ -180,7 +180,7 @@ namespace Cylarel.Chart.CF.Regions
                 {
                     int iYAxesOffset = this.m_oChart.PlotArea.BorderWidth;
                     {
-                        int iHeight = oPlotRect.Y;
+                        int iTop = oPlotRect.Y;
                         foreach (VerticalAxisRegion oAxisRegion in m_lstLeftAxis)
                         {
                             // A value axis is made half a label taller so that the label centred
@@ -188,12 +188,12 @@ namespace Cylarel.Chart.CF.Regions
                             int iHalfLabelHeight = oAxisRegion.Axis is ValueAxis ? oAxisRegion.MaxLabelSize.Height / 2 : 0;
                             oAxisRegion.Size = new Size(oAxisRegion.Size.Width, oPlotRect.Height + iHalfLabelHeight);
                             AppendChild(oAxisRegion);
-                            oAxisRegion.Draw(new Point(iYAxesOffset, iHeight));
+                            oAxisRegion.Draw(new Point(iYAxesOffset, iTop));
                             iYAxesOffset += oAxisRegion.Size.Width;
                         }
                     }
                     {
-                        int iHeight = oPlotRect.Y;
+                        int iTop = oPlotRect.Y;
                         // Right-hand axes are placed from the right edge inwards, so the offset is
                         // reduced before each Draw rather than after.
                         iYAxesOffset = m_Size.Width - m_oChart.PlotArea.BorderWidth;
@@ -203,13 +203,13 @@ namespace Cylarel.Chart.CF.Regions
                             oAxisRegion.Size = new Size(oAxisRegion.Size.Width, oPlotRect.Height + iHalfLabelHeight);
                             AppendChild(oAxisRegion);
                             iYAxesOffset -= oAxisRegion.Size.Width;
-                            oAxisRegion.Draw(new Point(iYAxesOffset, iHeight));
+                            oAxisRegion.Draw(new Point(iYAxesOffset, iTop));
                         }
                     }
 
                     {
                         int iXAxesOffset = oPlotRect.X;
-                        int iHeight = m_oChart.PlotArea.BorderWidth;
+                        int iTop = m_oChart.PlotArea.BorderWidth;
                         foreach (HorizontalAxisRegion oAxisRegion in m_lstTopAxis)
                         {
                             // Horizontal value axes are shortened by half the widest label, the
@@ -217,20 +217,20 @@ namespace Cylarel.Chart.CF.Regions
                             int iHalfLabelWidth = oAxisRegion.Axis is ValueAxis ? oAxisRegion.MaxLabelSize.Width / 2 : 0;
                             oAxisRegion.Size = new Size(oPlotRect.Width - iHalfLabelWidth, oAxisRegion.Size.Height);
                             AppendChild(oAxisRegion);
-                            oAxisRegion.Draw(new Point(iXAxesOffset, iHeight));
-                            iHeight += oAxisRegion.Size.Height;
+                            oAxisRegion.Draw(new Point(iXAxesOffset, iTop));
+                            iTop += oAxisRegion.Size.Height;
                         }
                     }
                     {
                         int iXAxesOffset = oPlotRect.X;
-                        int iHeight = oPlotRect.Y + oPlotRect.Height;
+                        int iTop = oPlotRect.Y + oPlotRect.Height;
                         foreach (HorizontalAxisRegion oAxisRegion in m_lstBottomAxis)
                         {
                             int iHalfLabelWidth = oAxisRegion.Axis is ValueAxis ? oAxisRegion.MaxLabelSize.Width / 2 : 0;
                             oAxisRegion.Size = new Size(oPlotRect.Width - iHalfLabelWidth, oAxisRegion.Size.Height);
                             AppendChild(oAxisRegion);
-                            oAxisRegion.Draw(new Point(iXAxesOffset, iHeight));
-                            iHeight += oAxisRegion.Size.Height;
+                            oAxisRegion.Draw(new Point(iXAxesOffset, iTop));
+                            iTop += oAxisRegion.Size.Height;
                         }
                     }
                     {
@@ -250,7 +250,7 @@ namespace Cylarel.Chart.CF.Regions
                         {
                             // Every layer's ValueAxis must be in m_oChart.ValueAxisList, otherwise
                             // the dictionary lookup throws KeyNotFoundException.
-                            IAxisRegion oValueAxisRegion = dicAxes[oLayer.ValueAxis];
+                            IAxisRegion oValueAxisRegion = dctAxes[oLayer.ValueAxis];
                             
                             Rectangle oLayerBorderRect;
                             // TickShift is taken off the top for vertical value axes and off the

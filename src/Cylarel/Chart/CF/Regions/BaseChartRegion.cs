@@ -392,26 +392,26 @@ namespace Cylarel.Chart.CF.Regions
 			int iCrossesLeft = 0;
 			int iCrossesRight = 0;
 			int i;
-			bool bClosed = false;
+			bool bAddClosingEdge = false;
 			// The closing edge from the last point back to the first is tested only when the path
 			// is not already closed. A path needs at least one point.
 			if ((aoPath[0].X != aoPath[aoPath.Length - 1].X) || (aoPath[0].Y != aoPath[aoPath.Length - 1].Y))
-				bClosed = true;
+				bAddClosingEdge = true;
 
 			for (i = 1; i < aoPath.Length; i++)
 			{
 				if (((aoPath[i - 1].Y <= aoPoint.Y) && (aoPath[i].Y > aoPoint.Y))
 					|| ((aoPath[i - 1].Y > aoPoint.Y) && (aoPath[i].Y <= aoPoint.Y)))
 				{
-					double p1 = aoPath[i - 1].X;
-					double p2 = aoPath[i].X;
-					double x3 = aoPath[i - 1].Y;
-					double x4 = aoPath[i].Y;
+					double dX1 = aoPath[i - 1].X;
+					double dX2 = aoPath[i].X;
+					double dY1 = aoPath[i - 1].Y;
+					double dY2 = aoPath[i].Y;
 
 					// X where the edge crosses the horizontal line through the point. The
 					// half-open Y test avoids a zero division and avoids counting a shared vertex
 					// twice.
-					double x = p1 + (p2 - p1) / (x4 - x3) * (aoPoint.Y - x3);
+					double x = dX1 + (dX2 - dX1) / (dY2 - dY1) * (aoPoint.Y - dY1);
 
 					if (x < aoPoint.X)
 						iCrossesLeft++;
@@ -420,19 +420,19 @@ namespace Cylarel.Chart.CF.Regions
 				}
 			}
 
-			if (bClosed)
+			if (bAddClosingEdge)
 			{
 				i = aoPath.Length - 1;
 				if (((aoPath[i].Y <= aoPoint.Y) && (aoPath[0].Y > aoPoint.Y))
 					|| ((aoPath[i].Y > aoPoint.Y) && (aoPath[0].Y <= aoPoint.Y)))
 				{
-					double p1 = aoPath[0].X;
-					double p2 = aoPath[i].X;
+					double dX1 = aoPath[0].X;
+					double dX2 = aoPath[i].X;
 
-					double x3 = aoPath[0].Y;
-					double x4 = aoPath[i].Y;
+					double dY1 = aoPath[0].Y;
+					double dY2 = aoPath[i].Y;
 
-					double x = p2 + (p1 - p2) / (x3 - x4) * (aoPoint.Y - x4);
+					double x = dX2 + (dX1 - dX2) / (dY1 - dY2) * (aoPoint.Y - dY2);
 
 					if (x < aoPoint.X)
 						iCrossesLeft++;

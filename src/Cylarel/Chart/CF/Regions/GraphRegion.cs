@@ -176,37 +176,37 @@ namespace Cylarel.Chart.CF.Regions
         {
             if (Decorator != null)
             {
-                Dictionary<string, Layer> olayerList = new Dictionary<string, Layer>();
+                Dictionary<string, Layer> oLayers = new Dictionary<string, Layer>();
                 // Series without a named axis, or naming an unknown one, fall back to the
                 // "DEFAULT" axis, else the first axis. With no axes at all no layers are built.
-                ValueAxis yDefaultAxis = m_oChart.ValueAxisList["DEFAULT"];
-                if(yDefaultAxis == null && m_oChart.ValueAxisList.Count > 0)
+                ValueAxis oDefaultAxis = m_oChart.ValueAxisList["DEFAULT"];
+                if(oDefaultAxis == null && m_oChart.ValueAxisList.Count > 0)
                 {
-                    yDefaultAxis = m_oChart.ValueAxisList[0];
+                    oDefaultAxis = m_oChart.ValueAxisList[0];
                 }
                 m_oLayerList.Clear();
-                if (yDefaultAxis != null)
+                if (oDefaultAxis != null)
                 {
                     foreach (Series oSeries in m_oSeriesList)
                     {
-                        ValueAxis oAxis = oSeries.AxisName == null ? yDefaultAxis : m_oChart.ValueAxisList[oSeries.AxisName];
+                        ValueAxis oAxis = oSeries.AxisName == null ? oDefaultAxis : m_oChart.ValueAxisList[oSeries.AxisName];
                         if (oAxis == null)
                         {
-                            oAxis = yDefaultAxis;
+                            oAxis = oDefaultAxis;
                         }
                         // Layers group series by chart type and axis instance, so two types on one
                         // axis, or one type on two axes, give separate layers.
-                        string olayerKey = "" + ((object)oSeries.ChartType).ToString() + "," + oAxis.GetHashCode().ToString();
-                        if (!olayerList.ContainsKey(olayerKey))
+                        string sLayerKey = "" + oSeries.ChartType.ToString() + "," + oAxis.GetHashCode().ToString();
+                        if (!oLayers.ContainsKey(sLayerKey))
                         {
-                            olayerList[olayerKey] = new Layer(m_oChart, oSeries.ChartType, oAxis);
+                            oLayers[sLayerKey] = new Layer(m_oChart, oSeries.ChartType, oAxis);
                         }
-                        Layer oLayer = olayerList[olayerKey];
+                        Layer oLayer = oLayers[sLayerKey];
                         oLayer.AddSeries(oSeries);
                     }
 
                     List<Layer> oList = new List<Layer>();
-                    foreach (Layer oLayer in olayerList.Values)
+                    foreach (Layer oLayer in oLayers.Values)
                     {
                         oList.Add(oLayer);
                     }

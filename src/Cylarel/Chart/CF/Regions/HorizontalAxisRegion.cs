@@ -40,11 +40,11 @@ namespace Cylarel.Chart.CF.Regions
 		/// <summary>
 		/// Initializes a new instance of the <see cref="HorizontalAxisRegion"/> class.
 		/// </summary>
-		/// <param name="aoAxisDecoration">The ao axis decoration.</param>
-		/// <param name="aiMajorTicks">The ai major ticks.</param>
-		/// <param name="aiMinorTicks">The ai minor ticks.</param>
-		/// <param name="aoLabels">The ao labels.</param>
-		/// <param name="aoChart">The ao chart.</param>
+		/// <param name="aoAxisDecoration">The axis decoration.</param>
+		/// <param name="aiMajorTicks">The major tick count.</param>
+		/// <param name="aiMinorTicks">The minor tick count.</param>
+		/// <param name="aoLabels">The labels.</param>
+		/// <param name="aoChart">The chart, or null for a value axis.</param>
 		public HorizontalAxisRegion(AxisDecoration aoAxisDecoration, int aiMajorTicks, int aiMinorTicks, 
 			List<object> aoLabels, ChartSettings aoChart)
 		{
@@ -55,9 +55,9 @@ namespace Cylarel.Chart.CF.Regions
 			{
 				m_oCustomTicksX = new List<double>();
 				aoLabels = new List<object>();
-				for(int liThrough = 0; liThrough < aoChart.SeriesList.Count; liThrough += 2)
+				for(int liSeries = 0; liSeries < aoChart.SeriesList.Count; liSeries += 2)
 				{
-					Series loXSeries = aoChart.SeriesList[liThrough];
+					Series loXSeries = aoChart.SeriesList[liSeries];
 					foreach(Category loCategory in aoChart.CategoryList)
 					{
 						double ldValue = aoChart.Data[loCategory, loXSeries].Value;
@@ -90,11 +90,11 @@ namespace Cylarel.Chart.CF.Regions
 			m_TitleSize = m_oHeader.TextSize;
 
 			m_MaxLabelSize = new Size(0,0);
-			foreach(object loObj in aoLabels)
+			foreach(object loLabel in aoLabels)
 			{
 				// The shared label decoration is changed for each value before its TextRegion is
 				// built, so each region must be created right after its SetValue call.
-				aoAxisDecoration.Label.SetValue("Data", loObj, false);
+				aoAxisDecoration.Label.SetValue("Data", loLabel, false);
 
 				TextRegion loRegion = new TextRegion( aoAxisDecoration.Label, new Size(0,0),aoAxisDecoration.Label.Rotation);
 				Size loSize = loRegion.TextSize;
@@ -117,8 +117,8 @@ namespace Cylarel.Chart.CF.Regions
 
 		ValueAxis m_oValueAxis;
 		int m_iTickShift;
-		int m_iHalfHeight;
-		double m_iTickWidth;
+		int m_iHalfLabelWidth;
+		double m_dTickWidth;
 
         /// <summary>
         /// Prepares this instance.
@@ -127,10 +127,10 @@ namespace Cylarel.Chart.CF.Regions
 		{
 			m_oValueAxis = m_oAxisDecoration as ValueAxis;
 			m_iTickShift = 0;
-			m_iHalfHeight = m_oValueAxis != null ? m_MaxLabelSize.Width/2 : m_MaxLabelSize.Width;
+			m_iHalfLabelWidth = m_oValueAxis != null ? m_MaxLabelSize.Width/2 : m_MaxLabelSize.Width;
 			// Divides by m_iMajorTicks, so a zero major tick count gives an infinite width rather
 			// than an exception.
-			m_iTickWidth = (double)(m_Size.Width - 2*m_iTickShift)/m_iMajorTicks;
+			m_dTickWidth = (double)(m_Size.Width - 2*m_iTickShift)/m_iMajorTicks;
 			
 			ShowHeader();
 			ShowLabelsAndTicks();
@@ -159,15 +159,15 @@ namespace Cylarel.Chart.CF.Regions
 			// 0 rightwards, one tick width per label.
 			double ldPos = (m_oValueAxis != null) ? m_Size.Width-m_MaxLabelSize.Width/2-1 : 0;
 			int liTicksBase = m_Size.Height - m_TitleSize.Height - m_MaxLabelSize.Height;
-			double ldEndPos = (m_oValueAxis != null) ? m_Size.Width: m_iTickWidth;
+			double ldEndPos = (m_oValueAxis != null) ? m_Size.Width: m_dTickWidth;
 			int liTickUp = m_oAxisDecoration.Thickness/2;
 			
 			bool bIsScatter = m_eChartType == ChartType.ScatterXY;
-			double dlScale = 1;
+			double ldScale = 1;
 			// Pixels per X unit, used to place the scatter ticks. XScale must not be zero.
 			if(bIsScatter)
 			{
-				dlScale = m_Size.Width / m_oChart.ChartSpecific.ScatterXY.XScale;
+				ldScale = m_Size.Width / m_oChart.ChartSpecific.ScatterXY.XScale;
 			}
 
 			if(m_oValueAxis != null && m_oValueAxis.Alignment == HorizontalAlignment.LEFT)
@@ -180,7 +180,7 @@ namespace Cylarel.Chart.CF.Regions
 
 		
 			Pen loPen = new Pen(m_oAxisDecoration.Color, m_oAxisDecoration.MajorTick.Thickness);
-			int liThrough = 0;
+			int liLabelIndex = 0;
 			foreach(TextRegion loRegion in m_lstLabels)
 			{
 				if(loRegion != null)
@@ -192,19 +192,19 @@ namespace Cylarel.Chart.CF.Regions
 					}
 					else
 					{
-						loRegion.Size = new Size((int)m_iTickWidth, m_MaxLabelSize.Height);
+						loRegion.Size = new Size((int)m_dTickWidth, m_MaxLabelSize.Height);
 					}
 				}
 
-				// liThrough indexes m_oCustomTicksX by label position; the constructor keeps one
+				// liLabelIndex indexes m_oCustomTicksX by label position; the constructor keeps one
 				// label per tick, so both lists line up.
 				if(bIsScatter)
 				{
 					// Example: a tick at 30 with CalcMin 10 and a scale of 2 px per unit lands at
 					// 40 px. The label is centred on it by starting half a tick width to the left.
-					ldEndPos = Math.Round( (m_oCustomTicksX[liThrough] - m_oChart.ChartSpecific.ScatterXY.CalcMin)* dlScale);
-					m_oCustomTicksX[liThrough] = ldEndPos; //In order to use it directly for drill down methods
-					ldPos = ldEndPos - m_iTickWidth/2;
+					ldEndPos = Math.Round( (m_oCustomTicksX[liLabelIndex] - m_oChart.ChartSpecific.ScatterXY.CalcMin)* ldScale);
+					m_oCustomTicksX[liLabelIndex] = ldEndPos; //In order to use it directly for drill down methods
+					ldPos = ldEndPos - m_dTickWidth/2;
 				}
 
 				if(loRegion != null)
@@ -217,43 +217,43 @@ namespace Cylarel.Chart.CF.Regions
 				
 					// Minor ticks are drawn only between the current major tick and the previous
 					// one, never for scatter charts. A minor count of n draws n-1 ticks.
-					if(m_iMinorTicks > 1 && liThrough < m_iMajorTicks && !bIsScatter)
+					if(m_iMinorTicks > 1 && liLabelIndex < m_iMajorTicks && !bIsScatter)
 					{
-						double ldMinorPos = m_iTickWidth/ m_iMinorTicks;
+						double ldMinorPos = m_dTickWidth/ m_iMinorTicks;
 						double ldMinorStartPos = ldEndPos- ldMinorPos;
 					
-						int liTicksUp = m_oAxisDecoration.Thickness/2;
+						int liMinorTickUp = m_oAxisDecoration.Thickness/2;
 						if(m_oValueAxis != null && m_oValueAxis.Alignment == HorizontalAlignment.LEFT)
 						{
-							liTicksUp = liTicksBase + DISTANCE+m_MaxLabelSize.Height + m_iMaxTickLen - m_oAxisDecoration.MinorTick.Length;
+							liMinorTickUp = liTicksBase + DISTANCE+m_MaxLabelSize.Height + m_iMaxTickLen - m_oAxisDecoration.MinorTick.Length;
 						}
-						Pen loPen2 = new Pen(m_oAxisDecoration.Color, m_oAxisDecoration.MinorTick.Thickness);
+						Pen loMinorPen = new Pen(m_oAxisDecoration.Color, m_oAxisDecoration.MinorTick.Thickness);
 						for(int i = 0; i < m_iMinorTicks-1; i++)
 						{
-							loStart = ShiftPoint(new Point((int)ldMinorStartPos, liTicksUp));
-							loEnd = ShiftPoint(new Point((int)ldMinorStartPos, liTicksUp + m_oAxisDecoration.MinorTick.Length));
-							Graphics.DrawLine(loPen2, loStart.X, loStart.Y, loEnd.X, loEnd.Y);
+							loStart = ShiftPoint(new Point((int)ldMinorStartPos, liMinorTickUp));
+							loEnd = ShiftPoint(new Point((int)ldMinorStartPos, liMinorTickUp + m_oAxisDecoration.MinorTick.Length));
+							Graphics.DrawLine(loMinorPen, loStart.X, loStart.Y, loEnd.X, loEnd.Y);
 							ldMinorStartPos -= ldMinorPos;
 						}
-						loPen2.Dispose();
+						loMinorPen.Dispose();
 					}
 				}
 				if(m_oValueAxis != null)
 				{
-					ldPos -= m_iTickWidth;
-					ldEndPos -= m_iTickWidth;
+					ldPos -= m_dTickWidth;
+					ldEndPos -= m_dTickWidth;
 				}
 				else
 				{
-					ldPos += m_iTickWidth;
-					ldEndPos += m_iTickWidth;
+					ldPos += m_dTickWidth;
+					ldEndPos += m_dTickWidth;
 				}
-				liThrough++;
+				liLabelIndex++;
 			}
 			//Finally, the last tick...
 			Point loLast = ShiftPoint(new Point(0, liTickUp));
-			Point loLast2 = ShiftPoint(new Point(0, liTickUp + m_oAxisDecoration.MajorTick.Length));
-			Graphics.DrawLine(loPen, loLast.X, loLast.Y, loLast2.X, loLast2.Y);
+			Point loLastEnd = ShiftPoint(new Point(0, liTickUp + m_oAxisDecoration.MajorTick.Length));
+			Graphics.DrawLine(loPen, loLast.X, loLast.Y, loLastEnd.X, loLastEnd.Y);
 			loPen.Dispose();
 		}
 				
@@ -339,15 +339,15 @@ namespace Cylarel.Chart.CF.Regions
 		{
 			// Despite its name, this is the pixel width of one major tick slot, as computed in
 			// Prepare.
-			get{ return m_iTickWidth; }
+			get{ return m_dTickWidth; }
 		}
 
 		/// <summary>
 		/// Gets the band rectangle.
 		/// </summary>
-		/// <param name="aoArea">The ao area.</param>
-		/// <param name="adMin">The ad min.</param>
-		/// <param name="adMax">The ad max.</param>
+		/// <param name="aoArea">The plot area.</param>
+		/// <param name="adMin">The band minimum.</param>
+		/// <param name="adMax">The band maximum.</param>
 		/// <returns></returns>
 		public Rectangle GetBandRectangle(Rectangle aoArea, double adMin, double adMax)
 		{

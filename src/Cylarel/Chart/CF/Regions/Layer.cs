@@ -25,10 +25,10 @@ namespace Cylarel.Chart.CF.Regions
         private double m_dLowScale = 0.0d;
         private double m_dHighXScale = 0.0d;
         private double m_dLowXScale = 0.0d;
-        private double m_dSeriesHighScale = 0.0d;
-        private double m_dSeriesLowScale = 0.0d;
         private double m_dCategoryHighScale = 0.0d;
         private double m_dCategoryLowScale = 0.0d;
+        private double m_dSeriesHighScale = 0.0d;
+        private double m_dSeriesLowScale = 0.0d;
         private double m_dScale = 0.0d;
         private double m_dXScale = 0.0d;
         private double m_dTick = 0.0d;
@@ -120,11 +120,11 @@ namespace Cylarel.Chart.CF.Regions
                                 {
                                     // The X value is read by plain indices, not as a DataPoint
                                     // like the Y value above. A missing X value counts as 0 below.
-                                    double Xdata = this.m_oDataSource[oCategory.Index, oSeries.Index];
-                                    Xdata = double.IsNaN(Xdata) ? 0.0d : Xdata;
+                                    double ldXData = this.m_oDataSource[oCategory.Index, oSeries.Index];
+                                    ldXData = double.IsNaN(ldXData) ? 0.0d : ldXData;
 
-                                    this.m_dHighXScale = Math.Max(this.m_dHighXScale, Xdata);
-                                    this.m_dLowXScale = Math.Min(this.m_dLowXScale, Xdata);
+                                    this.m_dHighXScale = Math.Max(this.m_dHighXScale, ldXData);
+                                    this.m_dLowXScale = Math.Min(this.m_dLowXScale, ldXData);
                                 }
                                 else if (!bScatter || (j % 2) != 0)
                                 {
@@ -136,21 +136,21 @@ namespace Cylarel.Chart.CF.Regions
                                 // taken only on the first pass.
                                 if (i == 0)
                                 {
-                                    this.m_dCategoryHighScale = Math.Max(this.m_dCategoryHighScale, oSeries.HightScale);
-                                    this.m_dCategoryLowScale = Math.Min(this.m_dCategoryLowScale, oSeries.LowScale);
+                                    this.m_dSeriesHighScale = Math.Max(this.m_dSeriesHighScale, oSeries.HightScale);
+                                    this.m_dSeriesLowScale = Math.Min(this.m_dSeriesLowScale, oSeries.LowScale);
                                 }
                             }
                             // These category limits are the totals used by stacked charts in place
                             // of single values.
-                            this.m_dSeriesHighScale = Math.Max(m_dSeriesHighScale, oCategory.HightScale);
-                            this.m_dSeriesLowScale = Math.Min(m_dSeriesLowScale, oCategory.LowScale);
+                            this.m_dCategoryHighScale = Math.Max(m_dCategoryHighScale, oCategory.HightScale);
+                            this.m_dCategoryLowScale = Math.Min(m_dCategoryLowScale, oCategory.LowScale);
                         }
                         // A stacked chart is sized by its summed category limits, not by single
                         // points. This overwrites the range found in the loop.
                         if (this.ChartTypeProperties.IsStackedChart)
                         {
-                            this.m_dHighScale = this.m_dSeriesHighScale;
-                            this.m_dLowScale = this.m_dSeriesLowScale;
+                            this.m_dHighScale = this.m_dCategoryHighScale;
+                            this.m_dLowScale = this.m_dCategoryLowScale;
                         }
                         // A flat range would give a zero tick and divide by zero below. Since low
                         // starts at 0, this happens for non-stacked charts only when every value
@@ -194,7 +194,7 @@ namespace Cylarel.Chart.CF.Regions
                             // The X step aims for about one division per scatter point (categories
                             // times series over two, plus one). Example: 4 categories and 2 series
                             // give 5 divisions.
-                            double ldTickX = m_dXScale / (double)(this.m_oCategoryList.Count * this.m_oSeriesList.Count / 2.0d + 1);
+                            double ldTickX = m_dXScale / (this.m_oCategoryList.Count * this.m_oSeriesList.Count / 2.0d + 1);
                             ldTickX = NiceNum(ldTickX);
 
                             this.m_dHighXScale = Math.Ceiling(this.m_dHighXScale / ldTickX);
@@ -235,7 +235,7 @@ namespace Cylarel.Chart.CF.Regions
             }
         }
 
-        #region Private methods: NiceNum, RoundAs2, Prepare100, PrepareKagi, PrepareRenko
+        #region Private methods: NiceNum, RoundAsTemplate, Prepare100, PrepareKagi, PrepareRenko
 
         /// <summary>
         /// Rounds a step up to 1, 2 or 5 times a power of ten. Example: 9.8 gives exponent 0 and
@@ -285,7 +285,7 @@ namespace Cylarel.Chart.CF.Regions
                 }
                 // The value goes through text so that floating error such as 0.30000000000000004
                 // is cut to the template's decimals.
-                return (ResourceLoader.GetDouble(this.RoundAs2(ldNiceFract * Math.Pow(10.0d, ldExp), lsTemplate), 1.0d));
+                return (ResourceLoader.GetDouble(this.RoundAsTemplate(ldNiceFract * Math.Pow(10.0d, ldExp), lsTemplate), 1.0d));
             }
             return (0.0d);
         }
@@ -295,7 +295,7 @@ namespace Cylarel.Chart.CF.Regions
         /// match. Example: template "0.01" leaves ".01", so the target is rounded at 100ths and
         /// 0.456 becomes "0.46".
         /// </summary>
-        private string RoundAs2(double adTarget, string asTemplate)
+        private string RoundAsTemplate(double adTarget, string asTemplate)
         {
             string lsTemplate = asTemplate;
             double ldInteger = Math.Floor(ResourceLoader.GetDouble(asTemplate, 0.0d));
@@ -318,18 +318,18 @@ namespace Cylarel.Chart.CF.Regions
             }
 
             string lsResult = adTarget.ToString();
-            string lsResult2 = Math.Floor(adTarget).ToString();
+            string lsTargetInteger = Math.Floor(adTarget).ToString();
             // This is the fractional part as text with a leading "0". It is compared with the
             // template to see whether there are extra digits to cut.
-            lsResult = "0" + lsResult.Substring(lsResult2.Length);
+            lsResult = "0" + lsResult.Substring(lsTargetInteger.Length);
 
-            string lsResult3 = adTarget.ToString();
+            string lsTrimmed = adTarget.ToString();
             if (lsResult.Length > lsTemplate.Length)
             {
-                lsResult3 = lsResult3.Substring(0, lsResult3.Length - (lsResult.Length - lsTemplate.Length - 1));
+                lsTrimmed = lsTrimmed.Substring(0, lsTrimmed.Length - (lsResult.Length - lsTemplate.Length - 1));
             }
 
-            return (lsResult3);
+            return (lsTrimmed);
         }
 
         /// <summary>
@@ -385,7 +385,7 @@ namespace Cylarel.Chart.CF.Regions
                 }
             }
 
-            Data.ArrayDataSource r = new Data.ArrayDataSource(ladData, Cylarel.Chart.CF.Data.DataOrientation.CategoryInRow);
+            Data.ArrayDataSource loResult = new Data.ArrayDataSource(ladData, Cylarel.Chart.CF.Data.DataOrientation.CategoryInRow);
 
             for (int i = 0; i < this.m_oChart.CategoryList.Count; i++)
             {
@@ -398,7 +398,7 @@ namespace Cylarel.Chart.CF.Regions
                     Series loSeries = loSeriesList[j];
 
                     Data.DataPoint loOriginalCell = aoDataSource[loOrigCategory, loOrigSeries];
-                    Data.DataPoint loCell = r[loCategory, loSeries];
+                    Data.DataPoint loCell = loResult[loCategory, loSeries];
 
                     // The percentage cells take the rest of each original cell's content. This is
                     // done after the array source exists, because cells are reached through it.
@@ -407,9 +407,9 @@ namespace Cylarel.Chart.CF.Regions
             }
 
             // Scales are computed on the percent values, and then adjusted below.
-            loCategoryList.Calculate(r);
+            loCategoryList.Calculate(loResult);
 
-            loSeriesList.Calculate(r);
+            loSeriesList.Calculate(loResult);
 
             this.m_oCategoryList = loCategoryList;
             foreach (Category loCategory in this.m_oCategoryList)
@@ -427,7 +427,7 @@ namespace Cylarel.Chart.CF.Regions
                 loSeries.LowScale = 0.0d;
             }
 
-            return (r);
+            return (loResult);
         }
 
         /// <summary>
@@ -457,7 +457,7 @@ namespace Cylarel.Chart.CF.Regions
                 // row 0.
                 double[,] ladData = new double[this.m_oChart.CategoryList.Count + 1, 1];
                 int liIndex = 0;
-                int liPrepared = 0;
+                int liDirection = 0;
                 double ldMax = 0.0d;
                 double ldMin = 0.0d;
 
@@ -470,9 +470,9 @@ namespace Cylarel.Chart.CF.Regions
                     {
                         if (!double.IsNaN(ldPreviousData))
                         {
-                            // liPrepared holds the current direction: 1 means rising, -1 means
+                            // liDirection holds the current direction: 1 means rising, -1 means
                             // falling, 0 means no direction yet.
-                            switch (liPrepared)
+                            switch (liDirection)
                             {
                                 case -1: // previous real was less then previous value
                                     if (ldPreviousData >= ldData)
@@ -511,7 +511,7 @@ namespace Cylarel.Chart.CF.Regions
                                             loCategory.Original = loOrigCategory;
                                             loCategoryList.Add(loCategory);
 
-                                            liPrepared = 1;
+                                            liDirection = 1;
                                             ldMax = ldData;
                                         }
                                     }
@@ -521,13 +521,13 @@ namespace Cylarel.Chart.CF.Regions
                                 case 0: // first data or the same then real value
                                     if (ldPreviousData < ldData)
                                     {
-                                        liPrepared = 1;
+                                        liDirection = 1;
                                         ladData[liIndex, 0] = (ldData);
                                         ldMax = ldData;
                                     }
                                     else if (ldPreviousData > ldData)
                                     {
-                                        liPrepared = -1;
+                                        liDirection = -1;
                                         ladData[liIndex, 0] = (ldData);
                                         ldMin = ldData;
                                     }
@@ -564,7 +564,7 @@ namespace Cylarel.Chart.CF.Regions
                                             loCategory.Original = loOrigCategory;
                                             loCategoryList.Add(loCategory);
 
-                                            liPrepared = -1;
+                                            liDirection = -1;
                                             ldMin = ldData;
                                         }
                                     }
@@ -614,16 +614,16 @@ namespace Cylarel.Chart.CF.Regions
                     ladNewData[i, 0] = ladData[i, 0];
                 }
 
-                Data.ArrayDataSource r = new Data.ArrayDataSource(ladNewData, Cylarel.Chart.CF.Data.DataOrientation.CategoryInRow);
+                Data.ArrayDataSource loResult = new Data.ArrayDataSource(ladNewData, Cylarel.Chart.CF.Data.DataOrientation.CategoryInRow);
 
-                loCategoryList.Calculate(r);
+                loCategoryList.Calculate(loResult);
 
-                loSeriesList.Calculate(r);
+                loSeriesList.Calculate(loResult);
 
                 this.m_oCategoryList = loCategoryList;
                 this.m_oSeriesList = loSeriesList;
 
-                return (r);
+                return (loResult);
             }
 
             return (null);
@@ -735,16 +735,16 @@ namespace Cylarel.Chart.CF.Regions
                     ladNewData[i, 2] = ladData[i, 2];
                 }
 
-                Data.ArrayDataSource r = new Data.ArrayDataSource(ladNewData, Cylarel.Chart.CF.Data.DataOrientation.CategoryInRow);
+                Data.ArrayDataSource loResult = new Data.ArrayDataSource(ladNewData, Cylarel.Chart.CF.Data.DataOrientation.CategoryInRow);
 
-                loCategoryList.Calculate(r);
+                loCategoryList.Calculate(loResult);
 
-                loSeriesList.Calculate(r);
+                loSeriesList.Calculate(loResult);
 
                 this.m_oCategoryList = loCategoryList;
                 this.m_oSeriesList = loSeriesList;
 
-                return (r);
+                return (loResult);
             }
 
             return (null);
@@ -758,9 +758,7 @@ namespace Cylarel.Chart.CF.Regions
             get
             {
                 // None means this layer takes the chart-wide type.
-                ChartType loResult = (m_eChartType == ChartType.None) ? m_oChart.ChartType : m_eChartType;
-
-                return loResult;
+                return (m_eChartType == ChartType.None) ? m_oChart.ChartType : m_eChartType;
             }
         }
 
@@ -845,32 +843,32 @@ namespace Cylarel.Chart.CF.Regions
         {
             get
             {
-                double result = double.NaN;
+                double ldResult = double.NaN;
                 if (this.m_oDataSource != null)
                 {
-                    result = this.m_oDataSource[aoCategory, aoSeries].Value;
+                    ldResult = this.m_oDataSource[aoCategory, aoSeries].Value;
                     // Values are clamped into the axis's calculated range before drawing. A NaN
                     // value fails both tests and stays NaN.
-                    result = (result >= this.m_oValueAxis.CalcMax) ? this.m_oValueAxis.CalcMax : result;
-                    result = (result <= this.m_oValueAxis.CalcMin) ? this.m_oValueAxis.CalcMin : result;
+                    ldResult = (ldResult >= this.m_oValueAxis.CalcMax) ? this.m_oValueAxis.CalcMax : ldResult;
+                    ldResult = (ldResult <= this.m_oValueAxis.CalcMin) ? this.m_oValueAxis.CalcMin : ldResult;
                 }
 
-                return result;
+                return ldResult;
             }
         }
         internal double this[int aiCategory, int aiSeries]
         {
             get
             {
-                double result = double.NaN;
+                double ldResult = double.NaN;
                 if (this.m_oDataSource != null)
                 {
-                    result = this.m_oDataSource[aiCategory, aiSeries];
-                    result = (result >= this.m_oValueAxis.CalcMax) ? this.m_oValueAxis.CalcMax : result;
-                    result = (result <= this.m_oValueAxis.CalcMin) ? this.m_oValueAxis.CalcMin : result;
+                    ldResult = this.m_oDataSource[aiCategory, aiSeries];
+                    ldResult = (ldResult >= this.m_oValueAxis.CalcMax) ? this.m_oValueAxis.CalcMax : ldResult;
+                    ldResult = (ldResult <= this.m_oValueAxis.CalcMin) ? this.m_oValueAxis.CalcMin : ldResult;
                 }
 
-                return result;
+                return ldResult;
             }
         }
         internal Data.IChartDataSource Data

@@ -28,12 +28,12 @@ namespace Cylarel.Chart.CF.Regions
 			m_oLegend = aoLegend;
 			m_oSeries = aoSeries;
 
-			TextRegion oT = new TextRegion(m_oLegend, new Size(0,0));
+			TextRegion oTextRegion = new TextRegion(m_oLegend, new Size(0,0));
 
-			m_iBoxSize = oT.MeasureString("A").Height - 4 - aoSeries.Fill.BorderWidth;
+			m_iBoxSize = oTextRegion.MeasureString("A").Height - 4 - aoSeries.Fill.BorderWidth;
 			m_iBoxSize = Math.Max(m_iBoxSize, 0);
 			m_oLegend.SetValue("Data", m_oSeries.Title, false);
-			m_TextSize = oT.MeasureString(m_oLegend.Text);
+			m_TextSize = oTextRegion.MeasureString(m_oLegend.Text);
 
 			m_Size = new Size(m_TextSize.Width + m_iBoxSize + 4 + BOX_DISTANCE, Math.Max(m_TextSize.Height, m_iBoxSize + 4));
 		}
@@ -44,45 +44,45 @@ namespace Cylarel.Chart.CF.Regions
 			// a square.
 			if (m_iBoxSize > 0)
 			{
-				ShapeParameters sp = null;
+				ShapeParameters oShapeParams = null;
 				switch (m_oSeries.Shape)
 				{
 					case Shapes.ShapeType.Rectangle :
-						sp = new RectangleParameters(new Rectangle(1, 1, m_iBoxSize, m_iBoxSize), 0, 0);
+						oShapeParams = new RectangleParameters(new Rectangle(1, 1, m_iBoxSize, m_iBoxSize), 0, 0);
 						break;
 					case Shapes.ShapeType.Triangle :
-						sp = new TriangleParameters(new Rectangle(1, 1, m_iBoxSize, m_iBoxSize), m_oSeries.Orientation);
+						oShapeParams = new TriangleParameters(new Rectangle(1, 1, m_iBoxSize, m_iBoxSize), m_oSeries.Orientation);
 						break;
 					case Shapes.ShapeType.Rhomb :
-						sp = new RhombParameters(new Rectangle(1, 1, m_iBoxSize, m_iBoxSize));
+						oShapeParams = new RhombParameters(new Rectangle(1, 1, m_iBoxSize, m_iBoxSize));
 						break;
 					default :
-						sp = new RectangleParameters(new Rectangle(1, 1, m_iBoxSize, m_iBoxSize), 0, 0);
+						oShapeParams = new RectangleParameters(new Rectangle(1, 1, m_iBoxSize, m_iBoxSize), 0, 0);
 						break;
 				}
 
-				if (sp != null)
+				if (oShapeParams != null)
 				{ 
-					FilledRegion fr = new FilledRegion(m_oSeries.Fill, sp);
-					AppendChild(fr);
-					fr.Draw(new Point(0, 2));
-					fr.Dispose();
+					FilledRegion oFilledRegion = new FilledRegion(m_oSeries.Fill, oShapeParams);
+					AppendChild(oFilledRegion);
+					oFilledRegion.Draw(new Point(0, 2));
+					oFilledRegion.Dispose();
 				}
 			}
 
 			m_oLegend.SetValue("Data", m_oSeries.Title, false);
 
 			// text only
-			int iBW = m_oLegend.BorderWidth;
+			int iBorderWidth = m_oLegend.BorderWidth;
 			m_oLegend.SetValue("BorderWidth", 0, false);
-			Color oClr = m_oLegend.Color;
+			Color oColor = m_oLegend.Color;
 			m_oLegend.SetValue("Color", Color.Transparent, false);
-			TextRegion oT = new TextRegion(m_oLegend, m_TextSize);
-			AppendChild(oT);
-			oT.Draw(new Point(m_iBoxSize + 4 + BOX_DISTANCE, 0));
-			oT.Dispose();
-			m_oLegend.SetValue("BorderWidth", iBW, false);
-			m_oLegend.SetValue("Color", oClr, false);
+			TextRegion oTextRegion = new TextRegion(m_oLegend, m_TextSize);
+			AppendChild(oTextRegion);
+			oTextRegion.Draw(new Point(m_iBoxSize + 4 + BOX_DISTANCE, 0));
+			oTextRegion.Dispose();
+			m_oLegend.SetValue("BorderWidth", iBorderWidth, false);
+			m_oLegend.SetValue("Color", oColor, false);
 
 			m_bIsReady = true;
 		}

@@ -62,11 +62,11 @@ namespace Cylarel.Chart.CF.Regions
             m_oChart = aoChart;
 
             //Determine number of elements per row and the number of elements per column
-            Layout.ChartTypeProperties oCTP = new Layout.ChartTypeProperties(aoChart.ChartType);
+            Layout.ChartTypeProperties oChartTypeProperties = new Layout.ChartTypeProperties(aoChart.ChartType);
             // Some chart types show one legend entry per group of series, so counts below are in
             // entries, not series. Integer division drops a trailing partial group, e.g. 7 series
             // with 2 per element give 3 rows.
-            int iSeriesPerElement = oCTP.SeriesPerElement;
+            int iSeriesPerElement = oChartTypeProperties.SeriesPerElement;
             // Explicit Rows or Columns settings take priority over placement; placement only
             // decides the shape when both are zero.
             if (aoChart.Legend.Rows == 0 && aoChart.Legend.Columns == 0)
@@ -189,9 +189,9 @@ namespace Cylarel.Chart.CF.Regions
                 // afterwards.
                 m_oHeader.Dispose();
                 //Draw all legend blocks
-                Layout.ChartTypeProperties oCTP = new Layout.ChartTypeProperties(m_oChart.ChartType);
-                int iSeriesPerElement = oCTP.SeriesPerElement;
-                int i = 0, k = 0;
+                Layout.ChartTypeProperties oChartTypeProperties = new Layout.ChartTypeProperties(m_oChart.ChartType);
+                int iSeriesPerElement = oChartTypeProperties.SeriesPerElement;
+                int iSeriesIndex = 0, iBlockIndex = 0;
                 for (int j = 0; j < m_iRowCount; j++)
                 {
                     // Each row restarts at the left inset so columns line up under each other.
@@ -200,19 +200,19 @@ namespace Cylarel.Chart.CF.Regions
                     {
                         // The series counter stops the grid once every entry is drawn, so unused
                         // cells of a fixed grid stay empty.
-                        if (i >= m_oChart.SeriesList.Count)
+                        if (iSeriesIndex >= m_oChart.SeriesList.Count)
                         {
                             break;
                         }
-                        LegendBlockRegion oBlockRegion = m_lstBlocks[k];
+                        LegendBlockRegion oBlockRegion = m_lstBlocks[iBlockIndex];
                         AppendChild(oBlockRegion);
                         oBlockRegion.Draw(new Point(x, y));
                         oBlockRegion.Dispose();
-                        i += iSeriesPerElement;
-                        k++;
+                        iSeriesIndex += iSeriesPerElement;
+                        iBlockIndex++;
                         x += m_oBlockSize.Width;
                     }
-                    if (i >= m_oChart.SeriesList.Count)
+                    if (iSeriesIndex >= m_oChart.SeriesList.Count)
                     {
                         break;
                     }

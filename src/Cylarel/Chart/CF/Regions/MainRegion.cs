@@ -45,7 +45,7 @@ namespace Cylarel.Chart.CF.Regions
             int liChartTop = m_Charts.ControlLayout.Titles.Distance + loTitles.Size.Height;
             // The chart area spans the full inner width (less one pixel so the right edge stays
             // inside) and the height between the titles and the footers.
-            Rectangle rect = new Rectangle(
+            Rectangle loChartArea = new Rectangle(
                 m_Charts.ControlLayout.BorderWidth,
                 liChartTop,
                 m_Size.Width - 2 * m_Charts.ControlLayout.BorderWidth - 1,
@@ -53,8 +53,8 @@ namespace Cylarel.Chart.CF.Regions
 
             foreach (Layout.ChartSettings loChart in this.m_Charts)
             {
-                Point loPoint = loChart.Location.GetLocation(rect);
-                Size loChartSize = loChart.Size.GetSize(rect);
+                Point loPoint = loChart.Location.GetLocation(loChartArea);
+                Size loChartSize = loChart.Size.GetSize(loChartArea);
                 ChartRegion loRegion = new ChartRegion(loChart, loChartSize);
                 AppendChild(loRegion);
                 loRegion.Draw(loPoint);

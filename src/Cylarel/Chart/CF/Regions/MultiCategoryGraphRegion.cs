@@ -6,7 +6,7 @@ namespace Cylarel.Chart.CF.Regions
     using System.Drawing;
 
     /// <summary>
-    /// Summary description for MultiCategoryGrapRegion.
+    /// Lays out one single-category chart per category, in a grid or as stacked rings.
     /// </summary>
     internal class MultiCategoryGraphRegion :
         GraphRegion
@@ -14,7 +14,7 @@ namespace Cylarel.Chart.CF.Regions
     {
       
         /// <summary>
-        /// Multy category graph region
+        /// Multi category graph region
         /// </summary>
         public MultiCategoryGraphRegion()
             : base()
@@ -32,8 +32,8 @@ namespace Cylarel.Chart.CF.Regions
 			ChartTypeProperties chartProp = new ChartTypeProperties(m_oChart.ChartType);
 			
 
-            // предполагаем,что если диаграмм делать по категориям , то их будет много, поэтому распределим
-            // на плоскости по ровной решетке        
+            // we assume that charts drawn per category will be many, so we lay them out
+            // on the plane in an even grid
             int count = m_oChart.CategoryList.Count;
             // Columns is the ceiling of the square root of the category count, so the grid is
             // close to square. For example, 5 categories give 3 columns and 2 rows. With zero
@@ -47,23 +47,23 @@ namespace Cylarel.Chart.CF.Regions
                     (int)((double)this.m_Size.Width / columns),
                     (int)(this.m_Size.Height / Math.Ceiling((double)count / columns)));
 
-                // если будут накладываться диаграммы - будем делать их в квадратике со стороной равной
-                // минимальному измерению рабочей области
+                // if the charts overlap, we draw them in a square whose side equals
+                // the smaller dimension of the working area
                 double maxSize = (Math.Min(this.m_Size.Width, this.m_Size.Height));
                 // Stacked rings share one square whose side is the smaller area dimension. It is cut
                 // into count + 1 steps, so 4 categories in a 300-pixel square step by 60 pixels.
-                double blockinc = maxSize / ((m_oChart.CategoryList.Count) + 1);
+                double ringStep = maxSize / ((m_oChart.CategoryList.Count) + 1);
             
-                // процентное отношение внутреннего радиуса центральной круговой диаграммы к внешнему "вытаскиющее
-                //(если все диаграммы наложить) их из центра на поверхность\
-                int perc = (int)(blockinc);
+                // ratio of the inner radius of the central pie to the outer one, which "pulls"
+                // (when all charts are stacked) them out of the centre onto the surface
+                int step = (int)(ringStep);
                 // The outer square shrinks by a full step and its corner moves by half a step, so
                 // every ring keeps the same centre.
-                int halfPerc = (int)(blockinc / 2);
+                int halfStep = (int)(ringStep / 2);
             
-                // текущий размер наружного квадратика, в котором рисуется диаграмма - Для накладывающихся диаграмм
+                // current size of the outer square the chart is drawn in - for overlapping charts
                 Size curSize = new Size(this.m_Size.Width, this.m_Size.Height);
-                // левый верхний угол диаграммы
+                // top-left corner of the chart
                 Point location = new Point(0,0);
                 // The row index restarts for each layer, so every layer lays its grid out from the
                 // top-left cell.
@@ -74,20 +74,20 @@ namespace Cylarel.Chart.CF.Regions
                     // the next row after the last column or the last category.
                     for (int k = 0; k < columns && i < m_oChart.CategoryList.Count; i++, k++)
                     {
-                        Point pt;
+                        Point chartLocation;
                         if(oLayer.ChartType == ChartType.PieStacked)
                         {
-                            // накладывающиеся диаграммы
-                            // размер диаграммы - размер внешнего квадратика
+                            // overlapping charts
+                            // the chart size is the size of the outer square
                             blockSize = curSize;
                             // Stacked rings ignore the grid. Each ring is drawn at the current
                             // inset corner, at the size of the current shrinking square.
-                            pt = location;
+                            chartLocation = location;
                         }
                         else
                         {
-                            // будем делать серии по сетке   
-                            pt = new Point(k * blockSize.Width, j * blockSize.Height);	
+                            // lay the series out on the grid
+                            chartLocation = new Point(k * blockSize.Width, j * blockSize.Height);	
                         }
                         Category oCategory = m_oChart.CategoryList[i];
                         
@@ -114,9 +114,9 @@ namespace Cylarel.Chart.CF.Regions
                                 // the square it is drawn in.
                                 if(oLayer.ChartType == ChartType.PieStacked)
                                 {
-                                    // все диаграмки - кольца с центром 1 - поэтому внутренний радиус для каждого
-                                    // следующего кольца сужается
-                                    ((PieChart)oChart).InnerRadius = (maxSize - blockinc) / 2;
+                                    // all charts are rings with one common centre, so the inner radius narrows for each
+                                    // next ring
+                                    ((PieChart)oChart).InnerRadius = (maxSize - ringStep) / 2;
                                 }
 
                                 break;
@@ -132,18 +132,18 @@ namespace Cylarel.Chart.CF.Regions
                         if(oChart != null)
                         {
                             this.AppendChild(oChart);
-                            oChart.Draw(pt);
+                            oChart.Draw(chartLocation);
                         }
                         // The shrinking happens after drawing, so the first category gets the full
                         // square and later ones are nested inside it.
                         if(oLayer.ChartType == ChartType.PieStacked)
                         {
-                            // вытаскивающиеся из "гнезда" круги -> то, что за внутренним кругом (мы его нарисовали сразу
-                            // же) должно быть меньше, чем внутренний круг, так что вычитаем наше отношение
-                            curSize = new Size(curSize.Width - perc, curSize.Height - perc);
-                            location = new Point(location.X + halfPerc, location.Y + halfPerc);
+                            // circles pulled out of the "nest" -> what lies outside the inner circle (we drew it right
+                            // away) must be smaller than the inner circle, so we subtract our step
+                            curSize = new Size(curSize.Width - step, curSize.Height - step);
+                            location = new Point(location.X + halfStep, location.Y + halfStep);
                             
-                            maxSize -= blockinc;
+                            maxSize -= ringStep;
                         }
                     }
                     j++;

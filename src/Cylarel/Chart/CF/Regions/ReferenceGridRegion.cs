@@ -30,26 +30,26 @@ namespace Cylarel.Chart.CF.Regions
 		public override void Prepare()
 		{
 			// create section for left/right bands if any
-			int idx = 0;
+			int iBandIndex = 0;
 			if (m_oChart.ReferenceGrid.VerticalBands.HasNoSpecificBand)
 			{
-				double dbW = 1;
+				double dbX = 1;
 				// One band per minor tick when there are minor ticks, otherwise one per major
 				// tick. For example, a tick length of 30 with 3 minor ticks gives bands 10 wide, 3
 				// × MajorTicks of them.
-				double dbTickW = m_oHorizontalAxis.MinorTicks > 1 ? (double)m_oHorizontalAxis.TickLength / (double)m_oHorizontalAxis.MinorTicks : m_oHorizontalAxis.TickLength;
-				int iLim = m_oHorizontalAxis.MinorTicks > 1 ? m_oHorizontalAxis.MajorTicks * m_oHorizontalAxis.MinorTicks : m_oHorizontalAxis.MajorTicks;
+				double dbBandSize = m_oHorizontalAxis.MinorTicks > 1 ? m_oHorizontalAxis.TickLength / m_oHorizontalAxis.MinorTicks : m_oHorizontalAxis.TickLength;
+				int iBandCount = m_oHorizontalAxis.MinorTicks > 1 ? m_oHorizontalAxis.MajorTicks * m_oHorizontalAxis.MinorTicks : m_oHorizontalAxis.MajorTicks;
 
-				Size oLSize = new Size((int)Math.Ceiling(dbTickW), m_Size.Height - m_oVerticalAxis.TickShift);
-				for (int i = 0; i < iLim; i++)
+				Size oBandSize = new Size((int)Math.Ceiling(dbBandSize), m_Size.Height - m_oVerticalAxis.TickShift);
+				for (int i = 0; i < iBandCount; i++)
 				{
-					Band oBand = m_oChart.ReferenceGrid.VerticalBands.GetNextBand(ref idx);
-					TextRegion oTR = new TextRegion(oBand, oLSize, oBand.Rotation);
-					oTR.Size = oLSize;
-					AppendChild(oTR);
+					Band oBand = m_oChart.ReferenceGrid.VerticalBands.GetNextBand(ref iBandIndex);
+					TextRegion oBandRegion = new TextRegion(oBand, oBandSize, oBand.Rotation);
+					oBandRegion.Size = oBandSize;
+					AppendChild(oBandRegion);
 
-					oTR.Draw(new Point((int)dbW, m_oVerticalAxis.TickShift));
-					dbW += dbTickW;
+					oBandRegion.Draw(new Point((int)dbX, m_oVerticalAxis.TickShift));
+					dbX += dbBandSize;
 				}
 			}
 
@@ -59,12 +59,12 @@ namespace Cylarel.Chart.CF.Regions
 			{
 				if (oBand.IsSpecific)
 				{
-					Rectangle rc = m_oHorizontalAxis.GetBandRectangle(oFullArea, oBand.Min, oBand.Max);
-					TextRegion oTR = new TextRegion(oBand, rc.Size, oBand.Rotation);
-					oTR.Size = rc.Size;
-					AppendChild(oTR);
+					Rectangle oBandRect = m_oHorizontalAxis.GetBandRectangle(oFullArea, oBand.Min, oBand.Max);
+					TextRegion oBandRegion = new TextRegion(oBand, oBandRect.Size, oBand.Rotation);
+					oBandRegion.Size = oBandRect.Size;
+					AppendChild(oBandRegion);
 
-					oTR.Draw(rc.Location);
+					oBandRegion.Draw(oBandRect.Location);
 				}
 			}
 
@@ -73,20 +73,20 @@ namespace Cylarel.Chart.CF.Regions
 			{
 				// The band cursor restarts so that the horizontal bands cycle from their own first
 				// band.
-				idx = 0;
-				double dbH = m_oVerticalAxis.TickShift;
-				double dbTickW = m_oVerticalAxis.MinorTicks > 1 ? (double)m_oVerticalAxis.TickLength / (double)m_oVerticalAxis.MinorTicks : m_oVerticalAxis.TickLength;
-				int iLim = m_oVerticalAxis.MinorTicks > 1 ? m_oVerticalAxis.MajorTicks * m_oVerticalAxis.MinorTicks : m_oVerticalAxis.MajorTicks;
+				iBandIndex = 0;
+				double dbY = m_oVerticalAxis.TickShift;
+				double dbBandSize = m_oVerticalAxis.MinorTicks > 1 ? m_oVerticalAxis.TickLength / m_oVerticalAxis.MinorTicks : m_oVerticalAxis.TickLength;
+				int iBandCount = m_oVerticalAxis.MinorTicks > 1 ? m_oVerticalAxis.MajorTicks * m_oVerticalAxis.MinorTicks : m_oVerticalAxis.MajorTicks;
 
-				Size oLSize = new Size(m_Size.Width, (int)Math.Ceiling(dbTickW));
-				for (int i = 0; i < iLim; i++)
+				Size oBandSize = new Size(m_Size.Width, (int)Math.Ceiling(dbBandSize));
+				for (int i = 0; i < iBandCount; i++)
 				{
-					Band oBand = m_oChart.ReferenceGrid.HorizontalBands.GetNextBand(ref idx);
-					TextRegion oTR = new TextRegion(oBand, oLSize, oBand.Rotation);
-					oTR.Size = oLSize;
-					AppendChild(oTR);
-					oTR.Draw(new Point(1, (int)dbH));
-					dbH += dbTickW;
+					Band oBand = m_oChart.ReferenceGrid.HorizontalBands.GetNextBand(ref iBandIndex);
+					TextRegion oBandRegion = new TextRegion(oBand, oBandSize, oBand.Rotation);
+					oBandRegion.Size = oBandSize;
+					AppendChild(oBandRegion);
+					oBandRegion.Draw(new Point(1, (int)dbY));
+					dbY += dbBandSize;
 				}
 			}
 
@@ -97,12 +97,12 @@ namespace Cylarel.Chart.CF.Regions
 			{
 				if (oBand.IsSpecific)
 				{
-					Rectangle rc = m_oVerticalAxis.GetBandRectangle(oFullArea, oBand.Min, oBand.Max);
-					TextRegion oTR = new TextRegion(oBand, rc.Size, oBand.Rotation);
-					oTR.Size = rc.Size;
-					AppendChild(oTR);
+					Rectangle oBandRect = m_oVerticalAxis.GetBandRectangle(oFullArea, oBand.Min, oBand.Max);
+					TextRegion oBandRegion = new TextRegion(oBand, oBandRect.Size, oBand.Rotation);
+					oBandRegion.Size = oBandRect.Size;
+					AppendChild(oBandRegion);
 
-					oTR.Draw(rc.Location);
+					oBandRegion.Draw(oBandRect.Location);
 				}
 			}
 
@@ -112,14 +112,14 @@ namespace Cylarel.Chart.CF.Regions
 			if (m_oChart.ReferenceGrid.HorizontalMajor.Color != Color.Transparent && m_oChart.ReferenceGrid.HorizontalMajor.Thickness > 0)
 			{
 				// horizontal major
-				double dbH = m_oVerticalAxis.TickShift;
-				Pen op = new Pen(m_oChart.ReferenceGrid.HorizontalMajor.Color, m_oChart.ReferenceGrid.HorizontalMajor.Thickness);
-				op.DashStyle = m_oChart.ReferenceGrid.HorizontalMajor.DashStyle;
+				double dbY = m_oVerticalAxis.TickShift;
+				Pen oPen = new Pen(m_oChart.ReferenceGrid.HorizontalMajor.Color, m_oChart.ReferenceGrid.HorizontalMajor.Thickness);
+				oPen.DashStyle = m_oChart.ReferenceGrid.HorizontalMajor.DashStyle;
 				for (int i = 0; i < m_oVerticalAxis.MajorTicks; i++)
 				{
-					Point p1 = ShiftPoint(new Point(0, (int)dbH));
-					Point p2 = ShiftPoint(new Point(m_Size.Width - 1, (int)dbH));
-					Graphics.DrawLine(op, p1.X, p1.Y, p2.X, p2.Y);
+					Point oStart = ShiftPoint(new Point(0, (int)dbY));
+					Point oEnd = ShiftPoint(new Point(m_Size.Width - 1, (int)dbY));
+					Graphics.DrawLine(oPen, oStart.X, oStart.Y, oEnd.X, oEnd.Y);
 					
 
 					// Minor lines fill the MinorTicks - 1 positions strictly between two major
@@ -127,64 +127,64 @@ namespace Cylarel.Chart.CF.Regions
 					if (m_oVerticalAxis.MinorTicks > 1 && i < m_oVerticalAxis.MajorTicks && m_oChart.ReferenceGrid.HorizontalMinor.Color != Color.Transparent && m_oChart.ReferenceGrid.HorizontalMinor.Thickness > 0)
 					{
 						// minor also
-						double dbTW = (double)m_oVerticalAxis.TickLength / (double)m_oVerticalAxis.MinorTicks;
-						double dbH2 = dbH + dbTW;
-						Pen op2 = new Pen(m_oChart.ReferenceGrid.HorizontalMinor.Color, m_oChart.ReferenceGrid.HorizontalMinor.Thickness);
-						op2.DashStyle = m_oChart.ReferenceGrid.HorizontalMinor.DashStyle;
+						double dbMinorStep = m_oVerticalAxis.TickLength / m_oVerticalAxis.MinorTicks;
+						double dbMinorY = dbY + dbMinorStep;
+						Pen oMinorPen = new Pen(m_oChart.ReferenceGrid.HorizontalMinor.Color, m_oChart.ReferenceGrid.HorizontalMinor.Thickness);
+						oMinorPen.DashStyle = m_oChart.ReferenceGrid.HorizontalMinor.DashStyle;
 						for (int k = 0; k < m_oVerticalAxis.MinorTicks - 1; k++)
 						{
-							p1 = ShiftPoint(new Point(0, (int)dbH2));
-							p2 = ShiftPoint(new Point(m_Size.Width - 1, (int)dbH2));
-							Graphics.DrawLine(op2, p1.X, p1.Y, p2.X, p2.Y);
-							dbH2 += dbTW;
+							oStart = ShiftPoint(new Point(0, (int)dbMinorY));
+							oEnd = ShiftPoint(new Point(m_Size.Width - 1, (int)dbMinorY));
+							Graphics.DrawLine(oMinorPen, oStart.X, oStart.Y, oEnd.X, oEnd.Y);
+							dbMinorY += dbMinorStep;
 						}
 
-						op2.Dispose();
+						oMinorPen.Dispose();
 					}
 
-					dbH += m_oVerticalAxis.TickLength;
+					dbY += m_oVerticalAxis.TickLength;
 				}
-				op.Dispose();
+				oPen.Dispose();
 			}
 			
 			if (m_oChart.ReferenceGrid.VerticalMajor.Color != Color.Transparent && m_oChart.ReferenceGrid.VerticalMajor.Thickness > 0)
 			{
 				// vertical major
-				double dbW = m_oHorizontalAxis.TickLength;
-				Pen op = new Pen(m_oChart.ReferenceGrid.VerticalMajor.Color, m_oChart.ReferenceGrid.VerticalMajor.Thickness);
-				op.DashStyle = m_oChart.ReferenceGrid.VerticalMajor.DashStyle;
+				double dbX = m_oHorizontalAxis.TickLength;
+				Pen oPen = new Pen(m_oChart.ReferenceGrid.VerticalMajor.Color, m_oChart.ReferenceGrid.VerticalMajor.Thickness);
+				oPen.DashStyle = m_oChart.ReferenceGrid.VerticalMajor.DashStyle;
 				// Starts one tick length in and draws MajorTicks - 1 lines, so the left edge gets
 				// no line. CustomTicksX, when set, replaces the computed position.
 				for (int i = 0; i < m_oHorizontalAxis.MajorTicks - 1; i++)
 				{
 					if (m_oHorizontalAxis.CustomTicksX != null)
-						dbW = m_oHorizontalAxis.CustomTicksX[i];
+						dbX = m_oHorizontalAxis.CustomTicksX[i];
 
-					Point p1 = ShiftPoint(new Point((int)dbW, m_oVerticalAxis.TickShift));
-					Point p2 = ShiftPoint(new Point((int)dbW, m_Size.Height));
-					Graphics.DrawLine(op, p1.X, p1.Y, p2.X, p2.Y);
+					Point oStart = ShiftPoint(new Point((int)dbX, m_oVerticalAxis.TickShift));
+					Point oEnd = ShiftPoint(new Point((int)dbX, m_Size.Height));
+					Graphics.DrawLine(oPen, oStart.X, oStart.Y, oEnd.X, oEnd.Y);
 
 					if (m_oHorizontalAxis.MinorTicks > 1 && i < m_oHorizontalAxis.MajorTicks && m_oChart.ReferenceGrid.VerticalMinor.Color != Color.Transparent && m_oChart.ReferenceGrid.VerticalMinor.Thickness > 0)
 					{
 						// minor also
-						double dbTW = (double)m_oHorizontalAxis.TickLength / (double)m_oHorizontalAxis.MinorTicks;
-						double dbW2 = dbW + dbTW;
-						Pen op2 = new Pen(m_oChart.ReferenceGrid.VerticalMinor.Color, (float)m_oChart.ReferenceGrid.VerticalMinor.Thickness);
-						op2.DashStyle = m_oChart.ReferenceGrid.VerticalMinor.DashStyle;
+						double dbMinorStep = m_oHorizontalAxis.TickLength / m_oHorizontalAxis.MinorTicks;
+						double dbMinorX = dbX + dbMinorStep;
+						Pen oMinorPen = new Pen(m_oChart.ReferenceGrid.VerticalMinor.Color, m_oChart.ReferenceGrid.VerticalMinor.Thickness);
+						oMinorPen.DashStyle = m_oChart.ReferenceGrid.VerticalMinor.DashStyle;
 						for (int k = 0; k < m_oHorizontalAxis.MinorTicks - 1; k++)
 						{
-							p1 = ShiftPoint(new Point((int)dbW2, m_oVerticalAxis.TickShift));
-							p2 = ShiftPoint(new Point((int)dbW2, m_Size.Height));
-							Graphics.DrawLine(op2, p1.X, p1.Y, p2.X, p2.Y);
-							dbW2 += dbTW;
+							oStart = ShiftPoint(new Point((int)dbMinorX, m_oVerticalAxis.TickShift));
+							oEnd = ShiftPoint(new Point((int)dbMinorX, m_Size.Height));
+							Graphics.DrawLine(oMinorPen, oStart.X, oStart.Y, oEnd.X, oEnd.Y);
+							dbMinorX += dbMinorStep;
 						}
 
-						op2.Dispose();
+						oMinorPen.Dispose();
 					}
 
-					dbW += m_oHorizontalAxis.TickLength;
+					dbX += m_oHorizontalAxis.TickLength;
 				}
-				op.Dispose();
+				oPen.Dispose();
 			}
 		}
 

@@ -58,15 +58,15 @@ namespace Cylarel.Chart.CF.Regions
 				Graphics graphics = Graphics.FromImage(oBmp);
 
 				Font oFont = GetRotatedFont(graphics);
-				SizeF sizef = graphics.MeasureString(asText, oFont);
-				oTextSize = new Size((int)Math.Ceiling(sizef.Width), (int)Math.Ceiling(sizef.Height));
+				SizeF oSizeF = graphics.MeasureString(asText, oFont);
+				oTextSize = new Size((int)Math.Ceiling(oSizeF.Width), (int)Math.Ceiling(oSizeF.Height));
 				oFont.Dispose();
 				graphics.Dispose();
 				oBmp.Dispose();
 			}
 			return oTextSize;
 		}
-		private Font GetRotatedFont(Graphics aoGrahics)
+		private Font GetRotatedFont(Graphics aoGraphics)
 		{
 			FormattedData oData = this.m_oFill as FormattedData;		
 			if(oData != null)
@@ -74,7 +74,7 @@ namespace Cylarel.Chart.CF.Regions
 				LogFont oLogFont = new LogFont();
 				// A negative LOGFONT height asks for character height rather than cell height; the
 				// point size is scaled from 96 DPI, e.g. 10 at 192 DPI gives -20.
-				oLogFont.Height = -(int)(oData.Font.Size*aoGrahics.DpiY/DPI);
+				oLogFont.Height = -(int)(oData.Font.Size*aoGraphics.DpiY/DPI);
 				// LOGFONT angles are in tenths of a degree, so 90 degrees is 900; Orientation
 				// matches Escapement so each glyph turns with the baseline.
 				oLogFont.Escapement = m_iRotation*10; //degree*10
@@ -102,22 +102,22 @@ namespace Cylarel.Chart.CF.Regions
 			{
 				SolidBrush foreground = new SolidBrush(oData.Foreground);
 				Point location = new Point(0, 0);
-				RectangleF rf = new RectangleF();
+				RectangleF oTextRect = new RectangleF();
 				if(m_iRotation == 0)
 				{
-					rf = ShiftRectangle(new RectangleF(oData.BorderWidth, (m_Size.Height - m_TextSize.Height)/2, m_Size.Width - 2*oData.BorderWidth, m_TextSize.Height));
+					oTextRect = ShiftRectangle(new RectangleF(oData.BorderWidth, (m_Size.Height - m_TextSize.Height)/2, m_Size.Width - 2*oData.BorderWidth, m_TextSize.Height));
 				}
 				else
 				{
 					// Offsets that centre the rotated text's bounding box in the cell; each branch
 					// then moves the draw origin to where the unrotated text's top-left corner
 					// lands.
-					int ix = (m_Size.Width - m_TextSize.Width)/2;
-					int iy = (m_Size.Height - m_TextSize.Height)/2;
+					int iOffsetX = (m_Size.Width - m_TextSize.Width)/2;
+					int iOffsetY = (m_Size.Height - m_TextSize.Height)/2;
 
 					if(0 <= m_iRotation && m_iRotation <= 90)
 					{
-						location = new Point(ix, iy + m_TextSize.Height - (int) (m_TextOriginalSize.Height*Math.Sin((90 - m_iRotation)*Math.PI/180)));
+						location = new Point(iOffsetX, iOffsetY + m_TextSize.Height - (int) (m_TextOriginalSize.Height*Math.Sin((90 - m_iRotation)*Math.PI/180)));
 						// Rotated text is drawn at a point, so alignment is applied by position
 						// only at right angles.
 						if(m_iRotation == 90 )
@@ -135,7 +135,7 @@ namespace Cylarel.Chart.CF.Regions
 					}
 					else if(90 < m_iRotation && m_iRotation <= 180)
 					{
-						location = new Point(ix + (int) (m_TextOriginalSize.Width*Math.Cos((180 - m_iRotation)*Math.PI/180)), iy + m_TextSize.Height);
+						location = new Point(iOffsetX + (int) (m_TextOriginalSize.Width*Math.Cos((180 - m_iRotation)*Math.PI/180)), iOffsetY + m_TextSize.Height);
 						if(m_iRotation == 180 )
 						{
 							switch(oData.Alignment)
@@ -151,7 +151,7 @@ namespace Cylarel.Chart.CF.Regions
 					}					
 					else if(180 < m_iRotation && m_iRotation <= 270)
 					{
-						location = new Point(ix + m_TextSize.Width, iy + (int) (m_TextOriginalSize.Height*Math.Cos((m_iRotation - 180)*Math.PI/180)));
+						location = new Point(iOffsetX + m_TextSize.Width, iOffsetY + (int) (m_TextOriginalSize.Height*Math.Cos((m_iRotation - 180)*Math.PI/180)));
 						if(m_iRotation == 270 )
 						{
 							switch(oData.Alignment)
@@ -168,7 +168,7 @@ namespace Cylarel.Chart.CF.Regions
 					}					
 					else if(270 < m_iRotation && m_iRotation <= 360)
 					{
-						location = new Point(ix + (int) (m_TextOriginalSize.Height*Math.Cos((m_iRotation - 270)*Math.PI/180)), iy);
+						location = new Point(iOffsetX + (int) (m_TextOriginalSize.Height*Math.Cos((m_iRotation - 270)*Math.PI/180)), iOffsetY);
 					}
 					location = ShiftPoint(location);
 				}
@@ -196,7 +196,7 @@ namespace Cylarel.Chart.CF.Regions
 				Font oFont = GetRotatedFont(Graphics);
 				if(m_iRotation == 0)
 				{
-					Graphics.DrawString(m_sText, oFont, foreground, rf, format);
+					Graphics.DrawString(m_sText, oFont, foreground, oTextRect, format);
 				}
 				else
 				{

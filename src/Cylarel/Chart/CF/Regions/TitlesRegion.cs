@@ -17,10 +17,10 @@ namespace Cylarel.Chart.CF.Regions
 		{
 			int iHeight = 0;
 			m_oTitleList = aoTitleList;
-			foreach (FormattedData oFD in aoTitleList)
+			foreach (FormattedData oFormattedData in aoTitleList)
 			{
-				RectangularRegion oTR = ((RectangularRegion)AppendChild(new TextRegion(oFD, aoSize)));
-				iHeight += oTR.Size.Height;
+				RectangularRegion oTextRegion = ((RectangularRegion)AppendChild(new TextRegion(oFormattedData, aoSize)));
+				iHeight += oTextRegion.Size.Height;
 			}
 			Size = new Size(aoSize.Width, iHeight);
 		}

@@ -33,7 +33,7 @@ namespace Cylarel.Chart.CF.Regions
         private ValueAxis m_oValueAxis;
         private int m_iTickShift;
         private int m_iHalfHeight;
-        private double m_iTickHeight;
+        private double m_dTickHeight;
         #endregion
 
         public VerticalAxisRegion(AxisDecoration aoAxisDecoration, 
@@ -85,7 +85,7 @@ namespace Cylarel.Chart.CF.Regions
 
 			// Tick spacing is the height left after that shift, divided by the major tick count,
 			// e.g. 200 height, shift 6 and 4 ticks give 47.
-			m_iTickHeight = (double)(m_Size.Height - 2*m_iTickShift)/(double)m_iMajorTicks;
+			m_dTickHeight = (double)(m_Size.Height - 2*m_iTickShift)/m_iMajorTicks;
 
             // prepare 
 			ShowHeader();
@@ -111,24 +111,24 @@ namespace Cylarel.Chart.CF.Regions
 
         private void ShowLabelsAndTicks()
 		{
-			int aiPosX = m_TitleSize.Width + DISTANCE;
+			int liPosX = m_TitleSize.Width + DISTANCE;
 
-			double adPosY = 0;
+			double ldPosY = 0;
 
 			// second position for ticks
-			int aiTickX =  aiPosX + m_MaxLabelSize.Width + DISTANCE +
+			int liTickX =  liPosX + m_MaxLabelSize.Width + DISTANCE +
 				m_iMaxTickLen - m_oAxisDecoration.MajorTick.Length;
 			
 			// y position for ticks
-			double adTickY = m_oValueAxis != null ? adPosY + m_iHalfHeight : m_iTickHeight;
+			double ldTickY = m_oValueAxis != null ? ldPosY + m_iHalfHeight : m_dTickHeight;
 
 			// if alignment is 1, switch ticks
 			if (m_oValueAxis != null && m_oValueAxis.Alignment == AxisAlignment.Right)
 			{
 				// When right-aligned the order flips: line, ticks, labels, then the title on the
 				// outside.
-				aiPosX = m_Size.Width - m_TitleSize.Width - DISTANCE- m_MaxLabelSize.Width;
-				aiTickX = aiPosX - DISTANCE - m_iMaxTickLen;
+				liPosX = m_Size.Width - m_TitleSize.Width - DISTANCE- m_MaxLabelSize.Width;
+				liTickX = liPosX - DISTANCE - m_iMaxTickLen;
 			}
 
 			// creating pens and fonts
@@ -137,7 +137,7 @@ namespace Cylarel.Chart.CF.Regions
 			 
 			Pen oPen = new Pen( m_oAxisDecoration.Color, m_oAxisDecoration.MajorTick.Thickness);
 
-			int aiLabelIndex = 0;
+			int liLabelIndex = 0;
 			foreach (TextRegion oLabel in m_lstLabels)
 			{
 				if ( oLabel != null )
@@ -151,39 +151,39 @@ namespace Cylarel.Chart.CF.Regions
 					}
 					else
 					{
-						oLabel.Size = new Size( m_MaxLabelSize.Width, (int)m_iTickHeight );
+						oLabel.Size = new Size( m_MaxLabelSize.Width, (int)m_dTickHeight );
 					}
-					oLabel.Draw( new Point( aiPosX, (int)adPosY));
+					oLabel.Draw( new Point( liPosX, (int)ldPosY));
 
 					// draw ticks
-					oP1 = ShiftPoint( new Point( aiTickX, (int)adTickY ) );
-					oP2 = ShiftPoint( new Point( aiTickX + m_oAxisDecoration.MajorTick.Length, (int)adTickY ) );
+					oP1 = ShiftPoint( new Point( liTickX, (int)ldTickY ) );
+					oP2 = ShiftPoint( new Point( liTickX + m_oAxisDecoration.MajorTick.Length, (int)ldTickY ) );
 
 					Graphics.DrawLine( oPen, oP1.X, oP1.Y, oP2.X, oP2.Y );
 
-					// check to see if minur ticks need to be drawn ( they were the range of values is too small )
-					if( m_iMinorTicks > 1 && aiLabelIndex < m_iMajorTicks )
+					// check to see if minor ticks need to be drawn ( they were the range of values is too small )
+					if( m_iMinorTicks > 1 && liLabelIndex < m_iMajorTicks )
 					{
-						double adMinorHeight = m_iTickHeight/(int)m_iMinorTicks;
-						double adMinorY = adTickY + adMinorHeight;
+						double ldMinorHeight = m_dTickHeight/m_iMinorTicks;
+						double ldMinorY = ldTickY + ldMinorHeight;
 
-						int aiMinorTickX =  aiPosX + m_MaxLabelSize.Width + DISTANCE + m_iMaxTickLen - m_oAxisDecoration.MinorTick.Length;
+						int liMinorTickX =  liPosX + m_MaxLabelSize.Width + DISTANCE + m_iMaxTickLen - m_oAxisDecoration.MinorTick.Length;
 
 						if( m_oValueAxis != null && m_oValueAxis.Alignment == AxisAlignment.Right )
 						{
-							aiMinorTickX = aiTickX;
+							liMinorTickX = liTickX;
 						}
 
 						Pen oMinorPen = new Pen( m_oAxisDecoration.Color, m_oAxisDecoration.MinorTick.Thickness );
 
 						for( int i=0; i<m_iMinorTicks-1; i++ )
 						{
-							oP1 = ShiftPoint( new Point( aiMinorTickX, (int)adMinorY ) );
-							oP2 = ShiftPoint( new Point( aiMinorTickX + m_oAxisDecoration.MinorTick.Length, (int)adMinorY ) );
+							oP1 = ShiftPoint( new Point( liMinorTickX, (int)ldMinorY ) );
+							oP2 = ShiftPoint( new Point( liMinorTickX + m_oAxisDecoration.MinorTick.Length, (int)ldMinorY ) );
 
 							Graphics.DrawLine( oMinorPen, oP1.X, oP1.Y, oP2.X, oP2.Y );
 
-							adMinorY += adMinorHeight;
+							ldMinorY += ldMinorHeight;
 						}
 
 						oMinorPen.Dispose();
@@ -192,9 +192,9 @@ namespace Cylarel.Chart.CF.Regions
 				}
 
                 // move till next item
-				adPosY += m_iTickHeight;
-				adTickY += m_iTickHeight;
-				aiLabelIndex ++;
+				ldPosY += m_dTickHeight;
+				ldTickY += m_dTickHeight;
+				liLabelIndex ++;
 			}
 			
 			oPen.Dispose();
@@ -204,15 +204,15 @@ namespace Cylarel.Chart.CF.Regions
         {
 			// establishing a line, which matches  the end of ticks and start of labels
 			// if the thickness is not an even number, we need to move one pixel back
-			int aiLineX1 = m_Size.Width - (int)Math.Ceiling( (double)m_oAxisDecoration.Thickness/2 );
+			int liLineX = m_Size.Width - (int)Math.Ceiling( (double)m_oAxisDecoration.Thickness/2 );
 
 			if (m_oValueAxis != null && m_oValueAxis.Alignment == AxisAlignment.Right) 
 			{
-				aiLineX1 = 0;
+				liLineX = 0;
 			}
 
-			Point oP1 = ShiftPoint( new Point( aiLineX1, m_iTickShift ) );
-            Point oP2 = ShiftPoint( new Point( aiLineX1, m_Size.Height - m_iTickShift ) );
+			Point oP1 = ShiftPoint( new Point( liLineX, m_iTickShift ) );
+            Point oP2 = ShiftPoint( new Point( liLineX, m_Size.Height - m_iTickShift ) );
 
             // draw starting line
             Pen oPen = new Pen(m_oAxisDecoration.Color, m_oAxisDecoration.Thickness);
@@ -255,7 +255,7 @@ namespace Cylarel.Chart.CF.Regions
 
         public double TickLength
         {
-            get { return m_iTickHeight; }
+            get { return m_dTickHeight; }
         }
 
         /// <summary>
@@ -274,9 +274,9 @@ namespace Cylarel.Chart.CF.Regions
             }
             else if (m_oAxisDecoration is CategoryList)
             {
-                CategoryList aoCategoryList = m_oAxisDecoration as CategoryList;
+                CategoryList loCategoryList = m_oAxisDecoration as CategoryList;
                 ldMin = 0;
-                ldMax = aoCategoryList.Count;
+                ldMax = loCategoryList.Count;
             }
 
             double ldRange = ldMax - ldMin;
