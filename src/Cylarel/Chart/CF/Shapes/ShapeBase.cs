@@ -73,10 +73,10 @@ namespace Cylarel.Chart.CF.Shapes
 		{
 			List<Point> oArc = new List<Point>();
 			// Brings the start angle into [0, 360): -30 becomes 330, and 450 becomes 90.
-			double dParam = adStartAngle - System.Math.Floor(adStartAngle / 360) * 360;
+			double dStartParam = adStartAngle - System.Math.Floor(adStartAngle / 360) * 360;
 			// Start point
-			double dStartX = System.Math.Cos((dParam * System.Math.PI) / 180);
-			double dStartY = System.Math.Sin((dParam * System.Math.PI) / 180);
+			double dStartX = System.Math.Cos((dStartParam * System.Math.PI) / 180);
+			double dStartY = System.Math.Sin((dStartParam * System.Math.PI) / 180);
 
 			// A full 360 sweep would wrap the end angle back onto the start, giving a zero-length
 			// arc, so it is kept just short of a full turn.
@@ -87,58 +87,58 @@ namespace Cylarel.Chart.CF.Shapes
 			double dEndX = System.Math.Cos((dEndParam * System.Math.PI) / 180);
 			double dEndY = System.Math.Sin((dEndParam * System.Math.PI) / 180);
 			// If start angle and end angle are not in one quadrant:
-			if (0 <= dParam && dParam < 90)
+			if (0 <= dStartParam && dStartParam < 90)
 			{
 				// An arc that leaves its quadrant, past 360 too, is split at the quadrant boundary,
 				// and each piece recurses, so the stepping below only ever runs inside one quadrant.
-				if (dParam + adSweepAngle > 90)
+				if (dStartParam + adSweepAngle > 90)
 				{
 					// Add arc from start to 90
 					List<Point> oSubarc = GetEllipseArc(aoCenter, aoRadius,
-						dParam, 90 - dParam, aiStepCount);
+						dStartParam, 90 - dStartParam, aiStepCount);
 					oArc.AddRange(oSubarc);
 					// Add arc from 90 to end
 					oSubarc = GetEllipseArc(aoCenter, aoRadius,
-						90, adSweepAngle - 90 + dParam, aiStepCount);
+						90, adSweepAngle - 90 + dStartParam, aiStepCount);
 					oArc.AddRange(oSubarc);
 					return oArc;
 				}
 			}
-			if (90 <= dParam && dParam < 180)
+			if (90 <= dStartParam && dStartParam < 180)
 			{
-				if (dParam + adSweepAngle > 180)
+				if (dStartParam + adSweepAngle > 180)
 				{
 					List<Point> oSubarc = GetEllipseArc(aoCenter, aoRadius,
-						dParam, 180 - dParam, aiStepCount);
+						dStartParam, 180 - dStartParam, aiStepCount);
 					oArc.AddRange(oSubarc);
 					oSubarc = GetEllipseArc(aoCenter, aoRadius,
-						180, adSweepAngle - 180 + dParam, aiStepCount);
+						180, adSweepAngle - 180 + dStartParam, aiStepCount);
 					oArc.AddRange(oSubarc);
 					return oArc;
 				}
 			}
-			if (180 <= dParam && dParam < 270)
+			if (180 <= dStartParam && dStartParam < 270)
 			{
-				if (dParam + adSweepAngle > 270)
+				if (dStartParam + adSweepAngle > 270)
 				{
 					List<Point> oSubarc = GetEllipseArc(aoCenter, aoRadius,
-						dParam, 270 - dParam, aiStepCount);
+						dStartParam, 270 - dStartParam, aiStepCount);
 					oArc.AddRange(oSubarc);
 					oSubarc = GetEllipseArc(aoCenter, aoRadius,
-						270, adSweepAngle - 270 + dParam, aiStepCount);
+						270, adSweepAngle - 270 + dStartParam, aiStepCount);
 					oArc.AddRange(oSubarc);
 					return oArc;
 				}
 			}
-			if (270 <= dParam && dParam < 360)
+			if (270 <= dStartParam && dStartParam < 360)
 			{
-				if (dParam + adSweepAngle > 360)
+				if (dStartParam + adSweepAngle > 360)
 				{
 					List<Point> oSubarc = GetEllipseArc(aoCenter, aoRadius,
-						dParam, 360 - dParam, aiStepCount);
+						dStartParam, 360 - dStartParam, aiStepCount);
 					oArc.AddRange(oSubarc);
 					oSubarc = GetEllipseArc(aoCenter, aoRadius,
-						0, adSweepAngle - 360 + dParam, aiStepCount);
+						0, adSweepAngle - 360 + dStartParam, aiStepCount);
 					oArc.AddRange(oSubarc);
 					return oArc;
 				}
@@ -158,7 +158,7 @@ namespace Cylarel.Chart.CF.Shapes
 			{
 				// The ordinate sign comes from the start angle only, which holds because the arc
 				// stays inside one quadrant.
-				double dYNorm = (dParam >= 0 && dParam < 180) ? 1 : -1;
+				double dYNorm = (dStartParam >= 0 && dStartParam < 180) ? 1 : -1;
 				for (int i = 0; i <= aiStepCount; i++)
 				{
 					double yk = (dYStart + i * dStep);
@@ -171,7 +171,7 @@ namespace Cylarel.Chart.CF.Shapes
 			}
 			else if (dDelta < 0)
 			{
-				double dYNorm = (dParam >= 0 && dParam < 180) ? 1 : -1;
+				double dYNorm = (dStartParam >= 0 && dStartParam < 180) ? 1 : -1;
 				for (int i = 0; i <= aiStepCount; i++)
 				{
 					double yk = (dYStart - i * dStep);
@@ -190,7 +190,7 @@ namespace Cylarel.Chart.CF.Shapes
 
 				if (dDelta > 0)
 				{
-					double dYNorm = (dParam >= 0 && dParam < 180) ? 1 : -1;
+					double dYNorm = (dStartParam >= 0 && dStartParam < 180) ? 1 : -1;
 					for (int i = 0; i <= aiStepCount; i++)
 					{
 						double yk = (dYStart + i * dStep);
@@ -201,7 +201,7 @@ namespace Cylarel.Chart.CF.Shapes
 				}
 				else if (dDelta < 0)
 				{
-					double dYNorm = (dParam >= 0 && dParam < 180) ? 1 : -1;
+					double dYNorm = (dStartParam >= 0 && dStartParam < 180) ? 1 : -1;
 					for (int i = 0; i <= aiStepCount; i++)
 					{
 						double yk = (dYStart - i * dStep);
