@@ -36,7 +36,7 @@ namespace Cylarel.Chart.CF.ChartTypes
         #region ' Public Methods '
 
         /// <summary>
-        /// Prepare method overriden to draw financial bar charts
+        /// Prepare method overridden to draw financial bar charts
         /// </summary>
         public override void Prepare()
         {

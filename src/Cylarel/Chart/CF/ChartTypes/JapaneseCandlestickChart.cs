@@ -35,7 +35,7 @@ namespace Cylarel.Chart.CF.ChartTypes
         #region ' Public Methods '
 
         /// <summary>
-        /// Prepare method overriden to draw candlestick charts
+        /// Prepare method overridden to draw candlestick charts
         /// </summary>
         public override void Prepare()
         {

@@ -35,7 +35,7 @@ namespace Cylarel.Chart.CF.ChartTypes
         #region ' Public Methods '
 
         /// <summary>
-        /// Prepare method overriden to draw column charts
+        /// Prepare method overridden to draw column charts
         /// </summary>
         public override void Prepare()
         {

@@ -14,7 +14,8 @@ namespace Cylarel.Chart.CF.Regions
 
 
 		/// <summary>
-		/// An area filled with a color, drawn through a shape built from the parameters.
+		/// An area filled with a color. Without shape parameters nothing is drawn, unless a subclass
+		/// sets them before Prepare.
 		/// </summary>
 		public FilledRegion(Fill aoFill)
 		{

@@ -56,7 +56,7 @@ namespace Cylarel.Chart.CF.Regions
 			// created before the next value is set.
 			foreach (object loLabel in aoLabels)
 			{
-				// we need to recreate each time because size canges, esp the area size
+				// we need to recreate each time because the size changes, especially the area size
 				aoAxisDecoration.Label.SetValue("Data", loLabel, false);
 				TextRegion loText = new TextRegion(aoAxisDecoration.Label, new Size(0, 0), aoAxisDecoration.Label.Rotation );
 				Size loSize = loText.TextSize;
