@@ -4,7 +4,7 @@ using System.Drawing;
 using Cylarel.Chart.CF.Layout;
 
 /// <summary>
-/// The Axis class contains size of labels, major ticks and title.
+/// Lays out a horizontal axis strip: title, one label per entry, tick marks and the axis line.
 /// </summary>
 class HorizontalAxisRenderer : ChartRegion, IAxisRegion
 {
@@ -39,7 +39,7 @@ class HorizontalAxisRenderer : ChartRegion, IAxisRegion
 	}
 
 	/// <summary>
-	/// The constructor of Axis.
+	/// Measures the title and the labels of a horizontal axis.
 	/// </summary>
 	/// <param name="oAxis">The axis which has to be drawn.</param>
 	/// <param name="nMajorTicks">The number of major ticks on the axis.</param>
@@ -57,20 +57,20 @@ class HorizontalAxisRenderer : ChartRegion, IAxisRegion
 			// Series are read in steps of two, so only the even-indexed series supply X values.
 			for (int n = 0; n < oChartSettings.SeriesList.Count; n += 2)
 			{
-				Series ser = oChartSettings.SeriesList[n];
-				foreach (Category cat in oChartSettings.CategoryList)
+				Series series = oChartSettings.SeriesList[n];
+				foreach (Category category in oChartSettings.CategoryList)
 				{
-					double value = oChartSettings.Data[cat, ser].Value;
+					double value = oChartSettings.Data[category, series].Value;
 					// One tick and one title per distinct value, so both lists line up; the title
 					// stays null (no label) unless a category with ShowLabel set has the value.
 					if (!m_oCustomTicksX.Contains(value))
 					{
-						titles.Add(cat.ShowLabel ? (object)value : null);
+						titles.Add(category.ShowLabel ? (object)value : null);
 						// Tick positions are kept in data units here and turned into pixels later
 						// in PrepareLabelsAndTicks.
 						m_oCustomTicksX.Add(value);
 					}
-					else if (cat.ShowLabel)
+					else if (category.ShowLabel)
 						titles[m_oCustomTicksX.IndexOf(value)] = value;
 				}	
 			}
@@ -89,17 +89,17 @@ class HorizontalAxisRenderer : ChartRegion, IAxisRegion
 		m_TitleSize = m_oTitle.TextSize;
 
 		m_MaxLabelSize = new Size(0, 0);
-		foreach (object objTitle in titles)
+		foreach (object title in titles)
 		{
 			// The shared axis label is reused as a template: each title is written into it in turn
 			// and measured, keeping the widest and tallest size.
-			oAxis.Label.SetValueInternal(ResourceStrings.LabelValue, objTitle, false);
-			RotatedText t = new RotatedText(oAxis.Label, new Size(0,0), oAxis.Label.Rotation);
-			Size textSize = t.TextSize;
+			oAxis.Label.SetValueInternal(ResourceStrings.LabelValue, title, false);
+			RotatedText label = new RotatedText(oAxis.Label, new Size(0,0), oAxis.Label.Rotation);
+			Size textSize = label.TextSize;
 			m_MaxLabelSize.Width = Math.Max(m_MaxLabelSize.Width, textSize.Width);
 			m_MaxLabelSize.Height = Math.Max(m_MaxLabelSize.Height, textSize.Height);
 
-			m_oLabels.Add(t);
+			m_oLabels.Add(label);
 		}
 
 		m_nMaxTickLength = Math.Max(oAxis.MajorTick.Length, oAxis.MinorTick.Length);
@@ -138,9 +138,9 @@ class HorizontalAxisRenderer : ChartRegion, IAxisRegion
 		// Titles sit at the bottom by default; only a left-aligned value axis places its title at
 		// the top.
 		Point locationTitle = new Point(0, m_Size.Height - m_TitleSize.Height);
-		bool bIsOnTheLeft1 = m_oValueAxis == null || m_oValueAxis.Alignment == AxisAlignment.Left;
+		bool bIsOnTheLeft = m_oValueAxis == null || m_oValueAxis.Alignment == AxisAlignment.Left;
 		if (m_oValueAxis != null)
-			if (bIsOnTheLeft1)
+			if (bIsOnTheLeft)
 				locationTitle = new Point(0, 0);
 			else
 				locationTitle = new Point(0, m_Size.Height - m_TitleSize.Height);
@@ -153,10 +153,10 @@ class HorizontalAxisRenderer : ChartRegion, IAxisRegion
 
 		// A value axis starts labels at the right end and walks leftward; a category axis starts
 		// at 0 and walks rightward.
-		double dWidth = this.m_oValueAxis == null ? 0 : m_Size.Width - m_MaxLabelSize.Width / 2 - 1;
+		double dLabelX = this.m_oValueAxis == null ? 0 : m_Size.Width - m_MaxLabelSize.Width / 2 - 1;
 		int y = m_Size.Height - m_TitleSize.Height - m_MaxLabelSize.Height;
 		double x = m_oValueAxis != null ? m_Size.Width : this.m_dTickLength;
-		int isView = m_oAxis.Thickness / 2;
+		int tickY = m_oAxis.Thickness / 2;
 		bool isScatterXY = m_eChartType == ChartType.ScatterXY;
 		double multiplier = 1;
 		if (isScatterXY)
@@ -168,80 +168,80 @@ class HorizontalAxisRenderer : ChartRegion, IAxisRegion
 			y = m_TitleSize.Height + HorizontalAxisRenderer.BlankSpace;
 			// On a left value axis the ticks hang below the labels, ending at the same line as the
 			// longest tick.
-			isView = y + HorizontalAxisRenderer.BlankSpace + m_MaxLabelSize.Height + m_nMaxTickLength - m_oAxis.MajorTick.Length;
+			tickY = y + HorizontalAxisRenderer.BlankSpace + m_MaxLabelSize.Height + m_nMaxTickLength - m_oAxis.MajorTick.Length;
 		}
 
-		Pen p = new Pen(m_oAxis.Color, m_oAxis.MajorTick.Thickness);
-		int ind = 0;
-		foreach (RotatedText t in this.m_oLabels)
+		Pen majorPen = new Pen(m_oAxis.Color, m_oAxis.MajorTick.Thickness);
+		int labelIndex = 0;
+		foreach (RotatedText label in this.m_oLabels)
 		{
-			if (t != null)
+			if (label != null)
 			{
-				base.AppendChild(t);
+				base.AppendChild(label);
 				if (m_oValueAxis != null)
-					t.Size = m_MaxLabelSize;
+					label.Size = m_MaxLabelSize;
 				else
-					t.Size = new Size((int)m_dTickLength, m_MaxLabelSize.Height);
+					label.Size = new Size((int)m_dTickLength, m_MaxLabelSize.Height);
 			}
 
 			if (isScatterXY)
 			{
 				// Converts the data value to a pixel position; the list entry is overwritten with
 				// the pixel value, which GridRenderer later reads through CustomTicksX.
-				x = Math.Round((m_oCustomTicksX[ind] - m_oChartSettings.ChartSpecific.ScatterXY.CalcMin) * multiplier);
-				m_oCustomTicksX[ind] = x;
+				x = Math.Round((m_oCustomTicksX[labelIndex] - m_oChartSettings.ChartSpecific.ScatterXY.CalcMin) * multiplier);
+				m_oCustomTicksX[labelIndex] = x;
 				// The label is centred on the scatter tick, half a tick length to its left.
-				dWidth = x - (this.m_dTickLength / 2);
+				dLabelX = x - (this.m_dTickLength / 2);
 			}
 
-			if (t != null)
+			if (label != null)
 			{
-				t.Draw(new Point((int)dWidth, y));
-				Point from = ShiftPoint(new Point((int)x, isView));
-				Point to = ShiftPoint(new Point((int)x, isView + m_oAxis.MajorTick.Length));
-				this.Graphics.DrawLine(p, from.X, from.Y, to.X, to.Y);
+				label.Draw(new Point((int)dLabelX, y));
+				Point from = ShiftPoint(new Point((int)x, tickY));
+				Point to = ShiftPoint(new Point((int)x, tickY + m_oAxis.MajorTick.Length));
+				this.Graphics.DrawLine(majorPen, from.X, from.Y, to.X, to.Y);
 
 				// Minor ticks are drawn backwards from each major tick, filling the gap before it;
 				// scatter charts have none.
-				if (this.m_nMinorTicks > 1 && ind < this.m_nMajorTicks && !isScatterXY)
+				if (this.m_nMinorTicks > 1 && labelIndex < this.m_nMajorTicks && !isScatterXY)
 				{
-					double dTickLength = this.m_dTickLength / this.m_nMinorTicks;
-					double tx = x - dTickLength;
-					int ty = m_oAxis.Thickness / 2;
+					double dMinorTickLength = this.m_dTickLength / this.m_nMinorTicks;
+					double minorX = x - dMinorTickLength;
+					int minorY = m_oAxis.Thickness / 2;
 					if (bIsOnTheLeft)
-						ty = y + HorizontalAxisRenderer.BlankSpace + m_MaxLabelSize.Height + m_nMaxTickLength - m_oAxis.MinorTick.Length;
-					Pen p2 = new Pen(m_oAxis.Color, m_oAxis.MinorTick.Thickness);
+						minorY = y + HorizontalAxisRenderer.BlankSpace + m_MaxLabelSize.Height + m_nMaxTickLength - m_oAxis.MinorTick.Length;
+					Pen minorPen = new Pen(m_oAxis.Color, m_oAxis.MinorTick.Thickness);
 					for (int minorTickNumber = 0; minorTickNumber < this.m_nMinorTicks - 1; minorTickNumber++)
 					{
-						from = base.ShiftPoint(new Point((int)tx, ty));
-						to = base.ShiftPoint(new Point((int)tx, ty + m_oAxis.MinorTick.Length));
-						this.Graphics.DrawLine(p2, from.X, from.Y, to.X, to.Y);
-						tx = tx - dTickLength;
+						from = base.ShiftPoint(new Point((int)minorX, minorY));
+						to = base.ShiftPoint(new Point((int)minorX, minorY + m_oAxis.MinorTick.Length));
+						this.Graphics.DrawLine(minorPen, from.X, from.Y, to.X, to.Y);
+						minorX = minorX - dMinorTickLength;
 					}
-					p2.Dispose();
+					minorPen.Dispose();
 				}
 			}
 
 			if (m_oValueAxis != null)
 			{
-				dWidth = dWidth - this.m_dTickLength;
+				dLabelX = dLabelX - this.m_dTickLength;
 				x = x - this.m_dTickLength;
 			}
 			else
 			{
-				dWidth = dWidth + this.m_dTickLength;
+				dLabelX = dLabelX + this.m_dTickLength;
 				x = x + this.m_dTickLength;
 			}
-			ind++;
+			labelIndex++;
 		}
 
 		// Closing tick at position 0, as the label loop puts its first tick one step away from the
 		// origin.
-		Point pFrom = ShiftPoint(new Point(0, isView));
-		Point pTo = ShiftPoint(new Point(0, isView + m_oAxis.MajorTick.Length));
-		this.Graphics.DrawLine(p, pFrom.X, pFrom.Y, pTo.X, pTo.Y);
+		Point pFrom = ShiftPoint(new Point(0, tickY));
+		Point pTo = ShiftPoint(new Point(0, tickY + m_oAxis.MajorTick.Length));
+		this.Graphics.DrawLine(majorPen, pFrom.X, pFrom.Y, pTo.X, pTo.Y);
 
-		p.Dispose();
+		majorPen.Dispose();
 	}
 
 	private void PrepareAxisLine()
@@ -250,20 +250,20 @@ class HorizontalAxisRenderer : ChartRegion, IAxisRegion
 
 		// The axis line is drawn at the top of the region unless the value axis is on the left,
 		// where it lies below labels and ticks.
-		int _0Range = 0;
+		int axisY = 0;
 		bool bIsOnTheLeft = m_oValueAxis != null && m_oValueAxis.Alignment == AxisAlignment.Left;
 		if (bIsOnTheLeft)
 		{
 			y = m_TitleSize.Height + HorizontalAxisRenderer.BlankSpace;
-			_0Range = y + HorizontalAxisRenderer.BlankSpace + m_MaxLabelSize.Height + m_nMaxTickLength + m_oAxis.Thickness / 2;
+			axisY = y + HorizontalAxisRenderer.BlankSpace + m_MaxLabelSize.Height + m_nMaxTickLength + m_oAxis.Thickness / 2;
 		}
 
-		Point from = ShiftPoint(new Point(0, _0Range));
-		Point to = ShiftPoint(new Point(m_Size.Width - m_nTickShift, _0Range));
+		Point from = ShiftPoint(new Point(0, axisY));
+		Point to = ShiftPoint(new Point(m_Size.Width - m_nTickShift, axisY));
 
-		Pen p = new Pen(m_oAxis.Color, m_oAxis.Thickness);
-		this.Graphics.DrawLine(p, from.X, from.Y, to.X, to.Y);
-		p.Dispose();
+		Pen axisPen = new Pen(m_oAxis.Color, m_oAxis.Thickness);
+		this.Graphics.DrawLine(axisPen, from.X, from.Y, to.X, to.Y);
+		axisPen.Dispose();
 	}
 
 	/// <summary>
@@ -334,26 +334,26 @@ class HorizontalAxisRenderer : ChartRegion, IAxisRegion
 	{
 		// Stays NaN for an axis that is neither a value axis nor a category list, which makes the
 		// rectangle meaningless.
-		double nRangeMin = double.NaN, nRangeMax = double.NaN;
+		double dRangeMin = double.NaN, dRangeMax = double.NaN;
 		if (this.m_oValueAxis != null)
 		{
 			// A set negative minimum overrides the calculated one as the lower end of the range.
-			nRangeMin = m_oValueAxis.IsNegativeMinSet ? m_oValueAxis.NegativeMin : m_oValueAxis.CalcMin;
-			nRangeMax = m_oValueAxis.CalcMax;
+			dRangeMin = m_oValueAxis.IsNegativeMinSet ? m_oValueAxis.NegativeMin : m_oValueAxis.CalcMin;
+			dRangeMax = m_oValueAxis.CalcMax;
 		}
 		else if (this.m_oAxis is CategoryList)
 		{
-			CategoryList l = this.m_oAxis as CategoryList;
-			nRangeMin = 0;
-			nRangeMax = l.Count;
+			CategoryList categoryList = this.m_oAxis as CategoryList;
+			dRangeMin = 0;
+			dRangeMax = categoryList.Count;
 		}
 
-		double range = nRangeMax - nRangeMin;
+		double range = dRangeMax - dRangeMin;
 
 		// Band bounds are proportional to the range. Example: min 2, max 4 on a range of 0..10
 		// over 500 pixels gives x 100 past the chart's X and width 200.
 		return new Rectangle(
-			rectChart.X + (int)((min - nRangeMin) * rectChart.Width / range),
+			rectChart.X + (int)((min - dRangeMin) * rectChart.Width / range),
 			rectChart.Y,
 			(int)((max - min) * rectChart.Width / range),
 			rectChart.Height);
