@@ -28,7 +28,7 @@ using Cylarel.Chart.CF.Layout;
 	 ValueAxis m_oValueAxis;
 	 int m_iTickStart;
 	 int m_iTickFinish;
-	 double m_iTick;
+	 double m_dTickLength;
 
 	 public VerticalAxisRenderer(AxisDecoration oAxis, int iMajorTickCount, int iMinorTickCount, List<Object> oLabels)
 	{
@@ -47,11 +47,11 @@ using Cylarel.Chart.CF.Layout;
 			// The single shared Label is reused: each value is written in turn and measured
 			// through a new RotatedText, keeping the widest and tallest sizes.
 			oAxis.Label.SetValueInternal(ResourceStrings.label_value, oLabel, false);	
-			RotatedText r = new RotatedText(oAxis.Label, new Size(0, 0), oAxis.Label.Rotation);
-			Size size = r.TextSize;
+			RotatedText label = new RotatedText(oAxis.Label, new Size(0, 0), oAxis.Label.Rotation);
+			Size size = label.TextSize;
 			m_MaxLabelSize.Width = Math.Max(m_MaxLabelSize.Width, size.Width);
 			m_MaxLabelSize.Height = Math.Max(m_MaxLabelSize.Height, size.Height);
-			m_LabelRenderers.Add(r);
+			m_LabelRenderers.Add(label);
 		}
 
 		m_iTickLength = Math.Max(oAxis.MajorTick.Length, oAxis.MinorTick.Length);
@@ -71,7 +71,7 @@ using Cylarel.Chart.CF.Layout;
 		m_iTickFinish = isValueAxis ? m_MaxLabelSize.Height / 2 : m_MaxLabelSize.Height;
 
 		// Divides by the major tick count; a count of zero gives an infinite spacing.
-		m_iTick = (double)(m_Size.Height - m_iTickStart * 2) / (double)m_iMajorTickCount;
+		m_dTickLength = (double)(m_Size.Height - m_iTickStart * 2) / m_iMajorTickCount;
 
 		DrawTitle();
 		DrawLabels();
@@ -97,7 +97,7 @@ using Cylarel.Chart.CF.Layout;
 		int tickX = labelX + m_MaxLabelSize.Width + m_iLabelPadding + m_iTickLength - m_oAxis.MajorTick.Length;
 		// On a category axis the first tick sits one spacing down, at the lower edge of the first
 		// label band.
-		double tickY = m_oValueAxis != null ? labelY + m_iTickFinish : m_iTick;
+		double tickY = m_oValueAxis != null ? labelY + m_iTickFinish : m_dTickLength;
 
 		if (m_oValueAxis != null && m_oValueAxis.Alignment == AxisAlignment.Right)
 		{
@@ -109,19 +109,19 @@ using Cylarel.Chart.CF.Layout;
 		Pen pen = new Pen(m_oAxis.Color, m_oAxis.MajorTick.Thickness);
 		int iTick = 0;
 
-		foreach (RotatedText r in m_LabelRenderers)
+		foreach (RotatedText label in m_LabelRenderers)
 		{
 			// A null renderer draws no label or tick, but the position still advances so later
 			// labels keep their slots.
-			if (r != null)
+			if (label != null)
 			{
-				AppendChild(r);
+				AppendChild(label);
 				if (m_oValueAxis != null)
-					r.Size = m_MaxLabelSize;
+					label.Size = m_MaxLabelSize;
 				else
-					r.Size = new System.Drawing.Size(m_MaxLabelSize.Width, (int)m_iTick);
+					label.Size = new System.Drawing.Size(m_MaxLabelSize.Width, (int)m_dTickLength);
 
-				r.Draw(new Point(labelX, (int)labelY));
+				label.Draw(new Point(labelX, (int)labelY));
 
 				begin = this.ShiftPoint(new Point(tickX, (int)tickY));
 				finish = this.ShiftPoint(new Point(tickX + m_oAxis.MajorTick.Length, (int)tickY));
@@ -131,7 +131,7 @@ using Cylarel.Chart.CF.Layout;
 				// marks between; none after the last major tick.
 				if (m_iMinorTickCount > 1 && iTick < m_iMajorTickCount)
 				{
-					double dMinorTick = m_iTick / m_iMinorTickCount;
+					double dMinorTick = m_dTickLength / m_iMinorTickCount;
 					double dMinorY = tickY + dMinorTick;
 
 					int tickMinorX = labelX + m_MaxLabelSize.Width + m_iLabelPadding + m_iTickLength - m_oAxis.MinorTick.Length;
@@ -151,8 +151,8 @@ using Cylarel.Chart.CF.Layout;
 				}
 			}
 
-			labelY += m_iTick;
-			tickY += m_iTick;
+			labelY += m_dTickLength;
+			tickY += m_dTickLength;
 
 			iTick++;
 		}
@@ -209,7 +209,7 @@ using Cylarel.Chart.CF.Layout;
 
 	public double TickLength
 	{
-		get { return m_iTick; }
+		get { return m_dTickLength; }
 	}
 	#endregion
 
@@ -238,9 +238,9 @@ using Cylarel.Chart.CF.Layout;
 		}
 		else if (m_oAxis is CategoryList)
 		{
-			CategoryList cl = m_oAxis as CategoryList;
+			CategoryList categoryList = m_oAxis as CategoryList;
 			dMin = 0;
-			dMax = cl.Count;
+			dMax = categoryList.Count;
 		}
 
 		double dRange = dMax - dMin;
