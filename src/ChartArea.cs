@@ -8,8 +8,8 @@ using Cylarel.Chart.CF.Layout;
 /// </summary>
 class ChartArea : SizedArea
 {
-    public ChartArea(ChartSettings m_oFill, Size m_Size)
-        : base(m_oFill, m_Size)
+    public ChartArea(ChartSettings oChart, Size oSize)
+        : base(oChart, oSize)
     {
     }
 
@@ -32,10 +32,10 @@ class ChartArea : SizedArea
 
         // The legend is built first because its Size decides how much of the free area the switch
         // below gives up.
-        LegendLayout m_oLegend = new LegendLayout(chart);
-        AppendChild(m_oLegend);
+        LegendLayout legend = new LegendLayout(chart);
+        AppendChild(legend);
 
-        Size legend_size = m_oLegend.Size;
+        Size legend_size = legend.Size;
         Point legend_location = free.Location;
 
         switch (chart.Legend.Placement)
@@ -116,32 +116,32 @@ class ChartArea : SizedArea
         }
 
         // Plot areas are sized from what is left after the legend has taken its share.
-        List<PlotAreaLayout> aoRegion = PlotAreaLayout.GetGraphRegions(chart, free.Size);
+        List<PlotAreaLayout> regions = PlotAreaLayout.GetGraphRegions(chart, free.Size);
 
-        foreach (PlotAreaLayout r in aoRegion)
+        foreach (PlotAreaLayout region in regions)
         {
             // Set graph decorator.
-            r.Decorator = decorator;
+            region.Decorator = decorator;
 
-            // Append current position to ad hoc layout element list.
-            AppendChild(r);
+            // Add the plot area as a child of this area.
+            AppendChild(region);
 
-            r.Draw(free.Location);
+            region.Draw(free.Location);
         }
 
-        m_oLegend.Draw(legend_location);
+        legend.Draw(legend_location);
 
-        RotatedText ar;
+        RotatedText annotationText;
 
-        foreach (Annotation anno in chart.AnnotationList)
+        foreach (Annotation annotation in chart.AnnotationList)
         {
-            ar = new RotatedText(anno, Size);
-            AppendChild(ar);
+            annotationText = new RotatedText(annotation, Size);
+            AppendChild(annotationText);
             // Each annotation is sized to its measured text before its location is resolved
             // against this area.
-            ar.Size = ar.TextSize;
+            annotationText.Size = annotationText.TextSize;
 
-            ar.Draw(anno.Location.ResolveChartLocation(this));
+            annotationText.Draw(annotation.Location.ResolveChartLocation(this));
         }
 
         // The decorator is appended and drawn last, at the chart origin.
