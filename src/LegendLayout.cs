@@ -23,10 +23,10 @@ class LegendLayout : SizedArea
 
     private List<LegendEntry> m_oAllBlocks = new List<LegendEntry>();
 
-    public LegendLayout(ChartSettings m_oChart)
-        : base(m_oChart.Legend, new Size(0,0))
+    public LegendLayout(ChartSettings oChart)
+        : base(oChart.Legend, new Size(0,0))
     {
-        this.m_oChart = m_oChart;
+        this.m_oChart = oChart;
         ChartTypeProperties ctp = new ChartTypeProperties(m_oChart.ChartType);
         // One legend entry stands for each group of SeriesPerElement series.
         int steps = ctp.SeriesPerElement;
@@ -90,9 +90,9 @@ class LegendLayout : SizedArea
         // width and height.
         for (int s = 0; s < m_oChart.SeriesList.Count; s += steps)
         {
-            Series serie = m_oChart.SeriesList[s];
+            Series series = m_oChart.SeriesList[s];
 
-            LegendEntry block = new LegendEntry(m_oChart.Legend, serie);
+            LegendEntry block = new LegendEntry(m_oChart.Legend, series);
 
             m_oAllBlocks.Add(block);
 
@@ -102,7 +102,6 @@ class LegendLayout : SizedArea
 
         // PADDING widens each cell to space the columns; height gets no padding.
         size.Width += PADDING;
-        size.Height = size.Height;
 
         m_oBlockSize = new Size(size.Width, size.Height);
         // A 40x12 cell in 3 columns and 2 rows gives a 120x24 grid before the title.
@@ -155,8 +154,8 @@ class LegendLayout : SizedArea
             ChartTypeProperties ctp = new ChartTypeProperties(m_oChart.ChartType);
             int steps = ctp.SeriesPerElement;
 
-            int s = 0;
-            int i = 0;
+            int seriesIndex = 0;
+            int entryIndex = 0;
 
             for (int r = 0; r < m_iRows; r++)
             {
@@ -166,23 +165,23 @@ class LegendLayout : SizedArea
                 for (int c = 0; c < m_iColumns; c++)
                 {
                     // Stops once every series is covered, so the last row may be partly filled.
-                    if (s >= m_oChart.SeriesList.Count)
+                    if (seriesIndex >= m_oChart.SeriesList.Count)
                     {
                         break;
                     }
 
-                    LegendEntry block = m_oAllBlocks[i];
+                    LegendEntry block = m_oAllBlocks[entryIndex];
 
                     AppendChild(block);
                     block.Draw(new Point(x, y));
                     block.Dispose();
-                    s += steps;
-                    i++;
+                    seriesIndex += steps;
+                    entryIndex++;
                     x += m_oBlockSize.Width;
                 }
 
                 // Leaves before advancing y, so no empty row follows the last entry.
-                if (s >= m_oChart.SeriesList.Count)
+                if (seriesIndex >= m_oChart.SeriesList.Count)
                 {
                     break;
                 }
