@@ -29,10 +29,11 @@ internal abstract class SizedArea : ShapeArea
 		{
 			m_Size = size;
 
-			// для того, чтобы перестроить свои дочерние контейннеры, т.к. они могли рассчитывать свои размеры относительно старых размеров
+			// So that the child containers are laid out again, as they may have computed their sizes
+			// from the old size.
 			Location = Location;
-			foreach (ChartRegion c in m_dctChildren.Keys)
-				c.IsReady = false;
+			foreach (ChartRegion child in m_dctChildren.Keys)
+				child.IsReady = false;
 		}
 	}
 
