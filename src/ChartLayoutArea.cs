@@ -20,14 +20,14 @@ internal class ChartLayoutArea : SizedArea
 
         // The titles and footers are inset from the left edge by the border width plus the corner
         // radius, so text clears the rounded corner.
-        int titlesTotalsHeight = m_oCharts.ControlLayout.BorderWidth + m_oCharts.ControlLayout.RadiusX;
-        int titleTotalsWidth = m_Size.Width - 2 * m_oCharts.ControlLayout.BorderWidth - 2*m_oCharts.ControlLayout.RadiusX;
-        Size titlesSize = new Size(titleTotalsWidth, 0);
+        int titlesLeft = m_oCharts.ControlLayout.BorderWidth + m_oCharts.ControlLayout.RadiusX;
+        int titlesWidth = m_Size.Width - 2 * m_oCharts.ControlLayout.BorderWidth - 2*m_oCharts.ControlLayout.RadiusX;
+        Size titlesSize = new Size(titlesWidth, 0);
 
         //Add titles
         TitleListArea titlesVisual = new TitleListArea(m_oCharts.ControlLayout.Titles, titlesSize);
         AppendChild(titlesVisual);
-        titlesVisual.Draw(new Point(titlesTotalsHeight, m_oCharts.ControlLayout.Titles.Distance));
+        titlesVisual.Draw(new Point(titlesLeft, m_oCharts.ControlLayout.Titles.Distance));
 
         //Add footers
         TitleListArea footersVisual = new TitleListArea(m_oCharts.ControlLayout.Footers, titlesSize);
@@ -35,7 +35,7 @@ internal class ChartLayoutArea : SizedArea
         // The footers need their measured height first, so they are drawn only after being
         // appended and sized.
         int footersTop = m_Size.Height - m_oCharts.ControlLayout.Footers.Distance - footersVisual.Size.Height;
-        footersVisual.Draw(new Point(titlesTotalsHeight, footersTop));
+        footersVisual.Draw(new Point(titlesLeft, footersTop));
 
         //Calculate charts container
         int contTop = m_oCharts.ControlLayout.Titles.Distance + titlesVisual.Size.Height;
@@ -64,10 +64,10 @@ internal class ChartLayoutArea : SizedArea
     /// <summary>
     /// Without a region bitmap only the location is stored and nothing is prepared.
     /// </summary>
-    public void Draw(Bitmap oRegionBitmap, Point oP)
+    public void Draw(Bitmap oRegionBitmap, Point oLocation)
     {
         m_RegionBitmap = oRegionBitmap;
-        Location = oP;
+        Location = oLocation;
 
         if (m_RegionBitmap != null)
             Prepare();

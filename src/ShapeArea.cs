@@ -22,16 +22,16 @@ class ShapeArea : ChartRegion
 
 	public override void Prepare()
 	{
-		ShapeRenderer s = ShapeRenderer.GetShape(m_oShapeParams);
-		if (s != null && m_oFill != null)
+		ShapeRenderer oShape = ShapeRenderer.GetShape(m_oShapeParams);
+		if (oShape != null && m_oFill != null)
 		{
-			s.Draw(this, m_oFill);
+			oShape.Draw(this, m_oFill);
 
-			PathShape p = s as PathShape;
-			if (p != null)
-				m_Path = p.PathData;
+			PathShape oPath = oShape as PathShape;
+			if (oPath != null)
+				m_Path = oPath.PathData;
 			else
-				m_Region = s.Region;
+				m_Region = oShape.Region;
 		}
 		// Marked ready even when nothing was drawn, so a missing shape or fill is not retried.
 		m_bIsReady = true;

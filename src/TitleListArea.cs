@@ -10,19 +10,19 @@ class TitleListArea : SizedArea
 	public TitleListArea( TitleList list, System.Drawing.Size size )
 		: base( null, size )
 	{
-		int h = 0;
+		int height = 0;
 
 		m_oTitleList = list;
 
-		SizedArea t;
+		SizedArea title;
 		foreach ( FormattedData data in list )
 		{
 			// Each title is measured at the full width, and the area's height is the sum of the
 			// title heights.
-			t = (SizedArea) AppendChild( new RotatedText( data, size ) );
-			h += t.Size.Height;
+			title = (SizedArea) AppendChild( new RotatedText( data, size ) );
+			height += title.Size.Height;
 		}
-		Size = new System.Drawing.Size( size.Width, h );
+		Size = new System.Drawing.Size( size.Width, height );
 	}
 
 	public override void Prepare()
@@ -30,13 +30,12 @@ class TitleListArea : SizedArea
 		int y = 0;
 		// Titles are stacked top down in enumeration order, each placed right below the previous
 		// one.
-		foreach ( SizedArea c in m_dctChildren.Keys )
-			if ( c is RotatedText )
+		foreach ( SizedArea child in m_dctChildren.Keys )
+			if ( child is RotatedText )
 			{
-				AppendChild( c );
-				System.Drawing.Point p = new System.Drawing.Point( 0, y );
-				c.Draw( p );
-				y += c.Size.Height;
+				AppendChild( child );
+				child.Draw( new System.Drawing.Point( 0, y ) );
+				y += child.Size.Height;
 			}
 		// Setting this flag marks the area as laid out.
 		m_bIsReady = true;
