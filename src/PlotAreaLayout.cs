@@ -36,47 +36,47 @@ class PlotAreaLayout : SizedArea
     /// Groups series by decorator type, one region per type; a series whose type maps to no
     /// decorator is dropped.
     /// </summary>
-    public static List<PlotAreaLayout> GetGraphRegions(ChartSettings aoChart, Size m_Size)
+    public static List<PlotAreaLayout> GetGraphRegions(ChartSettings aoChart, Size aoSize)
     {
-        Dictionary<Type, PlotAreaLayout> dstable = new Dictionary<Type, PlotAreaLayout>();
+        Dictionary<Type, PlotAreaLayout> layoutsByType = new Dictionary<Type, PlotAreaLayout>();
 
-        Type dsType = null;
-        PlotAreaLayout ds = null;
-        foreach (Series serie in aoChart.SeriesList)
+        Type layoutType = null;
+        PlotAreaLayout layout = null;
+        foreach (Series series in aoChart.SeriesList)
         {
-            dsType = GetGraphDecoratorType(aoChart, serie.ChartType);
+            layoutType = GetLayoutType(aoChart, series.ChartType);
 
-            if (dsType != null)
+            if (layoutType != null)
             {
-                ds = null;
+                layout = null;
 
-                if (!dstable.ContainsKey(dsType))
+                if (!layoutsByType.ContainsKey(layoutType))
                 {
-                    ds = (PlotAreaLayout)Activator.CreateInstance(dsType);
+                    layout = (PlotAreaLayout)Activator.CreateInstance(layoutType);
 
-                    ds.Initiate(aoChart, m_Size);
+                    layout.Initiate(aoChart, aoSize);
 
-                    dstable[dsType] = ds;
+                    layoutsByType[layoutType] = layout;
                 }
                 else
                 {
-                    ds = dstable[dsType];
+                    layout = layoutsByType[layoutType];
                 }
 
-                if (ds != null)
-                    ds.m_oSeriesList.Add(serie);
+                if (layout != null)
+                    layout.m_oSeriesList.Add(series);
             }
         }
 
-        return new List<PlotAreaLayout>(dstable.Values);
+        return new List<PlotAreaLayout>(layoutsByType.Values);
     }
 
 
-    private static Type GetGraphDecoratorType(ChartSettings aoChart, ChartType aeType)
+    private static Type GetLayoutType(ChartSettings aoChart, ChartType aeType)
     {
         // A series with type Default takes the chart's own type.
         aeType = aeType == ChartType.Default ? aoChart.ChartType : aeType;
-        Type dsType = null;
+        Type layoutType = null;
 
         switch (aeType)
         {
@@ -101,7 +101,7 @@ class PlotAreaLayout : SizedArea
             case ChartType.StepLine:
             case ChartType.ZeroAxisBar:
             case ChartType.ZeroAxisColumn:
-                dsType = typeof(ValueChartLayout);
+                layoutType = typeof(ValueChartLayout);
                 break;
 
             case ChartType.Doughnut:
@@ -109,11 +109,11 @@ class PlotAreaLayout : SizedArea
             case ChartType.Pie:
             case ChartType.PieStacked:
             case ChartType.Pyramid:
-                dsType = typeof(CategoryChartLayout);
+                layoutType = typeof(CategoryChartLayout);
                 break;
         }
 
-        return dsType;
+        return layoutType;
     }
 
     internal LicenseEnforcer Decorator { get; set; }
@@ -134,7 +134,7 @@ class PlotAreaLayout : SizedArea
     {
         if (Decorator != null)
         {
-            Dictionary<string, ChartDataModel> laList = new Dictionary<string, ChartDataModel>();
+            Dictionary<string, ChartDataModel> layersByKey = new Dictionary<string, ChartDataModel>();
 
             // The default axis is looked up by name, falling back to the first axis; with no axes
             // no layers are built.
@@ -146,44 +146,44 @@ class PlotAreaLayout : SizedArea
 
             if (defaultAxis != null)
             {
-                foreach (Series serie in m_oSeriesList)
+                foreach (Series series in m_oSeriesList)
                 {
                     // A series whose axis name is not found falls back to the default axis.
-                    ValueAxis va = serie.AxisName == null ? defaultAxis : m_oChart.ValueAxisList[serie.AxisName];
+                    ValueAxis valueAxis = series.AxisName == null ? defaultAxis : m_oChart.ValueAxisList[series.AxisName];
 
-                    if (va == null)
-                        va = defaultAxis;
+                    if (valueAxis == null)
+                        valueAxis = defaultAxis;
 
                     // Series that share a chart type and an axis share one layer.
-                    string key = serie.ChartType.ToString() + ResourceStrings.hc + va.GetHashCode().ToString();
+                    string key = series.ChartType.ToString() + ResourceStrings.hc + valueAxis.GetHashCode().ToString();
 
-                    if (!laList.ContainsKey(key))
-                        laList[key] = new ChartDataModel(m_oChart, serie.ChartType, va);
+                    if (!layersByKey.ContainsKey(key))
+                        layersByKey[key] = new ChartDataModel(m_oChart, series.ChartType, valueAxis);
 
-                    ChartDataModel la = laList[key];
+                    ChartDataModel layer = layersByKey[key];
 
-                    la.AddSeries(serie);
+                    layer.AddSeries(series);
                 }
 
-                m_oLayerList.AddRange(new List<ChartDataModel>(laList.Values));
+                m_oLayerList.AddRange(layersByKey.Values);
 
-                m_oLayerList.Sort(delegate(ChartDataModel l1, ChartDataModel l2)
+                m_oLayerList.Sort(delegate(ChartDataModel layer1, ChartDataModel layer2)
                     {
                         // Default-axis layers of the chart's type first, then other default-axis
                         // layers, then the rest; layers of the same rank compare equal.
-                        if ((l1.ValueAxis.Name == ResourceStrings.hd) == (l2.ValueAxis.Name == ResourceStrings.he)
-                            && (l1.ValueAxis.Name != ResourceStrings.hd
-                            || (l1.ChartType == m_oChart.ChartType) == (l2.ChartType == m_oChart.ChartType)))
+                        if ((layer1.ValueAxis.Name == ResourceStrings.hd) == (layer2.ValueAxis.Name == ResourceStrings.he)
+                            && (layer1.ValueAxis.Name != ResourceStrings.hd
+                            || (layer1.ChartType == m_oChart.ChartType) == (layer2.ChartType == m_oChart.ChartType)))
                             return 0;
-                        else if ((l1.ValueAxis.Name == ResourceStrings.hf && l2.ValueAxis.Name != ResourceStrings.hg) ||
-                            (l1.ValueAxis.Name == ResourceStrings.hh && l2.ValueAxis.Name == ResourceStrings.hi
-                            && l1.ChartType == m_oChart.ChartType))
+                        else if ((layer1.ValueAxis.Name == ResourceStrings.hf && layer2.ValueAxis.Name != ResourceStrings.hg) ||
+                            (layer1.ValueAxis.Name == ResourceStrings.hh && layer2.ValueAxis.Name == ResourceStrings.hi
+                            && layer1.ChartType == m_oChart.ChartType))
                             return -1;
                         else
                             return 1;
                     });
 
-                Dictionary<ValueAxis, double[]> axisCalc = new Dictionary<ValueAxis, double[]>();
+                Dictionary<ValueAxis, double[]> axisBounds = new Dictionary<ValueAxis, double[]>();
 
                 foreach (ChartDataModel layer in m_oLayerList)
                 {
@@ -196,12 +196,12 @@ class PlotAreaLayout : SizedArea
                     // layer on that axis; the infinite start values let the first layer set both.
                     if (!layer.ValueAxis.IsMinSet || !layer.ValueAxis.IsMaxSet)
                     {
-                        if (!axisCalc.ContainsKey(layer.ValueAxis))
-                            axisCalc[layer.ValueAxis] = new double[] { double.PositiveInfinity, double.NegativeInfinity };
+                        if (!axisBounds.ContainsKey(layer.ValueAxis))
+                            axisBounds[layer.ValueAxis] = new double[] { double.PositiveInfinity, double.NegativeInfinity };
 
-                        double[] calc = axisCalc[layer.ValueAxis];
-                        calc[0] = Math.Min(calc[0], layer.LowScale);
-                        calc[1] = Math.Max(calc[1], layer.HighScale);
+                        double[] bounds = axisBounds[layer.ValueAxis];
+                        bounds[0] = Math.Min(bounds[0], layer.LowScale);
+                        bounds[1] = Math.Max(bounds[1], layer.HighScale);
                     }
 
                     // For ScatterXY the X range comes from the layer; each scatter layer
@@ -217,12 +217,12 @@ class PlotAreaLayout : SizedArea
                 }
 
                 // Only the unset side of each axis is filled in; an explicit bound is kept.
-                foreach (ValueAxis va in axisCalc.Keys)
+                foreach (ValueAxis valueAxis in axisBounds.Keys)
                 {
-                    double[] calc = axisCalc[va];
+                    double[] bounds = axisBounds[valueAxis];
 
-                    if (!va.IsMinSet) va.CalcMin = calc[0];
-                    if (!va.IsMaxSet) va.CalcMax = calc[1];
+                    if (!valueAxis.IsMinSet) valueAxis.CalcMin = bounds[0];
+                    if (!valueAxis.IsMaxSet) valueAxis.CalcMax = bounds[1];
                 }
             }
         }
