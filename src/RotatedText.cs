@@ -48,7 +48,7 @@ class RotatedText : SizedArea
 		}
 	}
 
-	public Size MeasureString(String sTextString)
+	public Size MeasureString(String sText)
 	{
 		Size size = new Size(0, 0);
 		FormattedData oData = m_oFill as FormattedData;
@@ -58,36 +58,36 @@ class RotatedText : SizedArea
 			// Measuring uses a scratch bitmap because no target Graphics exists at construction
 			// time.
 			Bitmap bitmap = new Bitmap(10, 10);
-			System.Drawing.Graphics gr = System.Drawing.Graphics.FromImage(bitmap);
-			Font font = FormattedFont(gr);
-			SizeF res = gr.MeasureString(sTextString, font);
-			size = new Size((int)Math.Ceiling(res.Width), (int)Math.Ceiling(res.Height));
+			System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage(bitmap);
+			Font font = FormattedFont(graphics);
+			SizeF measured = graphics.MeasureString(sText, font);
+			size = new Size((int)Math.Ceiling(measured.Width), (int)Math.Ceiling(measured.Height));
 
 			font.Dispose();
-			gr.Dispose();
+			graphics.Dispose();
 			bitmap.Dispose();
 		}
 
 		return size;
 	}
 
-	private Font FormattedFont(System.Drawing.Graphics g)
+	private Font FormattedFont(System.Drawing.Graphics oGraphics)
 	{
-		FormattedData d = m_oFill as FormattedData;
-		if (d != null)
+		FormattedData oData = m_oFill as FormattedData;
+		if (oData != null)
 		{
 			LogFont logFont = new LogFont();
 			// Negative height asks for character height; points are scaled from the 96 reference
 			// to the device DPI.
-			logFont.Height = (int)(-d.Font.Size * g.DpiY / _LogPixelsY);
+			logFont.Height = (int)(-oData.Font.Size * oGraphics.DpiY / _LogPixelsY);
 			// Escapement is in tenths of a degree, so 90 degrees becomes 900.
 			logFont.Escapement = m_iRotation * 10;
 			logFont.Orientation = logFont.Escapement;
-			logFont.FaceName = d.Font.Name;
-			logFont.Italic = (byte)(d.Font.Italic ? 0xFF : 0x00);
-			logFont.StrikeOut = (byte)(d.Font.Strikeout ? 0xFF : 0x00);
-			logFont.Weight = d.Font.Bold ? LogFontWeight.Bold : LogFontWeight.Normal;
-			logFont.Underline = (byte)(d.Font.Underline ? 0xFF : 0x00);
+			logFont.FaceName = oData.Font.Name;
+			logFont.Italic = (byte)(oData.Font.Italic ? 0xFF : 0x00);
+			logFont.StrikeOut = (byte)(oData.Font.Strikeout ? 0xFF : 0x00);
+			logFont.Weight = oData.Font.Bold ? LogFontWeight.Bold : LogFontWeight.Normal;
+			logFont.Underline = (byte)(oData.Font.Underline ? 0xFF : 0x00);
 
 			logFont.CharSet = LogFontCharSet.Default;
 			logFont.OutPrecision = LogFontPrecision.Default;
@@ -98,8 +98,8 @@ class RotatedText : SizedArea
 			// A GDI+ Font keeps no escapement, and Mono's Font.FromLogFont takes only its own
 			// LOGFONT, so the font is made from the same face, height and style, and Prepare turns
 			// the drawing instead.
-			FontStyle style = (d.Font.Bold ? FontStyle.Bold : FontStyle.Regular) | (d.Font.Italic ? FontStyle.Italic : FontStyle.Regular)
-				| (d.Font.Underline ? FontStyle.Underline : FontStyle.Regular) | (d.Font.Strikeout ? FontStyle.Strikeout : FontStyle.Regular);
+			FontStyle style = (oData.Font.Bold ? FontStyle.Bold : FontStyle.Regular) | (oData.Font.Italic ? FontStyle.Italic : FontStyle.Regular)
+				| (oData.Font.Underline ? FontStyle.Underline : FontStyle.Regular) | (oData.Font.Strikeout ? FontStyle.Strikeout : FontStyle.Regular);
 			return new Font(logFont.FaceName, -logFont.Height, style, GraphicsUnit.Pixel);
 		}
 		return null;
@@ -224,9 +224,8 @@ class RotatedText : SizedArea
 
 	public System.Drawing.Size GetRotatedSize(System.Drawing.Size textSize)
 	{
-		System.Drawing.Size rotatedSize = new System.Drawing.Size((int)Math.Ceiling((double)this.TextWidth(textSize.Width, textSize.Height, m_iRotation)),
+		return new System.Drawing.Size((int)Math.Ceiling((double)this.TextWidth(textSize.Width, textSize.Height, m_iRotation)),
 			(int)Math.Ceiling((double)this.TextHeight(textSize.Width, textSize.Height, m_iRotation)));
-		return rotatedSize;
 	}
 
 	public virtual System.Drawing.Size TextSize
