@@ -94,9 +94,9 @@ class ValueChartLayout : PlotAreaLayout
 		}
 		else
 		{
-			VerticalAxisRenderer categoryLayout = new VerticalAxisRenderer( m_oChart.CategoryList, m_oLayerList[0].CategoryList.Count, 0, m_oLayerList[0].CategoryList.LabelList );
-			categoryAxis = verticalAxis = categoryLayout;
-			m_lstLeftAxes.Add( categoryLayout );
+			VerticalAxisRenderer categoryRenderer = new VerticalAxisRenderer( m_oChart.CategoryList, m_oLayerList[0].CategoryList.Count, 0, m_oLayerList[0].CategoryList.LabelList );
+			categoryAxis = verticalAxis = categoryRenderer;
+			m_lstLeftAxes.Add( categoryRenderer );
 		}
 
 		// plot area left after the axes have taken their place
