@@ -138,7 +138,7 @@ using Cylarel.Chart.CF.Layout;
 		/// <summary>
 		/// Restore the current value to default value.
 		/// </summary>
-		public void SetDefualt()
+		public void SetDefault()
 		{
 			// Goes through the Value setter, so restoring the default also raises PropertyChanged.
 			Value = this.m_oDefaultValue;

@@ -687,7 +687,7 @@ namespace Cylarel.Chart.CF.Layout {
             throw new System.ArgumentOutOfRangeException(ResourceStrings.cn, name + ResourceStrings.co);
         }
         public virtual void SetDefaults() {
-            foreach (SettingDescriptor setting in m_dctProperties.Values) setting.SetDefualt();
+            foreach (SettingDescriptor setting in m_dctProperties.Values) setting.SetDefault();
             foreach (BaseLayoutComponent child in m_oChildren.Values) child.SetDefaults();
         }
         public virtual void CopyFrom(BaseLayoutComponent source) {
@@ -736,7 +736,7 @@ namespace Cylarel.Chart.CF.Layout {
                     // Enum names are case-insensitive here; an invalid name restores the default.
                     setting.Value = System.Enum.Parse(setting.Type, text, true);
                 } catch {
-                    setting.SetDefualt();
+                    setting.SetDefault();
                 }
             } else {
                 if (setting.Type == typeof(System.Drawing.Color)) {
@@ -760,7 +760,7 @@ namespace Cylarel.Chart.CF.Layout {
                 ParseValue(element.GetAttribute(setting.Name), setting);
                 break;
             case XmlLoadMode.SetDefaults:
-                setting.SetDefualt();
+                setting.SetDefault();
                 break;
             }
             System.Xml.XmlElement childElement;
