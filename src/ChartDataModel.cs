@@ -14,7 +14,7 @@ using Cylarel.Chart.CF.Layout;
 	{
 		#region Fields
 
-		private ChartSettings		chartSettins	= null;
+		private ChartSettings		chartSettings	= null;
 		private ChartType			m_eChartType		= ChartType.Default;
 		private ChartTypeProperties	chartTypeProperties	= null;
 		private ValueAxis			valueAxis		= null;
@@ -43,16 +43,16 @@ using Cylarel.Chart.CF.Layout;
 		/// <summary>
 		/// Initializes the new instance of ChartDataModel class
 		/// </summary>
-		/// <param name="chartSettins"> settings of the chart </param>
+		/// <param name="chartSettings"> settings of the chart </param>
 		/// <param name="chartType"> type of chart used </param>
-		/// <param name="valueAxis"> Value axis sepcified for chart </param>
-		public ChartDataModel( ChartSettings chartSettins, ChartType chartType, ValueAxis valueAxis )
+		/// <param name="valueAxis"> Value axis specified for chart </param>
+		public ChartDataModel( ChartSettings chartSettings, ChartType chartType, ValueAxis valueAxis )
 		{
-			this.chartSettins		= chartSettins;
+			this.chartSettings		= chartSettings;
 			this.m_eChartType			= chartType;
 			this.valueAxis			= valueAxis;
 			this.chartTypeProperties= new ChartTypeProperties(this.ChartType);
-			this.dispCategoryList	= chartSettins.CategoryList;			
+			this.dispCategoryList	= chartSettings.CategoryList;			
 			this.dispSeriesList		= new SeriesList(null);			
 
 		}
@@ -71,10 +71,10 @@ using Cylarel.Chart.CF.Layout;
 		}
 
 		/// <summary>
-		/// Caculates the minumum and maximum scale values for chart based on the input
-		/// data source supplied. Minumum and maximum values are sequentially calculated for
-		/// each elements in the data source. Based on these calculated minumum and maximum value the
-		/// final minumum and maximum scale values are generated.
+		/// Calculates the minimum and maximum scale values for chart based on the input
+		/// data source supplied. Minimum and maximum values are sequentially calculated for
+		/// each elements in the data source. Based on these calculated minimum and maximum value the
+		/// final minimum and maximum scale values are generated.
 		/// </summary>
 		/// <exception cref="System.ArgumentException">Raised when the calculated scale range is not positive.</exception>
 		/// <param name="dataSet">chart datasource used for generating chart</param>
@@ -195,7 +195,7 @@ using Cylarel.Chart.CF.Layout;
 						// tick avoids that, for example 50 becomes 0..100 when the tick is 100.
 						if ( this.highScale == this.lowScale )
 						{
-							double tickScale = ( this.highScale == 0 ) ? 1 : findTickScale( highScale );
+							double tickScale = ( this.highScale == 0 ) ? 1 : FindTickScale( highScale );
 							this.highScale += tickScale;
 							this.lowScale  -= tickScale;
 						}
@@ -205,9 +205,9 @@ using Cylarel.Chart.CF.Layout;
 						// Example: a range of 0..87 with 5 major ticks gives 17.4, which rounds up
 						// to a tick of 20, so the axis ends become 0..100.
 						this.majorTickScale    = this.valueRange / this.valueAxis.MajorTicks;
-						this.majorTickScale    = findTickScale( this.majorTickScale );
+						this.majorTickScale    = FindTickScale( this.majorTickScale );
 												
-						// Calulate high scale and low scale based on major tick setting.
+						// Calculate high scale and low scale based on major tick setting.
 						this.highScale = Math.Ceiling(this.highScale / this.majorTickScale);
 						// The low end is rounded away from zero by magnitude, so -13 with a tick
 						// of 5 becomes -15; this assumes lowScale is never positive, which holds
@@ -223,7 +223,7 @@ using Cylarel.Chart.CF.Layout;
 						{
 							if ( highXScale == lowXScale )
 							{
-								double tickScale = ( this.highXScale == 0 ) ? 1 : findTickScale( highXScale );
+								double tickScale = ( this.highXScale == 0 ) ? 1 : FindTickScale( highXScale );
 								this.highXScale += tickScale;
 								this.lowXScale  -= tickScale;
 							}
@@ -234,7 +234,7 @@ using Cylarel.Chart.CF.Layout;
 							// X series per pair.
 							double majorTickScaleX = this.xValueRange / ( (double)this.dispCategoryList.Count 
 								* this.dispSeriesList.Count / 2 + 1 );
-							majorTickScaleX = findTickScale( majorTickScaleX );
+							majorTickScaleX = FindTickScale( majorTickScaleX );
 							this.highXScale = Math.Ceiling( this.highXScale / majorTickScaleX );
 							this.lowXScale  = Math.Floor( this.lowXScale / majorTickScaleX );
 							this.highXScale *= majorTickScaleX;
@@ -281,7 +281,7 @@ using Cylarel.Chart.CF.Layout;
 		/// </summary>
 		/// <param name="target">Target Value</param>
 		/// <returns>Base of 10 scale.</returns>
-		private double findTickScale( double target )
+		private double FindTickScale( double target )
 		{
 			double value = 0;
 			if ( target != 0 )
@@ -289,19 +289,19 @@ using Cylarel.Chart.CF.Layout;
 				// This is the base-10 logarithm written as the natural log divided by ln 10, so
 				// for 65 it gives 1 and a scaled value of 6.5, which rounds up to 10 × 10 = 100.
 				double baseValue	= Math.Floor(Math.Log( Math.Abs( target ) ) / 2.30258509299);
-				double scalevalue	= target / Math.Pow( 10, baseValue );
-				double scaleby5		= 0.0;
+				double scaleValue	= target / Math.Pow( 10, baseValue );
+				double roundedScale		= 0.0;
 
 				// The step is rounded up to 1, 2, 5 or 10 times a power of ten, so ticks always
 				// land on readable values.
-				if ( scalevalue <= 1 )
-					scaleby5 = 1;
-				else if ( scalevalue <= 2 )
-					scaleby5 = 2;
-				else if ( scalevalue <= 5 )
-					scaleby5 = 5;
+				if ( scaleValue <= 1 )
+					roundedScale = 1;
+				else if ( scaleValue <= 2 )
+					roundedScale = 2;
+				else if ( scaleValue <= 5 )
+					roundedScale = 5;
 				else
-					scaleby5 = 10;
+					roundedScale = 10;
 
 				string numberFormat = ResourceStrings.TickDblformat ;
 				// Negative exponents need extra decimal places in the format so that small steps
@@ -316,7 +316,7 @@ using Cylarel.Chart.CF.Layout;
 					ResourceLoader.GetDouble( numberFormat, 0.1 );
 				}	
 
-				value = ResourceLoader.GetDouble( this.TickFormat( scaleby5 * Math.Pow( 10, baseValue ), numberFormat ), 1.0 );
+				value = ResourceLoader.GetDouble( this.TickFormat( roundedScale * Math.Pow( 10, baseValue ), numberFormat ), 1.0 );
 			}
 
 			return ( value );
@@ -330,40 +330,40 @@ using Cylarel.Chart.CF.Layout;
 		/// <returns> Formatted value </returns>
 		private string TickFormat( double value, string format )
 		{
-			string stringValue;
-			string tempString;
-			string tickValue;
-			int rateValue;
+			string fractionText;
+			string valueText;
+			string integerText;
+			int factor;
 			
-			string tempFormat = format;
+			string decimalFormat = format;
 			// The integer part of the format string is removed; the remaining length sets the
 			// number of decimals kept.
-			string aryformat = Math.Floor( ResourceLoader.GetDouble( format, 0.0 ) ).ToString();
-			tempFormat = tempFormat.Substring( aryformat.Length);
+			string integerPart = Math.Floor( ResourceLoader.GetDouble( format, 0.0 ) ).ToString();
+			decimalFormat = decimalFormat.Substring( integerPart.Length);
 
-			if( tempFormat.Length > 0 )
+			if( decimalFormat.Length > 0 )
 			{
-				rateValue = 1;
-				for ( int i = 0; i < tempFormat.Length - 1;	i++ )
+				factor = 1;
+				for ( int i = 0; i < decimalFormat.Length - 1;	i++ )
 				{
-					rateValue *= 10;
+					factor *= 10;
 				}
 
-				value = Math.Round( value * rateValue, 0 ) / rateValue;
+				value = Math.Round( value * factor, 0 ) / factor;
 			}
 
-			stringValue = value.ToString();
-			tickValue = Math.Floor( value ).ToString();
-			stringValue = "0" + stringValue.Substring( tickValue.Length);
-			tempString = value.ToString();
+			fractionText = value.ToString();
+			integerText = Math.Floor( value ).ToString();
+			fractionText = "0" + fractionText.Substring( integerText.Length);
+			valueText = value.ToString();
 
-			if( stringValue.Length > tempFormat.Length )
+			if( fractionText.Length > decimalFormat.Length )
 			{
-				return tempString.Substring( 0, tempString.Length - ( stringValue.Length - tempFormat.Length - 1 ) );
+				return valueText.Substring( 0, valueText.Length - ( fractionText.Length - decimalFormat.Length - 1 ) );
 			}
 			else
 			{
-				return tempString;
+				return valueText;
 			}
 		}
 
@@ -376,11 +376,11 @@ using Cylarel.Chart.CF.Layout;
 			CategoryList newCategoryLst = new CategoryList( null );
 			SeriesList newSeriesLst = new SeriesList( null );
 			
-			double[,] newData = new double[ this.chartSettins.CategoryList.Count, this.dispSeriesList.Count ];
+			double[,] newData = new double[ this.chartSettings.CategoryList.Count, this.dispSeriesList.Count ];
 
-			for ( int i = 0; i < this.chartSettins.CategoryList.Count; i++	)
+			for ( int i = 0; i < this.chartSettings.CategoryList.Count; i++	)
 			{	
-				Category orgCat = this.chartSettins.CategoryList[ i ];
+				Category orgCat = this.chartSettings.CategoryList[ i ];
 				Category copyCat = new Category( newCategoryLst );
 				copyCat.CopyFrom( orgCat );	
 				copyCat.Index = orgCat.Index;
@@ -406,9 +406,9 @@ using Cylarel.Chart.CF.Layout;
 					else
 						copySeries = newSeriesLst[ j ];
 
-					double dataval = ds[ orgCat.Index, orgSeries.Index ];
+					double dataValue = ds[ orgCat.Index, orgSeries.Index ];
 					// NaN stays NaN so missing points are still skipped when the chart is drawn.
-					double calcValue = double.IsNaN( dataval )?double.NaN:( Math.Abs( dataval ) * 100 / orgCat.Total);
+					double calcValue = double.IsNaN( dataValue )?double.NaN:( Math.Abs( dataValue ) * 100 / orgCat.Total);
 					newData[ copyCat.Index, copySeries.Index ] = calcValue;
 				}
 			}
@@ -416,9 +416,9 @@ using Cylarel.Chart.CF.Layout;
 			ArrayDataSource ds100 = new ArrayDataSource( newData, DataOrientation.CategoryInRow );
 			// Copies point state such as labels into the new source; this runs after the array is
 			// built because the new points exist only then.
-			for ( int i = 0; i < this.chartSettins.CategoryList.Count; i++	)
+			for ( int i = 0; i < this.chartSettings.CategoryList.Count; i++	)
 			{
-				Category orgCat = this.chartSettins.CategoryList[ i ];
+				Category orgCat = this.chartSettings.CategoryList[ i ];
 				Category copyCat = newCategoryLst[ i ];
 
 				for ( int j = 0; j < this.dispSeriesList.Count; j++ )
@@ -467,7 +467,7 @@ using Cylarel.Chart.CF.Layout;
 
             if (this.dispSeriesList.Count > 0)
             {
-                Kagi kagi = this.chartSettins.ChartSpecific.Kagi;
+                Kagi kagi = this.chartSettings.ChartSpecific.Kagi;
 
                 Series orgSeries = this.dispSeriesList[0];
 
@@ -481,15 +481,15 @@ using Cylarel.Chart.CF.Layout;
 
                 // One row more than the categories, so that with none the trim below still finds
                 // row 0.
-                double[,] newData = new double[this.chartSettins.CategoryList.Count + 1, 1];
+                double[,] newData = new double[this.chartSettings.CategoryList.Count + 1, 1];
 
                 int index = 0;
                 int direction = 0;
                 double lastHighValue = 0;
                 double lastLowValue = 0;
-                for (int i = 0; i < this.chartSettins.CategoryList.Count; i++)
+                for (int i = 0; i < this.chartSettings.CategoryList.Count; i++)
                 {
-                    Category orgCat = this.chartSettins.CategoryList[i];
+                    Category orgCat = this.chartSettings.CategoryList[i];
                     double value = ds[orgCat.Index, orgSeries.Index];
 
                     if (!double.IsNaN(value))
@@ -579,7 +579,7 @@ using Cylarel.Chart.CF.Layout;
                         {
                             // A last price has no category after it to end its line: it draws
                             // nothing.
-                            if (i + 1 == this.chartSettins.CategoryList.Count)
+                            if (i + 1 == this.chartSettings.CategoryList.Count)
                                 break;
                             //first value starts the first line
                             newData[index++, 0] = value;
@@ -591,7 +591,7 @@ using Cylarel.Chart.CF.Layout;
                             newCat.Original = orgCat;
                             newCategoryLst.Add(newCat);
 
-                            orgCat = this.chartSettins.CategoryList[i + 1];
+                            orgCat = this.chartSettings.CategoryList[i + 1];
                             //add one more lines to fill up this category
                             newCat = new Category(newCategoryLst);
                             newCat.CopyFrom(orgCat);
@@ -638,7 +638,7 @@ using Cylarel.Chart.CF.Layout;
 
             if (this.dispSeriesList.Count > 0)
             {
-                Renko renko = this.chartSettins.ChartSpecific.Renko;
+                Renko renko = this.chartSettings.ChartSpecific.Renko;
 
                 Series orgSeries = this.dispSeriesList[0];
 
@@ -662,15 +662,15 @@ using Cylarel.Chart.CF.Layout;
                 newSeriesLst.Add(copySeries);
                 copySeries.Original = orgSeries;
 
-                double[,] newData = new double[this.chartSettins.CategoryList.Count, 3];
+                double[,] newData = new double[this.chartSettings.CategoryList.Count, 3];
 
                 int index = 0;
                 double lastHighValue = 0;
                 double lastLowValue = 0;
                 double boxSize = renko.BoxSize;
-                for (int i = 0; i < this.chartSettins.CategoryList.Count; i++)
+                for (int i = 0; i < this.chartSettings.CategoryList.Count; i++)
                 {
-                    Category orgCat = this.chartSettins.CategoryList[i];
+                    Category orgCat = this.chartSettings.CategoryList[i];
                     double value = ds[orgCat.Index, orgSeries.Index];
 
                     if (!double.IsNaN(value))
@@ -758,7 +758,7 @@ using Cylarel.Chart.CF.Layout;
 			get 
 			{
 				// A Default type defers to the chart-wide setting.
-				return ( this.m_eChartType == ChartType.Default ) ? this.chartSettins.ChartType : this.m_eChartType;
+				return ( this.m_eChartType == ChartType.Default ) ? this.chartSettings.ChartType : this.m_eChartType;
 			}
 		}	
 			
@@ -785,7 +785,7 @@ using Cylarel.Chart.CF.Layout;
 		}
 		
 		/// <summary>
-		/// Minumum value of chart sclae index
+		/// Minimum value of chart scale index
 		/// </summary>
 		internal double LowScale
 		{
@@ -870,18 +870,18 @@ using Cylarel.Chart.CF.Layout;
 		{
 			get 
 			{
-				double num = double.NaN;
+				double value = double.NaN;
 
 				if ( this.chartData != null )
 				{
-					num = this.chartData[ category, series ].Value;
+					value = this.chartData[ category, series ].Value;
 					// Values are clipped into the computed axis range; a set negative minimum
 					// takes the place of CalcMin as the lower bound.
-					num = ( num >= this.valueAxis.CalcMax )? this.valueAxis.CalcMax : num;
-					num = ( this.valueAxis.IsNegativeMinSet ) ? ( ( this.valueAxis.NegativeMin > num )? this.valueAxis.NegativeMin : num)
-						: ( ( num <= this.valueAxis.CalcMin ) ? this.valueAxis.CalcMin : num );	
+					value = ( value >= this.valueAxis.CalcMax )? this.valueAxis.CalcMax : value;
+					value = ( this.valueAxis.IsNegativeMinSet ) ? ( ( this.valueAxis.NegativeMin > value )? this.valueAxis.NegativeMin : value)
+						: ( ( value <= this.valueAxis.CalcMin ) ? this.valueAxis.CalcMin : value );	
 				}
-				return num;
+				return value;
 			}
 		}
 
@@ -892,16 +892,16 @@ using Cylarel.Chart.CF.Layout;
 		{
 			get 
 			{
-				double num = double.NaN;
+				double value = double.NaN;
 
 				if ( this.chartData != null )
 				{
-					num = this.chartData[ category, series ];
-					num = ( num >= this.valueAxis.CalcMax ) ? this.valueAxis.CalcMax : num;
-					num = ( this.valueAxis.IsNegativeMinSet ) ? ( ( this.valueAxis.NegativeMin > num )? this.valueAxis.NegativeMin : num)
-						: ( ( num <= this.valueAxis.CalcMin ) ? this.valueAxis.CalcMin : num );
+					value = this.chartData[ category, series ];
+					value = ( value >= this.valueAxis.CalcMax ) ? this.valueAxis.CalcMax : value;
+					value = ( this.valueAxis.IsNegativeMinSet ) ? ( ( this.valueAxis.NegativeMin > value )? this.valueAxis.NegativeMin : value)
+						: ( ( value <= this.valueAxis.CalcMin ) ? this.valueAxis.CalcMin : value );
 				}
-				return num;
+				return value;
 			}
 		}
 
@@ -923,26 +923,26 @@ using Cylarel.Chart.CF.Layout;
 		{
 			DataPoint point = this.chartData[ category, series ];
 
-			object[] paramsorder;
+			object[] formatArgs;
 
 			// 100% charts label with the original value and titles, and show the percentage in the
 			// third slot.
 			if ( this.ChartTypeProperties.IsChart100 )
 			{
-				DataPoint orgPoint = this.chartSettins.Data[category.Original, series.Original];
-				paramsorder = new object[] { orgPoint.Value, orgPoint.Object, point.Value, category.Original.Title, series.Original.Title };
+				DataPoint orgPoint = this.chartSettings.Data[category.Original, series.Original];
+				formatArgs = new object[] { orgPoint.Value, orgPoint.Object, point.Value, category.Original.Title, series.Original.Title };
 			}
 			else
-				paramsorder = new object[] { point.Value, point.Object, point.CalculatePercentage(this.chartSettins.Element.PercentageMode),category.Title, series.Title };
+				formatArgs = new object[] { point.Value, point.Object, point.CalculatePercentage(this.chartSettings.Element.PercentageMode),category.Title, series.Title };
 			// The shared element label is overwritten for every call, so each RotatedText has to
 			// be created before the next label is built.
-			chartSettins.Element.Label.SetValueInternal(ResourceStrings.CategoryLabelFormat, paramsorder, false);
+			chartSettings.Element.Label.SetValueInternal(ResourceStrings.CategoryLabelFormat, formatArgs, false);
 
-			RotatedText lbl = new RotatedText(chartSettins.Element.Label, new System.Drawing.Size(0, 0), chartSettins.Element.Label.Rotation);
+			RotatedText label = new RotatedText(chartSettings.Element.Label, new System.Drawing.Size(0, 0), chartSettings.Element.Label.Rotation);
 			// The label size is set to its measured text size, since it was created with a zero
 			// size.
-			lbl.Size = lbl.TextSize;  // Set to Auto
-			return lbl; 
+			label.Size = label.TextSize;  // Set to Auto
+			return label; 
 		}
 
         internal RotatedText CreateSeriesPairLabel(Category category, Series series, Series xAxisSeries)
@@ -951,14 +951,14 @@ using Cylarel.Chart.CF.Layout;
 
             DataPoint extraPoint = this.chartData[category, xAxisSeries];
 
-            object[] paramsorder = new object[] { point.Value, point.Object, point.CalculatePercentage(this.chartSettins.Element.PercentageMode), category.Title, series.Title,
+            object[] formatArgs = new object[] { point.Value, point.Object, point.CalculatePercentage(this.chartSettings.Element.PercentageMode), category.Title, series.Title,
                                                     extraPoint.Value, extraPoint.Object, xAxisSeries.Title};
 
-            chartSettins.Element.Label.SetValueInternal(ResourceStrings.ChartGroupLabelFormat, paramsorder, false);
+            chartSettings.Element.Label.SetValueInternal(ResourceStrings.ChartGroupLabelFormat, formatArgs, false);
 
-            RotatedText lbl = new RotatedText(chartSettins.Element.Label, new System.Drawing.Size(0, 0), chartSettins.Element.Label.Rotation);
-            lbl.Size = lbl.TextSize;  // Set to Auto
-            return lbl;
+            RotatedText label = new RotatedText(chartSettings.Element.Label, new System.Drawing.Size(0, 0), chartSettings.Element.Label.Rotation);
+            label.Size = label.TextSize;  // Set to Auto
+            return label;
         }
 
 		#endregion
