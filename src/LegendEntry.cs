@@ -69,7 +69,7 @@ internal class LegendEntry : ChartRegion
 
         int iBorderWidth = m_oLegend.BorderWidth;
         m_oLegend.SetValueInternal(ResourceStrings.LegendBorderWidthClear, 0, false);
-        Color oBorderColor = m_oLegend.Color;
+        Color oColor = m_oLegend.Color;
         m_oLegend.SetValueInternal(ResourceStrings.LegendColorClear, Color.Transparent, false);
 
         RotatedText oText = new RotatedText(m_oLegend, m_TextSize);
@@ -78,7 +78,7 @@ internal class LegendEntry : ChartRegion
         oText.Dispose();
 
         m_oLegend.SetValueInternal(ResourceStrings.LegendBorderWidthRestore, iBorderWidth, false);
-        m_oLegend.SetValueInternal(ResourceStrings.LegendColorRestore, oBorderColor, false);
+        m_oLegend.SetValueInternal(ResourceStrings.LegendColorRestore, oColor, false);
         m_bIsReady = true;
     }
 
