@@ -160,7 +160,7 @@ class HorizontalAxisRenderer : ChartRegion, IAxisRegion
 		bool isScatterXY = m_eChartType == ChartType.ScatterXY;
 		double multiplier = 1;
 		if (isScatterXY)
-			multiplier = m_Size.Width / (double)m_oChartSettings.ChartSpecific.ScatterXY.XScale;
+			multiplier = m_Size.Width / m_oChartSettings.ChartSpecific.ScatterXY.XScale;
 
 		bool bIsOnTheLeft = m_oValueAxis != null && m_oValueAxis.Alignment == AxisAlignment.Left;
 		if (bIsOnTheLeft)
