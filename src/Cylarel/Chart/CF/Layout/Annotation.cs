@@ -5,8 +5,8 @@ namespace Cylarel.Chart.CF.Layout
     /// </summary>
     public class Annotation : FormattedData
     {
-        public Annotation(BaseLayoutComponent p)
-            : base(p, "annotation")
+        public Annotation(BaseLayoutComponent parent)
+            : base(parent, "annotation")
         {
             this.RegisterChild("Location", new Location(this, "location"));
         }

@@ -13,7 +13,7 @@ namespace Cylarel.Chart.CF.Layout
         // Fields
         private List<Annotation> m_list = new List<Annotation>();
 
-        public AnnotationList(BaseLayoutComponent m_oParent) : base(m_oParent)
+        public AnnotationList(BaseLayoutComponent parent) : base(parent)
         {
         }
 

@@ -113,10 +113,10 @@ namespace Cylarel.Chart.CF.Layout
 		{
 			// Every category and series scale is recalculated before the layout change is raised,
 			// so listeners see the updated scales.
-			foreach (Category c in CategoryList)
-				c.CalculateScale(e.DataSource);
-			foreach (Series s in SeriesList)
-				s.CalculateScale(e.DataSource);
+			foreach (Category category in CategoryList)
+				category.CalculateScale(e.DataSource);
+			foreach (Series series in SeriesList)
+				series.CalculateScale(e.DataSource);
 			OnLayoutChanged(ResourceStrings.DataSourceChildSetChanged, e.DataSource, e.DataSource);
 		}
 	}

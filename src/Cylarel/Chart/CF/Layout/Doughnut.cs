@@ -8,8 +8,8 @@ namespace Cylarel.Chart.CF.Layout
     /// </summary>
     public class Doughnut : BaseLayoutComponent
     {
-        public Doughnut(BaseLayoutComponent p)
-            : base(p)
+        public Doughnut(BaseLayoutComponent parent)
+            : base(parent)
         {
             this.RegisterProperty("Radius", typeof(int), 50);
             this.RegisterProperty("MinAngle", typeof(double), 0d);

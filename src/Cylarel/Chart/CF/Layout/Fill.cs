@@ -12,8 +12,8 @@ namespace Cylarel.Chart.CF.Layout
     {
         protected string m_sXmlElementName = "fill";
 
-        public Fill(BaseLayoutComponent p)
-            : base(p)
+        public Fill(BaseLayoutComponent oParent)
+            : base(oParent)
         {
             this.RegisterProperty("Color", typeof(System.Drawing.Color), System.Drawing.Color.Transparent);
             this.RegisterProperty("BorderColor", typeof(System.Drawing.Color), System.Drawing.Color.Transparent);
@@ -23,8 +23,8 @@ namespace Cylarel.Chart.CF.Layout
             this.RegisterProperty("ImageFile", typeof(string), string.Empty);
         }
 
-        public Fill(BaseLayoutComponent p, string sXmlElementName)
-            : this(p)
+        public Fill(BaseLayoutComponent oParent, string sXmlElementName)
+            : this(oParent)
         {
             this.m_sXmlElementName = sXmlElementName;
         }

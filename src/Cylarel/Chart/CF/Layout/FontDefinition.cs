@@ -8,8 +8,8 @@ namespace Cylarel.Chart.CF.Layout
     /// </summary>
     public class FontDefinition : BaseLayoutComponent
     {
-        public FontDefinition(BaseLayoutComponent p)
-            : base(p)
+        public FontDefinition(BaseLayoutComponent oParent)
+            : base(oParent)
         {
             this.RegisterProperty("Name", typeof(string), "Microsoft Sans Serif");
             this.RegisterProperty("Size", typeof(float), 10f);

@@ -8,8 +8,8 @@ namespace Cylarel.Chart.CF.Layout
     /// </summary>
     public class FormattedData : RectangularArea
     {
-        public FormattedData(BaseLayoutComponent p, string sXmlElementName)
-            : base(p, sXmlElementName)
+        public FormattedData(BaseLayoutComponent oParent, string sXmlElementName)
+            : base(oParent, sXmlElementName)
         {
             this.RegisterProperty("Foreground", typeof(System.Drawing.Color), Color.Black);
             this.RegisterProperty("Data", typeof(System.Object), null);

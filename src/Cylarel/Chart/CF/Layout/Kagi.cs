@@ -10,8 +10,8 @@ namespace Cylarel.Chart.CF.Layout {
 		/// <summary>
 		/// Creates a <c>Kagi</c> Chart accompanied by a base <c>BaseLayoutComponent</c>.
 		/// </summary>
-		/// <param name="e">the Chart's layout component</param>
-		public Kagi(BaseLayoutComponent e):base(e) {
+		/// <param name="parent">the Chart's layout component</param>
+		public Kagi(BaseLayoutComponent parent):base(parent) {
 			 RegisterProperty(ResourceStrings.KagiThickColorProperty, typeof(Color), Color.Red);
 			 RegisterProperty(ResourceStrings.KagiThinColorProperty, typeof(Color), Color.Blue);
 			 // The default must stay a double literal (5d), because ReversalAmount unboxes with

@@ -6,7 +6,7 @@ namespace Cylarel.Chart.CF.Layout
     /// </summary>
     public class Legend : FormattedData
     {
-        public Legend(BaseLayoutComponent m_oParent) : base(m_oParent, ResourceStrings.akh)
+        public Legend(BaseLayoutComponent parent) : base(parent, ResourceStrings.akh)
         {
             this.RegisterProperty(ResourceStrings.aki, typeof(LegendPlacement), LegendPlacement.None);
             this.RegisterProperty(ResourceStrings.akj, typeof(int), 0);

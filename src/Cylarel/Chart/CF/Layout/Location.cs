@@ -10,8 +10,8 @@ namespace Cylarel.Chart.CF.Layout
     {
         protected string m_sXmlElementName = "point";
 
-        public Location(BaseLayoutComponent p)
-            : base(p)
+        public Location(BaseLayoutComponent oParent)
+            : base(oParent)
         {
             this.RegisterProperty("TypeX", typeof(LengthType), LengthType.Percentage);
             this.RegisterProperty("X", typeof(int), 0);
@@ -19,8 +19,8 @@ namespace Cylarel.Chart.CF.Layout
             this.RegisterProperty("Y", typeof(int), 0);
         }
 
-        public Location(BaseLayoutComponent p, string sXmlElementName)
-            : this(p)
+        public Location(BaseLayoutComponent oParent, string sXmlElementName)
+            : this(oParent)
         {
             this.m_sXmlElementName = sXmlElementName;
         }

@@ -5,8 +5,8 @@ namespace Cylarel.Chart.CF.Layout
     /// </summary>
     public class RectangularArea : Fill
     {
-        public RectangularArea(BaseLayoutComponent p, string sXmlElementName)
-            : base(p, sXmlElementName)
+        public RectangularArea(BaseLayoutComponent oParent, string sXmlElementName)
+            : base(oParent, sXmlElementName)
         {
             this.RegisterProperty("RadiusX", typeof(int), 0);
             this.RegisterProperty("RadiusY", typeof(int), 0);

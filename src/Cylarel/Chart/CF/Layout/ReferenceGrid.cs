@@ -12,8 +12,8 @@ namespace Cylarel.Chart.CF.Layout
     /// </summary>
     public class ReferenceGrid : BaseLayoutComponent
     {
-        public ReferenceGrid(BaseLayoutComponent m_oParent) : 
-            base(m_oParent)
+        public ReferenceGrid(BaseLayoutComponent parent) : 
+            base(parent)
         {
             this.RegisterChild(ResourceStrings.ga, new BandList(this, ResourceStrings.gb));
             this.RegisterChild(ResourceStrings.gc, new LineStyle(this, ResourceStrings.gd));
@@ -64,12 +64,12 @@ namespace Cylarel.Chart.CF.Layout
         protected string m_sXmlElementName = ResourceStrings.tp;
         private List<Band> m_list = new List<Band>();
 
-        public BandList(BaseLayoutComponent m_oParent) : 
-            base(m_oParent)
+        public BandList(BaseLayoutComponent parent) : 
+            base(parent)
         {
         }
-        public BandList(BaseLayoutComponent m_oParent, string elementName) :
-            this(m_oParent)
+        public BandList(BaseLayoutComponent parent, string elementName) :
+            this(parent)
         {
             m_sXmlElementName = elementName;
         }
@@ -264,15 +264,15 @@ namespace Cylarel.Chart.CF.Layout
         // Fields
         protected string m_sXmlElementName = ResourceStrings.wj;
 
-        public LineStyle(BaseLayoutComponent m_oParent) :
-            base(m_oParent)
+        public LineStyle(BaseLayoutComponent parent) :
+            base(parent)
         {
             this.RegisterProperty(ResourceStrings.wk, typeof(Color), Color.Transparent);
             this.RegisterProperty(ResourceStrings.wl, typeof(int), 1);
             this.RegisterProperty(ResourceStrings.wm, typeof(System.Drawing.Drawing2D.DashStyle), System.Drawing.Drawing2D.DashStyle.Solid);
         }
-        public LineStyle(BaseLayoutComponent m_oParent, string elementName) :
-            this(m_oParent)
+        public LineStyle(BaseLayoutComponent parent, string elementName) :
+            this(parent)
         {
             m_sXmlElementName = elementName;
         }

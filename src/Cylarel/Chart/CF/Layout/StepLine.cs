@@ -14,8 +14,8 @@ namespace Cylarel.Chart.CF.Layout
     /// </summary>
     public class StepLine : BaseLayoutComponent
     {
-        public StepLine(BaseLayoutComponent p)
-            : base(p)
+        public StepLine(BaseLayoutComponent parent)
+            : base(parent)
         {
             this.RegisterProperty("ShowDataPoints", typeof(bool), true);
             this.RegisterProperty("TransparentDataPoints", typeof(bool), true);
