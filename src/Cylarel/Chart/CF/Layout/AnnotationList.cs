@@ -54,17 +54,17 @@ namespace Cylarel.Chart.CF.Layout
 
         public override XmlElement AppendLayoutElementTo(System.Xml.XmlNode node)
         {
-            XmlElement m_oElement = base.AppendLayoutElementTo(node);
+            XmlElement element = base.AppendLayoutElementTo(node);
 
-            if (m_oElement != null)
+            if (element != null)
             {
                 foreach (Annotation annotation in m_list)
                 {
-                    annotation.AppendLayoutElementTo(m_oElement);
+                    annotation.AppendLayoutElementTo(element);
                 }
             }
 
-            return m_oElement;
+            return element;
         }
         #endregion
 
@@ -92,7 +92,7 @@ namespace Cylarel.Chart.CF.Layout
             {
                 m_list.Add(item);
             }
-            base.OnLayoutChanged(ResourceStrings.zf, m_list, (object)m_list);
+            base.OnLayoutChanged(ResourceStrings.zf, m_list, m_list);
         }
 
         /// <summary>
@@ -129,10 +129,10 @@ namespace Cylarel.Chart.CF.Layout
         /// </summary>
         public bool Remove(Annotation item)
         {
-            bool val = m_list.Contains(item);
-            if (val) m_list.Remove(item);
-            base.OnLayoutChanged(ResourceStrings.zg, m_list, (object)m_list);
-            return val;
+            bool found = m_list.Contains(item);
+            if (found) m_list.Remove(item);
+            base.OnLayoutChanged(ResourceStrings.zg, m_list, m_list);
+            return found;
         }
 
         #endregion

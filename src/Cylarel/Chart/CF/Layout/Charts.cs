@@ -58,8 +58,8 @@ namespace Cylarel.Chart.CF.Layout
 
                 if(i < Count)
                 {
-                    ChartSettings oChartLayout = m_oCharts[i];
-                    oChartLayout.ReadPropertiesFrom(oChildElement, eMode);
+                    ChartSettings oChart = m_oCharts[i];
+                    oChart.ReadPropertiesFrom(oChildElement, eMode);
                 }
             }
         }
@@ -72,8 +72,8 @@ namespace Cylarel.Chart.CF.Layout
             // appended either.
             if (oLayoutElement != null)
             {
-                foreach (ChartSettings oChartLayout in m_oCharts)
-                    oChartLayout.AppendLayoutElementTo(oLayoutElement);
+                foreach (ChartSettings oChart in m_oCharts)
+                    oChart.AppendLayoutElementTo(oLayoutElement);
             }
 
             return oLayoutElement;
@@ -92,9 +92,9 @@ namespace Cylarel.Chart.CF.Layout
 
         public ChartSettings CreateChart()
         {
-            ChartSettings oChartLayout = new ChartSettings(this);
-            Add(oChartLayout);
-            return oChartLayout;
+            ChartSettings oChart = new ChartSettings(this);
+            Add(oChart);
+            return oChart;
         }
 
         #endregion

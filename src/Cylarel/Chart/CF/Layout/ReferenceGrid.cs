@@ -111,17 +111,17 @@ namespace Cylarel.Chart.CF.Layout
 
         public override XmlElement AppendLayoutElementTo(System.Xml.XmlNode node)
         {
-            XmlElement m_oElement = base.AppendLayoutElementTo(node);
+            XmlElement element = base.AppendLayoutElementTo(node);
 
-            if (m_oElement != null)
+            if (element != null)
             {
                 foreach (Band band in m_list)
                 {
-                    band.AppendLayoutElementTo(m_oElement);
+                    band.AppendLayoutElementTo(element);
                 }
             }
 
-            return m_oElement;
+            return element;
         }
         #endregion
 
@@ -145,17 +145,17 @@ namespace Cylarel.Chart.CF.Layout
         {
             get
             {
-                bool ret = false;
+                bool found = false;
                 foreach (Band band in this)
                 {
                     if (!band.IsSpecific)
                     {
-                        ret = true;
+                        found = true;
                         break;
                     }
                 }
 
-                return ret;
+                return found;
             }
         }
 
@@ -166,16 +166,16 @@ namespace Cylarel.Chart.CF.Layout
         /// </summary>
         public Band GetNextBand(ref int index)
         {
-            Band ret = null;
+            Band band = null;
             do
             {
-                ret = this[index++];
+                band = this[index++];
 
                 if (index >= Count)
                     index = 0;
-            } while (ret.IsSpecific);
+            } while (band.IsSpecific);
 
-            return ret;
+            return band;
         }
 
         #region ICollection<Band> Members
@@ -190,7 +190,7 @@ namespace Cylarel.Chart.CF.Layout
             {
                 m_list.Add(item);
             }
-            base.OnLayoutChanged(m_sXmlElementName, m_list, (object)m_list);
+            base.OnLayoutChanged(m_sXmlElementName, m_list, m_list);
         }
 
         /// <summary>
@@ -226,10 +226,10 @@ namespace Cylarel.Chart.CF.Layout
         /// </summary>
         public bool Remove(Band item)
         {
-            bool val = m_list.Contains(item);
-            if (val) m_list.Remove(item);
-            base.OnLayoutChanged(m_sXmlElementName, m_list, (object)m_list);
-            return val;
+            bool found = m_list.Contains(item);
+            if (found) m_list.Remove(item);
+            base.OnLayoutChanged(m_sXmlElementName, m_list, m_list);
+            return found;
         }
 
         #endregion

@@ -19,7 +19,7 @@ namespace Cylarel.Chart.CF.Layout
 		public TitleList( BaseLayoutComponent owner )
 			: base( owner )
 		{
-			RegisterProperty( "Distance", typeof( int ), (int)0 );
+			RegisterProperty( "Distance", typeof( int ), 0 );
 		}
 
 		public TitleList( BaseLayoutComponent owner, string name )
@@ -50,11 +50,11 @@ namespace Cylarel.Chart.CF.Layout
 			if ( mode == XmlLoadMode.Override || mode == XmlLoadMode.SetDefaults )
 				m_lstTitles.Clear();
 
-			XmlNodeList el = node.SelectNodes( "Title" );
+			XmlNodeList titleNodes = node.SelectNodes( "Title" );
 			XmlElement element;
-			for ( int i = 0; i < el.Count; i++ )
+			for ( int i = 0; i < titleNodes.Count; i++ )
 			{
-				element = (XmlElement)el[i];
+				element = (XmlElement)titleNodes[i];
 				this.ProcessListElement( mode, element, m_lstTitles, i, new FormattedData( this, "Title" ) );
 			}
 		}
@@ -86,9 +86,9 @@ namespace Cylarel.Chart.CF.Layout
 
 		public FormattedData CreateTitle()
 		{
-			FormattedData data = new FormattedData( this, "Title" );
-			Add( data );
-			return data;
+			FormattedData title = new FormattedData( this, "Title" );
+			Add( title );
+			return title;
 		}
 
 		public new FormattedData this[int index]

@@ -40,11 +40,11 @@ namespace Cylarel.Chart.CF.Layout
 			if ( mode == XmlLoadMode.Override || mode == XmlLoadMode.SetDefaults )
 				m_lstElements.Clear();
 
-			System.Xml.XmlNodeList el = node.SelectNodes( "ValueAxis" );
+			System.Xml.XmlNodeList axisNodes = node.SelectNodes( XmlTags.VALUE_AXIS_TAG_CF );
 			System.Xml.XmlElement element;
-			for ( int i = 0; i < el.Count; i++ )
+			for ( int i = 0; i < axisNodes.Count; i++ )
 			{
-				element = (System.Xml.XmlElement)el[i];
+				element = (System.Xml.XmlElement)axisNodes[i];
 				this.ProcessListElement( mode, element, m_lstElements, i, new ValueAxis( this ) );
 			}
 		}
@@ -56,8 +56,8 @@ namespace Cylarel.Chart.CF.Layout
 			{
 				// Axes are written in list order, the same order that reading matches them by
 				// index.
-				foreach ( ValueAxis axChild in m_lstElements )
-					axChild.AppendLayoutElementTo( element );
+				foreach ( ValueAxis axis in m_lstElements )
+					axis.AppendLayoutElementTo( element );
 			}
 			return element;
 		}
@@ -65,9 +65,9 @@ namespace Cylarel.Chart.CF.Layout
 
 		public ValueAxis CreateValueAxis()
 		{
-			ValueAxis tmp = new ValueAxis( this );
-			Add( tmp );
-			return tmp;
+			ValueAxis axis = new ValueAxis( this );
+			Add( axis );
+			return axis;
 		}
 
 		public new ValueAxis this[int index]
