@@ -175,12 +175,12 @@ using Cylarel.Chart.CF.Layout;
 								// gathered only on the first category pass.
 								if ( i == 0 )
 								{
-									this.highSeriesScale = Math.Max( highSeriesScale, series.HightScale );
+									this.highSeriesScale = Math.Max( highSeriesScale, series.HighScale );
 									this.lowSeriesScale  = Math.Min( lowSeriesScale, series.LowScale );
 								}
 							}
 							
-							this.highCategoryScale = Math.Max( highCategoryScale, category.HightScale );
+							this.highCategoryScale = Math.Max( highCategoryScale, category.HighScale );
 							this.lowCategoryScale  = Math.Min( lowCategoryScale, category.LowScale );
 						}				 										
 
@@ -443,13 +443,13 @@ using Cylarel.Chart.CF.Layout;
 			// at 0.
 			foreach ( Category category in this.dispCategoryList )
 			{
-				category.HightScale = Math.Round(category.HightScale);
+				category.HighScale = Math.Round(category.HighScale);
 				category.LowScale = 0;
 			}
 
 			foreach ( Series series in this.dispSeriesList )
 			{
-				series.HightScale = Math.Round(series.HightScale);
+				series.HighScale = Math.Round(series.HighScale);
 				series.LowScale = 0;
 			}
 

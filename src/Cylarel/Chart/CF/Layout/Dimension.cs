@@ -44,17 +44,17 @@ namespace Cylarel.Chart.CF.Layout
         }
 
         /// <summary>
-        /// Total is the sum of absolute values, HightScale the sum of the positives and LowScale
+        /// Total is the sum of absolute values, HighScale the sum of the positives and LowScale
         /// the sum of the negatives, with NaN counted as 0. Example: 3, -2 and NaN give Total 5,
         /// high 3 and low -2.
         /// </summary>
         public void CalculateScale(IChartDataSource data)
         {
-            DimensionDirection dimDir = (this.m_eDirection == DimensionDirection.Category) ?
+            DimensionDirection eOtherDirection = (this.m_eDirection == DimensionDirection.Category) ?
                 DimensionDirection.Series :
                 DimensionDirection.Category;
 
-            double dLength = data.GetLength(dimDir);
+            double dLength = data.GetLength(eOtherDirection);
 
             this.m_dTotal = 0;
             this.m_dAxisHighScale = 0;
@@ -62,15 +62,15 @@ namespace Cylarel.Chart.CF.Layout
 
             for (int i = 0; i < dLength; i++)
             {
-                double d = (this.m_eDirection == DimensionDirection.Category) ?
+                double dValue = (this.m_eDirection == DimensionDirection.Category) ?
                     data[this.m_iAxisIndex, i] : data[i, this.m_iAxisIndex];
 
-                d = double.IsNaN(d) ? 0 : d;
+                dValue = double.IsNaN(dValue) ? 0 : dValue;
 
-                this.m_dTotal += Math.Abs(d);
+                this.m_dTotal += Math.Abs(dValue);
 
-                if (d > 0) this.m_dAxisHighScale += d;
-                else this.m_dAxisLowScale += d;
+                if (dValue > 0) this.m_dAxisHighScale += dValue;
+                else this.m_dAxisLowScale += dValue;
             }
         }
 
@@ -92,7 +92,7 @@ namespace Cylarel.Chart.CF.Layout
             set { this.m_oDimensionList = value; }
         }
 
-        internal double HightScale
+        internal double HighScale
         {
             get { return this.m_dAxisHighScale; }
             set { this.m_dAxisHighScale = value; }

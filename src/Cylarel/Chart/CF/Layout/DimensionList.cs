@@ -14,7 +14,7 @@ namespace Cylarel.Chart.CF.Layout
 		protected DimensionDirection m_eDirection;
 		List<Dimension> m_oDimensions = new List<Dimension>();
 
-		double m_iTotal;
+		double m_dTotal;
 
 		public DimensionList(BaseLayoutComponent oParent, DimensionDirection eDirection) : base(oParent)
 		{
@@ -41,18 +41,18 @@ namespace Cylarel.Chart.CF.Layout
 			XmlNodeList dimensions = element.SelectNodes(m_eDirection.ToString());
 			for (int i = 0; i < dimensions.Count; i++)
 			{
-				XmlElement e = (XmlElement)dimensions[i];
+				XmlElement dimensionElement = (XmlElement)dimensions[i];
 				// A per-entry mode attribute overrides the mode of the list; an unknown name makes
 				// Enum.Parse throw.
-				XmlLoadMode m = e.HasAttribute(ResourceStrings.dim_mode) ? 
-					(XmlLoadMode)Enum.Parse(typeof(XmlLoadMode), e.GetAttribute(ResourceStrings.dim_mode), false) : mode;
+				XmlLoadMode dimensionMode = dimensionElement.HasAttribute(ResourceStrings.dim_mode) ? 
+					(XmlLoadMode)Enum.Parse(typeof(XmlLoadMode), dimensionElement.GetAttribute(ResourceStrings.dim_mode), false) : mode;
 
 				// Loading only updates existing entries; extra saved entries are ignored, since
 				// entries come from the data.
-				if (i < Count) // ничего не создаем
+				if (i < Count) // nothing is created
 				{
-					Dimension d = m_oDimensions[i];
-					d.ReadPropertiesFrom(e, m);
+					Dimension dimension = m_oDimensions[i];
+					dimension.ReadPropertiesFrom(dimensionElement, dimensionMode);
 				}
 			}
 		}
@@ -63,8 +63,8 @@ namespace Cylarel.Chart.CF.Layout
 
 			if (element != null)
 			{
-				foreach (Dimension d in m_oDimensions)
-					d.AppendLayoutElementTo(element);
+				foreach (Dimension dimension in m_oDimensions)
+					dimension.AppendLayoutElementTo(element);
 			}
 
 			return element;
@@ -81,13 +81,13 @@ namespace Cylarel.Chart.CF.Layout
 			{
 				for (int i = 0; i < iDelta; i++)
 				{
-					Dimension d;
+					Dimension dimension;
 					if (m_eDirection == DimensionDirection.Category)
-						d = new Category(this);
+						dimension = new Category(this);
 					else
-						d = new Series(this);
+						dimension = new Series(this);
 					
-					Add(d);
+					Add(dimension);
 				}
 			}
 			else if (iDelta < 0)
@@ -97,35 +97,35 @@ namespace Cylarel.Chart.CF.Layout
 					m_oDimensions.RemoveAt(i);
 			}
 
-			m_iTotal = 0;
+			m_dTotal = 0;
 			for (int i = 0; i < this.Count; i++)
 			{
-				Dimension d = m_oDimensions[i];
+				Dimension dimension = m_oDimensions[i];
 				// Only missing titles are taken from the data, so titles already set are kept.
-				if (d.Title == null)
-					d.Title = oDataSource.GetDimensionTitle(m_eDirection, i);
+				if (dimension.Title == null)
+					dimension.Title = oDataSource.GetDimensionTitle(m_eDirection, i);
 				// Indexes are reassigned after resizing so they always match list positions.
-				d.Index = i;
-				d.CalculateScale(oDataSource);
-				m_iTotal += d.Total;
+				dimension.Index = i;
+				dimension.CalculateScale(oDataSource);
+				m_dTotal += dimension.Total;
 			}
 		}
 
 		internal void RecalculateScales(IChartDataSource oDataSource)
 		{
-			m_iTotal = 0;
+			m_dTotal = 0;
 
-			foreach (Dimension d in m_oDimensions)
+			foreach (Dimension dimension in m_oDimensions)
 			{
-				d.CalculateScale(oDataSource);
-				m_iTotal += d.Total;
+				dimension.CalculateScale(oDataSource);
+				m_dTotal += dimension.Total;
 			}
 		}
 
 		#region Properties
 		public double Total
 		{
-			get { return m_iTotal; }
+			get { return m_dTotal; }
 		}
 
 		public virtual Dimension this[int iIndex]
