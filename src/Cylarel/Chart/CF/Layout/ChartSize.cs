@@ -87,14 +87,14 @@ namespace Cylarel.Chart.CF.Layout
         /// Percentages are taken from the given rectangle with integer division, so 50% of 241
         /// gives 120. Absolute values are returned unchanged.
         /// </summary>
-        public Size GetSize(Rectangle size)
+        public Size GetSize(Rectangle rectangle)
         {
-            int w = Width, h = Height;
+            int width = Width, height = Height;
             if (WidthType == LengthType.Percentage)
-                w = w * size.Width / 100;
+                width = width * rectangle.Width / 100;
             if (HeightType == LengthType.Percentage)
-                h = h * size.Height / 100;
-            return new Size(w, h);
+                height = height * rectangle.Height / 100;
+            return new Size(width, height);
         }
     }
 }

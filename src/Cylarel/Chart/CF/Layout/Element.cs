@@ -13,8 +13,7 @@ namespace Cylarel.Chart.CF.Layout
 			:base( owner )
 		{
 			RegisterProperty( "ShowValues", typeof(bool), false );
-			// The boxing cast keeps the stored default an int, matching the getter's (int) cast.
-			RegisterProperty( "Gap", typeof(int), (int)0 );
+			RegisterProperty( "Gap", typeof(int), 0 );
 			RegisterProperty( "PercentageMode", typeof(PercentageMode), PercentageMode.Total );
 			// Label is registered as a child, so it is read and written as a nested XML element.
 			RegisterChild( "Label", new Label( this ) );

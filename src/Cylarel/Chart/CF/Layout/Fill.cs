@@ -88,9 +88,9 @@ namespace Cylarel.Chart.CF.Layout
                     Bitmap bmpBackground = new Bitmap(this.ImageFile);
 
                     Bitmap bmpBrush = new Bitmap(rc.X + rc.Width, rc.Y + rc.Height);
-                    Graphics g = Graphics.FromImage(bmpBrush);
-                    g.DrawImage(bmpBackground, rc.X, rc.Y);
-                    g.Dispose();
+                    Graphics graphics = Graphics.FromImage(bmpBrush);
+                    graphics.DrawImage(bmpBackground, rc.X, rc.Y);
+                    graphics.Dispose();
                     bmpBackground.Dispose();
                     brush = new TextureBrush(bmpBrush);
                     bmpBrush.Dispose();

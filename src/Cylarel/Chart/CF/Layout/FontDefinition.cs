@@ -66,7 +66,7 @@ namespace Cylarel.Chart.CF.Layout
         /// </summary>
         public Font GetFont()
         {
-            Font f = null;
+            Font font = null;
 
             try
             {
@@ -84,12 +84,12 @@ namespace Cylarel.Chart.CF.Layout
                 if (this.Underline)
                     style |= FontStyle.Underline;
 
-                f = new Font(sFamily, this.Size, style);
+                font = new Font(sFamily, this.Size, style);
             }
             catch (Exception)
             {
             }
-            return f;
+            return font;
         }
     }
 }

@@ -49,7 +49,7 @@ namespace Cylarel.Chart.CF.Layout
         }
 
         /// <summary>
-        /// Gets the formarted text by combining the Data property with
+        /// Gets the formatted text by combining the Data property with
         /// the Format property.
         /// </summary>
         public string Text
@@ -69,7 +69,7 @@ namespace Cylarel.Chart.CF.Layout
                             if (this.Data is Array)
                                 strRet = string.Format(this.Format, (object[])this.Data);
                             else
-                                strRet = string.Format(this.Format, (object)this.Data);
+                                strRet = string.Format(this.Format, this.Data);
                         }
                         catch
                         {

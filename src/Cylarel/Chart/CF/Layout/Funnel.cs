@@ -11,10 +11,10 @@ namespace Cylarel.Chart.CF.Layout
         public Funnel(BaseLayoutComponent parent)
             : base(parent)
         {
-            RegisterProperty(FunnelArgs.OptionMinHeight, typeof(int), (int)0);
+            RegisterProperty(FunnelArgs.OptionMinHeight, typeof(int), 0);
             RegisterProperty(FunnelArgs.OptionType, typeof(FunnelType), FunnelType.Width); // 0 - Width, 1 - Height
-            RegisterProperty(FunnelArgs.OptionTrunkWidth, typeof(int), (int)7);
-            RegisterProperty(FunnelArgs.OptionTrunkHeight, typeof(int), (int)7);
+            RegisterProperty(FunnelArgs.OptionTrunkWidth, typeof(int), 7);
+            RegisterProperty(FunnelArgs.OptionTrunkHeight, typeof(int), 7);
         }
 
         internal override string XmlElementName

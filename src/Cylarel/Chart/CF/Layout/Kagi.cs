@@ -26,19 +26,19 @@ namespace Cylarel.Chart.CF.Layout {
 			 get { return ResourceStrings.KagiXmlElement; }
 		 }
 		
-		 /// <returns>The color of thickly lines</returns>
+		 /// <returns>The color of thick lines</returns>
 		 public Color ThickColor {
 			 get { return (Color)GetValue(ResourceStrings.KagiThickColorGetKey); }
 			 set { SetValue(ResourceStrings.KagiThickColorSetKey, value); }
 		 }
 		
-		 /// <returns>The color of thinly lines</returns>
+		 /// <returns>The color of thin lines</returns>
 		 public Color ThinColor {
 			 get { return (Color)GetValue(ResourceStrings.KagiThinColorGetKey); }
 			 set { SetValue(ResourceStrings.KagiThinColorSetKey, value); }
 		 }
 		
-		 /// <returns>The revsersal amount</returns>
+		 /// <returns>The reversal amount</returns>
 		 public double ReversalAmount {
 			 // The cast only works if the stored value is a double, matching the type registered
 			 // in the constructor.

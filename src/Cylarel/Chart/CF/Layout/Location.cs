@@ -75,41 +75,41 @@ namespace Cylarel.Chart.CF.Layout
         /// In Bound mode, X and Y are category and series indexes rather than pixels. The result is
         /// relative to the chart area's location, and an unresolved region yields 0 for that axis.
         /// </summary>
-        internal Point ResolveChartLocation(ChartArea ele)
+        internal Point ResolveChartLocation(ChartArea area)
         {
             int x = this.X;
             int y = this.Y;
 
-            ChartRegion dp = null;
+            ChartRegion region = null;
             if (this.TypeX == LengthType.Bound || this.TypeY == LengthType.Bound)
             {
                 try
                 {
                     // Both indexes are used even if only one axis is Bound, and an invalid index
-                    // or a lookup failure leaves dp null.
-                    Category cat = ele.Chart.CategoryList[x];
-                    Series ser = ele.Chart.SeriesList[y];
+                    // or a lookup failure leaves region null.
+                    Category category = area.Chart.CategoryList[x];
+                    Series series = area.Chart.SeriesList[y];
 
                     // At a minumun a category and a series need to exist to locate
                     // position relative to another row's or column's data point
-                    dp = ele.FindRegion(cat, ser);
+                    region = area.FindRegion(category, series);
                 }
                 catch { }
             }
 
             if (this.TypeX == LengthType.Percentage)
-                x = x * ele.Size.Width / 100;
+                x = x * area.Size.Width / 100;
             else if (this.TypeX == LengthType.Bound)
-                if (dp != null)
-                    x = dp.Location.X - ele.Location.X;
+                if (region != null)
+                    x = region.Location.X - area.Location.X;
                 else
                     x = 0;
 
             if (this.TypeY == LengthType.Percentage)
-                y = y * ele.Size.Height / 100;
+                y = y * area.Size.Height / 100;
             else if (this.TypeY == LengthType.Bound)
-                if (dp != null)
-                    y = dp.Location.Y - ele.Location.Y;
+                if (region != null)
+                    y = region.Location.Y - area.Location.Y;
                 else
                     y = 0;
 

@@ -9,7 +9,7 @@ namespace Cylarel.Chart.CF.Layout
         public Pie(BaseLayoutComponent parent) : base(parent)
         {
             // The default is boxed as a double so the getter's cast to double succeeds.
-            this.RegisterProperty(ResourceStrings.MinAngleRegister, typeof(double), (object) 0d);
+            this.RegisterProperty(ResourceStrings.MinAngleRegister, typeof(double), 0d);
         }
 
         internal override string XmlElementName
