@@ -33,40 +33,39 @@ namespace Cylarel.Chart.CF
 			{
 				if (value.StartsWith(ResourceStrings.SharpSign))
 				{
-					string s = value.Substring(1);
+					string hexDigits = value.Substring(1);
 					try
 					{
 						// More than six hex digits are read as AARRGGBB; six or fewer are read as
 						// RRGGBB and made opaque unless an alpha byte is present. For example,
 						// #FF7F00 becomes FFFF7F00.
-						if (s.Length > 6)
+						if (hexDigits.Length > 6)
 						{
-							uint argb = uint.Parse(s, System.Globalization.NumberStyles.HexNumber);
+							uint argb = uint.Parse(hexDigits, System.Globalization.NumberStyles.HexNumber);
 							resultColor = Color.FromArgb((int)argb);
 						}
 						else
 						{
-							uint argb = uint.Parse(s, System.Globalization.NumberStyles.HexNumber);
+							uint argb = uint.Parse(hexDigits, System.Globalization.NumberStyles.HexNumber);
 							if ((argb & 0xFF000000) == 0)
 								argb = argb | 0xFF000000;
 							resultColor = Color.FromArgb((int)argb);
 						}
 					}
-					catch (Exception e)
+					catch (Exception)
 					{
 						// A parse failure keeps the initial color.
-						string message = e.Message;
 					}
 				}
 				else
 				{
 					// Matches the name of a static Color property; the match is case-sensitive.
-					PropertyInfo[] colors = typeof(Color).GetProperties();
-					foreach(PropertyInfo color in colors)
+					PropertyInfo[] properties = typeof(Color).GetProperties();
+					foreach(PropertyInfo property in properties)
 					{
-						if (color.Name == value && color.PropertyType == typeof(Color))
+						if (property.Name == value && property.PropertyType == typeof(Color))
 						{
-							resultColor = (Color)color.GetValue(null, null);
+							resultColor = (Color)property.GetValue(null, null);
 							break;
 						}
 					}
@@ -81,14 +80,14 @@ namespace Cylarel.Chart.CF
 		public static string ColorToString(Color color)
 		{
 			// Search for a property name
-			PropertyInfo[] prop = typeof(Color).GetProperties();
+			PropertyInfo[] properties = typeof(Color).GetProperties();
 
 			// A named color is returned by name when it is equal; otherwise the color is written
 			// as #AARRGGBB, which GetColor reads back.
-			foreach(PropertyInfo pi in prop)
-				if (pi.PropertyType == typeof(Color))
-					if (color.Equals((Color)pi.GetValue(null, null)))
-						return pi.Name;
+			foreach(PropertyInfo property in properties)
+				if (property.PropertyType == typeof(Color))
+					if (color.Equals((Color)property.GetValue(null, null)))
+						return property.Name;
 			return ResourceStrings.SharpSign + color.A.ToString(ResourceStrings.LeftZeroHexFormat) +
 						 color.R.ToString(ResourceStrings.LeftZeroHexFormat) +
 						 color.G.ToString(ResourceStrings.LeftZeroHexFormat) +

@@ -117,31 +117,31 @@ namespace Cylarel.Chart.CF
         /// <summary>
         /// Check the number of the string.
         /// </summary>
-        /// <param name="v">input string</param>
+        /// <param name="text">input string</param>
         /// <returns>if true, the input string is a number format, otherwise false.</returns>
-        public static bool IsNumeric(string v)
+        public static bool IsNumeric(string text)
         {
-            bool flag = IsNumeric(v, NumericTemplate);
-            if (!flag)
-                flag = IsNumeric(v, USNumericTemplate);
-            return flag;
+            bool isNumeric = IsNumeric(text, NumericTemplate);
+            if (!isNumeric)
+                isNumeric = IsNumeric(text, USNumericTemplate);
+            return isNumeric;
         }
 
         /// <summary>
         /// Check the number of the string.
         /// </summary>
-        /// <param name="v">input string.</param>
+        /// <param name="text">input string.</param>
         /// <param name="template">The template that needed to check is applied.</param>
         /// <returns>if the input string is a number format, otherwise false.</returns>
-        public static bool IsNumeric(string v, Regex template)
+        public static bool IsNumeric(string text, Regex template)
         {
             // Throws NullReferenceException on a null string because Trim runs before the null
             // check. A whitespace-only string returns false.
-            if (string.IsNullOrEmpty(v.Trim()))
+            if (string.IsNullOrEmpty(text.Trim()))
                 return false;
             try
             {
-                if (template.Match(v).Success)
+                if (template.Match(text).Success)
                     return true;
                 else
                     return false;
@@ -155,99 +155,99 @@ namespace Cylarel.Chart.CF
         /// <summary>
         /// Get the integer value.
         /// </summary>
-        /// <param name="v">The input string.</param>
+        /// <param name="text">The input string.</param>
         /// <param name="defaultValue">The default int value.</param>
         /// <returns>If the input string is an integer, return the string value. otherwise, return the input default value.</returns>
-        public static int GetInteger(string v, int defaultValue)
+        public static int GetInteger(string text, int defaultValue)
         {
-            int values = defaultValue;
-            if (IsNumeric(v, NumericTemplate))
+            int value = defaultValue;
+            if (IsNumeric(text, NumericTemplate))
             {
                 try
                 {
-                    values = int.Parse(v);
+                    value = int.Parse(text);
                 }
                 catch (Exception)
                 {
                 }
             }
-            return values;
+            return value;
         }
 
         /// <summary>
         /// Get the double value.
         /// </summary>
-        /// <param name="v">The input string.</param>
+        /// <param name="text">The input string.</param>
         /// <param name="defaultValue">The default double value.</param>
         /// <returns>If the input string is a number, return the string value. otherwise, return the input default value.</returns>
-        public static double GetDouble(string v, double defaultValue)
+        public static double GetDouble(string text, double defaultValue)
         {
-            double values = defaultValue;
-            if (IsNumeric(v, NumericTemplate))
+            double value = defaultValue;
+            if (IsNumeric(text, NumericTemplate))
             {
                 try
                 {
-                    values = double.Parse(v);
+                    value = double.Parse(text);
                 }
                 catch (Exception)
                 {
                 }
             }
-            else if (IsNumeric(v, USNumericTemplate))
+            else if (IsNumeric(text, USNumericTemplate))
             {
                 try
                 {
-                    values = double.Parse(v, new CultureInfo("EN-US"));
+                    value = double.Parse(text, new CultureInfo("EN-US"));
                 }
                 catch (Exception)
                 {
                 }
             }
-            return values;
+            return value;
         }
 
         /// <summary>
         /// Convert the enumerations list for binding using the resource manager.
         /// </summary>
-        /// <param name="t">The type of the enumeration.</param>
-        /// <param name="m">The resource manager wich contains resources for the type, including keys in the form Typename_EnumValName.</param>
-        public static List<EnumerationValue> ConvertEnumForBinding(Type t, ResourceManager m)
+        /// <param name="enumType">The type of the enumeration.</param>
+        /// <param name="resourceManager">The resource manager wich contains resources for the type, including keys in the form Typename_EnumValName.</param>
+        public static List<EnumerationValue> ConvertEnumForBinding(Type enumType, ResourceManager resourceManager)
         {
-            return ConvertEnumForBinding(t, m, null);
+            return ConvertEnumForBinding(enumType, resourceManager, null);
         }
         
         /// <summary>
         /// Convert the enumerations list for binding using the resource manager.
         /// Returns enumerations that make use of a specific key prefix for resource lookup.
         /// </summary>
-        /// <param name="t">The type of the enumeration.</param>
-        /// <param name="m">The resource manager wich contains resources for the type, including keys in the form Typename_EnumValName.</param>
-        public static List<EnumerationValue> ConvertEnumForBinding(Type t, ResourceManager m, Predicate<string> function)
+        /// <param name="enumType">The type of the enumeration.</param>
+        /// <param name="resourceManager">The resource manager wich contains resources for the type, including keys in the form Typename_EnumValName.</param>
+        public static List<EnumerationValue> ConvertEnumForBinding(Type enumType, ResourceManager resourceManager, Predicate<string> function)
         {
             List<EnumerationValue> enumValues = new List<EnumerationValue>();
-            string key = t.Name;
-            FieldInfo[] fields = t.GetFields(BindingFlags.Public | BindingFlags.Static);
-            var enums = from fieldInfo in fields
+            string typeName = enumType.Name;
+            FieldInfo[] fields = enumType.GetFields(BindingFlags.Public | BindingFlags.Static);
+            var names = from fieldInfo in fields
                         select fieldInfo.Name;
-            foreach (string val in enums)
+            foreach (string name in names)
             {
                 bool include = true;
                 if (function != null)
-                    include = function(val);
+                    include = function(name);
                 if (include)
                 {
                     // Look for value
                     try
                     {
-                        string value = m.GetString(key + "_" + val);
+                        string value = resourceManager.GetString(typeName + "_" + name);
                         if (!string.IsNullOrEmpty(value))
-                            enumValues.Add(new EnumerationValue(value, Enum.Parse(t, val, false)));
+                            enumValues.Add(new EnumerationValue(value, Enum.Parse(enumType, name, false)));
                         else
-                            enumValues.Add(new EnumerationValue(val, Enum.Parse(t, val, false)));
+                            enumValues.Add(new EnumerationValue(name, Enum.Parse(enumType, name, false)));
                     }
                     catch
                     {
-                        enumValues.Add(new EnumerationValue(val, Enum.Parse(t, val, false)));
+                        enumValues.Add(new EnumerationValue(name, Enum.Parse(enumType, name, false)));
                     }
                 }
             }
