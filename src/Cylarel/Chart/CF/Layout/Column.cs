@@ -6,7 +6,7 @@ namespace Cylarel.Chart.CF.Layout
 	public class Column:BaseLayoutComponent
 	{
 		/// <summary>
-		/// Initilizes an instance of this class with specified parameters.
+		/// Initializes an instance of this class with specified parameters.
 		/// </summary>
 		/// <param name="owner"></param>
 		public Column( BaseLayoutComponent owner )

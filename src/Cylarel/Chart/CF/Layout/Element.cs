@@ -6,7 +6,7 @@ namespace Cylarel.Chart.CF.Layout
 	public class Element:BaseLayoutComponent
 	{
 		/// <summary>
-		/// Initilizes an instance of this class with specified parameters.
+		/// Initializes an instance of this class with specified parameters.
 		/// </summary>
 		/// <param name="owner"></param>
 		public Element( BaseLayoutComponent owner )

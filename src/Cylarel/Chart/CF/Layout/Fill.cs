@@ -108,7 +108,7 @@ namespace Cylarel.Chart.CF.Layout
                         double dBD = ((double)rc.Width + (double)rc.Height);
                         // The step is the number of pixels per unit of channel change. When a
                         // channel is equal in both colors the divisor is zero, the step becomes
-                        // infinity, d/step is 0, and that channel stays constant.
+                        // infinity, dPosition/step is 0, and that channel stays constant.
                         double dstepBDr = dBD / (GradientColor.R - Color.R);
                         double dstepBDg = dBD / (GradientColor.G - Color.G);
                         double dstepBDb = dBD / (GradientColor.B - Color.B);
@@ -116,18 +116,18 @@ namespace Cylarel.Chart.CF.Layout
                         bmp = new Bitmap(rc.X + rc.Width, rc.Y + rc.Height);
 
                         // Example: width 100, height 100, red channel running from 0 to 200 gives
-                        // a step of 200/200 = 1, so at d=150 red is 150. Each result is clamped to
+                        // a step of 200/200 = 1, so at dPosition=150 red is 150. Each result is clamped to
                         // the range 0..255.
                         for (int x = 0; x < rc.Width; x++)
                         {
                             for (int y = 0; y < rc.Height; y++)
                             {
-                                double d = (double)rc.Width - (double)x + (double)y;
-                                int nRed = Math.Max(Math.Min(Color.R + (int)(d / dstepBDr), 255), 0);
-                                int nGreen = Math.Max(Math.Min(Color.G + (int)(d / dstepBDg), 255), 0);
-                                int nBlue = Math.Max(Math.Min(Color.B + (int)(d / dstepBDb), 255), 0);
-                                Color c = Color.FromArgb(nRed, nGreen, nBlue);
-                                bmp.SetPixel(rc.X + x, rc.Y + y, c);
+                                double dPosition = (double)rc.Width - (double)x + (double)y;
+                                int nRed = Math.Max(Math.Min(Color.R + (int)(dPosition / dstepBDr), 255), 0);
+                                int nGreen = Math.Max(Math.Min(Color.G + (int)(dPosition / dstepBDg), 255), 0);
+                                int nBlue = Math.Max(Math.Min(Color.B + (int)(dPosition / dstepBDb), 255), 0);
+                                Color pixelColor = Color.FromArgb(nRed, nGreen, nBlue);
+                                bmp.SetPixel(rc.X + x, rc.Y + y, pixelColor);
                             }
                         }
                         break;
@@ -144,12 +144,12 @@ namespace Cylarel.Chart.CF.Layout
                         {
                             for (int y = 0; y < rc.Height; y++)
                             {
-                                double d = (double)x + (double)y;
-                                int nRed = Math.Max(Math.Min(Color.R + (int)(d / dstepFDr), 255), 0);
-                                int nGreen = Math.Max(Math.Min(Color.G + (int)(d / dstepFDg), 255), 0);
-                                int nBlue = Math.Max(Math.Min(Color.B + (int)(d / dstepFDb), 255), 0);
-                                Color c = Color.FromArgb(nRed, nGreen, nBlue);
-                                bmp.SetPixel(rc.X + x, rc.Y + y, c);
+                                double dPosition = (double)x + (double)y;
+                                int nRed = Math.Max(Math.Min(Color.R + (int)(dPosition / dstepFDr), 255), 0);
+                                int nGreen = Math.Max(Math.Min(Color.G + (int)(dPosition / dstepFDg), 255), 0);
+                                int nBlue = Math.Max(Math.Min(Color.B + (int)(dPosition / dstepFDb), 255), 0);
+                                Color pixelColor = Color.FromArgb(nRed, nGreen, nBlue);
+                                bmp.SetPixel(rc.X + x, rc.Y + y, pixelColor);
                             }
                         }
                         break;
@@ -166,8 +166,8 @@ namespace Cylarel.Chart.CF.Layout
                             int nRed = Math.Max(Math.Min(Color.R + (int)(x / dstepR), 255), 0);
                             int nGreen = Math.Max(Math.Min(Color.G + (int)(x / dstepG), 255), 0);
                             int nBlue = Math.Max(Math.Min(Color.B + (int)(x / dstepB), 255), 0);
-                            Color c = Color.FromArgb(nRed, nGreen, nBlue);
-                            bmp.SetPixel(rc.X + x, 0, c);
+                            Color pixelColor = Color.FromArgb(nRed, nGreen, nBlue);
+                            bmp.SetPixel(rc.X + x, 0, pixelColor);
                         }
                         break;
                     case GradientType.Vertical:
@@ -183,8 +183,8 @@ namespace Cylarel.Chart.CF.Layout
                             int nRed = Math.Max(Math.Min(Color.R + (int)(y / dstepVR), 255), 0);
                             int nGreen = Math.Max(Math.Min(Color.G + (int)(y / dstepVG), 255), 0);
                             int nBlue = Math.Max(Math.Min(Color.B + (int)(y / dstepVB), 255), 0);
-                            Color c = Color.FromArgb(nRed, nGreen, nBlue);
-                            bmp.SetPixel(0, rc.Y + y, c);
+                            Color pixelColor = Color.FromArgb(nRed, nGreen, nBlue);
+                            bmp.SetPixel(0, rc.Y + y, pixelColor);
                         }
                         break;
                     case GradientType.CylinderHorizontal:
@@ -202,9 +202,9 @@ namespace Cylarel.Chart.CF.Layout
                             int nRed = Math.Max(Math.Min(Color.R + (int)(x / dForwardStepR), 255), 0);
                             int nGreen = Math.Max(Math.Min(Color.G + (int)(x / dForwardStepG), 255), 0);
                             int nBlue = Math.Max(Math.Min(Color.B + (int)(x / dForwardStepB), 255), 0);
-                            Color c = Color.FromArgb(nRed, nGreen, nBlue);
-                            bmp.SetPixel(rc.X + x, 0, c);
-                            bmp.SetPixel(rc.X + rc.Width - x - 1, 0, c);
+                            Color pixelColor = Color.FromArgb(nRed, nGreen, nBlue);
+                            bmp.SetPixel(rc.X + x, 0, pixelColor);
+                            bmp.SetPixel(rc.X + rc.Width - x - 1, 0, pixelColor);
                         }
                         break;
                     case GradientType.CylinderVertical:
@@ -219,9 +219,9 @@ namespace Cylarel.Chart.CF.Layout
                             int nRed = Math.Max(Math.Min(Color.R + (int)(y / dForwardStepVR), 255), 0);
                             int nGreen = Math.Max(Math.Min(Color.G + (int)(y / dForwardStepVG), 255), 0);
                             int nBlue = Math.Max(Math.Min(Color.B + (int)(y / dForwardStepVB), 255), 0);
-                            Color c = Color.FromArgb(nRed, nGreen, nBlue);
-                            bmp.SetPixel(0, rc.Y + y, c);
-                            bmp.SetPixel(0, rc.Y + rc.Height - y - 1, c);
+                            Color pixelColor = Color.FromArgb(nRed, nGreen, nBlue);
+                            bmp.SetPixel(0, rc.Y + y, pixelColor);
+                            bmp.SetPixel(0, rc.Y + rc.Height - y - 1, pixelColor);
                         }
                         break;
                 }

@@ -7,7 +7,7 @@ namespace Cylarel.Chart.CF.Layout
 	public class SeriesList:DimensionList
 	{
 		/// <summary>
-		/// Initilizes an instance of this class with specified parameters.
+		/// Initializes an instance of this class with specified parameters.
 		/// </summary>
 		/// <param name="owner"></param>
 		public SeriesList( BaseLayoutComponent owner )

@@ -11,7 +11,7 @@ namespace Cylarel.Chart.CF.Layout
 		private List<ValueAxis> m_lstElements = new List<ValueAxis>();
 
 		/// <summary>
-		/// Initilizes an instance of this class with specified parameters.
+		/// Initializes an instance of this class with specified parameters.
 		/// </summary>
 		/// <param name="owner"></param>
 		public ValueAxisList( BaseLayoutComponent owner )
