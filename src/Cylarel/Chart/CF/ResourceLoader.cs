@@ -210,7 +210,7 @@ namespace Cylarel.Chart.CF
         /// Convert the enumerations list for binding using the resource manager.
         /// </summary>
         /// <param name="enumType">The type of the enumeration.</param>
-        /// <param name="resourceManager">The resource manager wich contains resources for the type, including keys in the form Typename_EnumValName.</param>
+        /// <param name="resourceManager">The resource manager which contains resources for the type, including keys in the form Typename_EnumValName.</param>
         public static List<EnumerationValue> ConvertEnumForBinding(Type enumType, ResourceManager resourceManager)
         {
             return ConvertEnumForBinding(enumType, resourceManager, null);
@@ -221,7 +221,7 @@ namespace Cylarel.Chart.CF
         /// Returns enumerations that make use of a specific key prefix for resource lookup.
         /// </summary>
         /// <param name="enumType">The type of the enumeration.</param>
-        /// <param name="resourceManager">The resource manager wich contains resources for the type, including keys in the form Typename_EnumValName.</param>
+        /// <param name="resourceManager">The resource manager which contains resources for the type, including keys in the form Typename_EnumValName.</param>
         public static List<EnumerationValue> ConvertEnumForBinding(Type enumType, ResourceManager resourceManager, Predicate<string> function)
         {
             List<EnumerationValue> enumValues = new List<EnumerationValue>();

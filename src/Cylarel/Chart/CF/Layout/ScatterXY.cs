@@ -70,7 +70,7 @@ namespace Cylarel.Chart.CF.Layout
 		/// Gets or sets if lines will be step.
 		/// </summary>
 		/// <remarks>
-		/// If true lines will be drawn only horizontally and verticaly.
+		/// If true lines will be drawn only horizontally and vertically.
 		/// </remarks>
 		public bool StepLine
 		{
@@ -85,7 +85,7 @@ namespace Cylarel.Chart.CF.Layout
 		}
 
 		/// <summary>
-		/// Gets or sets the minimum value of the data that wil be displayed; use 'double.NaN' to automatically calculate the min.
+		/// Gets or sets the minimum value of the data that will be displayed; use 'double.NaN' to automatically calculate the min.
 		/// </summary>
 		public double Min
 		{
@@ -108,7 +108,7 @@ namespace Cylarel.Chart.CF.Layout
 		public bool IsNegativeMinSet { get; internal set; }
 
 		/// <summary>
-		/// Gets or sets the maximum value of the data that wil be displayed; use 'double.NaN' to automatically calculate the max.
+		/// Gets or sets the maximum value of the data that will be displayed; use 'double.NaN' to automatically calculate the max.
 		/// </summary>
 		public double Max
 		{
