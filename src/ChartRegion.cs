@@ -255,8 +255,7 @@ internal abstract class ChartRegion {
     /// </summary>
     internal ChartRegion HitTest(System.Drawing.Point point, HitTestKind kind) {
         ChartRegion result = null;
-        ChartRegion[] children = Sort();
-        foreach (ChartRegion child in children) if ((result = child.HitTest(point, kind)) != null) return result;
+        foreach (ChartRegion child in Sort()) if ((result = child.HitTest(point, kind)) != null) return result;
         if (IsPointInRegion(point)) {
             try {
                 switch (kind) {

@@ -102,8 +102,7 @@ namespace Cylarel.Chart.CF {
             if (!args.CancelBubbling && !m_bLayoutSuspended) Draw();
         }
         internal void NotifyLayoutChanged(Cylarel.Chart.CF.Layout.BaseLayoutComponent component) {
-            Cylarel.Chart.CF.Layout.LayoutChangedEventArgs args = new Cylarel.Chart.CF.Layout.LayoutChangedEventArgs(component, ResourceStrings.fg, null, null);
-            HandleLayoutChanged(this, args);
+            HandleLayoutChanged(this, new Cylarel.Chart.CF.Layout.LayoutChangedEventArgs(component, ResourceStrings.fg, null, null));
         }
         public void LoadTheme(System.Xml.XmlElement element) {
             // The load mode defaults to Overload. Enum.Parse is case-sensitive here and throws on

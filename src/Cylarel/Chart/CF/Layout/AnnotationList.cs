@@ -47,8 +47,7 @@ namespace Cylarel.Chart.CF.Layout
 
             for (int index = 0; index < xmlNodeList.Count; index++)
             {
-                XmlElement node = (XmlElement)xmlNodeList[index];
-                ProcessListElement<Annotation>(mode, node, m_list, index, new Annotation(this));
+                ProcessListElement<Annotation>(mode, (XmlElement)xmlNodeList[index], m_list, index, new Annotation(this));
             }
         }
 

@@ -54,8 +54,7 @@ namespace Cylarel.Chart.CF.Layout
 
             for (int index = 0; index < xmlNodeList.Count; index++)
             {
-                XmlElement node = (XmlElement)xmlNodeList[index];
-                ProcessListElement<Band>(mode, node, m_list, index, new Band(this));
+                ProcessListElement<Band>(mode, (XmlElement)xmlNodeList[index], m_list, index, new Band(this));
             }
         }
 

@@ -15,8 +15,7 @@ namespace Cylarel.Chart.CF.Layout {
             }
         }
         protected virtual void OnLayoutChanged(string propertyName, object oldValue, object newValue) {
-            LayoutChangedEventArgs args = new LayoutChangedEventArgs(this, propertyName, oldValue, newValue);
-            RaiseLayoutChanged(args);
+            RaiseLayoutChanged(new LayoutChangedEventArgs(this, propertyName, oldValue, newValue));
         }
         /// <summary>
         /// Notifies local subscribers, then bubbles to the parent unless a handler set

@@ -58,8 +58,7 @@ namespace Cylarel.Chart.CF.Layout
 
                 if(i < Count)
                 {
-                    ChartSettings oChart = m_oCharts[i];
-                    oChart.ReadPropertiesFrom(oChildElement, eMode);
+                    m_oCharts[i].ReadPropertiesFrom(oChildElement, eMode);
                 }
             }
         }

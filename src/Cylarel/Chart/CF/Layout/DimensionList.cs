@@ -51,8 +51,7 @@ namespace Cylarel.Chart.CF.Layout
 				// entries come from the data.
 				if (i < Count) // nothing is created
 				{
-					Dimension dimension = m_oDimensions[i];
-					dimension.ReadPropertiesFrom(dimensionElement, dimensionMode);
+					m_oDimensions[i].ReadPropertiesFrom(dimensionElement, dimensionMode);
 				}
 			}
 		}
