@@ -243,7 +243,7 @@ namespace Cylarel.Chart.CF.Tests
 			double[] xs = { 0.2, 0.5, 0.9 };
 			ArrayDataSource data = TestChart.Data(new double[,] { { xs[0], 10 }, { xs[1], 30 }, { xs[2], 15 } });
 			// The axis reads the chart's data, whose setter needs a control; its field is set as the setter sets it.
-			typeof(ChartSettings).GetField("app", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(chart, data);
+			typeof(ChartSettings).GetField("m_oData", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(chart, data);
 			ChartDataModel layer = TestChart.Layer(chart, data);
 			chart.CategoryList[1].ShowLabel = false;
 			// An X range of 0..1, set as PlotAreaLayout sets it.

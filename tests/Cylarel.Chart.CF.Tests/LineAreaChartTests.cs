@@ -21,7 +21,7 @@ namespace Cylarel.Chart.CF.Tests
 			ArrayDataSource source = TestChart.Data(new double[,] { { first[0], second[0] }, { first[1], second[1] }, { first[2], second[2] } });
 			// The Data setter needs a control; its field is set as the setter sets it, for the
 			// markers and the scatter axis, which read the chart's data.
-			typeof(ChartSettings).GetField("app", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(chart, source);
+			typeof(ChartSettings).GetField("m_oData", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(chart, source);
 			// Colours go on before the layer is built, since 100% layers copy their series.
 			TestChart.SetData(chart, source);
 			chart.SeriesList[0].Fill.Color = Color.Red;

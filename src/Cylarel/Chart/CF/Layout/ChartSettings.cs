@@ -8,7 +8,7 @@ namespace Cylarel.Chart.CF.Layout
 	/// </summary>
 	public class ChartSettings : RectangularArea
 	{
-		private IChartDataSource app;
+		private IChartDataSource m_oData;
 		public ChartSettings(BaseLayoutComponent parent)
       : base(parent, ResourceStrings.ChartSettingsChildSectionName)
 		{
@@ -85,25 +85,25 @@ namespace Cylarel.Chart.CF.Layout
     }
 		public IChartDataSource Data
 		{
-			get { return app; }
+			get { return m_oData; }
 			set
 			{
 				// The handler is detached from the old source first. Otherwise that source would
 				// keep raising scale recalculation on this chart, and rebinding the same source
 				// would attach the handler twice.
-				if (app != null) app.DataChanged -= new DataChangedEventHandler(OnDataChanged);
-				app = value;
-				if (app != null)
+				if (m_oData != null) m_oData.DataChanged -= new DataChangedEventHandler(OnDataChanged);
+				m_oData = value;
+				if (m_oData != null)
 				{
-					app.DataChanged += new DataChangedEventHandler(OnDataChanged);
+					m_oData.DataChanged += new DataChangedEventHandler(OnDataChanged);
 					// The caller's suspend state is recorded so a layout already suspended by the
 					// caller is not resumed here.
 					bool isSuspended = ChartControl.LayoutSuspended;
 					ChartControl.SuspendChartLayout();
 					// Dimensions are built while layout is suspended, so no intermediate layout
 					// runs between the category and series steps.
-					CategoryList.CreateDimensionsFromData(app);
-					SeriesList.CreateDimensionsFromData(app);
+					CategoryList.CreateDimensionsFromData(m_oData);
+					SeriesList.CreateDimensionsFromData(m_oData);
 					// The layout is resumed only when this setter did the suspending.
 					if (!isSuspended) ChartControl.ResumeChartLayout(false);
 				}
