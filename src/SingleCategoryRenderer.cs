@@ -1,4 +1,3 @@
-using System;
 using System.Drawing;
 using Cylarel.Chart.CF.Layout;
 internal class SingleCategoryRenderer:ChartRenderer{

@@ -1,4 +1,3 @@
-using System;
 using System.Drawing;
 namespace Cylarel.Chart.CF.Layout{
 	public class Renko:BaseLayoutComponent{
